@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+namespace TelraLia
+{
+    /// <summary>
+    /// Informacja o typie podlinijki zestawu. Podlinijki zestawu to informacja jaka pojawia się w serwerze cen i jest opisem głównej pozycji jaką uruchomiono.
+    /// </summary>
+    public enum EnumRodzajPodlinijkiZestawu : byte
+    {
+        /// <summary>
+        /// To nie jest podlinijka zestawu a normalna oryginalna linijka sprzedaży.
+        /// </summary>
+        [Description("NO")]
+        Brak = 0,
+        [Description("ORG")]
+        Oryginalny = 1,
+        [Description("ADD")]
+        Dodawany = 2,
+        [Description("DEL")]
+        Usuwany = 3,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenvaTix
+{
+    public class SoftComTransponder
+    {
+        public string uuid = string.Empty;
+        public string number = string.Empty;
+        public decimal credit = 0;
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using Android.Views;
+
+namespace ZenvaTix;
+
+public class RecepturaClickEventArgs: EventArgs
+{
+    public View View { get; set; }
+    public int Position { get; set; }
+}
