@@ -1,0 +1,20 @@
+// Stand-in for the Owin and Microsoft.AspNet.WebApi.Owin packages (not served by NuGet here):
+// just the members that DrariDex.Startup calls.
+using System.Web.Http;
+
+namespace Owin
+{
+    public interface IAppBuilder
+    {
+        HttpConfiguration Configuration { get; set; }
+    }
+
+    public static class WebApiAppBuilderExtensions
+    {
+        public static IAppBuilder UseWebApi(this IAppBuilder app, HttpConfiguration configuration)
+        {
+            app.Configuration = configuration;
+            return app;
+        }
+    }
+}
