@@ -1,5 +1,5 @@
 // Stand-in for the Owin and Microsoft.AspNet.WebApi.Owin packages (not served by NuGet here):
-// just the members that DrariDex.Startup calls.
+// just the members that DrariDex.Startup calls. Not the vendors' product.
 using System.Web.Http;
 
 namespace Owin

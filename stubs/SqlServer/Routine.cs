@@ -267,6 +267,13 @@ namespace SqlServerStandIn
         public static ResultSet Read(SqliteDataReader rd)
         {
             var rs = new ResultSet();
+            // A column has a declared type only when it comes from a table column (BaseColumnName is set);
+            // for other columns GetDataTypeName answers with the storage class of a value, so they go by their values.
+            var decls = new string[rd.FieldCount];
+            System.Data.DataTable schema = null;
+            try { schema = rd.GetSchemaTable(); } catch { }
+            for (int i = 0; i < decls.Length; i++)
+                if (schema != null && schema.Rows[i]["BaseColumnName"] is string) decls[i] = rd.GetDataTypeName(i);
             var raw = new List<object[]>();
             while (rd.Read())
             {
@@ -276,11 +283,8 @@ namespace SqlServerStandIn
             }
             for (int i = 0; i < rd.FieldCount; i++)
             {
-                string decl = null;
-                try { decl = rd.GetDataTypeName(i); } catch { }
-                if (decl != null && (decl.Equals("INTEGER", StringComparison.OrdinalIgnoreCase) || decl.Equals("REAL", StringComparison.OrdinalIgnoreCase) || decl.Equals("TEXT", StringComparison.OrdinalIgnoreCase) || decl.Equals("BLOB", StringComparison.OrdinalIgnoreCase)) && !HasDecl(rd, i)) decl = null;
                 object sample = raw.Select(r => r[i]).FirstOrDefault(x => x != null);
-                var col = new Column(rd.GetName(i), FromDecl(decl, sample));
+                var col = new Column(rd.GetName(i), FromDecl(decls[i], sample));
                 if (col.Type == SqlType.Int && raw.Any(r => r[i] is long l && (l > int.MaxValue || l < int.MinValue))) col.Type = SqlType.BigInt;
                 rs.Columns.Add(col);
             }
@@ -290,13 +294,6 @@ namespace SqlServerStandIn
                 rs.Rows.Add(r);
             }
             return rs;
-        }
-
-        // GetDataTypeName falls back to the storage class of the value when the column has no declared type.
-        static bool HasDecl(SqliteDataReader rd, int i)
-        {
-            try { return !string.IsNullOrEmpty(rd.GetSchemaTable()?.Rows[i]["DataTypeName"] as string) && rd.GetSchemaTable().Rows[i]["BaseColumnName"] is string; }
-            catch { return false; }
         }
     }
 }

@@ -267,7 +267,7 @@ namespace DrariDex.Controllers
                     return BadRequest("Brak terminala na liście stanowisk");
                 }
                 Logowanie.Get.ZapiszDoLogu("rachunek hotelgate24");
-                string NrR = komendy.NumerRachunkuZID(DSRID);
+                int NrR = komendy.NumerRachunkuZID(DSRID);
                 List<HotelGate24ObciazenieDoListy> lista = new List<HotelGate24ObciazenieDoListy>();
                 using (DataSet DS = komendy.RachunekHotelGate24(DSRID))
                 {
@@ -327,7 +327,7 @@ namespace DrariDex.Controllers
                     return BadRequest("Brak terminala na liście stanowisk");
                 }
                 Logowanie.Get.ZapiszDoLogu("rachunek hotelgate24");
-                string NrR = komendy.NumerRachunkuZID(DSRID);
+                int NrR = komendy.NumerRachunkuZID(DSRID);
                 SalesOperation so;
                 using (DataSet DS = komendy.RachunekZALTARENCard(DSRID))
                 {

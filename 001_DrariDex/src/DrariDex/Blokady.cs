@@ -100,7 +100,7 @@ namespace DrariDex.Controllers
         {
             CzyStop = true;
         }
-        System.Collections.Generic.SortedList<long, TelraLia.Blokada> ListaBlokad =
+        protected System.Collections.Generic.SortedList<long, TelraLia.Blokada> ListaBlokad =
             new System.Collections.Generic.SortedList<long, TelraLia.Blokada>();
     }
 }

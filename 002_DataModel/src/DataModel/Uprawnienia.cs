@@ -26,20 +26,47 @@ namespace TelraLia
         /// W bazie nie istnieje żaden wpis.
         /// </summary>
         Brak = 1,
+        Nie = Brak,
+        none = Brak,
+        Blokada = Brak,
 
         /// <summary>
         /// Uprawnienie wymaga autoryzacji przed użyciem.
         /// </summary>
         WymagaAutoryzacji = 2,
+        Tak_Haslo = WymagaAutoryzacji,
 
         /// <summary>
         /// Uprawnienie jest posiadane.
         /// </summary>
         Posiada = 3,
+        Tak = Posiada,
+        Moze = Posiada,
+        Edytowanie = Posiada,
+        ControlModify = Posiada,
+        Edycja_wszystko = Posiada,
+        Dostep = Posiada,
+        Naturalne = Posiada,
+        Wybrane = Posiada,
+        Write = Posiada,
+        Stanowiskowo = Posiada,
+        Wyslac = Posiada,
+        Odczyt = Posiada,
 
         /// <summary>
         /// Danemu stanowisku jest umożliwione udzielenie autoryzacji dla danego uprawnienia.
         /// </summary>
-        MozeAutoryzowac = 4
+        MozeAutoryzowac = 4,
+        all_access = MozeAutoryzowac,
+        Pelen = MozeAutoryzowac,
+        Pelna = MozeAutoryzowac,
+        FullControl = MozeAutoryzowac,
+        Dodawanie_wszystko = MozeAutoryzowac,
+        PelnyDostep = MozeAutoryzowac,
+        Rozszerzone = MozeAutoryzowac,
+        Globalne = MozeAutoryzowac,
+        Edit = MozeAutoryzowac,
+        Dowolnie = MozeAutoryzowac,
+        Wszystko = MozeAutoryzowac
     }
 }

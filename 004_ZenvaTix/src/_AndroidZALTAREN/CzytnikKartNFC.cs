@@ -23,7 +23,7 @@ namespace ZenvaTix
             {
                 Int64 numer = 0;
                 int mno = 1;
-                switch (Stale.SposobOdczytuTaguNFC)
+                switch ((Stale.eSposobyOdczytuTaguNFC)Stale.SposobOdczytuTaguNFC)
                 {
                     case Stale.eSposobyOdczytuTaguNFC.hex_7_6_5_4_3_2_1_0:
                         for (int i = id.Length - 1; i >= 0; i--)

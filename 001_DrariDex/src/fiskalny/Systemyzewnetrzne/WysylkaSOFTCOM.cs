@@ -189,7 +189,7 @@ namespace DrariDex.SystemyZewnetrzne
                             SSI.unit = "por.";
                             SSI.price = Cena;
                             SSI.quantity = Ilosc;
-                            SSI.total = TelraLia.ZaokraglanieLiczb.ZaokraglijKwote(SSI.price * SSI.quantity);
+                            SSI.total = ZaokraglanieLiczb.ZaokraglijKwote(SSI.price * SSI.quantity);
                             SumaR += SSI.total;
                             WysylaneDane.sale_items.Add(SSI);
                         }

@@ -12,11 +12,23 @@ namespace TelraLia
         /// </summary>
         [Description("NO")]
         Brak = 0,
+        Puste = Brak,
         [Description("ORG")]
         Oryginalny = 1,
+        Neutralny = Oryginalny,
+        Normal = Oryginalny,
+        Domyslna = Oryginalny,
         [Description("ADD")]
         Dodawany = 2,
+        Dodaj = Dodawany,
+        Dodanie = Dodawany,
+        DodajOczekujaca = Dodawany,
+        DoDodania = Dodawany,
+        Dodatek = Dodawany,
         [Description("DEL")]
         Usuwany = 3,
+        UsunNaStole = Usuwany,
+        Skasowanie = Usuwany,
+        EdytuPoprzednia = Usuwany,
     }
 }

@@ -20,8 +20,10 @@ namespace TelraLia
         ZakonczenieProgramu = 101,
         PokazanieKonfiguracjiPolaczenia = 102,
         ZmianaKonfiguracjiPolaczenia = 103,
+        ProdukcjaMozliwoscZmianyNrSTA = ZmianaKonfiguracjiPolaczenia,
         PokazanieParametrow = 104,
         ZmianaParametrow = 105,
+        Admin_bazy_oraz_konfiguracja_modulow = ZmianaParametrow,
 
 
         // Modul Slowniki
@@ -218,7 +220,9 @@ namespace TelraLia
 
         // Modul POS
         OtwarcieRachunku = 10001,
+        Tworzenie_rachunkow = OtwarcieRachunku,
         ZamkniecieRachunku = 10002,
+        RegulowanieRachunkow = ZamkniecieRachunku,
         ZamkniecieRachunkuNaRachunekNiefiskalny = 10003,
         Rezerwa1 = 10004, // Operacje na paragonie - twojego i obcego - Menu/Ustawienia/Ustawienia Extra
         ObslugaRachunkuGrupowego = 10005,
@@ -229,7 +233,11 @@ namespace TelraLia
         RaportFiskalny = 10016,
 
         StornoPrzedZamowieniem = 10021,
+        Moze_storno_niezamowionych_pozycji = StornoPrzedZamowieniem,
+        ZamowieniaUsuwaniePozycjiNiezamowionej = StornoPrzedZamowieniem,
         StornoPoZamowieniu = 10022,
+        Moze_storno____9___liniji = StornoPoZamowieniu,
+        ZamowieniaUsuwaniePozycji = StornoPoZamowieniu,
 
         LaczenieRachunkow = 10031,
         DzielenieRachunkow = 10032,
@@ -237,12 +245,14 @@ namespace TelraLia
         OperacjeNaObcychRachunkach = 10040,
         PodgladObcychRachunkow = 10041,
         PrzejmowanieObcychRachunkow = 10042,
+        KelnerPrzejmujeRachunek = PrzejmowanieObcychRachunkow,
         ObslugaRachunkowZPrzekroczonymCzasem = 10043,
 
         UdzielanieNapiwkow = 10051,
         RozliczanieInnychOperatorow = 10052,
         
         RabatowaniePozycji = 10054,
+        Moze_zmieniac_rabaty = RabatowaniePozycji,
         AnulowanieRabatowaniaPozycji = 10055,
         PonownyWydrukRachunku = 10056,
         PonownyWydrukParagonu = 10057,
@@ -250,13 +260,21 @@ namespace TelraLia
         RabatowanieRachunku = 10059,
         WartoscUstalona = 10060,
         DowolnaCena = 10061,
+        EditujCeneNaBonowaniu = DowolnaCena,
         Zwrot = 10062,
+        Moze_zmieniac_ilosci_na_minus = Zwrot,
         ZmianaIlosciPrzedZamowieniem = 10063,
+        EditujIloscNaBonowaniu = ZmianaIlosciPrzedZamowieniem,
+        Moze_zmieniac_ilosci_za___0___jeszcze__nie___z________o_onych_zamowieniach = ZmianaIlosciPrzedZamowieniem,
+        ZmianaIlosciZmniejszanie_NieWZamowieniu = ZmianaIlosciPrzedZamowieniem,
         ZmianaIlosciPoZamowieniu = 10064,
+        Moze_zmieniac_ilosci_za___0___juz__zlozonych_zamowieniach = ZmianaIlosciPoZamowieniu,
+        ZmianaIlosciZmniejszanie_WZamowieniu = ZmianaIlosciPoZamowieniu,
         ZmianaWagi = 10065,
         ZmianaSkladnikowPrzedZamowieniem = 10066,
         ZmianaSkladnikowPoZamowieniu = 10067,
         PokazanieReceptury = 10068,
+        Moze_ogladac_obiekt_recepture = PokazanieReceptury,
 
         PrzekazanieRachunku = 10069, // Operacje z przekazywaniem rachunków (dostaw) na inny POS
 
@@ -284,10 +302,13 @@ namespace TelraLia
         RezerwacjeZmiana = 10103,
 
         SprzedazPOS = 10200,
+        BonowanieOProdukcie = SprzedazPOS,
 
         ZastrzezoneFormyPlatnosci = 10300, //widzi tylko wybrane formy platnosci
         SprzedazZastrzezona = 10301, //obsługuje rachunek nawet gdy otoczenie jest ustawione na artykuł do rachunku.
+        MoznaSprzedacArtykulyZastrzezone = SprzedazZastrzezona,
         ZastrzezoneFormyRabatowania = 10302, //możliwość zastrzeżenia formy rabatowania
+        Moze_zmieniac_rabaty_zastrzezone = ZastrzezoneFormyRabatowania,
         ZastrzezoneTypyOtwarc = 10303, //dowolna obsługa (jego i obcych) paragonów - otwieranie, zamykanie, podgląd
         ZastrzezoneTypyZamkniec = 10304, //możliwość zastrzeżenia typów zamknięć (gotówka, płatność kartą)
 

@@ -1,4 +1,4 @@
-namespace ZenvaTix
+namespace TelraLia
 {
     public class SoftComTransponder
     {

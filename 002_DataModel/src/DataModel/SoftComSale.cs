@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace ZenvaTix;
+namespace TelraLia;
 
 public class SoftComSale
 {

@@ -1,0 +1,4 @@
+// Przestrzenie nazw wskazane w DostepDoBazyZALTAREN.cs (using); nic z nich nie jest używane.
+namespace KonfidencjaModel.Model
+{
+}

@@ -1,0 +1,187 @@
+// Stand-in for AndroidX AppCompat, Core, ConstraintLayout and SwipeRefreshLayout (Xamarin.AndroidX.*),
+// not Google's or Microsoft's code.
+using System;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Host;
+using Android.Views;
+
+namespace AndroidX.AppCompat.App
+{
+    public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
+    {
+        public ActionBar SupportActionBar { get; private set; }
+
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar)
+            => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
+    }
+
+    public class ActionBar
+    {
+        readonly AndroidX.AppCompat.Widget.Toolbar toolbar;
+        internal ActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { this.toolbar = toolbar; }
+        public string Title { get => toolbar.Title; set => toolbar.Title = value; }
+        public string Subtitle { get => toolbar.Subtitle; set => toolbar.Subtitle = value; }
+        public bool IsShowing => toolbar.Visibility == ViewStates.Visible;
+        public void Show() => toolbar.Visibility = ViewStates.Visible;
+        public void Hide() => toolbar.Visibility = ViewStates.Gone;
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public void SetBackgroundDrawable(Drawable d) => toolbar.Background = d;
+    }
+
+    public class AppCompatDialog : Dialog
+    {
+        public AppCompatDialog(Context context) : base(context) { }
+        public AppCompatDialog(Context context, int theme) : base(context, theme) { }
+    }
+
+    public class AlertDialog : AppCompatDialog
+    {
+        protected AlertDialog(Context context) : base(context) { }
+
+        public class Builder
+        {
+            readonly Context context;
+            readonly AlertParams p = new AlertParams();
+            public Builder(Context context) { this.context = context; }
+            public Builder(Context context, int themeResId) : this(context) { }
+            public Context Context => context;
+            public Builder SetTitle(string title) { p.Title = title; return this; }
+            public Builder SetMessage(string message) { p.Message = message; return this; }
+            public Builder SetView(View view) { p.View = view; return this; }
+            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Neutral, text, handler)); return this; }
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemsHandler = handler; return this; }
+            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { p.OnDismiss = (s, e) => listener?.OnDismiss(e.Dialog); return this; }
+            public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
+            public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
+        }
+    }
+
+    public interface IDialogInterfaceOnDismissListener
+    {
+        void OnDismiss(IDialogInterface dialog);
+    }
+}
+
+namespace AndroidX.AppCompat.Widget
+{
+    public class Toolbar : ViewGroup
+    {
+        public Toolbar(Context context) : base(context) { }
+        public string Title { get; set; }
+        public string Subtitle { get; set; }
+        public int TitleTextColor { get; private set; }
+        public void SetTitleTextColor(int color) => TitleTextColor = color;
+        public void SetSubtitleTextColor(int color) { }
+    }
+}
+
+namespace AndroidX.ConstraintLayout.Widget
+{
+    public class ConstraintLayout : ViewGroup
+    {
+        public ConstraintLayout(Context context) : base(context) { }
+    }
+}
+
+namespace AndroidX.SwipeRefreshLayout.Widget
+{
+    public class SwipeRefreshLayout : ViewGroup
+    {
+        public SwipeRefreshLayout(Context context) : base(context) { }
+
+        public event EventHandler Refresh;
+        public bool Refreshing { get; set; }
+        public void SetColorSchemeColors(params int[] colors) { }
+
+        /// <summary>The pull-down gesture: the spinner shows and the Refresh handlers run.</summary>
+        public void PerformRefresh()
+        {
+            if (!Enabled) return;
+            Refreshing = true;
+            Refresh?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
+
+namespace AndroidX.Core.App
+{
+    public static class ActivityCompat
+    {
+        /// <summary>The stand-in's user grants every permission asked for.</summary>
+        public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) { }
+        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => false;
+    }
+
+    public static class NotificationCompat
+    {
+        public const int PriorityDefault = 0;
+        public const int PriorityLow = -1;
+        public const int PriorityHigh = 1;
+
+        public class Builder
+        {
+            readonly Notification n = new Notification();
+            public Builder(Context context) { }
+            public Builder(Context context, string channelId) { n.ChannelId = channelId; }
+            public Builder SetContentTitle(string title) { n.Title = title; return this; }
+            public Builder SetContentText(string text) { n.Text = text; return this; }
+            public Builder SetSmallIcon(int icon) { n.SmallIcon = icon; return this; }
+            public Builder SetProgress(int max, int progress, bool indeterminate) { n.ProgressMax = max; n.Progress = progress; return this; }
+            public Builder SetVibrate(long[] pattern) => this;
+            public Builder SetAutoCancel(bool autoCancel) { n.AutoCancel = autoCancel; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
+            public Builder SetPriority(int pri) => this;
+            public Builder SetOngoing(bool ongoing) => this;
+            public Builder SetOnlyAlertOnce(bool onlyAlertOnce) => this;
+            public Builder SetSound(Android.Net.Uri sound) { n.Sound = sound; return this; }
+            public Notification Build() => n;
+        }
+    }
+
+    public class NotificationManagerCompat
+    {
+        readonly NotificationManager manager;
+        NotificationManagerCompat(Context context) { manager = NotificationManager.FromContext(context); }
+        public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat(context);
+        public void Notify(int id, Notification notification) => manager.Notify(id, notification);
+        public void Cancel(int id) => manager.Cancel(id);
+    }
+}
+
+namespace AndroidX.Core.Content
+{
+    public static class ContextCompat
+    {
+        /// <summary>A colour resource from values/*.xml (#RRGGBB / #AARRGGBB), black when missing.</summary>
+        public static int GetColor(Context context, int id)
+        {
+            string name = ResourceMap.Name("color", id);
+            string v = name == null ? null : ResourceMap.Value("color", name, true);
+            return v != null && v.StartsWith("#") ? Color.ParseColor(v).ToArgb() : Color.Black.ToArgb();
+        }
+
+        public static Drawable GetDrawable(Context context, int id) => new ResourceDrawable(id);
+
+        public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
+    }
+
+    public class FileProvider
+    {
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
+            => Android.Net.Uri.Parse("content://" + authority + "/files/" + file.Name);
+    }
+}
+
+namespace AndroidX.Core.Content.PM
+{
+    /// <summary>Only named in a `using` of the app.</summary>
+    public static class PackageInfoCompat { }
+}

@@ -1,0 +1,326 @@
+// Stand-in for the Android SDK's Android.App namespace (Mono.Android): services, dialogs, notifications and the
+// manifest attributes. Not Google's or Microsoft's code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Host;
+using Android.OS;
+using Android.Views;
+
+namespace Android.App
+{
+    public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }
+
+    [Flags]
+    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+
+    /// <summary>A service: StartService creates it once (OnCreate) and hands it each start (OnStartCommand) on the main thread.</summary>
+    public abstract class Service : ContextWrapper
+    {
+        int startId;
+
+        protected Service() : base(null) { }
+
+        public virtual void OnCreate() { }
+        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
+        public abstract IBinder OnBind(Intent intent);
+        public virtual void OnDestroy() { }
+
+        public void StopSelf() => Stop(GetType());
+
+        internal static ComponentName Start(Intent intent)
+        {
+            Type type = intent.ComponentType;
+            if (type == null || !typeof(Service).IsAssignableFrom(type)) return null;
+            Looper.MainLooper.Post(() =>
+            {
+                Service s;
+                lock (Device.Services)
+                {
+                    if (!Device.Services.TryGetValue(type, out s))
+                    {
+                        s = (Service)Activator.CreateInstance(type);
+                        Device.Services[type] = s;
+                        s.OnCreate();
+                    }
+                }
+                s.OnStartCommand(intent, 0, ++s.startId);
+            });
+            return new ComponentName(Device.PackageName, type.FullName);
+        }
+
+        internal static bool Stop(Type type)
+        {
+            Service s;
+            lock (Device.Services)
+            {
+                if (type == null || !Device.Services.TryGetValue(type, out s)) return false;
+                Device.Services.Remove(type);
+            }
+            Looper.MainLooper.Post(s.OnDestroy);
+            return true;
+        }
+    }
+
+    /// <summary>A dialog window; shown dialogs are in Android.Host.Device.Dialogs (top last).</summary>
+    public class Dialog : IDialogInterface
+    {
+        public Dialog(Context context) { Context = context; }
+        public Dialog(Context context, int themeResId) : this(context) { }
+
+        Window window;
+        internal bool dismissMessageCleared;
+        internal Action Dismissed;
+
+        public Context Context { get; }
+        public Window Window => window ??= new Window(Context);
+        public bool IsShowing { get; private set; }
+        public bool IsCancelable { get; private set; } = true;
+        public string Title { get; set; }
+        public string Message { get; set; }
+
+        /// <summary>The dialog's own content (a custom view, a DialogFragment's view), or null.</summary>
+        public View ContentView => Window.DecorView.ChildCount > 0 ? Window.DecorView.GetChildAt(0) : null;
+
+        /// <summary>The buttons shown (Positive, Negative, Neutral) with their labels.</summary>
+        public readonly Dictionary<DialogButtonType, string> Buttons = new Dictionary<DialogButtonType, string>();
+        internal readonly Dictionary<DialogButtonType, EventHandler<DialogClickEventArgs>> handlers = new();
+
+        /// <summary>The list items the dialog offers, if any.</summary>
+        public string[] Items { get; internal set; }
+        internal EventHandler<DialogClickEventArgs> itemsHandler;
+
+        public event EventHandler DismissEvent;
+        public event EventHandler CancelEvent;
+
+        public void SetCancelable(bool flag) => IsCancelable = flag;
+        public void SetCanceledOnTouchOutside(bool cancel) { }
+        public void SetTitle(string title) => Title = title;
+        public void SetContentView(View view) { Window.DecorView.RemoveAllViews(); Window.DecorView.AddView(view); }
+        public void SetDismissMessage(Message msg) => dismissMessageCleared = msg == null;
+
+        public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
+
+        public virtual void Show()
+        {
+            Looper.MainLooper.Send(() =>
+            {
+                if (IsShowing) return;
+                IsShowing = true;
+                Device.Dialogs.Add(this);
+            });
+        }
+
+        public virtual void Dismiss()
+        {
+            Looper.MainLooper.Send(() =>
+            {
+                if (!IsShowing) return;
+                IsShowing = false;
+                Device.Dialogs.Remove(this);
+                DismissEvent?.Invoke(this, EventArgs.Empty);
+                Dismissed?.Invoke();
+            });
+        }
+
+        public void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
+
+        /// <summary>A tap on one of the dialog's buttons: its handler runs, then the dialog closes.</summary>
+        public void ClickButton(DialogButtonType which)
+        {
+            if (!Buttons.ContainsKey(which)) throw new InvalidOperationException($"the dialog has no {which} button");
+            handlers.TryGetValue(which, out var h);
+            h?.Invoke(this, new DialogClickEventArgs((int)which));
+            Dismiss();
+        }
+
+        /// <summary>A tap on list item <paramref name="which"/>.</summary>
+        public void ClickItem(int which)
+        {
+            itemsHandler?.Invoke(this, new DialogClickEventArgs(which));
+            Dismiss();
+        }
+    }
+
+    /// <summary>What AlertDialog.Builder collects, shared by Android.App's and AndroidX's builders.</summary>
+    internal sealed class AlertParams
+    {
+        public string Title, Message;
+        public View View;
+        public bool Cancelable = true;
+        public string[] Items;
+        public EventHandler<DialogClickEventArgs> ItemsHandler;
+        public readonly List<(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)> Buttons = new();
+        public EventHandler<DialogInterfaceDismissEventArgs> OnDismiss;
+
+        public void ApplyTo(Dialog d)
+        {
+            d.Title = Title;
+            d.Message = Message;
+            if (View != null) d.SetContentView(View);
+            d.SetCancelable(Cancelable);
+            d.Items = Items;
+            d.itemsHandler = ItemsHandler;
+            foreach (var b in Buttons)
+            {
+                d.Buttons[b.which] = b.text;
+                d.handlers[b.which] = b.handler;
+            }
+            if (OnDismiss != null) d.DismissEvent += (s, e) => OnDismiss(s, new DialogInterfaceDismissEventArgs(d));
+        }
+    }
+
+    public class DialogInterfaceDismissEventArgs : EventArgs
+    {
+        public DialogInterfaceDismissEventArgs(IDialogInterface dialog) { Dialog = dialog; }
+        public IDialogInterface Dialog { get; }
+    }
+
+    public class AlertDialog : Dialog
+    {
+        protected AlertDialog(Context context) : base(context) { }
+
+        public class Builder
+        {
+            readonly Context context;
+            readonly AlertParams p = new AlertParams();
+            public Builder(Context context) { this.context = context; }
+            public Builder(Context context, int themeResId) : this(context) { }
+            public Builder SetTitle(string title) { p.Title = title; return this; }
+            public Builder SetMessage(string message) { p.Message = message; return this; }
+            public Builder SetView(View view) { p.View = view; return this; }
+            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Neutral, text, handler)); return this; }
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemsHandler = handler; return this; }
+            public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
+            public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
+        }
+    }
+
+    // ---- notifications ----
+
+    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4 }
+
+    public class Notification
+    {
+        public string ChannelId { get; internal set; }
+        public string Title { get; internal set; }
+        public string Text { get; internal set; }
+        public int SmallIcon { get; internal set; }
+        public int ProgressMax { get; internal set; }
+        public int Progress { get; internal set; }
+        public bool AutoCancel { get; internal set; }
+        public PendingIntent ContentIntent { get; internal set; }
+        public Android.Net.Uri Sound { get; set; }
+    }
+
+    public class NotificationChannel
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
+        public string Id { get; }
+        public string Name { get; }
+        public NotificationImportance Importance { get; }
+        public string Description { get; set; }
+    }
+
+    /// <summary>Posted notifications are kept in Android.Host.Device.Notifications by id.</summary>
+    public class NotificationManager
+    {
+        internal readonly Dictionary<string, NotificationChannel> Channels = new Dictionary<string, NotificationChannel>();
+
+        public static NotificationManager FromContext(Context context) => (NotificationManager)context.GetSystemService(Context.NotificationService);
+        public void CreateNotificationChannel(NotificationChannel channel) { lock (Channels) Channels[channel.Id] = channel; }
+        public void Notify(int id, Notification notification) { lock (Device.Notifications) Device.Notifications[id] = notification; }
+        public void Cancel(int id) { lock (Device.Notifications) Device.Notifications.Remove(id); }
+    }
+
+    [Flags]
+    public enum PendingIntentFlags { UpdateCurrent = 0x8000000, Immutable = 0x4000000, OneShot = 0x40000000 }
+
+    public class PendingIntent
+    {
+        PendingIntent(Context context, Intent intent, bool broadcast) { Context = context; Intent = intent; IsBroadcast = broadcast; }
+        public Context Context { get; }
+        public Intent Intent { get; }
+        public bool IsBroadcast { get; }
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, true);
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, false);
+
+        /// <summary>Carries out the intent (a tap on the notification).</summary>
+        public void Send()
+        {
+            if (IsBroadcast) Context.SendBroadcast(Intent);
+            else Context.StartActivity(Intent);
+        }
+    }
+
+    // ---- manifest attributes ----
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public bool MainLauncher { get; set; }
+        public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public bool Exported { get; set; }
+        public string Theme { get; set; }
+        public string Icon { get; set; }
+        public string Name { get; set; }
+        public Android.Content.PM.LaunchMode LaunchMode { get; set; }
+        public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
+        public bool NoHistory { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public bool Exported { get; set; }
+        public bool Enabled { get; set; }
+        public string Name { get; set; }
+        public string Label { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string Theme { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public string[] Actions { get; }
+        public string[] Categories { get; set; }
+        public string DataScheme { get; set; }
+        public string DataMimeType { get; set; }
+        public int Priority { get; set; }
+    }
+}
+
+namespace Android.Content
+{
+    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+}
+
+namespace Android.Content.PM
+{
+    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
+
+    [Flags]
+    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, KeyboardHidden = 0x20, Keyboard = 0x10 }
+}
+
+namespace Android.OS
+{
+    public class Message { }
+}

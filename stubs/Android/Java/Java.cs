@@ -1,0 +1,167 @@
+// Stand-in for the Java.* classes of Mono.Android the waiter app calls (java.lang, java.io, java.net, java.util),
+// not Oracle's, Google's or Microsoft's code. Files and sockets are the machine's own.
+using System;
+using System.IO;
+
+namespace Java.Lang
+{
+    public class Object : IDisposable
+    {
+        public virtual void Dispose() { }
+    }
+
+    public class Throwable : System.Exception
+    {
+        public Throwable() { }
+        public Throwable(string message) : base(message) { }
+        public Throwable(string message, System.Exception inner) : base(message, inner) { }
+    }
+
+    public class Exception : Throwable
+    {
+        public Exception() { }
+        public Exception(string message) : base(message) { }
+    }
+
+    public class RuntimeException : Exception
+    {
+        public RuntimeException() { }
+        public RuntimeException(string message) : base(message) { }
+    }
+
+    public class IllegalArgumentException : RuntimeException
+    {
+        public IllegalArgumentException(string message) : base(message) { }
+    }
+
+    public class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException(string message) : base(message) { }
+    }
+
+    public class Thread : Object
+    {
+        public static IUncaughtExceptionHandler DefaultUncaughtExceptionHandler { get; set; }
+
+        public interface IUncaughtExceptionHandler
+        {
+            void UncaughtException(Thread t, Throwable e);
+        }
+    }
+}
+
+namespace Java.IO
+{
+    public class IOException : Java.Lang.Exception
+    {
+        public IOException(string message) : base(message) { }
+    }
+
+    public class File : Java.Lang.Object
+    {
+        readonly string path;
+
+        public File(string pathname) { path = pathname; }
+        public File(File parent, string child) { path = System.IO.Path.Combine(parent.path, child); }
+        public File(string parent, string child) { path = System.IO.Path.Combine(parent, child); }
+
+        public string Path => path;
+        public string AbsolutePath => System.IO.Path.GetFullPath(path);
+        public string Name => System.IO.Path.GetFileName(path);
+        public string Parent => System.IO.Path.GetDirectoryName(path);
+        public bool Exists() => System.IO.File.Exists(path) || Directory.Exists(path);
+        public bool IsDirectory => Directory.Exists(path);
+        public long Length() => System.IO.File.Exists(path) ? new FileInfo(path).Length : 0;
+        public bool Mkdirs() { if (Directory.Exists(path)) return false; Directory.CreateDirectory(path); return true; }
+
+        public bool Delete()
+        {
+            if (System.IO.File.Exists(path)) { System.IO.File.Delete(path); return true; }
+            if (Directory.Exists(path) && Directory.GetFileSystemEntries(path).Length == 0) { Directory.Delete(path); return true; }
+            return false;
+        }
+
+        public File[] ListFiles() => Directory.Exists(path) ? Array.ConvertAll(Directory.GetFileSystemEntries(path), p => new File(p)) : null;
+
+        public override string ToString() => path;
+    }
+
+    public class FileOutputStream : Java.Lang.Object
+    {
+        readonly FileStream stream;
+        public FileOutputStream(string name) { stream = new FileStream(name, FileMode.Create, FileAccess.Write); }
+        public FileOutputStream(File file) : this(file.Path) { }
+        public void Write(byte[] b) => stream.Write(b, 0, b.Length);
+        public void Write(byte[] b, int off, int len) => stream.Write(b, off, len);
+        public void Flush() => stream.Flush();
+        public void Close() => stream.Dispose();
+        public override void Dispose() => stream.Dispose();
+    }
+}
+
+namespace Java.Net
+{
+    public class SocketAddress : Java.Lang.Object { }
+
+    public class InetSocketAddress : SocketAddress
+    {
+        public InetSocketAddress(string hostname, int port) { HostName = hostname; Port = port; }
+        public string HostName { get; }
+        public int Port { get; }
+    }
+
+    public class SocketException : Java.IO.IOException
+    {
+        public SocketException(string message) : base(message) { }
+    }
+
+    public class SocketTimeoutException : Java.IO.IOException
+    {
+        public SocketTimeoutException(string message) : base(message) { }
+    }
+
+    public class ConnectException : SocketException
+    {
+        public ConnectException(string message) : base(message) { }
+    }
+
+    /// <summary>A TCP client socket on the machine's network.</summary>
+    public class Socket : Java.Lang.Object
+    {
+        readonly System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient();
+
+        public bool IsConnected => client.Connected;
+
+        public void Connect(SocketAddress endpoint, int timeout)
+        {
+            var ep = (InetSocketAddress)endpoint;
+            System.Threading.Tasks.Task t;
+            try { t = client.ConnectAsync(ep.HostName, ep.Port); }
+            catch (System.Exception e) { throw new ConnectException(e.Message); }
+            bool done;
+            try { done = t.Wait(timeout <= 0 ? System.Threading.Timeout.Infinite : timeout); }
+            catch (AggregateException e) { throw new ConnectException(e.InnerException?.Message ?? e.Message); }
+            if (!done) { client.Dispose(); throw new SocketTimeoutException("connect timed out"); }
+        }
+
+        public void Close() => client.Dispose();
+        public override void Dispose() => client.Dispose();
+    }
+}
+
+namespace Java.Util
+{
+    public class UUID : Java.Lang.Object
+    {
+        readonly Guid value;
+        UUID(Guid g) { value = g; }
+        public static UUID RandomUUID() => new UUID(Guid.NewGuid());
+        public override string ToString() => value.ToString("D");
+    }
+}
+
+namespace Java.Util.Jar
+{
+    /// <summary>Only named in a `using static` of the app.</summary>
+    public class Attributes : Java.Lang.Object { }
+}

@@ -1,0 +1,135 @@
+// Stand-in for the third-party libraries the waiter app uses on Android: Google Material components,
+// Xamarin.Essentials, ZXing.Net.Mobile's scanner and Firebase Crashlytics. Not the vendors' code.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.Content.Res;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+
+namespace Google.Android.Material.FloatingActionButton
+{
+    public class FloatingActionButton : ImageButton
+    {
+        public FloatingActionButton(Context context) : base(context) { }
+        public ColorStateList BackgroundTintList { get; set; }
+        public void Show() => Visibility = ViewStates.Visible;
+        public void Hide() => Visibility = ViewStates.Gone;
+    }
+}
+
+namespace Google.Android.Material.Navigation
+{
+    public class NavigationView : FrameLayout
+    {
+        public NavigationView(Context context) : base(context) { }
+    }
+}
+
+namespace Google.Android.Material.Snackbar
+{
+    /// <summary>A shown snackbar goes to Android.Host.Device.Toasts like a toast.</summary>
+    public class Snackbar
+    {
+        public const int LengthIndefinite = -2;
+        public const int LengthShort = -1;
+        public const int LengthLong = 0;
+
+        Snackbar(View view, string text, int duration) { View = view; Text = text; Duration = duration; }
+        public View View { get; }
+        public string Text { get; }
+        public int Duration { get; }
+        public string ActionText { get; private set; }
+
+        public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text, duration);
+        public Snackbar SetAction(string text, View.IOnClickListener listener) { ActionText = text; return this; }
+        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; return this; }
+        public void Show() { lock (Device.Toasts) Device.Toasts.Add(Text); }
+        public void Dismiss() { }
+    }
+}
+
+namespace Xamarin.Essentials
+{
+    public enum NetworkAccess { Unknown = 0, None = 1, Local = 2, ConstrainedInternet = 3, Internet = 4 }
+
+    public enum ConnectionProfile { Unknown = 0, Bluetooth = 1, Cellular = 2, Ethernet = 3, WiFi = 4 }
+
+    public class ConnectivityChangedEventArgs : EventArgs
+    {
+        public ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> profiles) { NetworkAccess = access; ConnectionProfiles = profiles; }
+        public NetworkAccess NetworkAccess { get; }
+        public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
+    }
+
+    /// <summary>The device is on Wi-Fi with internet access.</summary>
+    public static class Connectivity
+    {
+        public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
+        public static IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+    }
+
+    public static class MainThread
+    {
+        public static bool IsMainThread => global::Android.OS.Looper.MyLooper() == global::Android.OS.Looper.MainLooper;
+
+        public static void BeginInvokeOnMainThread(Action action)
+        {
+            if (IsMainThread) action();
+            else new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(action);
+        }
+    }
+
+    public static class Platform
+    {
+        public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle) { }
+    }
+}
+
+namespace ZXing.Mobile
+{
+    public class MobileBarcodeScanningOptions
+    {
+        public List<ZXing.BarcodeFormat> PossibleFormats { get; set; } = new List<ZXing.BarcodeFormat>();
+        public bool AutoRotate { get; set; }
+        public bool TryHarder { get; set; }
+        public bool UseFrontCameraIfAvailable { get; set; }
+    }
+
+    /// <summary>The camera scanner: Scan waits until the device reads a code (Device.Scan) or the user closes it.</summary>
+    public class MobileBarcodeScanner
+    {
+        public static void Initialize(global::Android.App.Application application) { }
+
+        public string TopText { get; set; }
+        public string BottomText { get; set; }
+
+        public Task<ZXing.Result> Scan() => Scan(new MobileBarcodeScanningOptions());
+
+        public Task<ZXing.Result> Scan(MobileBarcodeScanningOptions options)
+        {
+            var tcs = new TaskCompletionSource<ZXing.Result>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Device.PendingScan?.TrySetResult(null);
+            Device.PendingScan = tcs;
+            return tcs.Task;
+        }
+
+        public void Cancel() => Device.Scan(null);
+    }
+}
+
+namespace Firebase.Crashlytics
+{
+    /// <summary>Crash reporting is not sent anywhere; nothing is recorded.</summary>
+    public class FirebaseCrashlytics
+    {
+        public static FirebaseCrashlytics Instance { get; } = new FirebaseCrashlytics();
+        public void Log(string message) { }
+        public void SetUserId(string identifier) { }
+        public void SetCustomKey(string key, string value) { }
+        public void RecordException(Exception throwable) { }
+    }
+}

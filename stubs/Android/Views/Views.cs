@@ -1,0 +1,435 @@
+// Stand-in for the Android SDK's Android.Views namespace (Mono.Android), not Google's or Microsoft's code.
+// A view keeps its state (id, visibility, enabled, background, tag, the XML attributes it was built from) and raises
+// its events when the device does: PerformClick / PerformLongClick / DispatchKey / DispatchTouch are the taps and
+// keys a console hands it. ViewGroup holds the children; FindViewById searches the view and its descendants.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Host;
+using Android.OS;
+
+namespace Android.Views
+{
+    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+
+    public class View
+    {
+        public const int NoId = -1;
+
+        public View(Context context) { Context = context; }
+
+        public Context Context { get; }
+        public int Id { get; set; } = NoId;
+        public IViewParent Parent => parent;
+        internal ViewGroup parent;
+
+        /// <summary>The XML element this view was inflated from (e.g. "TextView"), or null when created in code.</summary>
+        public string XmlName { get; internal set; }
+        /// <summary>The attributes of that element by local name (e.g. "text", "layout_width").</summary>
+        public readonly Dictionary<string, string> Attributes = new Dictionary<string, string>();
+
+        /// <summary>The id's name from the app's Resource.Id, or null.</summary>
+        public string IdName => Id == NoId ? null : ResourceMap.Name("id", Id);
+
+        public ViewStates Visibility { get; set; } = ViewStates.Visible;
+        public virtual bool Enabled { get; set; } = true;
+        public bool Focusable { get; set; } = true;
+        public bool Clickable { get; set; } = true;
+        public bool Selected { get; set; }
+        public bool Activated { get; set; }
+        public float Alpha { get; set; } = 1f;
+        public object Tag { get; set; }
+        public Drawable Background { get; set; }
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+        public float Rotation { get; set; }
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Right { get; set; }
+        public int Bottom { get; set; }
+        public int Width => Right - Left;
+        public int Height => Bottom - Top;
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        public IBinder WindowToken { get; } = new Binder();
+        public bool IsFocused { get; private set; }
+        public Android.Views.Animations.Animation Animation { get; private set; }
+
+        public event EventHandler Click;
+        public event EventHandler<LongClickEventArgs> LongClick;
+        public event EventHandler<TouchEventArgs> Touch;
+        public event EventHandler<KeyEventArgs> KeyPress;
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        internal bool HasClickHandler => Click != null;
+
+        public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
+        public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new ResourceDrawable(resid);
+        public void SetBackgroundDrawable(Drawable d) => Background = d;
+        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
+        public void SetOnClickListener(IOnClickListener l) => listener = l;
+        IOnClickListener listener;
+
+        public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
+        public bool PostDelayed(Action action, long delayMillis) { Looper.MainLooper.PostDelayed(action, delayMillis); return true; }
+        public void StartAnimation(Android.Views.Animations.Animation animation) => Animation = animation;
+        public void ClearAnimation() => Animation = null;
+        public void Invalidate() { }
+        public void RequestLayout() { }
+        public bool RequestFocus() { SetFocus(true); return true; }
+        public bool RequestFocusFromTouch() => RequestFocus();
+        public void ClearFocus() => SetFocus(false);
+
+        void SetFocus(bool focused)
+        {
+            if (IsFocused == focused) return;
+            IsFocused = focused;
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
+        }
+
+        public T FindViewById<T>(int id) where T : View
+        {
+            View v = FindView(id);
+            if (v == null) return null;
+            return v as T ?? throw new InvalidCastException(
+                $"view {v.IdName ?? id.ToString()} is a {v.GetType().Name} ({v.XmlName}), not a {typeof(T).Name}");
+        }
+
+        internal virtual View FindView(int id) => Id == id ? this : null;
+
+        /// <summary>The root of the tree this view is in.</summary>
+        public View RootView { get { View v = this; while (v.parent != null) v = v.parent; return v; } }
+
+        // ---- what the device does ----
+
+        /// <summary>A tap: the click listener and Click handlers run (nothing when disabled).</summary>
+        public virtual bool PerformClick()
+        {
+            if (!Enabled) return false;
+            listener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return Click != null || listener != null;
+        }
+
+        public bool CallOnClick()
+        {
+            listener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return Click != null || listener != null;
+        }
+
+        /// <summary>A long press: the LongClick handlers run.</summary>
+        public bool PerformLongClick()
+        {
+            if (!Enabled || LongClick == null) return false;
+            var args = new LongClickEventArgs(true);
+            LongClick(this, args);
+            return args.Handled;
+        }
+
+        public bool DispatchTouch(MotionEvent e)
+        {
+            if (Touch == null) return false;
+            var args = new TouchEventArgs(true, e);
+            Touch(this, args);
+            return args.Handled;
+        }
+
+        public bool DispatchKey(Keycode keyCode, KeyEvent e)
+        {
+            if (KeyPress == null) return false;
+            var args = new KeyEventArgs(true, keyCode, e);
+            KeyPress(this, args);
+            return args.Handled;
+        }
+
+        /// <summary>Draws the view on a canvas (custom views override OnDraw).</summary>
+        public void Draw(Canvas canvas) => OnDraw(canvas);
+
+        protected virtual void OnDraw(Canvas canvas) { }
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) { Handled = handled; }
+            public bool Handled { get; set; }
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; }
+        }
+
+        public class KeyEventArgs : EventArgs
+        {
+            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
+            public bool Handled { get; set; }
+            public Keycode KeyCode { get; }
+            public KeyEvent Event { get; }
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+            public bool HasFocus { get; }
+        }
+    }
+
+    public interface IViewParent { }
+
+    public class ViewGroup : View, IViewParent
+    {
+        readonly List<View> children = new List<View>();
+
+        public ViewGroup(Context context) : base(context) { }
+
+        public int ChildCount => children.Count;
+        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+        public IReadOnlyList<View> Children => children;
+
+        public void AddView(View child) => AddView(child, -1);
+
+        public void AddView(View child, int index)
+        {
+            if (child.parent != null)
+                throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+            child.parent = this;
+            if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
+        }
+
+        public void AddView(View child, LayoutParams lp)
+        {
+            child.LayoutParameters = lp;
+            AddView(child);
+        }
+
+        public void AddView(View child, int width, int height) => AddView(child, new LayoutParams(width, height));
+
+        public void RemoveView(View child)
+        {
+            if (children.Remove(child)) child.parent = null;
+        }
+
+        public void RemoveAllViews()
+        {
+            foreach (View c in children) c.parent = null;
+            children.Clear();
+        }
+
+        public void RemoveAllViewsInLayout() => RemoveAllViews();
+
+        internal override View FindView(int id)
+        {
+            if (Id == id) return this;
+            foreach (View c in children)
+            {
+                View f = c.FindView(id);
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        public class LayoutParams
+        {
+            public const int MatchParent = -1;
+            public const int FillParent = -1;
+            public const int WrapContent = -2;
+            public LayoutParams(int width, int height) { Width = width; Height = height; }
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+
+        public class MarginLayoutParams : LayoutParams
+        {
+            public MarginLayoutParams(int width, int height) : base(width, height) { }
+            public int LeftMargin { get; set; }
+            public int TopMargin { get; set; }
+            public int RightMargin { get; set; }
+            public int BottomMargin { get; set; }
+            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
+        }
+    }
+
+    public class LayoutInflater
+    {
+        LayoutInflater(Context context) { Context = context; }
+        public Context Context { get; }
+        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+
+        /// <summary>Builds the view tree of layout <paramref name="resource"/> from the app's layout XML.</summary>
+        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot) => LayoutLoader.Inflate(Context, resource, root, attachToRoot);
+    }
+
+    /// <summary>A window: a dialog's or an activity's; its DecorView holds the content.</summary>
+    public class Window
+    {
+        internal Window(Context context) { DecorView = new Android.Widget.FrameLayout(context); }
+        public Android.Widget.FrameLayout DecorView { get; }
+        public int Width { get; private set; } = ViewGroup.LayoutParams.WrapContent;
+        public int Height { get; private set; } = ViewGroup.LayoutParams.WrapContent;
+        public void SetLayout(int width, int height) { Width = width; Height = height; }
+        public void SetSoftInputMode(SoftInput mode) { }
+        public void AddFlags(WindowManagerFlags flags) { }
+        public void ClearFlags(WindowManagerFlags flags) { }
+        public void SetGravity(GravityFlags gravity) { }
+        public void SetBackgroundDrawable(Drawable drawable) { }
+        public void SetStatusBarColor(Color color) { }
+    }
+
+    [Flags]
+    public enum SoftInput { StateHidden = 2, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, StateAlwaysHidden = 3 }
+
+    [Flags]
+    public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, DrawsSystemBarBackgrounds = unchecked((int)0x80000000), TranslucentStatus = 0x4000000 }
+
+    [Flags]
+    public enum GravityFlags
+    {
+        NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, CenterVertical = 16, CenterHorizontal = 1, Center = 17,
+        Start = 8388611, End = 8388613,
+    }
+
+    public enum TextAlignment { Inherit = 0, Gravity = 1, TextStart = 2, TextEnd = 3, Center = 4, ViewStart = 5, ViewEnd = 6 }
+
+    public enum Keycode
+    {
+        Unknown = 0, Back = 4, Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14,
+        Num8 = 15, Num9 = 16, Enter = 66, Del = 67, NumpadEnter = 160,
+    }
+
+    public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
+
+    public class KeyEvent
+    {
+        public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
+        public KeyEventActions Action { get; }
+        public Keycode KeyCode { get; }
+    }
+
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+
+    public class MotionEvent
+    {
+        readonly float x, y;
+        public MotionEvent(MotionEventActions action, float x, float y) { Action = action; this.x = x; this.y = y; }
+        public MotionEventActions Action { get; }
+        public float GetX() => x;
+        public float GetY() => y;
+        public float RawX => x;
+        public float RawY => y;
+    }
+
+    // ---- menus ----
+
+    public interface IMenu
+    {
+        IMenuItem FindItem(int id);
+        IMenuItem GetItem(int index);
+        int Size();
+        IMenuItem Add(int groupId, int itemId, int order, string title);
+        void Clear();
+    }
+
+    public interface IMenuItem
+    {
+        int ItemId { get; }
+        string TitleFormatted { get; }
+        bool IsVisible { get; }
+        bool IsEnabled { get; }
+        IMenuItem SetVisible(bool visible);
+        IMenuItem SetEnabled(bool enabled);
+        IMenuItem SetIcon(int iconRes);
+        IMenuItem SetTitle(string title);
+    }
+
+    /// <summary>An options menu: its items in XML order.</summary>
+    public class Menu : IMenu
+    {
+        internal Menu(Context context) { Context = context; }
+        public Context Context { get; }
+        public readonly List<MenuItem> Items = new List<MenuItem>();
+        public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
+        public IMenuItem GetItem(int index) => Items[index];
+        public int Size() => Items.Count;
+        public IMenuItem Add(int groupId, int itemId, int order, string title) { var i = new MenuItem(this, itemId, title); Items.Add(i); return i; }
+        public void Clear() => Items.Clear();
+    }
+
+    public class MenuItem : IMenuItem
+    {
+        internal MenuItem(Menu menu, int id, string title) { Menu = menu; ItemId = id; Title = title; }
+        public Menu Menu { get; }
+        public int ItemId { get; }
+        public string Title { get; private set; }
+        public string TitleFormatted => Title;
+        public string IdName => ResourceMap.Name("id", ItemId);
+        public bool IsVisible { get; private set; } = true;
+        public bool IsEnabled { get; private set; } = true;
+        public int IconRes { get; private set; }
+        public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
+        public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
+        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
+        public IMenuItem SetTitle(string title) { Title = title; return this; }
+    }
+
+    public class MenuInflater
+    {
+        readonly Context context;
+        public MenuInflater(Context context) { this.context = context; }
+
+        /// <summary>Adds the items of the app's menu XML <paramref name="menuRes"/> to <paramref name="menu"/>.</summary>
+        public void Inflate(int menuRes, IMenu menu) => LayoutLoader.InflateMenu(context, menuRes, menu);
+    }
+}
+
+namespace Android.Views.Animations
+{
+    public class Animation
+    {
+        public long Duration { get; set; }
+        public int RepeatCount { get; set; }
+        public RepeatMode RepeatMode { get; set; }
+        public bool FillAfter { get; set; }
+    }
+
+    public enum RepeatMode { Restart = 1, Reverse = 2 }
+
+    public class AlphaAnimation : Animation
+    {
+        public AlphaAnimation(float fromAlpha, float toAlpha) { FromAlpha = fromAlpha; ToAlpha = toAlpha; }
+        public float FromAlpha { get; }
+        public float ToAlpha { get; }
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    [Flags]
+    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+
+    [Flags]
+    public enum ShowFlags { Implicit = 1, Forced = 2 }
+
+    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
+
+    /// <summary>The soft keyboard: the stand-in only remembers whether it is shown.</summary>
+    public class InputMethodManager
+    {
+        public bool IsKeyboardShown { get; private set; }
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) { bool was = IsKeyboardShown; IsKeyboardShown = false; return was; }
+        public bool ShowSoftInput(View view, ShowFlags flags) { IsKeyboardShown = true; return true; }
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => IsKeyboardShown = !IsKeyboardShown;
+    }
+}

@@ -1,0 +1,265 @@
+// Stand-in for the Android SDK's Android.Widget namespace (Mono.Android), not Google's or Microsoft's code.
+// Thin views over Android.Views.View: they keep their text, checked state, image and the like; setting the text
+// raises TextChanged as a TextWatcher sees it on a device; a tap on a check box toggles it before Click runs.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Host;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using Android.Views.InputMethods;
+
+namespace Android.Widget
+{
+    public class TextView : View
+    {
+        string text = "";
+
+        public TextView(Context context) : base(context) { }
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        public string Text
+        {
+            get => text;
+            set
+            {
+                string old = text;
+                text = value ?? "";
+                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, old.Length, text.Length));
+                AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(text));
+            }
+        }
+
+        internal void SetTextQuiet(string value) => text = value ?? "";
+
+        public string Hint { get; set; }
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+        public float TextSize { get; set; } = 14f;
+        public GravityFlags Gravity { get; set; }
+        public new TextAlignment TextAlignment { get; set; }
+        public InputTypes InputType { get; set; }
+        public ImeAction ImeOptions { get; set; }
+        public int MaxLines { get; set; }
+        public int TextWidth { get; private set; }
+        public int TextHeight { get; private set; }
+        public Typeface Typeface { get; set; }
+
+        public void SetText(string value, BufferType type) => Text = value;
+        public void SetText(int resId) => Text = Context.GetString(resId);
+        public void Append(string value) => Text = text + value;
+        public void SetTextColor(Color color) => CurrentTextColor = color;
+        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+        public void SetWidth(int pixels) => TextWidth = pixels;
+        public void SetHeight(int pixels) => TextHeight = pixels;
+        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
+        public void SetMaxLines(int maxLines) => MaxLines = maxLines;
+
+        /// <summary>The keyboard's action key (Done, Go, ...): the EditorAction handlers run.</summary>
+        public bool PerformEditorAction(ImeAction action)
+        {
+            if (EditorAction == null) return false;
+            var args = new EditorActionEventArgs(true, action, null);
+            EditorAction(this, args);
+            return args.Handled;
+        }
+
+        public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e) { Handled = handled; ActionId = actionId; Event = e; }
+            public bool Handled { get; set; }
+            public ImeAction ActionId { get; }
+            public KeyEvent Event { get; }
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+        public int SelectionStart { get; private set; }
+        public void SetSelection(int index) => SelectionStart = index;
+        public void SelectAll() => SelectionStart = 0;
+    }
+
+    public class AutoCompleteTextView : EditText
+    {
+        public AutoCompleteTextView(Context context) : base(context) { }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { }
+    }
+
+    public class CompoundButton : Button
+    {
+        bool isChecked;
+        public CompoundButton(Context context) : base(context) { }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value) return;
+                isChecked = value;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+            }
+        }
+
+        internal void SetCheckedQuiet(bool value) => isChecked = value;
+
+        public void Toggle() => Checked = !Checked;
+
+        public override bool PerformClick()
+        {
+            if (!Enabled) return false;
+            Toggle();
+            return base.PerformClick();
+        }
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+            public bool IsChecked { get; }
+        }
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context) { }
+    }
+
+    public class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : base(context) { }
+    }
+
+    public class Switch : CompoundButton
+    {
+        public Switch(Context context) : base(context) { }
+    }
+
+    public class ImageView : View
+    {
+        public ImageView(Context context) : base(context) { }
+        public Drawable Drawable { get; private set; }
+        public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
+        public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Context?.Resources, bm);
+        public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
+        public void SetScaleType(ScaleType scaleType) { }
+
+        public enum ScaleType { FitCenter, CenterCrop, CenterInside, FitXy }
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context) { }
+    }
+
+    public class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context) { }
+        public int Max { get; set; } = 100;
+        public int Progress { get; set; }
+        public bool Indeterminate { get; set; }
+    }
+
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context) { }
+    }
+
+    public enum Orientation { Horizontal = 0, Vertical = 1 }
+
+    public class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : base(context) { }
+        public Orientation Orientation { get; set; }
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
+            public float Weight { get; set; }
+        }
+    }
+
+    public class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Context context) : base(context) { }
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+        }
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context) { }
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context) { }
+    }
+
+    public enum ToastLength { Short = 0, Long = 1 }
+
+    /// <summary>A shown toast goes to Android.Host.Device.Toasts.</summary>
+    public class Toast
+    {
+        Toast(string text, ToastLength duration) { Text = text; Duration = duration; }
+        public string Text { get; }
+        public ToastLength Duration { get; }
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
+        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId), duration);
+        public void Show() { lock (Device.Toasts) Device.Toasts.Add(Text); }
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4,
+        NumberFlagSigned = 0x1000, NumberFlagDecimal = 0x2000, TextVariationPassword = 0x80, NumberVariationPassword = 0x10,
+        TextFlagCapCharacters = 0x1000, TextFlagMultiLine = 0x20000,
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
+        public IEnumerable<char> Text { get; }
+        public int Start { get; }
+        public int BeforeCount { get; }
+        public int AfterCount { get; }
+    }
+
+    public class AfterTextChangedEventArgs : EventArgs
+    {
+        public AfterTextChangedEventArgs(string editable) { Editable = editable; }
+        public string Editable { get; }
+    }
+}
+
+namespace Android.Text.Format
+{
+    public static class Formatter
+    {
+        /// <summary>An IPv4 address held as an int in network order (lowest byte first) as dotted text.</summary>
+        public static string FormatIpAddress(int ipv4Address)
+            => $"{ipv4Address & 0xff}.{(ipv4Address >> 8) & 0xff}.{(ipv4Address >> 16) & 0xff}.{(ipv4Address >> 24) & 0xff}";
+    }
+}

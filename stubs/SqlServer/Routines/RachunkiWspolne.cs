@@ -1,0 +1,131 @@
+// SQL Server stand-in (not Microsoft's product): what the ZALTAREN bill (DSR) and bill-line (DSL) routines share:
+// reading rows, the station and its price level, rights, whether a bill is closed, prices after a discount,
+// and bringing a bill's totals up to date after its lines change.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace SqlServerStandIn
+{
+    static class RachunkiWspolne
+    {
+        public const int BrakDanych = -1, RachunekZamkniety = -2, PozycjaWystornowana = -3, BledneDane = -4, BrakCeny = -5, BrakUprawnien = -6, BrakZmiany = -7;
+
+        /// <summary>Ends a procedure with an error code and the text PRINTed for the caller (InfoMessage).</summary>
+        public static int Blad(RoutineContext ctx, int kod, string tekst)
+        {
+            ctx.Print(tekst);
+            return kod;
+        }
+
+        public static List<Dictionary<string, object>> Rekordy(RoutineContext ctx, string sql, params object[] args)
+        {
+            var rs = ctx.Query(sql, args);
+            var lista = new List<Dictionary<string, object>>();
+            foreach (var r in rs.Rows)
+            {
+                var d = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                for (int i = 0; i < rs.Columns.Count; i++) d[rs.Columns[i].Name] = r[i];
+                lista.Add(d);
+            }
+            return lista;
+        }
+
+        public static Dictionary<string, object> Rekord(RoutineContext ctx, string sql, params object[] args) => Rekordy(ctx, sql, args).FirstOrDefault();
+
+        public static long Lon(object v) => v == null ? 0 : Convert.ToInt64(v, CultureInfo.InvariantCulture);
+        public static int Int(object v) => v == null ? 0 : Convert.ToInt32(v, CultureInfo.InvariantCulture);
+        public static decimal Dec(object v) => v == null ? 0m : Convert.ToDecimal(v, CultureInfo.InvariantCulture);
+
+        /// <summary>An operator passed as text (the line procedures get 'opr').</summary>
+        public static int Operator(string opr) => int.TryParse(opr?.Trim(), out int o) ? o : 0;
+
+        /// <summary>Decimal as the callers write it: '.' from SqlKonw, ',' from an Android device in Polish.</summary>
+        public static decimal Liczba(string s) =>
+            decimal.TryParse(s?.Trim().Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
+
+        const string StanowiskoSql = "SELECT STA_ID, STA_Nr, STA_SSPID, STA_CENID, SSP_SSGID, SSP_CENID FROM STA_Stanowiska LEFT JOIN SSP_StanowiskaSprzedazy ON SSP_ID = STA_SSPID ";
+        public static Dictionary<string, object> StanowiskoPoId(RoutineContext ctx, int staId) => Rekord(ctx, StanowiskoSql + "WHERE STA_ID = $1", staId);
+        public static Dictionary<string, object> StanowiskoPoNr(RoutineContext ctx, int staNr) => Rekord(ctx, StanowiskoSql + "WHERE STA_Nr = $1", staNr);
+
+        /// <summary>The station's price level: its own, else the sales point's for the day (CXS), else the sales point's.</summary>
+        public static int PoziomCenowy(RoutineContext ctx, Dictionary<string, object> sta)
+        {
+            if (Int(sta["STA_CENID"]) > 0) return Int(sta["STA_CENID"]);
+            int cxs = ctx.Scalar<int>("SELECT CXS_CENID FROM CXS_CenXSsp WHERE CXS_SSPID = $1 AND CXS_DataOd <= $2 AND (CXS_DataDo IS NULL OR CXS_DataDo >= $2) ORDER BY CXS_DataOd DESC LIMIT 1",
+                0, sta["STA_SSPID"], ctx.Now);
+            return cxs > 0 ? cxs : Int(sta["SSP_CENID"]);
+        }
+
+        public static int PoziomUprawnienia(RoutineContext ctx, int oprId, int nr) =>
+            ctx.Scalar<int>("SELECT MAX(OPU_Moc) FROM OPU_OperatorzyUprawnienia WHERE OPU_OPRID = $1 AND OPU_UPRNr = $2", 0, oprId, nr);
+
+        public static Dictionary<string, object> Rachunek(RoutineContext ctx, long dsrId) =>
+            Rekord(ctx, "SELECT * FROM DSR_DokumentySprzedazyRachunki WHERE DSR_ID = $1", dsrId);
+
+        /// <summary>Closed, voided as a whole, or merged into another bill: nothing on it may change any more.</summary>
+        public static bool CzyZamkniety(Dictionary<string, object> dsr) =>
+            dsr["DSR_DataZamkniecia"] != null || dsr["DSR_DataAnulowania"] != null || dsr["DSR_DSRIDPolaczony"] != null;
+
+        /// <summary>The bill of a line, or an error code (PRINTed) when the line or its bill can't be changed.</summary>
+        public static int SprawdzLinijke(RoutineContext ctx, long dslId, out Dictionary<string, object> dsl)
+        {
+            dsl = Rekord(ctx, "SELECT * FROM DSL_DokumentySprzedazyLinijki WHERE DSL_ID = $1", dslId);
+            if (dsl == null) return Blad(ctx, BrakDanych, "Nie znaleziono pozycji rachunku " + dslId);
+            var dsr = Rachunek(ctx, Lon(dsl["DSL_DSRID"]));
+            if (dsr == null) return Blad(ctx, BrakDanych, "Nie znaleziono rachunku pozycji " + dslId);
+            if (CzyZamkniety(dsr)) return Blad(ctx, RachunekZamkniety, "Rachunek nr " + dsr["DSR_NrRachunku"] + " jest zamknięty");
+            if (dsl["DSL_DataStorna"] != null) return Blad(ctx, PozycjaWystornowana, "Pozycja jest wystornowana");
+            return 1;
+        }
+
+        /// <summary>A bill that may still change, or an error code (PRINTed).</summary>
+        public static int SprawdzRachunek(RoutineContext ctx, long dsrId, out Dictionary<string, object> dsr)
+        {
+            dsr = Rachunek(ctx, dsrId);
+            if (dsr == null) return Blad(ctx, BrakDanych, "Nie znaleziono rachunku " + dsrId);
+            if (CzyZamkniety(dsr)) return Blad(ctx, RachunekZamkniety, "Rachunek nr " + dsr["DSR_NrRachunku"] + " jest zamknięty");
+            return 1;
+        }
+
+        /// <summary>Sale price from the nominal one after a discount form: 1 percent, 2 amount; others leave it.</summary>
+        public static decimal CenaPoRabacie(RoutineContext ctx, decimal nominalna, int frbId)
+        {
+            if (frbId <= 0) return nominalna;
+            var frb = Rekord(ctx, "SELECT FRB_FRTID, FRB_ProcentRabatu, FRB_Kwota FROM FRB_FormyRabatowania WHERE FRB_ID = $1", frbId);
+            if (frb == null) return nominalna;
+            switch (Int(frb["FRB_FRTID"]))
+            {
+                case 1: return Math.Round(nominalna * (100m - Dec(frb["FRB_ProcentRabatu"])) / 100m, 2);
+                case 2: return Math.Max(0m, nominalna - Dec(frb["FRB_Kwota"]));
+                default: return nominalna;
+            }
+        }
+
+        /// <summary>Value of a line and of its components: quantity x sale price.</summary>
+        public static void WartoscLinijki(RoutineContext ctx, long dslId) =>
+            ctx.Execute("UPDATE DSL_DokumentySprzedazyLinijki SET DSL_Wartosc = ROUND(DSL_Ilosc * DSL_CenaSprzedazyBrutto, 2), DSL_CzyWyslane = 0 WHERE DSL_ID = $1 OR DSL_DSLIDPowiazana = $1", dslId);
+
+        /// <summary>After its lines changed: the bill's amounts, last service time and change stamp (ts).</summary>
+        public static void Przelicz(RoutineContext ctx, long dsrId) =>
+            ctx.Execute(@"UPDATE DSR_DokumentySprzedazyRachunki SET
+                DSR_KwotaRachunku = (SELECT IFNULL(SUM(DSL_Wartosc), 0) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL),
+                DSR_CenaNominalnaBrutto = (SELECT IFNULL(SUM(ROUND(DSL_Ilosc * DSL_CenaNominalnaBrutto, 2)), 0) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL),
+                DSR_DataOstatniejObslugi = $2,
+                DSR_Timestamp = (SELECT IFNULL(MAX(DSR_Timestamp), 0) + 1 FROM DSR_DokumentySprzedazyRachunki),
+                DSR_CzyWyslane = 0
+                WHERE DSR_ID = $1", dsrId, ctx.Now);
+
+        /// <summary>Inserts a row given as column -> value.</summary>
+        public static void Wstaw(RoutineContext ctx, string tabela, Dictionary<string, object> wiersz)
+        {
+            var kolumny = wiersz.Keys.ToList();
+            ctx.Execute($"INSERT INTO {tabela} ({string.Join(", ", kolumny)}) VALUES ({string.Join(", ", kolumny.Select((k, i) => "$" + (i + 1)))})",
+                kolumny.Select(k => wiersz[k]).ToArray());
+        }
+
+        public static long NastepnaPozycja(RoutineContext ctx, long dsrId) =>
+            ctx.Scalar<long>("SELECT IFNULL(MAX(DSL_NrPozycji), 0) + 1 FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = $1", 1, dsrId);
+    }
+}
