@@ -16,7 +16,8 @@ namespace Microsoft.Owin.Hosting
         {
             var startup = Activator.CreateInstance<TStartup>();
             var app = new AppBuilder();
-            typeof(TStartup).GetMethod("Configuration", new[] { typeof(IAppBuilder) }).Invoke(startup, new object[] { app });
+            var konfiguracja = (Action<IAppBuilder>)Delegate.CreateDelegate(typeof(Action<IAppBuilder>), startup, "Configuration");
+            konfiguracja(app);
             var host = new HostWebApi(url, app.Configuration);
             host.Start();
             return host;
@@ -103,8 +104,9 @@ namespace Microsoft.Owin.Hosting
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.Error.WriteLine("DBG " + ex);
                 try { rs.StatusCode = 500; } catch (Exception) { }
             }
             finally

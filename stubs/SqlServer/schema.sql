@@ -152,10 +152,11 @@ CREATE TABLE FPL_FormyPlatnosci (
 CREATE TABLE FXS_FplXSsp (                -- pay forms of a sales point (none listed: every one)
   FXS_ID INT PRIMARY KEY, FXS_FPLID INT, FXS_SSPID INT);
 CREATE TABLE FRT_FormyRabatowaniaTypy (
-  FRT_ID INT PRIMARY KEY, FRT_Nazwa NVARCHAR(50) COLLATE NOCASE);   -- 1 percent, 2 amount, 3 fixed value ('Wartość ustalona')
+  FRT_ID INT PRIMARY KEY, FRT_Nazwa NVARCHAR(50) COLLATE NOCASE);   -- 1 discount of a bill, 2 discount of a line (as the app filters them)
 CREATE TABLE FRB_FormyRabatowania (
   FRB_ID INT PRIMARY KEY, FRB_Nr INT, FRB_Skrot NVARCHAR(20) COLLATE NOCASE, FRB_Nazwa NVARCHAR(100) COLLATE NOCASE, FRB_FRTID INT,
-  FRB_ProcentRabatu DECIMAL(18,2), FRB_Kwota DECIMAL(18,2), FRB_Opis NVARCHAR(200) COLLATE NOCASE,
+  FRB_ProcentRabatu DECIMAL(18,2), FRB_Kwota DECIMAL(18,2),        -- a percent or an amount off (the one that is set)
+  FRB_Opis NVARCHAR(200) COLLATE NOCASE,
   FRB_CzyZastrzezony BIT NOT NULL DEFAULT 0, FRB_CzyNapiwek BIT NOT NULL DEFAULT 0,   -- a tip (surcharge) rather than a discount
   FRB_CzyDostepny BIT NOT NULL DEFAULT 1);
 CREATE TABLE RXS_FrbXSsp (
@@ -232,7 +233,7 @@ CREATE TABLE DSP_DokumentySprzedazyPlatnosci (
 CREATE TABLE DSL_DokumentySprzedazyLinijki (
   DSL_ID BIGINT PRIMARY KEY, DSL_DSRID BIGINT, DSL_NrPozycji INT, DSL_ARTID INT, DSL_Nazwa NVARCHAR(100) COLLATE NOCASE, DSL_CTLID INT,
   DSL_DLTID TINYINT NOT NULL DEFAULT 1,    -- line type
-  DSL_DLSID TINYINT NOT NULL DEFAULT 1,    -- line state: 1 new, 2 ..., >2 ordered (sent to the kitchen)
+  DSL_DLSID TINYINT NOT NULL DEFAULT 1,    -- line state: 1 new; above 2 ordered (sent to the kitchen)
   DSL_Ilosc DECIMAL(18,3), DSL_Zawartosc DECIMAL(18,3), DSL_Cena DECIMAL(18,2), DSL_CenaNominalnaBrutto DECIMAL(18,2),
   DSL_CenaSprzedazyBrutto DECIMAL(18,2),
   DSL_Wartosc DECIMAL(18,2),               -- value of the line (quantity x sale price after discount); VRAW sums it
@@ -272,7 +273,7 @@ CREATE TABLE ZAS_Zasoby (                 -- hotel rooms
   ZAS_ID INT PRIMARY KEY, ZAS_Nazwa NVARCHAR(50) COLLATE NOCASE);
 CREATE TABLE ROP_RestrykcjeLimitow (      -- 1 no limit, 2 warn over limit, 3 block over limit
   ROP_ID INT PRIMARY KEY, ROP_Nazwa NVARCHAR(100) COLLATE NOCASE, ROP_Restrykcja TINYINT);
-CREATE TABLE ROW_Limity (                 -- a guest's spending limit (board)
+CREATE TABLE ROW_Limity (                 -- a guest's spending limit per day (board); NULL amount: no limit
   ROW_ID INT PRIMARY KEY, ROW_Nazwa NVARCHAR(100) COLLATE NOCASE, ROW_KwotaLimitu DECIMAL(18,2), ROW_ROPID INT);
 CREATE TABLE RZN_Rezerwacje (
   RZN_ID BIGINT PRIMARY KEY, RZN_Nr NVARCHAR(30) COLLATE NOCASE, RZN_KONID INT, RZN_DataOd DATETIME, RZN_DataDo DATETIME,

@@ -5,10 +5,10 @@ INSERT INTO LGR_LokaleGrupy VALUES (1, 1, 'ZT', 'ZenvaTix');
 INSERT INTO LOK_Lokale VALUES (1, 1, 1, 'REST', 'Restauracja Pod Lipą');
 INSERT INTO SSG_StanowiskaSprzedazyGrupy VALUES (1, 1, 1, 'SALA', 'Sala główna');
 INSERT INTO SSP_StanowiskaSprzedazy VALUES (1, 1, 1, 'BAR', 'Bar', 1, 1);
-INSERT INTO STA_Stanowiska (STA_ID, STA_SSPID, STA_Nr, STA_Skrot, STA_Nazwa, STA_NumerSeryjnyTerminala, STA_CzyGlowne, STA_CzyMobilne, STA_CENID, STA_DataOstatniejAktywnosci) VALUES
-  (1, 1, 1, 'T1', 'Terminal 1', 'TERM-0001', 0, 1, NULL, NULL),
-  (2, 1, 2, 'T2', 'Terminal 2', 'TERM-0002', 0, 1, NULL, NULL),
-  (3, 1, 10, 'POS', 'Kasa główna', 'POS-0010', 1, 0, NULL, '2026-12-10 08:00:00.000');
+INSERT INTO STA_Stanowiska (STA_ID, STA_SSPID, STA_Nr, STA_Skrot, STA_Nazwa, STA_NumerSeryjnyTerminala, STA_CzyGlowne, STA_CzyMobilne, STA_CENID, STA_OPRIDZalogowany, STA_DataOstatniejAktywnosci) VALUES
+  (1, 1, 1, 'T1', 'Terminal 1', 'TERM-0001', 0, 1, NULL, NULL, NULL),
+  (2, 1, 2, 'T2', 'Terminal 2', 'TERM-0002', 0, 1, NULL, NULL, NULL),
+  (3, 1, 10, 'POS', 'Kasa główna', 'POS-0010', 1, 0, NULL, 1, '2026-12-10 08:00:00.000');
 
 INSERT INTO PAR_Parametry VALUES (1, NULL,
   1, 4, 6,
@@ -122,11 +122,11 @@ INSERT INTO DSN_DokumentySprzedazyZmiany VALUES (1, 1, 1, 3, 1, '2026-12-10 08:0
 INSERT INTO VAT_StawkiVAT VALUES (1, 1, 'A', 23), (2, 2, 'B', 8), (3, 3, 'C', 5);
 INSERT INTO KGR_KategorieGrupy VALUES (1, 'Kuchnia'), (2, 'Bar');
 INSERT INTO KAT_Kategorie (KAT_ID, KAT_Nr, KAT_Skrot, KAT_Nazwa, KAT_KGRID, KAT_KATIDNadrzednej, KAT_Kolor, KAT_CzyWymuszacOpisDoKuchni, KAT_CzyCechaK, KAT_CzyCechaP, KAT_CzyCechaR, KAT_KategoriaHotelowa) VALUES
-  (1, 1, 'DANIA', 'Dania główne', 1, NULL, -23296, 0, 0, 0, 0, 'GASTRO'),
-  (2, 2, 'ZUPY', 'Zupy', 1, NULL, -32944, 0, 0, 0, 0, 'GASTRO'),
-  (3, 3, 'NAPOJE', 'Napoje', 2, NULL, -16728876, 0, 0, 0, 0, 'NAPOJE'),
-  (4, 4, 'PIZZA', 'Pizza', 1, 1, -5317, 1, 0, 0, 0, 'GASTRO'),
-  (5, 5, 'DODATKI', 'Dodatki', 1, NULL, -6632142, 0, 0, 0, 0, 'GASTRO'),
+  (1, 1, 'DANIA', 'Dania główne', 1, NULL, -23296, 0, 0, 0, 0, 'GASTRO 11'),
+  (2, 2, 'ZUPY', 'Zupy', 1, NULL, -32944, 0, 0, 0, 0, 'GASTRO 11'),
+  (3, 3, 'NAPOJE', 'Napoje', 2, NULL, -16728876, 0, 0, 0, 0, 'NAPOJE 12'),
+  (4, 4, 'PIZZA', 'Pizza', 1, 1, -5317, 1, 0, 0, 0, 'GASTRO 11'),
+  (5, 5, 'DODATKI', 'Dodatki', 1, NULL, -6632142, 0, 0, 0, 0, 'GASTRO 11'),
   (6, 6, 'CECHA', 'Cechy kuchenne', 1, NULL, 0, 0, 1, 0, 0, NULL);
 INSERT INTO ART_Artykuly (ART_ID, ART_Nr, ART_Skrot, ART_Nazwa, ART_Opis, ART_ARRID, ART_VATID, ART_CenaKatalogowa, ART_CzyCenaOtwarta, ART_PrecyzjaSprzedazy, ART_Kolor, ART_PunktyPlus, ART_PunktyMinus, ART_CzySprzedazZastrzezona) VALUES
   (1, 101, 'SCHAB', 'Schabowy z ziemniakami', 'Kotlet schabowy, ziemniaki, kapusta', 1, 2, 32.00, 0, 0, -23296, 3, 0, 0),
@@ -182,21 +182,21 @@ INSERT INTO CEL_CennikiLinijki (CEL_ID, CEL_CENID, CEL_ARTID, CEL_GodzinaOd, CEL
   (19, 2, 6, 0, 1440, 1, 6.00, 4.88, 1, NULL),
   (20, 2, 9, 0, 1440, 1, 10.00, 8.13, 1, NULL);
 
--- Sets and modifier groups: the set "Zestaw dnia" (14) and the burger's (3) modifiers
-INSERT INTO ZEN_ZestawyNaglowki VALUES (1, 14, 'Zestaw dnia'), (2, 3, 'Burger - dodatki');
+-- Sets and modifier groups: the set "Zestaw dnia" (14) and the pizza's (10) extras
+INSERT INTO ZEN_ZestawyNaglowki VALUES (1, 14, 'Zestaw dnia'), (2, 10, 'Pizza - dodatki');
 INSERT INTO ZGM_ZestawyGrupyModyfikacji VALUES
   (1, 1, 'ZUPA', 'Wybór zupy', 1, 1, 1),
   (2, 1, 'NAPOJ', 'Wybór napoju', 1, 1, 2),
-  (3, 2, 'DOD', 'Dodatki do burgera', 0, 2, 1);
+  (3, 2, 'DOD', 'Dodatki do pizzy', 0, 2, 1);
 INSERT INTO ZEL_ZestawyLinijki VALUES
   (1, 1, NULL, 2, 1, 1, 0, 1, 0, 0, 0, 1),
   (2, 1, 1, 4, 1, 1, 0, 1, 0, 0, 0, 2),
   (3, 1, 1, 5, 1, 1, 2.00, 0, 1, 0, 0, 3),
   (4, 1, 2, 6, 1, 1, 0, 1, 0, 0, 0, 4),
   (5, 1, 2, 7, 1, 1, 0, 0, 0, 0, 0, 5),
-  (6, 2, 3, 11, 1, 1, 9.00, 0, 1, 0, 0, 1),
-  (7, 2, 3, 12, 1, 1, 7.00, 0, 1, 0, 0, 2),
-  (8, 2, 3, 13, 1, 1, 3.00, 0, 1, 0, 0, 3);
+  (6, 2, 3, 13, 1, 1, 3.00, 0, 1, 0, 0, 1),
+  (7, 2, 3, 16, 1, 1, 0, 0, 0, 0, 0, 2),
+  (8, 2, 3, 12, 1, 1, 7.00, 0, 1, 0, 0, 3);
 
 -- Images, screens, buttons
 INSERT INTO OBR_Obrazki VALUES (1, 'logo', X'89504E470D0A1A0A');
@@ -222,14 +222,16 @@ INSERT INTO FPL_FormyPlatnosci VALUES
   (2, 2, 'KARTA', 'Karta płatnicza', 2, NULL, NULL, 0, 1),
   (3, 3, 'HOTEL', 'Obciążenie pokoju', 3, 1, 3, 0, 1),
   (4, 4, 'OPASKA', 'Opaska SOFTCOM', 4, 2, NULL, 0, 1);
-INSERT INTO FRT_FormyRabatowaniaTypy VALUES (1, 'Procent'), (2, 'Kwota'), (3, 'Wartość ustalona');
+INSERT INTO FRT_FormyRabatowaniaTypy VALUES (1, 'Rabat na rachunek'), (2, 'Rabat na pozycję');
 INSERT INTO FRB_FormyRabatowania VALUES
-  (1, 1, 'R10', 'Rabat 10%', 1, 10, NULL, 'Rabat procentowy 10%', 0, 0, 1),
-  (2, 2, 'R20', 'Rabat 20%', 1, 20, NULL, 'Rabat kierownika', 1, 0, 1),
-  (3, 3, 'K5', 'Rabat 5 zł', 2, NULL, 5.00, 'Rabat kwotowy', 0, 0, 1),
-  (4, 4, 'WU', 'Wartość ustalona', 3, NULL, NULL, 'Cena ustalona ręcznie', 0, 0, 1),
-  (5, 5, 'N10', 'Napiwek 10%', 1, 10, NULL, 'Napiwek doliczany', 0, 1, 1);
-INSERT INTO RXS_FrbXSsp VALUES (1, 1, 1), (2, 2, 1), (3, 3, 1), (4, 5, 1);
+  (1, 1, 'P10', 'Rabat 10% na pozycję', 2, 10, NULL, 'Rabat procentowy na pozycję', 0, 0, 1),
+  (2, 2, 'P5ZL', 'Rabat 5 zł na pozycję', 2, NULL, 5.00, 'Rabat kwotowy na pozycję', 0, 0, 1),
+  (3, 3, 'P50', 'Rabat kierownika 50%', 2, 50, NULL, 'Rabat zastrzeżony', 1, 0, 1),
+  (4, 4, 'WU', 'Wartość ustalona', 1, NULL, NULL, 'Cena rachunku ustalona ręcznie', 0, 0, 1),
+  (5, 5, 'R10', 'Rabat 10% na rachunek', 1, 10, NULL, 'Rabat procentowy na rachunek', 0, 0, 1),
+  (6, 6, 'R20', 'Rabat 20% na rachunek', 1, 20, NULL, 'Rabat zastrzeżony na rachunek', 1, 0, 1),
+  (7, 7, 'N10', 'Napiwek 10%', 1, 10, NULL, 'Napiwek doliczany do rachunku', 0, 1, 1);
+INSERT INTO RXS_FrbXSsp VALUES (1, 1, 1), (2, 2, 1), (3, 3, 1), (4, 5, 1), (5, 6, 1), (6, 7, 1);
 INSERT INTO TOR_TypyOtwarciaRachunkow VALUES
   (1, 'SALA', 'Na sali', NULL, -16711936, 1, 0, 0, 0, 1, 0, 0, NULL, 1, NULL, 1, 0, 0, 0, 0, 1, 1, NULL, NULL),
   (2, 'WYNOS', 'Na wynos', NULL, -256, 0, 0, 1, 0, 1, 0, 0, 2, 1, NULL, 1, 0, 0, 1, 0, 2, 1, NULL, NULL),

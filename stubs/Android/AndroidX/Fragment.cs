@@ -30,6 +30,7 @@ namespace AndroidX.Fragment.App
             else base.OnBackPressed();
         }
 
+        internal override void DispatchStart() => fm?.ExecutePendingTransactions();
         internal override void DispatchResume() => fm?.DispatchResume();
         internal override void DispatchPause() => fm?.DispatchPause();
         internal override void DispatchDestroy() => fm?.DispatchDestroy();

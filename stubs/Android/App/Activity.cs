@@ -117,6 +117,7 @@ namespace Android.App
         internal virtual void DispatchCreateOptionsMenu(IMenu menu) { }
         internal virtual void DispatchPrepareOptionsMenu(IMenu menu) { }
         internal virtual bool DispatchOptionsItemSelected(IMenuItem item) => false;
+        internal virtual void DispatchStart() { }
         internal virtual void DispatchResume() { }
         internal virtual void DispatchPause() { }
         internal virtual void DispatchDestroy() { }
@@ -144,6 +145,7 @@ namespace Android.App
                 a.stage = Stage.Created;
                 a.OnStart();
                 a.stage = Stage.Started;
+                a.DispatchStart();
                 a.Resume();
                 if (prev != null && !prev.IsFinishing && prev.stage == Stage.Paused) { prev.OnStop(); prev.stage = Stage.Stopped; }
             });
@@ -167,7 +169,7 @@ namespace Android.App
         void Uncover()
         {
             if (stage == Stage.Resumed) return;
-            if (stage == Stage.Stopped) { OnRestart(); OnStart(); }
+            if (stage == Stage.Stopped) { OnRestart(); OnStart(); DispatchStart(); }
             Resume();
         }
 
@@ -190,7 +192,6 @@ namespace Android.App
         static readonly object sync = new object();
 
         public Application() : base(null) { lock (sync) instance ??= this; }
-        public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : this() { }
 
         internal static Application Instance { get { lock (sync) return instance ??= new Application(); } }
 

@@ -8,7 +8,9 @@
 //
 // The screen a console prints: Device.Activities (the task, top last), Device.CurrentActivity with its view tree
 // (Activity.Window.DecorView), Device.Dialogs (shown dialogs, top last), Device.Toasts (toasts and snackbars not yet
-// read), Device.Notifications, Device.PendingScan (the camera scanner waiting for a code), Device.Crashes.
+// read), Device.Notifications, Device.PendingScan (the camera scanner waiting for a code), Device.Crashes (exceptions
+// nothing caught on the main thread: they go to AndroidEnvironment.UnhandledExceptionRaiser and are kept here, and
+// the app goes on running).
 // Everything the app does runs on one main ("UI") thread: Looper.MainLooper; a console hands its steps to it with
 // Device.Run and waits with Device.WaitIdle.
 using System;
@@ -82,14 +84,16 @@ namespace Android.Host
         public static void Launch(Assembly app)
         {
             ResourceMap.AppAssembly = app;
-            Intent intent = Application.Context.PackageManager.GetLaunchIntentForPackage(PackageName);
+            Intent intent = Application.Context.PackageManager.GetLaunchIntentForPackage(PackageName)
+                ?? throw new InvalidOperationException($"{app.GetName().Name} has no activity marked [Activity(MainLauncher = true)]");
             Run(() => Application.Context.StartActivity(intent));
         }
 
         /// <summary>Runs an action on the main thread and waits for it (not for what it posts).</summary>
         public static void Run(Action action) => Looper.MainLooper.Send(action);
 
-        /// <summary>Waits until the main thread has nothing queued and no async handler is still running.</summary>
+        /// <summary>Waits until the main thread has nothing queued, no async handler is still running and no HTTP
+        /// request of the app is in flight.</summary>
         public static bool WaitIdle(TimeSpan timeout) => Looper.MainLooper.WaitIdle(timeout);
 
         /// <summary>The Back key: closes the top dialog if it may be cancelled, else goes to the activity.</summary>
@@ -127,9 +131,8 @@ namespace Android.Host
         {
             var args = new Android.Runtime.RaiseThrowableEventArgs(ex);
             try { Android.Runtime.AndroidEnvironment.Raise(args); } catch { }
-            if (args.Handled) return;
             lock (Crashes) Crashes.Add(ex);
-            Console.Error.WriteLine("[android] unhandled exception on the main thread: " + ex);
+            Console.Error.WriteLine("[android] unhandled exception on the main thread" + (args.Handled ? " (handled by the app)" : "") + ": " + ex);
         }
 
         internal static string EnsureDir(params string[] parts)

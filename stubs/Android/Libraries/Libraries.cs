@@ -55,37 +55,17 @@ namespace Xamarin.Essentials
 {
     public enum NetworkAccess { Unknown = 0, None = 1, Local = 2, ConstrainedInternet = 3, Internet = 4 }
 
-    public enum ConnectionProfile { Unknown = 0, Bluetooth = 1, Cellular = 2, Ethernet = 3, WiFi = 4 }
-
     public class ConnectivityChangedEventArgs : EventArgs
     {
-        public ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> profiles) { NetworkAccess = access; ConnectionProfiles = profiles; }
+        public ConnectivityChangedEventArgs(NetworkAccess access) { NetworkAccess = access; }
         public NetworkAccess NetworkAccess { get; }
-        public IEnumerable<ConnectionProfile> ConnectionProfiles { get; }
     }
 
-    /// <summary>The device is on Wi-Fi with internet access.</summary>
+    /// <summary>The device is on Wi-Fi with internet access; it stays so (ConnectivityChanged is never raised).</summary>
     public static class Connectivity
     {
         public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
-        public static IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
-    }
-
-    public static class MainThread
-    {
-        public static bool IsMainThread => global::Android.OS.Looper.MyLooper() == global::Android.OS.Looper.MainLooper;
-
-        public static void BeginInvokeOnMainThread(Action action)
-        {
-            if (IsMainThread) action();
-            else new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(action);
-        }
-    }
-
-    public static class Platform
-    {
-        public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle) { }
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
     }
 }
 

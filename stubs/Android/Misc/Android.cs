@@ -42,8 +42,6 @@ namespace Android
 
 namespace Android.Runtime
 {
-    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
-
     public class RaiseThrowableEventArgs : EventArgs
     {
         public RaiseThrowableEventArgs(Exception e) { Exception = e; }
@@ -61,21 +59,6 @@ namespace Android.Runtime
 
     [AttributeUsage(AttributeTargets.All)]
     public sealed class GeneratedEnumAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class PreserveAttribute : Attribute
-    {
-        public bool AllMembers { get; set; }
-        public bool Conditional { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name) { Name = name; }
-        public RegisterAttribute(string name, string signature, string connector) { Name = name; }
-        public string Name { get; }
-    }
 
     public static class ResourceIdManager
     {

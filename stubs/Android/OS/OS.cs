@@ -23,6 +23,7 @@ namespace Android.OS
         Looper()
         {
             context = new MainThreadContext(this);
+            HttpMonitor.Start();
             thread = new Thread(Loop) { IsBackground = true, Name = "main" };
             thread.Start();
         }
@@ -57,10 +58,7 @@ namespace Android.OS
         }
 
         internal void PostDelayed(Action a, long delayMillis)
-        {
-            Interlocked.Increment(ref pending);
-            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => queue.Add(a));
-        }
+            => System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => Post(a));
 
         /// <summary>Runs the action on this thread and waits for it; inline when called on it.</summary>
         internal void Send(Action a)
@@ -79,7 +77,7 @@ namespace Android.OS
             int quiet = 0;
             while (DateTime.UtcNow < end)
             {
-                if (Volatile.Read(ref pending) == 0 && context.Operations == 0) { if (++quiet >= 3) return true; }
+                if (Volatile.Read(ref pending) == 0 && context.Operations == 0 && HttpMonitor.InFlight == 0) { if (++quiet >= 3) return true; }
                 else quiet = 0;
                 Thread.Sleep(10);
             }

@@ -47,10 +47,53 @@ namespace Android.Views
         public float Rotation { get; set; }
         public int Left { get; set; }
         public int Top { get; set; }
-        public int Right { get; set; }
-        public int Bottom { get; set; }
-        public int Width => Right - Left;
-        public int Height => Bottom - Top;
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+
+        /// <summary>The width the device's layout gives the view (see Measure).</summary>
+        public int Width => Measure(true);
+        /// <summary>The height the device's layout gives the view (see Measure).</summary>
+        public int Height => Measure(false);
+
+        /// <summary>A plain layout pass on a 1080x1920 screen: a size in dp/sp/px is taken as it is; match_parent is
+        /// the parent's size (the screen's for a root); wrap_content is the parent's width and, for the height, the
+        /// children's (stacked in a vertical LinearLayout, else the tallest) or 48dp for a view without children.</summary>
+        int Measure(bool width)
+        {
+            float density = Android.Content.Res.Resources.Instance.DisplayMetrics.Density;
+            int? lp = width ? LayoutParameters?.Width : LayoutParameters?.Height;
+            string xml = Attributes.TryGetValue(width ? "layout_width" : "layout_height", out string a) ? a : null;
+            if (lp > 0) return lp.Value;
+            if (lp == null && xml != null)
+            {
+                string num = new string(xml.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray());
+                if (num.Length > 0 && float.TryParse(num, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v))
+                    return (int)(xml.EndsWith("px") ? v : v * density);
+            }
+            bool match = lp == ViewGroup.LayoutParams.MatchParent || xml == "match_parent" || xml == "fill_parent";
+            if (width || match)
+            {
+                if (parent == null)
+                {
+                    var dm = Android.Content.Res.Resources.Instance.DisplayMetrics;
+                    return width ? dm.WidthPixels : dm.HeightPixels - (int)(80 * density);
+                }
+                if (width || !parent.WrapsHeight) return parent.Measure(width);
+            }
+            return WrapHeight(density);
+        }
+
+        internal bool WrapsHeight
+        {
+            get
+            {
+                int? lp = LayoutParameters?.Height;
+                string xml = Attributes.TryGetValue("layout_height", out string a) ? a : null;
+                return lp == ViewGroup.LayoutParams.WrapContent || (lp == null && (xml == null || xml == "wrap_content"));
+            }
+        }
+
+        internal virtual int WrapHeight(float density) => (int)(48 * density);
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
         public int PaddingRight { get; private set; }
@@ -227,6 +270,13 @@ namespace Android.Views
         }
 
         public void RemoveAllViewsInLayout() => RemoveAllViews();
+
+        internal override int WrapHeight(float density)
+        {
+            if (children.Count == 0) return 0;
+            var shown = children.Where(c => c.Visibility != ViewStates.Gone).Select(c => c.Height).DefaultIfEmpty(0);
+            return this is Android.Widget.LinearLayout ll && ll.Orientation == Android.Widget.Orientation.Vertical ? shown.Sum() : shown.Max();
+        }
 
         internal override View FindView(int id)
         {

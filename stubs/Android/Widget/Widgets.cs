@@ -42,7 +42,7 @@ namespace Android.Widget
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public float TextSize { get; set; } = 14f;
         public GravityFlags Gravity { get; set; }
-        public new TextAlignment TextAlignment { get; set; }
+        public TextAlignment TextAlignment { get; set; }
         public InputTypes InputType { get; set; }
         public ImeAction ImeOptions { get; set; }
         public int MaxLines { get; set; }

@@ -45,21 +45,15 @@ namespace SqlServerStandIn
         public static decimal Liczba(string s) =>
             decimal.TryParse(s?.Trim().Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : 0m;
 
-        const string StanowiskoSql = "SELECT STA_ID, STA_Nr, STA_SSPID, STA_CENID, SSP_SSGID, SSP_CENID FROM STA_Stanowiska LEFT JOIN SSP_StanowiskaSprzedazy ON SSP_ID = STA_SSPID ";
+        const string StanowiskoSql = "SELECT STA_ID, STA_Nr, STA_SSPID, SSP_SSGID FROM STA_Stanowiska LEFT JOIN SSP_StanowiskaSprzedazy ON SSP_ID = STA_SSPID ";
         public static Dictionary<string, object> StanowiskoPoId(RoutineContext ctx, int staId) => Rekord(ctx, StanowiskoSql + "WHERE STA_ID = $1", staId);
         public static Dictionary<string, object> StanowiskoPoNr(RoutineContext ctx, int staNr) => Rekord(ctx, StanowiskoSql + "WHERE STA_Nr = $1", staNr);
 
-        /// <summary>The station's price level: its own, else the sales point's for the day (CXS), else the sales point's.</summary>
-        public static int PoziomCenowy(RoutineContext ctx, Dictionary<string, object> sta)
-        {
-            if (Int(sta["STA_CENID"]) > 0) return Int(sta["STA_CENID"]);
-            int cxs = ctx.Scalar<int>("SELECT CXS_CENID FROM CXS_CenXSsp WHERE CXS_SSPID = $1 AND CXS_DataOd <= $2 AND (CXS_DataDo IS NULL OR CXS_DataDo >= $2) ORDER BY CXS_DataOd DESC LIMIT 1",
-                0, sta["STA_SSPID"], ctx.Now);
-            return cxs > 0 ? cxs : Int(sta["SSP_CENID"]);
-        }
+        /// <summary>The station's price level, as fnCEN_JakiPoziomCenowyDlaStanowiska answers it.</summary>
+        public static int PoziomCenowy(RoutineContext ctx, Dictionary<string, object> sta) => Operatorzy.PoziomCenowy(ctx, Int(sta["STA_ID"]), ctx.Now);
 
         public static int PoziomUprawnienia(RoutineContext ctx, int oprId, int nr) =>
-            ctx.Scalar<int>("SELECT MAX(OPU_Moc) FROM OPU_OperatorzyUprawnienia WHERE OPU_OPRID = $1 AND OPU_UPRNr = $2", 0, oprId, nr);
+            ctx.Scalar<int>("SELECT fnOPR_PoziomUprawnienia($1, $2)", 0, oprId, nr);
 
         public static Dictionary<string, object> Rachunek(RoutineContext ctx, long dsrId) =>
             Rekord(ctx, "SELECT * FROM DSR_DokumentySprzedazyRachunki WHERE DSR_ID = $1", dsrId);
@@ -89,18 +83,15 @@ namespace SqlServerStandIn
             return 1;
         }
 
-        /// <summary>Sale price from the nominal one after a discount form: 1 percent, 2 amount; others leave it.</summary>
+        /// <summary>Sale price from the nominal one after a discount form: its percent or its amount off, whichever it has.</summary>
         public static decimal CenaPoRabacie(RoutineContext ctx, decimal nominalna, int frbId)
         {
             if (frbId <= 0) return nominalna;
-            var frb = Rekord(ctx, "SELECT FRB_FRTID, FRB_ProcentRabatu, FRB_Kwota FROM FRB_FormyRabatowania WHERE FRB_ID = $1", frbId);
+            var frb = Rekord(ctx, "SELECT FRB_ProcentRabatu, FRB_Kwota FROM FRB_FormyRabatowania WHERE FRB_ID = $1", frbId);
             if (frb == null) return nominalna;
-            switch (Int(frb["FRB_FRTID"]))
-            {
-                case 1: return Math.Round(nominalna * (100m - Dec(frb["FRB_ProcentRabatu"])) / 100m, 2);
-                case 2: return Math.Max(0m, nominalna - Dec(frb["FRB_Kwota"]));
-                default: return nominalna;
-            }
+            if (frb["FRB_ProcentRabatu"] != null) return Math.Round(nominalna * (100m - Dec(frb["FRB_ProcentRabatu"])) / 100m, 2);
+            if (frb["FRB_Kwota"] != null) return Math.Max(0m, nominalna - Dec(frb["FRB_Kwota"]));
+            return nominalna;
         }
 
         /// <summary>Value of a line and of its components: quantity x sale price.</summary>

@@ -164,7 +164,7 @@ namespace DrariDex.SystemyZewnetrzne
                         return false;
                     }
 
-                    WysylaneDane.transponder_uuid = Opaska;
+                    WysylaneDane.transponder_uuid = UUIDtransp;
                     WysylaneDane.description = "RACH:" + NumerV;
 
                     decimal SumaR = 0;

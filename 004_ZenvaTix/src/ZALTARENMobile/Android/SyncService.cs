@@ -710,7 +710,7 @@ namespace ZenvaTix
                     }
                     catch (TaskCanceledException) { break; }
                 }
-                catch (OperationCanceledException)
+                catch (System.OperationCanceledException)
                 {
                     break;
                 }

@@ -1,4 +1,5 @@
 using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
@@ -145,12 +146,12 @@ namespace ZenvaTix.Fragments
                     {
                         if (ObecnaLinijka.sublines != null && ObecnaLinijka.sublines.Count > 0)
                         {
-                            tvSkladniki.Text = Napisy.Singleton.Get("ingredients") + Environment.NewLine;
+                            tvSkladniki.Text = Napisy.Singleton.Get("ingredients") + System.Environment.NewLine;
                             foreach (Subline sl in ObecnaLinijka.sublines)
                             {
                                 if (sl != null)
                                 {
-                                    tvSkladniki.Text += sl.DSL_Nazwa + Environment.NewLine;
+                                    tvSkladniki.Text += sl.DSL_Nazwa + System.Environment.NewLine;
                                 }
                             }
                         }

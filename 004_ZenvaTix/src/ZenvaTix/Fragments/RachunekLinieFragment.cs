@@ -337,14 +337,14 @@ namespace ZenvaTix.Fragments
 
                             await Task.Delay(150, ct);
                         }
-                        catch (OperationCanceledException)
+                        catch (System.OperationCanceledException)
                         {
                             break;
                         }
                         catch (Exception ex)
                         {
                             Android.Util.Log.Error(LogTag, "EAN worker: " + ex);
-                            try { await Task.Delay(500, ct); } catch (OperationCanceledException) { break; }
+                            try { await Task.Delay(500, ct); } catch (System.OperationCanceledException) { break; }
                         }
                     }
                 }, ct);
@@ -1282,7 +1282,7 @@ namespace ZenvaTix.Fragments
                     {
                         if (!string.IsNullOrEmpty(l.DSL_InformacjeDoKuchni))
                         {
-                            l.DSL_InformacjeDoKuchni += Environment.NewLine;
+                            l.DSL_InformacjeDoKuchni += System.Environment.NewLine;
                         }
 
                         l.DSL_InformacjeDoKuchni = l.DSL_InformacjeDoKuchni + opisy[e.Position].Opis;

@@ -199,7 +199,7 @@ namespace ZenvaTix.Fragments
         /// Pokazuje progress lub aktualizuje istniejący o podanym tagu.
         /// Tekst okna to `opcjonalnyOpis` albo `Napisy.Get("please_wait")` gdy brak.
         /// </summary>
-        public static ProgressFragment ShowSafe(FragmentManager fm, string tag, string opcjonalnyOpis)
+        public static ProgressFragment ShowSafe(FragmentManager fm, string tag, string opcjonalnyOpis = null)
         {
             try
             {
