@@ -106,7 +106,7 @@ namespace Microsoft.Owin.Hosting
             }
             catch (Exception ex)
             {
-                Console.Error.WriteLine("DBG " + ex);
+                Console.Error.WriteLine(ex);
                 try { rs.StatusCode = 500; } catch (Exception) { }
             }
             finally

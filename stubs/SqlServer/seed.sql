@@ -5,10 +5,13 @@ INSERT INTO LGR_LokaleGrupy VALUES (1, 1, 'ZT', 'ZenvaTix');
 INSERT INTO LOK_Lokale VALUES (1, 1, 1, 'REST', 'Restauracja Pod Lipą');
 INSERT INTO SSG_StanowiskaSprzedazyGrupy VALUES (1, 1, 1, 'SALA', 'Sala główna');
 INSERT INTO SSP_StanowiskaSprzedazy VALUES (1, 1, 1, 'BAR', 'Bar', 1, 1);
+-- A second sales point (the garden bar): its own price level from a date on, only cash and card, no shift open yet
+INSERT INTO SSP_StanowiskaSprzedazy VALUES (2, 1, 2, 'OGR', 'Ogródek', 1, 1);
 INSERT INTO STA_Stanowiska (STA_ID, STA_SSPID, STA_Nr, STA_Skrot, STA_Nazwa, STA_NumerSeryjnyTerminala, STA_CzyGlowne, STA_CzyMobilne, STA_CENID, STA_OPRIDZalogowany, STA_DataOstatniejAktywnosci) VALUES
   (1, 1, 1, 'T1', 'Terminal 1', 'TERM-0001', 0, 1, NULL, NULL, NULL),
   (2, 1, 2, 'T2', 'Terminal 2', 'TERM-0002', 0, 1, NULL, NULL, NULL),
-  (3, 1, 10, 'POS', 'Kasa główna', 'POS-0010', 1, 0, NULL, 1, '2026-12-10 08:00:00.000');
+  (3, 1, 10, 'POS', 'Kasa główna', 'POS-0010', 1, 0, NULL, 1, '2026-12-10 08:00:00.000'),
+  (4, 2, 3, 'T3', 'Terminal 3', 'TERM-0003', 0, 1, NULL, NULL, NULL);
 
 INSERT INTO PAR_Parametry VALUES (1, NULL,
   1, 4, 6,
@@ -159,6 +162,7 @@ INSERT INTO ARU_ArtykulyUkryte VALUES (1, 15, 1);
 -- Prices
 INSERT INTO CEN_Cenniki VALUES (1, 1, 'Cennik podstawowy'), (2, 2, 'Happy hour');
 INSERT INTO CXS_CenXSsp VALUES (1, 1, 2, '2026-01-01 00:00:00.000', '2026-01-31 23:59:59.000');
+INSERT INTO CXS_CenXSsp VALUES (2, 2, 2, '2020-01-01 00:00:00.000', NULL);
 INSERT INTO CTL_CennikiTypyLinijek VALUES (1, 1, 'NORM', 'Porcja normalna'), (2, 2, 'DUZA', 'Porcja duża'), (3, 3, 'MALA', 'Porcja mała');
 INSERT INTO CEL_CennikiLinijki (CEL_ID, CEL_CENID, CEL_ARTID, CEL_GodzinaOd, CEL_GodzinaDo, CEL_Zawartosc, CEL_Cena, CEL_CenaNetto, CEL_CTLID, CEL_KPWID) VALUES
   (1, 1, 1, 0, 1440, 1, 32.00, 29.63, 1, NULL),
@@ -222,6 +226,7 @@ INSERT INTO FPL_FormyPlatnosci VALUES
   (2, 2, 'KARTA', 'Karta płatnicza', 2, NULL, NULL, 0, 1),
   (3, 3, 'HOTEL', 'Obciążenie pokoju', 3, 1, 3, 0, 1),
   (4, 4, 'OPASKA', 'Opaska SOFTCOM', 4, 2, NULL, 0, 1);
+INSERT INTO FXS_FplXSsp VALUES (1, 1, 2), (2, 2, 2);
 INSERT INTO FRT_FormyRabatowaniaTypy VALUES (1, 'Rabat na rachunek'), (2, 'Rabat na pozycję');
 INSERT INTO FRB_FormyRabatowania VALUES
   (1, 1, 'P10', 'Rabat 10% na pozycję', 2, 10, NULL, 'Rabat procentowy na pozycję', 0, 0, 1),

@@ -76,7 +76,7 @@ namespace ZenvaTix.Tests
             string plikBlokady = Path.Combine(KatalogRoboczy, "serwer.lock");
             m_Serwer = Uruchom("mono-service", $"--debug -l:\"{plikBlokady}\" -d:\"{KatalogRoboczy}\" \"{SciezkaSerwera}\"",
                 KatalogRoboczy, m_WyjscieSerwera, null);
-            Klient = new HttpClient { BaseAddress = new Uri(Adres), Timeout = TimeSpan.FromSeconds(60) };
+            Klient = new HttpClient(new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip }) { BaseAddress = new Uri(Adres), Timeout = TimeSpan.FromSeconds(60) };
             await Czekaj(CzekajNaWersje(), m_Serwer, m_WyjscieSerwera, "serwer mobilny");
         }
 

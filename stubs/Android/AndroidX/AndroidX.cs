@@ -164,7 +164,7 @@ namespace AndroidX.Core.Content
         public static int GetColor(Context context, int id)
         {
             string name = ResourceMap.Name("color", id);
-            string v = name == null ? null : ResourceMap.Value("color", name, true);
+            string v = name == null ? null : ResourceMap.ValuesEntry("color", name);
             return v != null && v.StartsWith("#") ? Color.ParseColor(v).ToArgb() : Color.Black.ToArgb();
         }
 

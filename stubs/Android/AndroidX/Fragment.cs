@@ -49,9 +49,7 @@ namespace AndroidX.Fragment.App
         public Context Context => Activity;
         public Resources Resources => Activity?.Resources ?? Application.Context.Resources;
         public FragmentManager FragmentManager { get; internal set; }
-        public FragmentManager ParentFragmentManager => FragmentManager;
         public FragmentManager ChildFragmentManager => child ??= new FragmentManager(Activity, this);
-        public Fragment ParentFragment => FragmentManager?.ParentFragment;
         public View View { get; internal set; }
         public string Tag { get; internal set; }
         /// <summary>The id of the container the fragment was added to (0 for none).</summary>
@@ -60,27 +58,13 @@ namespace AndroidX.Fragment.App
         public bool RetainInstance { get; set; }
         public bool HasOptionsMenu { get; set; }
         public bool IsAdded { get; internal set; }
-        public bool IsResumed { get; internal set; }
-        public bool IsHidden { get; internal set; }
-        public bool IsRemoving { get; internal set; }
-        public bool IsVisible => IsAdded && !IsHidden && View != null;
-        public bool IsDetached => !IsAdded;
-        internal bool created, viewCreated, started;
+        internal bool created, viewCreated, started, resumed, removing;
         internal FragmentManager ChildManagerOrNull => child;
-
-        public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
-        public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to an activity.");
-        public Context RequireContext() => RequireActivity();
-        public View RequireView() => View ?? throw new Java.Lang.IllegalStateException($"Fragment {this} did not return a View from onCreateView()");
-        public string GetString(int resId) => RequireContext().GetString(resId);
-        public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
-        public LayoutInflater LayoutInflater => LayoutInflater.From(Activity);
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
-        public virtual void OnActivityCreated(Bundle savedInstanceState) { }
         public virtual void OnStart() { }
         public virtual void OnResume() { }
         public virtual void OnPause() { }
@@ -88,7 +72,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
-        public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
         public virtual void OnPrepareOptionsMenu(IMenu menu) { }
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
@@ -100,7 +83,6 @@ namespace AndroidX.Fragment.App
             if (View != null && container != null) container.AddView(View);
             viewCreated = true;
             if (View != null) OnViewCreated(View, null);
-            OnActivityCreated(null);
         }
 
         internal virtual void DestroyView()
@@ -115,38 +97,20 @@ namespace AndroidX.Fragment.App
     public class DialogFragment : Fragment, IDialogInterface
     {
         public const int StyleNormal = 0;
-        public const int StyleNoTitle = 1;
-        public const int StyleNoFrame = 2;
-        public const int StyleNoInput = 3;
 
         bool dismissed;
         int theme;
 
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
-        public bool ShowsDialog { get; set; } = true;
-        public int Style { get; private set; }
+        bool showsDialog;
 
-        public void SetStyle(int style, int theme) { Style = style; this.theme = theme; }
-
-        public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity, theme);
+        public void SetStyle(int style, int theme) => this.theme = theme;
 
         public virtual void Show(FragmentManager manager, string tag)
         {
             dismissed = false;
             manager.BeginTransaction().Add(this, tag).Commit();
-        }
-
-        public int Show(FragmentTransaction transaction, string tag)
-        {
-            dismissed = false;
-            return transaction.Add(this, tag).Commit();
-        }
-
-        public void ShowNow(FragmentManager manager, string tag)
-        {
-            dismissed = false;
-            manager.BeginTransaction().Add(this, tag).CommitNow();
         }
 
         public virtual void Dismiss() => DismissInternal();
@@ -171,23 +135,20 @@ namespace AndroidX.Fragment.App
             }
         }
 
-        public virtual void OnCancel(IDialogInterface dialog) { }
-
         internal override void CreateView(ViewGroup container)
         {
-            ShowsDialog = Id == 0;
-            if (!ShowsDialog) { base.CreateView(container); return; }
-            Dialog = OnCreateDialog(null);
+            showsDialog = Id == 0;
+            if (!showsDialog) { base.CreateView(container); return; }
+            Dialog = new Dialog(Activity, theme);
             Dialog.SetCancelable(Cancelable);
             base.CreateView(null);
             if (View != null) Dialog.SetContentView(View);
-            Dialog.Dismissed = () => { if (!IsRemoving) OnDismiss(Dialog); };
-            Dialog.CancelEvent += (s, e) => OnCancel(Dialog);
+            Dialog.Dismissed = () => { if (!removing) OnDismiss(Dialog); };
         }
 
         internal void ShowDialog()
         {
-            if (ShowsDialog && Dialog != null && !dismissed)
+            if (showsDialog && Dialog != null && !dismissed)
             {
                 Dialog.SetCancelable(Cancelable);
                 Dialog.Show();
@@ -223,9 +184,7 @@ namespace AndroidX.Fragment.App
         internal Fragment ParentFragment { get; }
         FragmentActivity Host => activity ?? ParentFragment?.Activity;
 
-        public IList<Fragment> Fragments => added.ToList();
         public int BackStackEntryCount => backStack.Count;
-        public bool IsDestroyed => Host?.IsDestroyed ?? false;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
@@ -235,8 +194,6 @@ namespace AndroidX.Fragment.App
         public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
 
         public void PopBackStack() => Enqueue(PopNow);
-
-        public bool PopBackStackImmediate() { ExecutePendingTransactions(); bool any = backStack.Count > 0; PopNow(); return any; }
 
         public bool ExecutePendingTransactions()
         {
@@ -271,7 +228,7 @@ namespace AndroidX.Fragment.App
                     case FragmentTransaction.OpKind.Replace:
                         foreach (Fragment old in added.Where(f => f.Id == op.container).ToList())
                         {
-                            RemoveNow(old, t.BackStackName != null || t.AddedToBackStack);
+                            RemoveNow(old, t.AddedToBackStack);
                             record.Add((FragmentTransaction.OpKind.Remove, old, op.container));
                         }
                         AddNow(op.f, op.container, op.tag);
@@ -283,16 +240,6 @@ namespace AndroidX.Fragment.App
                             record.Add((FragmentTransaction.OpKind.Remove, op.f, op.f.Id));
                             RemoveNow(op.f, t.AddedToBackStack);
                         }
-                        break;
-                    case FragmentTransaction.OpKind.Hide:
-                        op.f.IsHidden = true;
-                        if (op.f.View != null) op.f.View.Visibility = ViewStates.Gone;
-                        op.f.OnHiddenChanged(true);
-                        break;
-                    case FragmentTransaction.OpKind.Show:
-                        op.f.IsHidden = false;
-                        if (op.f.View != null) op.f.View.Visibility = ViewStates.Visible;
-                        op.f.OnHiddenChanged(false);
                         break;
                 }
             }
@@ -330,7 +277,7 @@ namespace AndroidX.Fragment.App
             f.FragmentManager = this;
             f.Id = container;
             if (tag != null) f.Tag = tag;
-            f.IsRemoving = false;
+            f.removing = false;
             f.IsAdded = true;
             added.Add(f);
             if (!f.created)
@@ -348,19 +295,19 @@ namespace AndroidX.Fragment.App
 
         static void ResumeFragment(Fragment f)
         {
-            if (!f.IsResumed && f.started)
+            if (!f.resumed && f.started)
             {
                 f.OnResume();
-                f.IsResumed = true;
+                f.resumed = true;
             }
             f.ChildManagerOrNull?.DispatchResume();
         }
 
         void RemoveNow(Fragment f, bool keep)
         {
-            f.IsRemoving = true;
+            f.removing = true;
             f.ChildManagerOrNull?.DispatchDestroy();
-            if (f.IsResumed) { f.OnPause(); f.IsResumed = false; }
+            if (f.resumed) { f.OnPause(); f.resumed = false; }
             if (f.started) { f.OnStop(); f.started = false; }
             if (f.viewCreated) f.DestroyView();
             added.Remove(f);
@@ -381,7 +328,7 @@ namespace AndroidX.Fragment.App
             foreach (Fragment f in added.ToList())
             {
                 f.ChildManagerOrNull?.DispatchPause();
-                if (f.IsResumed) { f.OnPause(); f.IsResumed = false; }
+                if (f.resumed) { f.OnPause(); f.resumed = false; }
             }
         }
 
@@ -392,7 +339,7 @@ namespace AndroidX.Fragment.App
             backStack.Clear();
         }
 
-        IEnumerable<Fragment> MenuFragments => added.Where(f => f.HasOptionsMenu && !f.IsHidden).ToList();
+        IEnumerable<Fragment> MenuFragments => added.Where(f => f.HasOptionsMenu).ToList();
 
         internal void DispatchCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
@@ -409,32 +356,23 @@ namespace AndroidX.Fragment.App
 
     public class FragmentTransaction
     {
-        internal enum OpKind { Add, Replace, Remove, Hide, Show }
+        internal enum OpKind { Add, Replace, Remove }
 
         readonly FragmentManager fm;
         bool committed;
         internal readonly List<(OpKind kind, Fragment f, int container, string tag)> Ops = new();
         internal bool AddedToBackStack;
-        internal string BackStackName;
 
         internal FragmentTransaction(FragmentManager fm) { this.fm = fm; }
 
         public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op(OpKind.Add, fragment, containerViewId, null);
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op(OpKind.Add, fragment, containerViewId, tag);
         public FragmentTransaction Add(Fragment fragment, string tag) => Op(OpKind.Add, fragment, 0, tag);
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op(OpKind.Replace, fragment, containerViewId, null);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op(OpKind.Replace, fragment, containerViewId, tag);
         public FragmentTransaction Remove(Fragment fragment) => Op(OpKind.Remove, fragment, 0, null);
-        public FragmentTransaction Hide(Fragment fragment) => Op(OpKind.Hide, fragment, 0, null);
-        public FragmentTransaction Show(Fragment fragment) => Op(OpKind.Show, fragment, 0, null);
-        public FragmentTransaction SetTransition(int transit) => this;
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-        public FragmentTransaction SetReorderingAllowed(bool reorderingAllowed) => this;
 
         public FragmentTransaction AddToBackStack(string name)
         {
             AddedToBackStack = true;
-            BackStackName = name;
             return this;
         }
 
@@ -453,15 +391,5 @@ namespace AndroidX.Fragment.App
         }
 
         public int CommitAllowingStateLoss() => Commit();
-
-        public void CommitNow()
-        {
-            if (committed) throw new Java.Lang.IllegalStateException("commit already called");
-            committed = true;
-            fm.ExecutePendingTransactions();
-            fm.Run(this);
-        }
-
-        public void CommitNowAllowingStateLoss() => CommitNow();
     }
 }

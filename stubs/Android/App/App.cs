@@ -10,7 +10,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }
+    public enum StartCommandResult { NotSticky = 2, Sticky = 1 }
 
     [Flags]
     public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
@@ -87,16 +87,10 @@ namespace Android.App
         public readonly Dictionary<DialogButtonType, string> Buttons = new Dictionary<DialogButtonType, string>();
         internal readonly Dictionary<DialogButtonType, EventHandler<DialogClickEventArgs>> handlers = new();
 
-        /// <summary>The list items the dialog offers, if any.</summary>
-        public string[] Items { get; internal set; }
-        internal EventHandler<DialogClickEventArgs> itemsHandler;
-
         public event EventHandler DismissEvent;
         public event EventHandler CancelEvent;
 
         public void SetCancelable(bool flag) => IsCancelable = flag;
-        public void SetCanceledOnTouchOutside(bool cancel) { }
-        public void SetTitle(string title) => Title = title;
         public void SetContentView(View view) { Window.DecorView.RemoveAllViews(); Window.DecorView.AddView(view); }
         public void SetDismissMessage(Message msg) => dismissMessageCleared = msg == null;
 
@@ -138,13 +132,6 @@ namespace Android.App
             h?.Invoke(this, new DialogClickEventArgs((int)which));
             Dismiss();
         }
-
-        /// <summary>A tap on list item <paramref name="which"/>.</summary>
-        public void ClickItem(int which)
-        {
-            itemsHandler?.Invoke(this, new DialogClickEventArgs(which));
-            Dismiss();
-        }
     }
 
     /// <summary>What AlertDialog.Builder collects, shared by Android.App's and AndroidX's builders.</summary>
@@ -153,10 +140,7 @@ namespace Android.App
         public string Title, Message;
         public View View;
         public bool Cancelable = true;
-        public string[] Items;
-        public EventHandler<DialogClickEventArgs> ItemsHandler;
         public readonly List<(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)> Buttons = new();
-        public EventHandler<DialogInterfaceDismissEventArgs> OnDismiss;
 
         public void ApplyTo(Dialog d)
         {
@@ -164,21 +148,12 @@ namespace Android.App
             d.Message = Message;
             if (View != null) d.SetContentView(View);
             d.SetCancelable(Cancelable);
-            d.Items = Items;
-            d.itemsHandler = ItemsHandler;
             foreach (var b in Buttons)
             {
                 d.Buttons[b.which] = b.text;
                 d.handlers[b.which] = b.handler;
             }
-            if (OnDismiss != null) d.DismissEvent += (s, e) => OnDismiss(s, new DialogInterfaceDismissEventArgs(d));
         }
-    }
-
-    public class DialogInterfaceDismissEventArgs : EventArgs
-    {
-        public DialogInterfaceDismissEventArgs(IDialogInterface dialog) { Dialog = dialog; }
-        public IDialogInterface Dialog { get; }
     }
 
     public class AlertDialog : Dialog
@@ -197,8 +172,6 @@ namespace Android.App
             public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Neutral, text, handler)); return this; }
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemsHandler = handler; return this; }
             public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
             public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
         }
@@ -242,7 +215,7 @@ namespace Android.App
     }
 
     [Flags]
-    public enum PendingIntentFlags { UpdateCurrent = 0x8000000, Immutable = 0x4000000, OneShot = 0x40000000 }
+    public enum PendingIntentFlags { UpdateCurrent = 0x8000000, Immutable = 0x4000000 }
 
     public class PendingIntent
     {
@@ -251,7 +224,6 @@ namespace Android.App
         public Intent Intent { get; }
         public bool IsBroadcast { get; }
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, true);
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, false);
 
         /// <summary>Carries out the intent (a tap on the notification).</summary>
         public void Send()
@@ -270,12 +242,6 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
         public bool Exported { get; set; }
-        public string Theme { get; set; }
-        public string Icon { get; set; }
-        public string Name { get; set; }
-        public Android.Content.PM.LaunchMode LaunchMode { get; set; }
-        public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
-        public bool NoHistory { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -284,15 +250,6 @@ namespace Android.App
         public bool Exported { get; set; }
         public bool Enabled { get; set; }
         public string Name { get; set; }
-        public string Label { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute
-    {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -300,24 +257,12 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataMimeType { get; set; }
-        public int Priority { get; set; }
     }
 }
 
 namespace Android.Content
 {
     public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
-}
-
-namespace Android.Content.PM
-{
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-
-    [Flags]
-    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, KeyboardHidden = 0x20, Keyboard = 0x10 }
 }
 
 namespace Android.OS

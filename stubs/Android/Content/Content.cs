@@ -20,7 +20,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string WifiService = "wifi";
         public const string PowerService = "power";
-        public const string ConnectivityService = "connectivity";
 
         static readonly Dictionary<string, object> systemServices = new Dictionary<string, object>();
 
@@ -69,8 +68,6 @@ namespace Android.Content
 
         public virtual ComponentName StartService(Intent service) => Service.Start(service);
 
-        public virtual bool StopService(Intent service) => Service.Stop(service.ComponentType);
-
         public virtual void SendBroadcast(Intent intent)
         {
             Looper.MainLooper.Post(() =>
@@ -106,7 +103,7 @@ namespace Android.Content
         public virtual Context BaseContext => baseContext ?? Application.Instance;
     }
 
-    public enum FileCreationMode { Private = 0, Append = 32768 }
+    public enum FileCreationMode { Private = 0 }
 
     public class ComponentName
     {
@@ -126,18 +123,13 @@ namespace Android.Content
         GrantReadUriPermission = 0x1,
         GrantWriteUriPermission = 0x2,
         GrantPersistableUriPermission = 0x40,
-        NoHistory = 0x40000000,
-        SingleTop = 0x20000000,
         NewTask = 0x10000000,
-        ClearTop = 0x4000000,
         ClearTask = 0x8000,
     }
 
     public class Intent
     {
         public const string ActionInstallPackage = "android.intent.action.INSTALL_PACKAGE";
-        public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionMain = "android.intent.action.MAIN";
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -150,32 +142,23 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public string Type { get; set; }
         public ActivityFlags Flags { get; set; }
-        public Bundle Extras { get; private set; } = new Bundle();
+        public Bundle Extras { get; } = new Bundle();
 
-        public Intent SetAction(string action) { Action = action; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
 
         public Intent PutExtra(string name, string value) { Extras.Put(name, value); return this; }
         public Intent PutExtra(string name, bool value) { Extras.Put(name, value); return this; }
         public Intent PutExtra(string name, int value) { Extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, long value) { Extras.Put(name, value); return this; }
-        public Intent PutExtras(Bundle extras) { Extras = new Bundle(extras); return this; }
 
-        public bool HasExtra(string name) => Extras.ContainsKey(name);
         public string GetStringExtra(string name) => Extras.Get(name)?.ToString();
         public int GetIntExtra(string name, int defaultValue) => Extras.Get(name) is int i ? i : defaultValue;
-        public long GetLongExtra(string name, long defaultValue) => Extras.Get(name) switch { long l => l, int i => i, _ => defaultValue };
-        public bool GetBooleanExtra(string name, bool defaultValue) => Extras.Get(name) is bool b ? b : defaultValue;
     }
 
     public class IntentFilter
     {
         readonly List<string> actions = new List<string>();
-        public IntentFilter() { }
         public IntentFilter(string action) { actions.Add(action); }
-        public void AddAction(string action) => actions.Add(action);
         public bool HasAction(string action) => actions.Contains(action);
     }
 
@@ -189,8 +172,6 @@ namespace Android.Content
     {
         public bool Enabled { get; set; }
         public bool Exported { get; set; }
-        public string Name { get; set; }
-        public string Label { get; set; }
     }
 
     public interface IDialogInterface
@@ -207,11 +188,9 @@ namespace Android.Content
 
     public interface ISharedPreferences
     {
-        bool Contains(string key);
         bool GetBoolean(string key, bool defValue);
         string GetString(string key, string defValue);
         int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
         ISharedPreferencesEditor Edit();
     }
 
@@ -220,11 +199,7 @@ namespace Android.Content
         ISharedPreferencesEditor PutBoolean(string key, bool value);
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         void Apply();
-        bool Commit();
     }
 
     /// <summary>A shared-preferences file: a JSON object in &lt;DataFolder&gt;/shared_prefs/&lt;name&gt;.json.</summary>
@@ -261,11 +236,9 @@ namespace Android.Content
 
         object Get(string key) { lock (values) return values.TryGetValue(key, out object v) ? v : null; }
 
-        public bool Contains(string key) { lock (values) return values.ContainsKey(key); }
         public bool GetBoolean(string key, bool defValue) => Get(key) is bool b ? b : defValue;
         public string GetString(string key, string defValue) => Get(key) is string s ? s : defValue;
         public int GetInt(string key, int defValue) => Get(key) is int i ? i : defValue;
-        public long GetLong(string key, long defValue) => Get(key) switch { long l => l, int i => i, _ => defValue };
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
         sealed class Editor : ISharedPreferencesEditor
@@ -277,11 +250,7 @@ namespace Android.Content
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-            public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
-            public ISharedPreferencesEditor Remove(string key) { changes.Add(d => d.Remove(key)); return this; }
-            public ISharedPreferencesEditor Clear() { changes.Add(d => d.Clear()); return this; }
-            public void Apply() => Commit();
-            public bool Commit()
+            public void Apply()
             {
                 lock (prefs.values)
                 {
@@ -289,7 +258,6 @@ namespace Android.Content
                     changes.Clear();
                     File.WriteAllText(prefs.file, JsonSerializer.Serialize(prefs.values, new JsonSerializerOptions { WriteIndented = true }));
                 }
-                return true;
             }
         }
     }
@@ -312,7 +280,7 @@ namespace Android.Content.PM
             Type launcher = ResourceMap.AppAssembly?.GetTypes().FirstOrDefault(t =>
                 t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
             if (launcher == null) return null;
-            return new Intent(Application.Instance, launcher).SetAction(Intent.ActionMain);
+            return new Intent(Application.Instance, launcher);
         }
     }
 }
@@ -326,12 +294,25 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
-        public string GetString(int id) => Application.Instance.GetString(id);
-
         public class Theme
         {
-            /// <summary>Theme attributes resolve to no resource on the stand-in (colours fall back to the app's defaults).</summary>
-            public bool ResolveAttribute(int resid, Android.Util.TypedValue outValue, bool resolveRefs) => false;
+            /// <summary>The theme's colours (colorPrimary, colorPrimaryDark, colorAccent) are the app's colour
+            /// resources of those names in values/*.xml; other attributes do not resolve.</summary>
+            public bool ResolveAttribute(int resid, Android.Util.TypedValue outValue, bool resolveRefs)
+            {
+                string name = resid switch
+                {
+                    Android.Resource.Attribute.ColorPrimary => "colorPrimary",
+                    Android.Resource.Attribute.ColorPrimaryDark => "colorPrimaryDark",
+                    Android.Resource.Attribute.ColorAccent => "colorAccent",
+                    _ => null,
+                };
+                string value = name == null ? null : ResourceMap.ValuesEntry("color", name);
+                if (value == null) return false;
+                outValue.ResourceId = ResourceMap.IdOf("color", name);
+                outValue.Data = Android.Graphics.Color.ParseColor(value).ToArgb();
+                return true;
+            }
         }
 
         public class NotFoundException : Android.Util.AndroidException

@@ -63,7 +63,7 @@ namespace Android.Host
             if (name == "include")
             {
                 string layout = (string)e.Attribute("layout");
-                int layoutId = ResourceMap.Value("layout", layout.Substring(layout.IndexOf('/') + 1));
+                int layoutId = ResourceMap.IdOf("layout", layout.Substring(layout.IndexOf('/') + 1));
                 View included = Inflate(context, layoutId, null, false);
                 string incId = (string)e.Attribute(AndroidNs + "id");
                 if (incId != null) included.Id = ResourceMap.IdFromXml(incId);

@@ -83,7 +83,7 @@ namespace Android.Host
         }
 
         /// <summary>The value of a named resource; an id not declared in Resource gets a new one (as "@+id/" does).</summary>
-        public static int Value(string kind, string name)
+        public static int IdOf(string kind, string name)
         {
             Load();
             lock (sync)
@@ -105,7 +105,7 @@ namespace Android.Host
         public static int IdFromXml(string s)
         {
             int slash = s.IndexOf('/');
-            return Value("id", slash >= 0 ? s.Substring(slash + 1) : s);
+            return IdOf("id", slash >= 0 ? s.Substring(slash + 1) : s);
         }
 
         internal static XDocument ReadXml(string folder, string kind, int value)
@@ -119,7 +119,7 @@ namespace Android.Host
         }
 
         /// <summary>A value from values/*.xml: kind "string" or "color", name as in "@string/x" or "x"; null if absent.</summary>
-        public static string Value(string kind, string name, bool fromValues)
+        public static string ValuesEntry(string kind, string name)
         {
             int slash = name.IndexOf('/');
             if (name.StartsWith("@") && slash > 0) name = name.Substring(slash + 1);
@@ -139,7 +139,7 @@ namespace Android.Host
             }
         }
 
-        public static string String(string name) => Value("string", name, true);
+        public static string String(string name) => ValuesEntry("string", name);
 
         /// <summary>Resolves "@string/x" references in attribute text; other text is returned as it is.</summary>
         public static string Text(string s) => s != null && s.StartsWith("@string/") ? String(s) ?? s : s;

@@ -115,47 +115,25 @@ namespace Android.OS
     public class Bundle
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public Bundle() { }
-        public Bundle(Bundle other) { if (other != null) foreach (var kv in other.values) values[kv.Key] = kv.Value; }
-        public bool ContainsKey(string key) => values.ContainsKey(key);
-        public ICollection<string> KeySet() => values.Keys;
-        public bool IsEmpty => values.Count == 0;
-        public void Remove(string key) => values.Remove(key);
         internal void Put(string key, object value) => values[key] = value;
         internal object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
         public void PutString(string key, string value) => values[key] = value;
         public string GetString(string key) => Get(key) as string;
-        public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
-        public void PutInt(string key, int value) => values[key] = value;
-        public int GetInt(string key, int defaultValue = 0) => Get(key) is int i ? i : defaultValue;
-        public void PutLong(string key, long value) => values[key] = value;
-        public long GetLong(string key, long defaultValue = 0) => Get(key) is long l ? l : defaultValue;
-        public void PutBoolean(string key, bool value) => values[key] = value;
-        public bool GetBoolean(string key, bool defaultValue = false) => Get(key) is bool b ? b : defaultValue;
     }
 
-    public enum BuildVersionCodes
-    {
-        Lollipop = 21, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33,
-    }
+    public enum BuildVersionCodes { N = 24, O = 26, Tiramisu = 33 }
 
     public static class Build
     {
-        public static string Manufacturer => "ZenvaTix";
-        public static string Model => "Android stand-in";
-        public static string Serial => Device.AndroidId;
-
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Tiramisu;
-            public static string Release => "13";
         }
     }
 
     public class PowerManager
     {
-        public bool IsInteractive { get; private set; } = true;
-        public void WakeUp(long time) { IsInteractive = true; }
+        public void WakeUp(long time) { }
     }
 
     public static class Environment
@@ -164,8 +142,6 @@ namespace Android.OS
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type)
             => new Java.IO.File(Device.EnsureDir("sdcard", type));
-
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Device.EnsureDir("sdcard"));
     }
 
     public static class Process

@@ -36,11 +36,6 @@ namespace Android.Views
 
         public ViewStates Visibility { get; set; } = ViewStates.Visible;
         public virtual bool Enabled { get; set; } = true;
-        public bool Focusable { get; set; } = true;
-        public bool Clickable { get; set; } = true;
-        public bool Selected { get; set; }
-        public bool Activated { get; set; }
-        public float Alpha { get; set; } = 1f;
         public object Tag { get; set; }
         public Drawable Background { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -106,33 +101,14 @@ namespace Android.Views
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<KeyEventArgs> KeyPress;
-        public event EventHandler<FocusChangeEventArgs> FocusChange;
-
-        internal bool HasClickHandler => Click != null;
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new ResourceDrawable(resid);
-        public void SetBackgroundDrawable(Drawable d) => Background = d;
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-        public void SetOnClickListener(IOnClickListener l) => listener = l;
-        IOnClickListener listener;
-
         public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { Looper.MainLooper.PostDelayed(action, delayMillis); return true; }
         public void StartAnimation(Android.Views.Animations.Animation animation) => Animation = animation;
-        public void ClearAnimation() => Animation = null;
-        public void Invalidate() { }
-        public void RequestLayout() { }
-        public bool RequestFocus() { SetFocus(true); return true; }
-        public bool RequestFocusFromTouch() => RequestFocus();
-        public void ClearFocus() => SetFocus(false);
-
-        void SetFocus(bool focused)
-        {
-            if (IsFocused == focused) return;
-            IsFocused = focused;
-            FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
-        }
+        public bool RequestFocusFromTouch() { IsFocused = true; return true; }
+        public void ClearFocus() => IsFocused = false;
 
         public T FindViewById<T>(int id) where T : View
         {
@@ -144,25 +120,20 @@ namespace Android.Views
 
         internal virtual View FindView(int id) => Id == id ? this : null;
 
-        /// <summary>The root of the tree this view is in.</summary>
-        public View RootView { get { View v = this; while (v.parent != null) v = v.parent; return v; } }
-
         // ---- what the device does ----
 
         /// <summary>A tap: the click listener and Click handlers run (nothing when disabled).</summary>
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
-            listener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
-            return Click != null || listener != null;
+            return Click != null;
         }
 
         public bool CallOnClick()
         {
-            listener?.OnClick(this);
             Click?.Invoke(this, EventArgs.Empty);
-            return Click != null || listener != null;
+            return Click != null;
         }
 
         /// <summary>A long press: the LongClick handlers run.</summary>
@@ -220,12 +191,6 @@ namespace Android.Views
             public Keycode KeyCode { get; }
             public KeyEvent Event { get; }
         }
-
-        public class FocusChangeEventArgs : EventArgs
-        {
-            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
-            public bool HasFocus { get; }
-        }
     }
 
     public interface IViewParent { }
@@ -255,8 +220,6 @@ namespace Android.Views
             child.LayoutParameters = lp;
             AddView(child);
         }
-
-        public void AddView(View child, int width, int height) => AddView(child, new LayoutParams(width, height));
 
         public void RemoveView(View child)
         {
@@ -306,7 +269,6 @@ namespace Android.Views
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
-            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
 
@@ -330,19 +292,7 @@ namespace Android.Views
         public int Width { get; private set; } = ViewGroup.LayoutParams.WrapContent;
         public int Height { get; private set; } = ViewGroup.LayoutParams.WrapContent;
         public void SetLayout(int width, int height) { Width = width; Height = height; }
-        public void SetSoftInputMode(SoftInput mode) { }
-        public void AddFlags(WindowManagerFlags flags) { }
-        public void ClearFlags(WindowManagerFlags flags) { }
-        public void SetGravity(GravityFlags gravity) { }
-        public void SetBackgroundDrawable(Drawable drawable) { }
-        public void SetStatusBarColor(Color color) { }
     }
-
-    [Flags]
-    public enum SoftInput { StateHidden = 2, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, StateAlwaysHidden = 3 }
-
-    [Flags]
-    public enum WindowManagerFlags { KeepScreenOn = 128, Fullscreen = 1024, DrawsSystemBarBackgrounds = unchecked((int)0x80000000), TranslucentStatus = 0x4000000 }
 
     [Flags]
     public enum GravityFlags
@@ -377,8 +327,6 @@ namespace Android.Views
         public MotionEventActions Action { get; }
         public float GetX() => x;
         public float GetY() => y;
-        public float RawX => x;
-        public float RawY => y;
     }
 
     // ---- menus ----
@@ -386,22 +334,14 @@ namespace Android.Views
     public interface IMenu
     {
         IMenuItem FindItem(int id);
-        IMenuItem GetItem(int index);
-        int Size();
-        IMenuItem Add(int groupId, int itemId, int order, string title);
-        void Clear();
     }
 
     public interface IMenuItem
     {
         int ItemId { get; }
-        string TitleFormatted { get; }
         bool IsVisible { get; }
-        bool IsEnabled { get; }
         IMenuItem SetVisible(bool visible);
-        IMenuItem SetEnabled(bool enabled);
         IMenuItem SetIcon(int iconRes);
-        IMenuItem SetTitle(string title);
     }
 
     /// <summary>An options menu: its items in XML order.</summary>
@@ -411,10 +351,6 @@ namespace Android.Views
         public Context Context { get; }
         public readonly List<MenuItem> Items = new List<MenuItem>();
         public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
-        public IMenuItem GetItem(int index) => Items[index];
-        public int Size() => Items.Count;
-        public IMenuItem Add(int groupId, int itemId, int order, string title) { var i = new MenuItem(this, itemId, title); Items.Add(i); return i; }
-        public void Clear() => Items.Clear();
     }
 
     public class MenuItem : IMenuItem
@@ -422,16 +358,14 @@ namespace Android.Views
         internal MenuItem(Menu menu, int id, string title) { Menu = menu; ItemId = id; Title = title; }
         public Menu Menu { get; }
         public int ItemId { get; }
-        public string Title { get; private set; }
-        public string TitleFormatted => Title;
+        public string Title { get; }
         public string IdName => ResourceMap.Name("id", ItemId);
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
         public int IconRes { get; private set; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
-        public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
+        internal void SetEnabled(bool enabled) => IsEnabled = enabled;
         public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
-        public IMenuItem SetTitle(string title) { Title = title; return this; }
     }
 
     public class MenuInflater
@@ -449,12 +383,7 @@ namespace Android.Views.Animations
     public class Animation
     {
         public long Duration { get; set; }
-        public int RepeatCount { get; set; }
-        public RepeatMode RepeatMode { get; set; }
-        public bool FillAfter { get; set; }
     }
-
-    public enum RepeatMode { Restart = 1, Reverse = 2 }
 
     public class AlphaAnimation : Animation
     {

@@ -44,11 +44,8 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public InputTypes InputType { get; set; }
-        public ImeAction ImeOptions { get; set; }
-        public int MaxLines { get; set; }
         public int TextWidth { get; private set; }
         public int TextHeight { get; private set; }
-        public Typeface Typeface { get; set; }
 
         public void SetText(string value, BufferType type) => Text = value;
         public void SetText(int resId) => Text = Context.GetString(resId);
@@ -57,8 +54,6 @@ namespace Android.Widget
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public void SetWidth(int pixels) => TextWidth = pixels;
         public void SetHeight(int pixels) => TextHeight = pixels;
-        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
-        public void SetMaxLines(int maxLines) => MaxLines = maxLines;
 
         /// <summary>The keyboard's action key (Done, Go, ...): the EditorAction handlers run.</summary>
         public bool PerformEditorAction(ImeAction action)
@@ -85,12 +80,6 @@ namespace Android.Widget
         public EditText(Context context) : base(context) { }
         public int SelectionStart { get; private set; }
         public void SetSelection(int index) => SelectionStart = index;
-        public void SelectAll() => SelectionStart = 0;
-    }
-
-    public class AutoCompleteTextView : EditText
-    {
-        public AutoCompleteTextView(Context context) : base(context) { }
     }
 
     public class Button : TextView
@@ -139,16 +128,6 @@ namespace Android.Widget
         public CheckBox(Context context) : base(context) { }
     }
 
-    public class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context) { }
-    }
-
-    public class Switch : CompoundButton
-    {
-        public Switch(Context context) : base(context) { }
-    }
-
     public class ImageView : View
     {
         public ImageView(Context context) : base(context) { }
@@ -156,9 +135,6 @@ namespace Android.Widget
         public void SetImageResource(int resId) => Drawable = resId == 0 ? null : new ResourceDrawable(resId);
         public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(Context?.Resources, bm);
         public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-        public void SetScaleType(ScaleType scaleType) { }
-
-        public enum ScaleType { FitCenter, CenterCrop, CenterInside, FitXy }
     }
 
     public class ImageButton : ImageView
@@ -170,8 +146,6 @@ namespace Android.Widget
     {
         public ProgressBar(Context context) : base(context) { }
         public int Max { get; set; } = 100;
-        public int Progress { get; set; }
-        public bool Indeterminate { get; set; }
     }
 
     public class FrameLayout : ViewGroup
@@ -207,11 +181,6 @@ namespace Android.Widget
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context) { }
-    }
-
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context) { }
     }
 
     public enum ToastLength { Short = 0, Long = 1 }
