@@ -14,23 +14,10 @@ namespace AndroidX.AppCompat.App
 {
     public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
     {
-        public ActionBar SupportActionBar { get; private set; }
+        /// <summary>The toolbar that carries the activity's title and options menu.</summary>
+        public AndroidX.AppCompat.Widget.Toolbar SupportToolbar { get; private set; }
 
-        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar)
-            => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
-    }
-
-    public class ActionBar
-    {
-        readonly AndroidX.AppCompat.Widget.Toolbar toolbar;
-        internal ActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { this.toolbar = toolbar; }
-        public string Title { get => toolbar.Title; set => toolbar.Title = value; }
-        public string Subtitle { get => toolbar.Subtitle; set => toolbar.Subtitle = value; }
-        public bool IsShowing => toolbar.Visibility == ViewStates.Visible;
-        public void Show() => toolbar.Visibility = ViewStates.Visible;
-        public void Hide() => toolbar.Visibility = ViewStates.Gone;
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
-        public void SetBackgroundDrawable(Drawable d) => toolbar.Background = d;
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportToolbar = toolbar;
     }
 
     public class AppCompatDialog : Dialog
@@ -49,24 +36,15 @@ namespace AndroidX.AppCompat.App
             readonly AlertParams p = new AlertParams();
             public Builder(Context context) { this.context = context; }
             public Builder(Context context, int themeResId) : this(context) { }
-            public Context Context => context;
             public Builder SetTitle(string title) { p.Title = title; return this; }
             public Builder SetMessage(string message) { p.Message = message; return this; }
             public Builder SetView(View view) { p.View = view; return this; }
             public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Neutral, text, handler)); return this; }
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { p.Items = items; p.ItemsHandler = handler; return this; }
-            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { p.OnDismiss = (s, e) => listener?.OnDismiss(e.Dialog); return this; }
             public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
             public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
         }
-    }
-
-    public interface IDialogInterfaceOnDismissListener
-    {
-        void OnDismiss(IDialogInterface dialog);
     }
 }
 
@@ -76,10 +54,8 @@ namespace AndroidX.AppCompat.Widget
     {
         public Toolbar(Context context) : base(context) { }
         public string Title { get; set; }
-        public string Subtitle { get; set; }
         public int TitleTextColor { get; private set; }
         public void SetTitleTextColor(int color) => TitleTextColor = color;
-        public void SetSubtitleTextColor(int color) { }
     }
 }
 
@@ -99,7 +75,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 
         public event EventHandler Refresh;
         public bool Refreshing { get; set; }
-        public void SetColorSchemeColors(params int[] colors) { }
 
         /// <summary>The pull-down gesture: the spinner shows and the Refresh handlers run.</summary>
         public void PerformRefresh()
@@ -117,15 +92,10 @@ namespace AndroidX.Core.App
     {
         /// <summary>The stand-in's user grants every permission asked for.</summary>
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) { }
-        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => false;
     }
 
     public static class NotificationCompat
     {
-        public const int PriorityDefault = 0;
-        public const int PriorityLow = -1;
-        public const int PriorityHigh = 1;
-
         public class Builder
         {
             readonly Notification n = new Notification();
@@ -138,10 +108,6 @@ namespace AndroidX.Core.App
             public Builder SetVibrate(long[] pattern) => this;
             public Builder SetAutoCancel(bool autoCancel) { n.AutoCancel = autoCancel; return this; }
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
-            public Builder SetPriority(int pri) => this;
-            public Builder SetOngoing(bool ongoing) => this;
-            public Builder SetOnlyAlertOnce(bool onlyAlertOnce) => this;
-            public Builder SetSound(Android.Net.Uri sound) { n.Sound = sound; return this; }
             public Notification Build() => n;
         }
     }
@@ -152,7 +118,6 @@ namespace AndroidX.Core.App
         NotificationManagerCompat(Context context) { manager = NotificationManager.FromContext(context); }
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat(context);
         public void Notify(int id, Notification notification) => manager.Notify(id, notification);
-        public void Cancel(int id) => manager.Cancel(id);
     }
 }
 
@@ -169,8 +134,6 @@ namespace AndroidX.Core.Content
         }
 
         public static Drawable GetDrawable(Context context, int id) => new ResourceDrawable(id);
-
-        public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
     }
 
     public class FileProvider

@@ -58,6 +58,7 @@ namespace AndroidX.Fragment.App
         public bool RetainInstance { get; set; }
         public bool HasOptionsMenu { get; set; }
         public bool IsAdded { get; internal set; }
+        public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         internal bool created, viewCreated, started, resumed, removing;
         internal FragmentManager ChildManagerOrNull => child;
 
@@ -94,7 +95,7 @@ namespace AndroidX.Fragment.App
         }
     }
 
-    public class DialogFragment : Fragment, IDialogInterface
+    public class DialogFragment : Fragment
     {
         public const int StyleNormal = 0;
 
@@ -115,8 +116,6 @@ namespace AndroidX.Fragment.App
 
         public virtual void Dismiss() => DismissInternal();
         public void DismissAllowingStateLoss() => DismissInternal();
-        void IDialogInterface.Dismiss() => Dismiss();
-        void IDialogInterface.Cancel() => Dialog?.Cancel();
 
         void DismissInternal()
         {
@@ -378,6 +377,7 @@ namespace AndroidX.Fragment.App
 
         FragmentTransaction Op(OpKind kind, Fragment f, int container, string tag)
         {
+            if (kind != OpKind.Remove) f.FragmentManager = fm;   // as AndroidX does when the op is recorded
             Ops.Add((kind, f, container, tag));
             return this;
         }

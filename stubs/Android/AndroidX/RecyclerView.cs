@@ -1,6 +1,8 @@
 // Stand-in for AndroidX RecyclerView (Xamarin.AndroidX.RecyclerView), not Google's or Microsoft's code.
-// The list shows every item: setting the adapter or a Notify* call has the adapter create a holder for each of its
-// ItemCount items (OnCreateViewHolder) and bind it (OnBindViewHolder); the item views become the list's children.
+// The list shows every item. As on a device, binding happens in a layout pass on the main thread after the current
+// step: after SetAdapter or NotifyDataSetChanged the adapter creates a holder for each of its ItemCount items
+// (OnCreateViewHolder) and binds it (OnBindViewHolder), and the item views become the list's children; after
+// NotifyItemChanged that item is bound again.
 // SwipeItem is the swipe gesture handed to an attached ItemTouchHelper's callback.
 using System;
 using System.Collections.Generic;
@@ -14,12 +16,12 @@ namespace AndroidX.RecyclerView.Widget
     public class RecyclerView : ViewGroup
     {
         public const int NoPosition = -1;
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
 
         Adapter adapter;
         LayoutManager layout;
         readonly List<ViewHolder> holders = new List<ViewHolder>();
+        readonly HashSet<int> changedItems = new HashSet<int>();
+        bool layoutPosted, dataSetChanged;
         internal ItemTouchHelper touchHelper;
 
         public RecyclerView(Context context) : base(context) { }
@@ -38,19 +40,43 @@ namespace AndroidX.RecyclerView.Widget
             adapter?.lists.Remove(this);
             adapter = a;
             a?.lists.Add(this);
-            Rebind();
+            RequestLayoutPass(-1);
         }
 
         public Adapter GetAdapter() => adapter;
 
         public void ScrollToPosition(int position) => layout?.ScrollToPosition(position);
-        public void SmoothScrollToPosition(int position) => ScrollToPosition(position);
-        public void AddItemDecoration(ItemDecoration decor) { }
 
-        public ViewHolder FindViewHolderForAdapterPosition(int position)
-            => position >= 0 && position < holders.Count ? holders[position] : null;
+        /// <summary>Schedules a layout pass: of the whole list (position -1) or of one item.</summary>
+        internal void RequestLayoutPass(int position)
+        {
+            lock (changedItems)
+            {
+                if (position < 0) dataSetChanged = true; else changedItems.Add(position);
+                if (layoutPosted) return;
+                layoutPosted = true;
+            }
+            Android.OS.Looper.MainLooper.Post(LayoutPass);
+        }
 
-        internal void Rebind()
+        void LayoutPass()
+        {
+            int[] items;
+            bool all;
+            lock (changedItems)
+            {
+                layoutPosted = false;
+                all = dataSetChanged;
+                dataSetChanged = false;
+                items = changedItems.ToArray();
+                changedItems.Clear();
+            }
+            if (all || adapter == null || holders.Count != adapter.ItemCount) { Rebind(); return; }
+            foreach (int i in items)
+                if (i >= 0 && i < holders.Count) adapter.OnBindViewHolder(holders[i], i);
+        }
+
+        void Rebind()
         {
             foreach (ViewHolder h in holders) h.position = NoPosition;
             holders.Clear();
@@ -69,17 +95,10 @@ namespace AndroidX.RecyclerView.Widget
             }
         }
 
-        internal void RebindItem(int position)
-        {
-            if (adapter == null) return;
-            if (position < 0 || position >= holders.Count || holders.Count != adapter.ItemCount) { Rebind(); return; }
-            adapter.OnBindViewHolder(holders[position], position);
-        }
-
         /// <summary>A swipe of item <paramref name="position"/> to the left (ItemTouchHelper.Left) or right.</summary>
         public bool SwipeItem(int position, int direction)
         {
-            ViewHolder h = FindViewHolderForAdapterPosition(position);
+            ViewHolder h = position >= 0 && position < holders.Count ? holders[position] : null;
             ItemTouchHelper.Callback cb = touchHelper?.callback;
             if (h == null || cb == null) return false;
             int flags = cb.GetMovementFlags(this, h);
@@ -98,17 +117,9 @@ namespace AndroidX.RecyclerView.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
             public virtual int GetItemViewType(int position) => 0;
-            public virtual long GetItemId(int position) => NoPosition;
-            public bool HasStableIds { get; set; }
 
-            public void NotifyDataSetChanged() { foreach (RecyclerView r in lists.ToList()) r.Rebind(); }
-            public void NotifyItemChanged(int position) { foreach (RecyclerView r in lists.ToList()) r.RebindItem(position); }
-            public void NotifyItemRangeChanged(int positionStart, int itemCount) => NotifyDataSetChanged();
-            public void NotifyItemInserted(int position) => NotifyDataSetChanged();
-            public void NotifyItemRemoved(int position) => NotifyDataSetChanged();
-            public void NotifyItemRangeInserted(int positionStart, int itemCount) => NotifyDataSetChanged();
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount) => NotifyDataSetChanged();
-            public void NotifyItemMoved(int fromPosition, int toPosition) => NotifyDataSetChanged();
+            public void NotifyDataSetChanged() { foreach (RecyclerView r in lists.ToList()) r.RequestLayoutPass(-1); }
+            public void NotifyItemChanged(int position) { foreach (RecyclerView r in lists.ToList()) r.RequestLayoutPass(position); }
         }
 
         public abstract class ViewHolder
@@ -122,12 +133,7 @@ namespace AndroidX.RecyclerView.Widget
 
             public View ItemView { get; }
             public int AdapterPosition => position;
-            public int BindingAdapterPosition => position;
-            public int AbsoluteAdapterPosition => position;
-            public int LayoutPosition => position;
             public int ItemViewType { get; internal set; }
-            public bool IsRecyclable { get; set; } = true;
-            public void SetIsRecyclable(bool recyclable) => IsRecyclable = recyclable;
         }
 
         public abstract class LayoutManager
@@ -149,28 +155,19 @@ namespace AndroidX.RecyclerView.Widget
 
         public int Orientation { get; set; }
         public bool ReverseLayout { get; set; }
-        public bool StackFromEnd { get; set; }
-        public void ScrollToPositionWithOffset(int position, int offset) => ScrollToPosition(position);
     }
 
     public class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) { SpanCount = spanCount; }
         public int SpanCount { get; set; }
     }
 
     public class ItemTouchHelper : RecyclerView.ItemDecoration
     {
-        public const int Up = 1;
-        public const int Down = 2;
         public const int Left = 4;
         public const int Right = 8;
-        public const int Start = 16;
-        public const int End = 32;
-        public const int ActionStateIdle = 0;
         public const int ActionStateSwipe = 1;
-        public const int ActionStateDrag = 2;
 
         internal readonly Callback callback;
 
@@ -190,23 +187,17 @@ namespace AndroidX.RecyclerView.Widget
             public virtual void OnChildDraw(Canvas c, RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder,
                 float dX, float dY, int actionState, bool isCurrentlyActive) { }
 
-            public virtual void ClearView(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder) { }
-            public virtual float GetSwipeThreshold(RecyclerView.ViewHolder viewHolder) => 0.5f;
-
             public static int MakeMovementFlags(int dragFlags, int swipeFlags)
                 => (dragFlags | swipeFlags) | (swipeFlags << 8) | (dragFlags << 16);
         }
 
         public abstract class SimpleCallback : Callback
         {
-            protected SimpleCallback(int dragDirs, int swipeDirs) { DefaultDragDirs = dragDirs; DefaultSwipeDirs = swipeDirs; }
-            public int DefaultDragDirs { get; set; }
-            public int DefaultSwipeDirs { get; set; }
-            public virtual int GetSwipeDirs(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder) => DefaultSwipeDirs;
-            public virtual int GetDragDirs(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder) => DefaultDragDirs;
+            protected SimpleCallback(int dragDirs, int swipeDirs) { this.dragDirs = dragDirs; this.swipeDirs = swipeDirs; }
+            readonly int dragDirs, swipeDirs;
 
             public override int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
-                => MakeMovementFlags(GetDragDirs(recyclerView, viewHolder), GetSwipeDirs(recyclerView, viewHolder));
+                => MakeMovementFlags(dragDirs, swipeDirs);
         }
     }
 }

@@ -2,7 +2,7 @@
 // Not Google's code. An element names a view class by its simple name (TextView) or full Java name
 // (androidx.recyclerview.widget.RecyclerView); the view is the stand-in's class of that simple name, else a class of
 // the app with that full name, else a plain ViewGroup (with children) or View. Every attribute is kept in
-// View.Attributes; id, text, hint, visibility, enabled, checked, tag and orientation are applied.
+// View.Attributes; id, text, hint, visibility, enabled, checked, tag, orientation, src and background are applied.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +103,17 @@ namespace Android.Host
                 if (A("hint") != null) tv.Hint = ResourceMap.Text(A("hint"));
             }
             if (view is CompoundButton cb && A("checked") == "true") cb.SetCheckedQuiet(true);
+            if (view is ImageView iv && A("src") is string src && src.StartsWith("@") && src.Contains('/'))
+                iv.SetImageResource(ResourceMap.IdOf(src.Substring(1, src.IndexOf('/') - 1), src.Substring(src.IndexOf('/') + 1)));
+            if (A("background") is string bg)
+            {
+                if (bg.StartsWith("@color/")) bg = ResourceMap.ValuesEntry("color", bg) ?? bg;
+                if (bg.StartsWith("#") && (bg.Length == 4 || bg.Length == 5))   // XML's #RGB / #ARGB
+                    bg = "#" + string.Concat(bg.Substring(1).Select(c => new string(c, 2)));
+                if (bg.StartsWith("#")) view.SetBackgroundColor(Android.Graphics.Color.ParseColor(bg));
+                else if (bg.StartsWith("@") && bg.Contains('/'))
+                    view.SetBackgroundResource(ResourceMap.IdOf(bg.Substring(1, bg.IndexOf('/') - 1), bg.Substring(bg.IndexOf('/') + 1)));
+            }
             if (view is LinearLayout ll && A("orientation") == "vertical") ll.Orientation = Orientation.Vertical;
         }
 

@@ -41,8 +41,6 @@ namespace Java.Lang
 
     public class Thread : Object
     {
-        public static IUncaughtExceptionHandler DefaultUncaughtExceptionHandler { get; set; }
-
         public interface IUncaughtExceptionHandler
         {
             void UncaughtException(Thread t, Throwable e);
@@ -63,16 +61,11 @@ namespace Java.IO
 
         public File(string pathname) { path = pathname; }
         public File(File parent, string child) { path = System.IO.Path.Combine(parent.path, child); }
-        public File(string parent, string child) { path = System.IO.Path.Combine(parent, child); }
 
         public string Path => path;
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
         public string Name => System.IO.Path.GetFileName(path);
-        public string Parent => System.IO.Path.GetDirectoryName(path);
         public bool Exists() => System.IO.File.Exists(path) || Directory.Exists(path);
-        public bool IsDirectory => Directory.Exists(path);
-        public long Length() => System.IO.File.Exists(path) ? new FileInfo(path).Length : 0;
-        public bool Mkdirs() { if (Directory.Exists(path)) return false; Directory.CreateDirectory(path); return true; }
 
         public bool Delete()
         {
@@ -81,8 +74,6 @@ namespace Java.IO
             return false;
         }
 
-        public File[] ListFiles() => Directory.Exists(path) ? Array.ConvertAll(Directory.GetFileSystemEntries(path), p => new File(p)) : null;
-
         public override string ToString() => path;
     }
 
@@ -90,10 +81,7 @@ namespace Java.IO
     {
         readonly FileStream stream;
         public FileOutputStream(string name) { stream = new FileStream(name, FileMode.Create, FileAccess.Write); }
-        public FileOutputStream(File file) : this(file.Path) { }
         public void Write(byte[] b) => stream.Write(b, 0, b.Length);
-        public void Write(byte[] b, int off, int len) => stream.Write(b, off, len);
-        public void Flush() => stream.Flush();
         public void Close() => stream.Dispose();
         public override void Dispose() => stream.Dispose();
     }
@@ -129,8 +117,6 @@ namespace Java.Net
     public class Socket : Java.Lang.Object
     {
         readonly System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient();
-
-        public bool IsConnected => client.Connected;
 
         public void Connect(SocketAddress endpoint, int timeout)
         {

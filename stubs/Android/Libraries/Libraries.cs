@@ -15,13 +15,12 @@ namespace Google.Android.Material.FloatingActionButton
     {
         public FloatingActionButton(Context context) : base(context) { }
         public ColorStateList BackgroundTintList { get; set; }
-        public void Show() => Visibility = ViewStates.Visible;
-        public void Hide() => Visibility = ViewStates.Gone;
     }
 }
 
 namespace Google.Android.Material.Navigation
 {
+    /// <summary>Only named in a `using` of the app.</summary>
     public class NavigationView : FrameLayout
     {
         public NavigationView(Context context) : base(context) { }
@@ -33,7 +32,6 @@ namespace Google.Android.Material.Snackbar
     /// <summary>A shown snackbar goes to Android.Host.Device.Toasts like a toast.</summary>
     public class Snackbar
     {
-        public const int LengthIndefinite = -2;
         public const int LengthShort = -1;
         public const int LengthLong = 0;
 
@@ -45,9 +43,7 @@ namespace Google.Android.Material.Snackbar
 
         public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text, duration);
         public Snackbar SetAction(string text, View.IOnClickListener listener) { ActionText = text; return this; }
-        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; return this; }
         public void Show() { lock (Device.Toasts) Device.Toasts.Add(Text); }
-        public void Dismiss() { }
     }
 }
 
@@ -74,20 +70,12 @@ namespace ZXing.Mobile
     public class MobileBarcodeScanningOptions
     {
         public List<ZXing.BarcodeFormat> PossibleFormats { get; set; } = new List<ZXing.BarcodeFormat>();
-        public bool AutoRotate { get; set; }
-        public bool TryHarder { get; set; }
-        public bool UseFrontCameraIfAvailable { get; set; }
     }
 
     /// <summary>The camera scanner: Scan waits until the device reads a code (Device.Scan) or the user closes it.</summary>
     public class MobileBarcodeScanner
     {
         public static void Initialize(global::Android.App.Application application) { }
-
-        public string TopText { get; set; }
-        public string BottomText { get; set; }
-
-        public Task<ZXing.Result> Scan() => Scan(new MobileBarcodeScanningOptions());
 
         public Task<ZXing.Result> Scan(MobileBarcodeScanningOptions options)
         {
@@ -97,7 +85,6 @@ namespace ZXing.Mobile
             return tcs.Task;
         }
 
-        public void Cancel() => Device.Scan(null);
     }
 }
 
@@ -110,6 +97,5 @@ namespace Firebase.Crashlytics
         public void Log(string message) { }
         public void SetUserId(string identifier) { }
         public void SetCustomKey(string key, string value) { }
-        public void RecordException(Exception throwable) { }
     }
 }

@@ -14,11 +14,6 @@ namespace Android
         public static class Permission
         {
             public const string Camera = "android.permission.CAMERA";
-            public const string Internet = "android.permission.INTERNET";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string Nfc = "android.permission.NFC";
-            public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
         }
     }
 
@@ -75,17 +70,12 @@ namespace Android.Util
         public AndroidException(string message) : base(message) { }
     }
 
-    public interface IAttributeSet { }
-
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3 }
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
 
     public class TypedValue
     {
         public int ResourceId { get; set; }
         public int Data { get; set; }
-
-        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
-            => unit switch { ComplexUnitType.Dip => value * metrics.Density, ComplexUnitType.Sp => value * metrics.ScaledDensity, _ => value };
     }
 
     /// <summary>A 1080x1920 phone at 420 dpi.</summary>
@@ -94,28 +84,22 @@ namespace Android.Util
         public int WidthPixels { get; set; } = 1080;
         public int HeightPixels { get; set; } = 1920;
         public float Density { get; set; } = 2.625f;
-        public float ScaledDensity { get; set; } = 2.625f;
-        public int DensityDpi { get; set; } = 420;
-        public float Xdpi { get; set; } = 420f;
-        public float Ydpi { get; set; } = 420f;
     }
 
     /// <summary>Logcat: lines go to System.Diagnostics.Trace.</summary>
     public static class Log
     {
         static int Write(string level, string tag, string msg) { System.Diagnostics.Trace.WriteLine($"{level}/{tag}: {msg}"); return 0; }
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
         public static int Info(string tag, string msg) => Write("I", tag, msg);
         public static int Warn(string tag, string msg) => Write("W", tag, msg);
         public static int Error(string tag, string msg) => Write("E", tag, msg);
-        public static int Wtf(string tag, string msg) => Write("F", tag, msg);
     }
 }
 
 namespace Android.Media
 {
-    public enum RingtoneType { Ringtone = 1, Notification = 2, Alarm = 4 }
+    public enum RingtoneType { Notification = 2 }
 
     public static class RingtoneManager
     {
@@ -131,8 +115,6 @@ namespace Android.Net
         Uri(string s) { text = s; }
         public static Uri Parse(string uriString) => new Uri(uriString);
         public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
-        public string Path => new System.Uri(text).AbsolutePath;
-        public string Scheme => text.Contains(':') ? text.Substring(0, text.IndexOf(':')) : null;
         public override string ToString() => text;
     }
 }
@@ -142,7 +124,6 @@ namespace Android.Net.Wifi
     public class WifiManager
     {
         public WifiInfo ConnectionInfo => new WifiInfo();
-        public bool IsWifiEnabled => true;
     }
 
     public class WifiInfo
@@ -157,14 +138,13 @@ namespace Android.Net.Wifi
             }
         }
 
-        public string SSID => "\"ZenvaTix\"";
     }
 }
 
 namespace Android.Nfc
 {
     [Flags]
-    public enum NfcReaderFlags { NfcA = 1, NfcB = 2, NfcF = 4, NfcV = 8, NfcBarcode = 16, SkipNdefCheck = 128, NoPlatformSounds = 256 }
+    public enum NfcReaderFlags { NfcA = 1, NfcB = 2, NfcF = 4, NfcV = 8, NfcBarcode = 16, SkipNdefCheck = 128 }
 
     public class Tag
     {
@@ -179,8 +159,6 @@ namespace Android.Nfc
         static readonly NfcAdapter instance = new NfcAdapter();
 
         public static NfcAdapter GetDefaultAdapter(Context context) => instance;
-
-        public bool IsEnabled => true;
 
         public void EnableReaderMode(Activity activity, IReaderCallback callback, NfcReaderFlags flags, Android.OS.Bundle extras)
             => Device.NfcReader = callback;

@@ -77,7 +77,9 @@ namespace Android.OS
             int quiet = 0;
             while (DateTime.UtcNow < end)
             {
-                if (Volatile.Read(ref pending) == 0 && context.Operations == 0 && HttpMonitor.InFlight == 0) { if (++quiet >= 3) return true; }
+                // an async handler awaiting the camera scanner waits for the user: that counts as idle
+                bool handlersDone = context.Operations == 0 || Device.PendingScan != null;
+                if (Volatile.Read(ref pending) == 0 && handlersDone && HttpMonitor.InFlight == 0) { if (++quiet >= 3) return true; }
                 else quiet = 0;
                 Thread.Sleep(10);
             }
