@@ -206,13 +206,13 @@ INSERT INTO ZEL_ZestawyLinijki VALUES
 INSERT INTO OBR_Obrazki VALUES (1, 'logo', X'89504E470D0A1A0A');
 INSERT INTO EKR_Ekrany VALUES (1, 'Ekran główny', 800, 600, -1, NULL), (2, 'Napoje', 800, 600, -1, NULL);
 INSERT INTO PRZ_Przyciski VALUES
-  (1, 1, NULL, 1, 1, 0, 0, 100, 150, 'Schabowy', -23296, NULL, 'Arial', 12, 1, 0, 0, -16777216, 1, 1),
-  (2, 1, NULL, 2, 1, 150, 0, 100, 150, 'Pierogi', -23296, NULL, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (3, 1, NULL, 14, 1, 300, 0, 100, 150, 'Zestaw', -16711936, NULL, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (4, 1, 2, NULL, 3, 0, 100, 100, 150, 'Napoje', -16728876, NULL, 'Arial', 12, 1, 0, 0, -1, 0, 0),
-  (5, 2, NULL, 6, 3, 0, 0, 100, 150, 'Cola', -16728876, NULL, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (6, 2, NULL, 8, 3, 150, 0, 100, 150, 'Kawa', -7650029, 1, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (7, 1, NULL, 16, 6, 450, 0, 100, 150, 'Bez cebuli', 0, NULL, 'Arial', 12, 0, 0, 0, -16777216, 1, 0);
+  (1, 1, 0, 1, 1, 0, 0, 100, 150, 'Schabowy', -23296, 0, 'Arial', 12, 1, 0, 0, -16777216, 1, 1),
+  (2, 1, 0, 2, 1, 150, 0, 100, 150, 'Pierogi', -23296, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (3, 1, 0, 14, 1, 300, 0, 100, 150, 'Zestaw', -16711936, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (4, 1, 2, 0, 3, 0, 100, 100, 150, 'Napoje', -16728876, 0, 'Arial', 12, 1, 0, 0, -1, 0, 0),
+  (5, 2, 0, 6, 3, 0, 0, 100, 150, 'Cola', -16728876, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (6, 2, 0, 8, 3, 150, 0, 100, 150, 'Kawa', -7650029, 1, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (7, 1, 0, 16, 6, 450, 0, 100, 150, 'Bez cebuli', 0, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 0);
 
 -- Pay forms, discounts, opening and closing types, authorisation
 INSERT INTO FPT_FormyPlatnosciTypy VALUES (1, 'Gotówka'), (2, 'Karta'), (3, 'Pokój hotelowy'), (4, 'Opaska');

@@ -266,7 +266,7 @@ namespace ZenvaTix.Fragments
             }
             Stale.AktywnaLinijka = 0;
             Activity?.SupportFragmentManager?.BeginTransaction()
-                ?.Replace(Resource.Id.fragment_container, new RachunekLinieFragment())
+                ?.Replace(Resource.Id.frameProgress, new RachunekLinieFragment())
                 ?.CommitAllowingStateLoss();
         }
 
@@ -417,7 +417,7 @@ namespace ZenvaTix.Fragments
             if (id != 0)
             {
                 Activity?.SupportFragmentManager?.BeginTransaction()
-                    ?.Replace(Resource.Id.fragment_container, new RachunekLinieFragment())
+                    ?.Replace(Resource.Id.frameProgress, new RachunekLinieFragment())
                     ?.CommitAllowingStateLoss();
             }
             else

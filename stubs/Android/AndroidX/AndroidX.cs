@@ -1,4 +1,4 @@
-// Stand-in for AndroidX AppCompat, Core, ConstraintLayout and SwipeRefreshLayout (Xamarin.AndroidX.*),
+// Stand-in for AndroidX AppCompat, Core, ConstraintLayout, DrawerLayout and SwipeRefreshLayout (Xamarin.AndroidX.*),
 // not Google's or Microsoft's code.
 using System;
 using System.Linq;
@@ -64,6 +64,31 @@ namespace AndroidX.ConstraintLayout.Widget
     public class ConstraintLayout : ViewGroup
     {
         public ConstraintLayout(Context context) : base(context) { }
+    }
+}
+
+namespace AndroidX.DrawerLayout.Widget
+{
+    /// <summary>A drawer (a child with layout_gravity start) over the content. The user's swipe from the edge is
+    /// OpenDrawer; the stand-in keeps the drawer's views on the screen either way and only remembers the state.</summary>
+    public class DrawerLayout : ViewGroup
+    {
+        bool open;
+
+        public DrawerLayout(Context context) : base(context) { }
+
+        public bool IsDrawerOpen(int gravity) => open;
+        public void OpenDrawer(int gravity) => open = true;
+        public void CloseDrawer(int gravity) => open = false;
+    }
+}
+
+namespace AndroidX.Core.View
+{
+    public static class GravityCompat
+    {
+        public const int Start = 8388611;
+        public const int End = 8388613;
     }
 }
 

@@ -185,6 +185,9 @@ namespace AndroidX.Fragment.App
 
         public int BackStackEntryCount => backStack.Count;
 
+        /// <summary>The fragments added to this manager, in the order they were added.</summary>
+        public IList<Fragment> Fragments => added.ToList();
+
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
         public Fragment FindFragmentById(int id)

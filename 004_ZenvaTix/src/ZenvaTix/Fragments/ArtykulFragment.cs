@@ -374,7 +374,7 @@ namespace ZenvaTix.Fragments
                 {
                     try
                     {
-                        var fragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.linijki);
+                        var fragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress);
                         if (fragment is RachunekLinieFragment)
                         {
                             RachunekLinieFragment listaLinii = (RachunekLinieFragment)fragment;
@@ -586,7 +586,7 @@ namespace ZenvaTix.Fragments
 
                 try
                 {
-                    SublinesFragment cf = (SublinesFragment)Activity.SupportFragmentManager.FindFragmentById(Resource.Id.linijki);
+                    SublinesFragment cf = (SublinesFragment)Activity.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress);
                     if (cf != null)
                     {
                         cf.PrzeliczZestaw();

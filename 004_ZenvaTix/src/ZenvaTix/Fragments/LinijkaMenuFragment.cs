@@ -577,7 +577,7 @@ namespace ZenvaTix.Fragments
                 {
                     RachunekLinieFragment fragment = new RachunekLinieFragment();
                     Activity!.SupportFragmentManager.BeginTransaction().
-                    Replace(Resource.Id.mainFragment, fragment).CommitAllowingStateLoss();
+                    Replace(Resource.Id.frameProgress, fragment).CommitAllowingStateLoss();
                     return;
                 }
 
@@ -692,7 +692,7 @@ namespace ZenvaTix.Fragments
                 {
                     RachunekLinieFragment fragment = new RachunekLinieFragment();
                     Activity!.SupportFragmentManager.BeginTransaction().
-                    Replace(Resource.Id.mainFragment, fragment).CommitAllowingStateLoss();
+                    Replace(Resource.Id.frameProgress, fragment).CommitAllowingStateLoss();
                 }
             }
             catch (Exception ex)
@@ -1106,7 +1106,7 @@ namespace ZenvaTix.Fragments
                     {
                         RachunekLinieFragment rlf = new RachunekLinieFragment();
                         Activity!.SupportFragmentManager.BeginTransaction().
-                        Replace(Resource.Id.mainFragment, rlf).CommitAllowingStateLoss();
+                        Replace(Resource.Id.frameProgress, rlf).CommitAllowingStateLoss();
                     }
                     catch (Exception ex)
                     {

@@ -576,6 +576,24 @@ namespace ZenvaTix {
 
 			// aapt resource value: 0x7F0A0299
 			public const int tvWyborSkladnikow = 2131362457;
+
+			// aapt resource value: 0x7F0A029A
+			public const int drawer_layout = 2131362458;
+
+			// aapt resource value: 0x7F0A029B
+			public const int nav_view = 2131362459;
+
+			// aapt resource value: 0x7F0A029C
+			public const int action_napiwek = 2131362460;
+
+			// aapt resource value: 0x7F0A029D
+			public const int action_podziel = 2131362461;
+
+			// aapt resource value: 0x7F0A029E
+			public const int action_polacz = 2131362462;
+
+			// aapt resource value: 0x7F0A029F
+			public const int action_przekaz = 2131362463;
 		}
 
 		public partial class Layout {
@@ -663,6 +681,30 @@ namespace ZenvaTix {
 
 			// aapt resource value: 0x7F0D0054
 			public const int settings = 2131558484;
+
+			// aapt resource value: 0x7F0D0055
+			public const int item_meldunek = 2131558485;
+
+			// aapt resource value: 0x7F0D0056
+			public const int item_nazwa = 2131558486;
+
+			// aapt resource value: 0x7F0D0057
+			public const int item_rachunek = 2131558487;
+
+			// aapt resource value: 0x7F0D0058
+			public const int item_operator = 2131558488;
+
+			// aapt resource value: 0x7F0D0059
+			public const int item_kategoria = 2131558489;
+
+			// aapt resource value: 0x7F0D005A
+			public const int activity_rachunek = 2131558490;
+
+			// aapt resource value: 0x7F0D005B
+			public const int item_linijka = 2131558491;
+
+			// aapt resource value: 0x7F0D005C
+			public const int fragment_kolejnosc = 2131558492;
 		}
 
 		public partial class Menu {
@@ -675,6 +717,9 @@ namespace ZenvaTix {
 
 			// aapt resource value: 0x7F0E0002
 			public const int menu_blind = 2131623938;
+
+			// aapt resource value: 0x7F0E0003
+			public const int menu_rachunek = 2131623939;
 		}
 
 		public partial class Mipmap {

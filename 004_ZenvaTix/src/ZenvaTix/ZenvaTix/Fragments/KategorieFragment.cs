@@ -228,7 +228,7 @@ namespace ZenvaTix.Fragments
                 if (Kategorie == null) return;
                 if (e.Position < 0 || e.Position >= Kategorie.Count) return;
 
-                RachunekLinieFragment fragRachunek = Activity != null ? Activity.SupportFragmentManager.FindFragmentById(Resource.Id.rachunekLinieFr) as RachunekLinieFragment : null;
+                RachunekLinieFragment fragRachunek = Activity != null ? Activity.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress) as RachunekLinieFragment : null;
                 if (fragRachunek != null)
                 {
                     try

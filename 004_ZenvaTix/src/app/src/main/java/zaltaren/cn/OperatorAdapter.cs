@@ -10,6 +10,55 @@ using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
 using ZenvaTix;
+using System.Collections.Generic;
+
+/// <summary>
+/// Operatorzy (kelnerzy), którym można przekazać rachunek; zaznaczony to OpridWybrany.
+/// </summary>
+public class OperatorAdapter : RecyclerView.Adapter
+{
+    public event EventHandler<OperatorClickEventArgs> ItemClick;
+
+    private List<Operator> lista;
+
+    public int OpridWybrany { get; set; }
+
+    public OperatorAdapter(List<Operator> dane)
+    {
+        lista = dane ?? new List<Operator>();
+    }
+
+    public void ZmienDane(List<Operator> dane)
+    {
+        lista = dane ?? new List<Operator>();
+        NotifyDataSetChanged();
+    }
+
+    public override int ItemCount => lista.Count;
+
+    public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+    {
+        View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_operator, parent, false);
+        return new OperatorViewHolder(itemView, OnClick, args => { });
+    }
+
+    public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
+    {
+        try
+        {
+            var holder = viewHolder as OperatorViewHolder;
+            var oper = lista[position];
+            holder.tvNazwa.Text = oper.OPR_Imie + " " + oper.OPR_Nazwisko;
+            holder.UstawZaznaczenie(oper.OPR_ID == OpridWybrany);
+        }
+        catch (Exception exc)
+        {
+            Logging.Error<OperatorAdapter>(this, exc, nameof(OnBindViewHolder));
+        }
+    }
+
+    void OnClick(OperatorClickEventArgs args) => ItemClick?.Invoke(this, args);
+}
 
 public class OperatorViewHolder : RecyclerView.ViewHolder
 {

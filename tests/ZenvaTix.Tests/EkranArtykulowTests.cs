@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using TelraLia;
+using Xunit;
+
+namespace ZenvaTix.Tests
+{
+    /// <summary>
+    /// Bonowanie na ekranie rachunku (RachunekActivity na zaślepce Androida, wobec prawdziwego serwera):
+    /// kategoria z szuflady, artykuł z jej klawiszy, zestaw ze składnikami (SublinesFragment).
+    /// </summary>
+    [Collection(SerwerFixture.Kolekcja)]
+    public class EkranArtykulowTests
+    {
+        const int Rosol = 4, Zurek = 5, ZestawDnia = 14;
+        readonly SerwerFixture f;
+
+        public EkranArtykulowTests(SerwerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public async Task KategoriaIArtykulDodajaLinijkeNaRachunekWSerwerze()
+        {
+            long dsr = await OtworzRachunekNaEkranie();
+
+            KliknijPozycje<KategoriaAdapter>("Zupy");
+            KliknijKlawisz("Żurek");
+
+            var linie = await RestApi.LinijkiRachunku(dsr, false);
+            if (linie.Count(l => l.DSL_ARTID == Zurek && l.DSL_Ilosc == 1) != 1) Assert.Fail("brak linijki żurku\n" + Ekran());
+        }
+
+        [Fact]
+        public async Task ZestawZWybranymiSkladnikamiTrafiaNaRachunek()
+        {
+            long dsr = await OtworzRachunekNaEkranie();
+
+            KliknijPozycje<KategoriaAdapter>("Dania główne");
+            KliknijKlawisz("Zestaw dnia");
+            KliknijPozycje<GrupaModyfikacjiAdapter>("ZUPA");
+            KliknijPozycje<LinijkaZestawuAdapter>("Żurek");   // zamiast domyślnego rosołu
+            Wykonaj(() => Widok<Button>(Resource.Id.btnOK).PerformClick());
+
+            var zestaw = (await RestApi.LinijkiRachunku(dsr, false)).SingleOrDefault(l => l.DSL_ARTID == ZestawDnia);
+            if (zestaw?.sublines == null) Assert.Fail("brak zestawu na rachunku\n" + Ekran());
+            Assert.Contains(zestaw.sublines, s => s.DSL_ARTID == Zurek && s.DSL_Ilosc == 1);
+            Assert.DoesNotContain(zestaw.sublines, s => s.DSL_ARTID == Rosol && s.DSL_Ilosc > 0);
+        }
+
+        /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>
+        async Task<long> OtworzRachunekNaEkranie()
+        {
+            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Assert.Equal(2, await RestApi.Zaloguj("2222"));
+            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            if (!Stale.SlownikiZaladowane)
+            {
+                Wykonaj(() => Application.Context.StartService(new Android.Content.Intent(Application.Context, typeof(SlownikiService))));
+                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
+                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
+            }
+
+            var w = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 7, STO_Nr = "7", DSR_Opis = "Stolik 7", DSR_IloscGosci = 2 });
+            Assert.True(w.CzyWykonanaPoprawnie, "otwarcie rachunku: " + w.OpisBledu);
+            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(r => r.DSR_ID == w.Wynik);
+            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(w.Wynik, false);
+            Wykonaj(() => Application.Context.StartActivity(typeof(RachunekActivity)));
+            Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+            return w.Wynik;
+        }
+
+        static void Wykonaj(Action a)
+        {
+            Device.Run(a);
+            if (!Device.WaitIdle(TimeSpan.FromSeconds(60))) Assert.Fail("aplikacja wciąż zajęta\n" + Ekran());
+        }
+
+        /// <summary>Widoki ekranu: aktywność i okna dialogowe nad nią.</summary>
+        static IEnumerable<View> Widoki()
+        {
+            var korzenie = new List<View>();
+            if (Device.CurrentActivity != null) korzenie.Add(Device.CurrentActivity.Window.DecorView);
+            korzenie.AddRange(Device.Dialogs.Select(d => (View)d.Window.DecorView));
+            var stos = new Stack<View>(korzenie);
+            while (stos.Count > 0)
+            {
+                View v = stos.Pop();
+                if (v.Visibility != ViewStates.Visible) continue;
+                yield return v;
+                if (v is ViewGroup g)
+                    foreach (View c in g.Children) stos.Push(c);
+            }
+        }
+
+        static T Widok<T>(int id) where T : View
+            => Widoki().OfType<T>().First(v => v.Id == id);
+
+        /// <summary>Stuknięcie pozycji listy (adapter TAdapter) o tym opisie.</summary>
+        static void KliknijPozycje<TAdapter>(string opis)
+        {
+            KategorieViewHolder h = null;
+            Device.Run(() => h = Widoki().OfType<RecyclerView>().Where(r => r.GetAdapter() is TAdapter)
+                .SelectMany(r => r.Holders).OfType<KategorieViewHolder>().FirstOrDefault(x => x.opis.Text == opis));
+            if (h == null) Assert.Fail($"brak pozycji \"{opis}\" na liście {typeof(TAdapter).Name}\n" + Ekran());
+            Wykonaj(() => h.ItemView.PerformClick());
+        }
+
+        /// <summary>Stuknięcie klawisza ekranu bonowania, którego napis zaczyna się od nazwy.</summary>
+        static void KliknijKlawisz(string nazwa)
+        {
+            Button b = null;
+            Device.Run(() => b = Widoki().OfType<Button>().FirstOrDefault(x => x.Text != null && x.Text.StartsWith(nazwa)));
+            if (b == null) Assert.Fail($"brak klawisza \"{nazwa}\"\n" + Ekran());
+            Wykonaj(() => b.PerformClick());
+        }
+
+        static string Ekran()
+        {
+            var o = new StringBuilder();
+            Device.Run(() =>
+            {
+                o.AppendLine("== " + Device.CurrentActivity?.GetType().Name);
+                foreach (View v in Widoki())
+                    if (v is TextView t && !string.IsNullOrEmpty(t.Text))
+                        o.AppendLine($"{v.IdName ?? "-"} {v.GetType().Name} \"{t.Text}\"");
+                foreach (Dialog d in Device.Dialogs) o.AppendLine("-- dialog " + d.Message);
+                foreach (Exception e in Device.Crashes) o.AppendLine("!! " + e.Message);
+            });
+            return o.ToString();
+        }
+    }
+}

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using TelraLia;
+using Xunit;
+using ZenvaTix.Fragments;
+
+namespace ZenvaTix.Tests
+{
+    /// <summary>
+    /// Ekran rachunku (RachunekActivity z linijkami i menu linijki) na zaślepce Androida wobec prawdziwego serwera.
+    /// </summary>
+    [Collection(SerwerFixture.Kolekcja)]
+    public class EkranRachunkuTests : IDisposable
+    {
+        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
+        readonly SerwerFixture f;
+
+        public EkranRachunkuTests(SerwerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        [Fact]
+        public async Task RachunekZBazyPokazujeSwojeLinijki()
+        {
+            var ekran = await OtworzNaEkranie(1);
+
+            var naSerwerze = (await RestApi.LinijkiRachunku(1, false)).Select(l => l.DSL_Nazwa).ToList();
+            Assert.Contains("Schabowy z ziemniakami", naSerwerze);
+            Assert.Equal(naSerwerze, Linijki(ekran).Select(h => h.tvNazwa.Text));
+        }
+
+        [Fact]
+        public async Task NumerGosciaZMenuLinijkiTrafiaDoSerwera()
+        {
+            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Assert.Equal(2, await RestApi.Zaloguj("2222"));
+            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            var r = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 6, STO_Nr = "6", DSR_Opis = "Stolik 6", DSR_IloscGosci = 3 });
+            var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = r.Wynik, DSL_ARTID = 5, DSL_Nazwa = "Żurek", DSL_Ilosc = 1, DSL_Zawartosc = 1, DSL_CTLID = 1, DSL_CenaSprzedazyBrutto = 16, DSL_CenaNominalnaBrutto = 16, DSL_DLTID = 1 });
+            Assert.True(r.CzyWykonanaPoprawnie && l.CzyWykonanaPoprawnie, r.OpisBledu + l.OpisBledu);
+
+            var ekran = await OtworzNaEkranie(r.Wynik);
+            Kliknij(Linijki(ekran).Single().ItemView);
+            var menu = Assert.IsType<LinijkaMenuFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
+            Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnGuest));
+            var goscie = ekran.SupportFragmentManager.FindFragmentByTag("gosc").View.FindViewById<RecyclerView>(Resource.Id.recyclerView);
+            Kliknij(goscie.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == "2").ItemView);
+            Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnOk));
+
+            Assert.Equal(2, (await RestApi.LinijkiRachunku(r.Wynik, false)).Single(x => x.DSL_ID == l.Wynik).DSL_NrGoscia);
+            // z powrotem na linijkach rachunku, z gościem przy linijce
+            Assert.StartsWith(Napisy.Singleton.Get("g") + "2", Linijki(ekran).Single().tvInfo.Text);
+        }
+
+        /// <summary>Kelner 2222, słowniki z SlownikiService, rachunek dsr otwarty w RachunekActivity.</summary>
+        async Task<RachunekActivity> OtworzNaEkranie(long dsr)
+        {
+            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Assert.Equal(2, await RestApi.Zaloguj("2222"));
+            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            ResourceMap.AppAssembly = typeof(RachunekActivity).Assembly;
+            if (!Stale.SlownikiZaladowane)
+            {
+                Device.Run(() => Application.Context.StartService(new Android.Content.Intent(Application.Context, typeof(SlownikiService))));
+                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
+                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
+            }
+
+            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(x => x.DSR_ID == dsr);
+            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(dsr, false);
+            Device.Run(() => Application.Context.StartActivity(typeof(RachunekActivity)));
+            Czekaj();
+            var ekran = Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+            Assert.IsType<RachunekLinieFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
+            return ekran;
+        }
+
+        static LinijkaViewHolder[] Linijki(RachunekActivity ekran)
+            => ekran.FindViewById<RecyclerView>(Resource.Id.rvLines).Holders.OfType<LinijkaViewHolder>().ToArray();
+
+        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
+
+        static void Kliknij(View v)
+        {
+            Device.Run(() => v.PerformClick());
+            Czekaj();
+        }
+
+        public void Dispose()
+        {
+            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
+            Device.WaitIdle(Limit);
+        }
+    }
+}

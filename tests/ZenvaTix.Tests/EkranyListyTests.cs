@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using Google.Android.Material.FloatingActionButton;
+using Xunit;
+
+namespace ZenvaTix.Tests
+{
+    /// <summary>
+    /// Lista rachunków i okno nowego rachunku: prawdziwe aktywności i fragmenty aplikacji na zaślepce Androida
+    /// wobec prawdziwego serwera.
+    /// </summary>
+    [Collection(SerwerFixture.Kolekcja)]
+    public class EkranyListyTests : IDisposable
+    {
+        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
+        readonly SerwerFixture f;
+
+        public EkranyListyTests(SerwerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        /// <summary>Kelner 2222 zalogowany tak, jak to zostawiają SlownikiService i LoginActivity; potem MainActivity.</summary>
+        async Task<MainActivity> EkranGlowny()
+        {
+            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Assert.True(await RestApi.Zaloguj("2222") >= 0, f.Wyjscie);
+            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            Stale.Artykuly.Clear();
+            foreach (var a in await RestApi.Artykuly()) Stale.Artykuly[a.ART_ID] = a;
+            Stale.TypyOtwarcia = await RestApi.TypyOtwarcia();
+            Stale.stoliki = await RestApi.Stoliki();
+            Stale.Parametry = (await RestApi.Parametry()).First();
+            Stale.CzyPokazujemyGrafikStolikow = Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
+
+            ResourceMap.AppAssembly = typeof(MainActivity).Assembly;
+            Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity))));
+            Czekaj();
+            return Assert.IsType<MainActivity>(Device.CurrentActivity);
+        }
+
+        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
+
+        static void Kliknij(View v)
+        {
+            Device.Run(() => v.PerformClick());
+            Czekaj();
+        }
+
+        static View Kafelek(RecyclerView rv, string nazwa)
+            => rv.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == nazwa).ItemView;
+
+        [Fact]
+        public async Task ListaRachunkowPokazujeOtwartyRachunekZBazy()
+        {
+            var main = await EkranGlowny();
+
+            var lista = main.FindViewById<RecyclerView>(Resource.Id.recyclerView);
+            var rachunek = lista.Holders.OfType<Adapter1ViewHolder>().Single(h => h.TvNumer.Text == "1/1/2026 / S1");
+            Assert.Equal("Kowalski Jan", rachunek.TvOperator.Text);
+            Assert.Equal("Na sali", rachunek.TvKlient.Text);
+        }
+
+        [Fact]
+        public async Task NowyRachunekNaSaliWymagaGosciIOtwieraSieNaWskazanymStoliku()
+        {
+            var main = await EkranGlowny();
+            Kliknij(main.FindViewById<FloatingActionButton>(Resource.Id.fab));
+            var okno = main.SupportFragmentManager.FindFragmentByTag("typo").View;
+            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+
+            Kliknij(Kafelek(okno.FindViewById<RecyclerView>(Resource.Id.rv_types), "Na sali"));
+            var stoliki = okno.FindViewById<RecyclerView>(Resource.Id.rv_tables);
+            Kliknij(Kafelek(stoliki, "S2"));
+
+            // bez liczby gości (PAR_CzyPytanieOIloscGosci) rachunek się nie otwiera
+            Assert.Equal(Napisy.Singleton.Get("number_of_guests"), okno.FindViewById<TextView>(Resource.Id.tv_header).Text);
+            Assert.Equal(przed, (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList());
+
+            Device.Run(() => okno.FindViewById<EditText>(Resource.Id.et_guests).Text = "3");
+            Kliknij(Kafelek(stoliki, "S2"));
+
+            var nowy = (await RestApi.ListaRachunkow()).Single(r => !przed.Contains(r.DSR_ID));
+            Assert.Equal((2, (byte)1, nowy.DSR_ID), (nowy.STO_ID, nowy.TOR_ID, Stale.Rachunek.DSR_ID));
+            Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+        }
+
+        public void Dispose()
+        {
+            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
+            Device.WaitIdle(Limit);
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using TelraLia;
+using Xunit;
+
+namespace ZenvaTix.Tests
+{
+    /// <summary>
+    /// Łączenie, podział i zamknięcie rachunku z ekranu rachunku (RachunekActivity): prawdziwe fragmenty aplikacji
+    /// na zaślepce Androida wobec prawdziwego serwera.
+    /// </summary>
+    [Collection(SerwerFixture.Kolekcja)]
+    public class EkranyRozliczeniaTests : IDisposable
+    {
+        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
+        const int Schabowy = 1, Cola = 6;
+        readonly SerwerFixture f;
+
+        public EkranyRozliczeniaTests(SerwerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        async Task Zaloguj()
+        {
+            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Assert.True(await RestApi.Zaloguj("1111") > 0, f.Wyjscie);
+            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            Stale.Parametry = (await RestApi.Parametry()).First();
+            Stale.TypyZamkniecia = await RestApi.TypyZamkniecia();
+            Stale.FormyPlatnosci = await RestApi.FormyPlatnosci();
+            Stale.Sau = await RestApi.Sau();
+        }
+
+        async Task<long> Otworz(params (int art, decimal ilosc)[] linijki)
+        {
+            var w = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 1, STO_Nr = "1", DSR_Opis = "Stolik 1", DSR_IloscGosci = 2 });
+            Assert.True(w.CzyWykonanaPoprawnie && w.Wynik > 0, "otwarcie rachunku: " + w.OpisBledu);
+            foreach (var (art, ilosc) in linijki)
+            {
+                var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = w.Wynik, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 1, CTL_Skrot = "" });
+                Assert.True(l.CzyWykonanaPoprawnie, "dodanie linijki: " + l.OpisBledu);
+            }
+            return w.Wynik;
+        }
+
+        /// <summary>Rachunek wybrany z listy (Stale.Rachunek z linijkami), jak to robi RachunekListaFragment.</summary>
+        async Task<RachunekActivity> EkranRachunku(long dsr)
+        {
+            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(r => r.DSR_ID == dsr);
+            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(dsr, false);
+            ResourceMap.AppAssembly = typeof(RachunekActivity).Assembly;
+            Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(RachunekActivity))));
+            Czekaj();
+            return Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+        }
+
+        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
+
+        static void Kliknij(View v)
+        {
+            Device.Run(() => v.PerformClick());
+            Czekaj();
+        }
+
+        static void Menu(Activity a, int id)
+        {
+            Device.Run(() => a.PerformOptionsItemSelected(a.OptionsMenu.FindItem(id)));
+            Czekaj();
+        }
+
+        static View Kafelek(RecyclerView rv, string nazwa)
+            => rv.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == nazwa).ItemView;
+
+        [Fact]
+        public async Task PolaczenieDwochRachunkowZostawiaJeden()
+        {
+            await Zaloguj();
+            long a = await Otworz((Schabowy, 1)), b = await Otworz((Cola, 1));
+            var act = await EkranRachunku(a);
+
+            Menu(act, Resource.Id.action_polacz);
+            var lista = act.FindViewById<RecyclerView>(Resource.Id.recyclerViewPolaczRachunek);
+            int poz = (await RestApi.ListaRachunkow()).FindIndex(r => r.DSR_ID == b);
+            Kliknij(lista.Holders[poz].ItemView);
+            Kliknij(act.FindViewById<Button>(Resource.Id.polaczRachunekButton));
+
+            var otwarte = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+            Assert.Contains(a, otwarte);
+            Assert.DoesNotContain(b, otwarte);
+            Assert.Equal(new[] { Schabowy, Cola }, (await RestApi.LinijkiRachunku(a, false)).Select(l => l.DSL_ARTID));
+            Assert.True(act.IsFinishing);
+        }
+
+        [Fact]
+        public async Task PodzialPrzenosiWybranaLinijkeNaNowyRachunek()
+        {
+            await Zaloguj();
+            long id = await Otworz((Schabowy, 1), (Cola, 2));
+            var linijki = await RestApi.LinijkiRachunku(id, false);
+            long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, przenoszona = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
+            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+            var act = await EkranRachunku(id);
+
+            Menu(act, Resource.Id.action_podziel);
+            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
+            var lista = podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView);
+            Kliknij(lista.Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == przenoszona).ItemView);
+            Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn1));   // PrzeniesLinijkeFragment: całe 2 szt. do R1
+            Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
+
+            long nowy = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).Except(przed).Single();
+            Assert.Equal(new[] { zostaje }, (await RestApi.LinijkiRachunku(id, false)).Select(l => l.DSL_ID));
+            var przeniesiona = Assert.Single(await RestApi.LinijkiRachunku(nowy, false));
+            Assert.Equal((Cola, 2m), (przeniesiona.DSL_ARTID, przeniesiona.DSL_Ilosc));
+            Assert.True(act.IsFinishing);
+        }
+
+        [Fact]
+        public async Task ZamkniecieKartaWysylaPolecenieZamknieciaDoPosa()
+        {
+            await Zaloguj();
+            long id = await Otworz((Cola, 1));
+            var act = await EkranRachunku(id);
+
+            Kliknij(act.FindViewById<Button>(Resource.Id.btnClose));
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_payform_list), "Karta płatnicza"));
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_close_types), "Paragon"));
+            Kliknij(act.FindViewById<Button>(Resource.Id.closebill_close));
+
+            Assert.True(act.IsFinishing, string.Join("\n", Device.Dialogs.Select(d => d.Title + " " + d.Message)));
+            Assert.True(Stale.listaZaplaconych.ContainsKey(id));
+            Assert.Single(await RestApi.Rozkazy(id));
+        }
+
+        public void Dispose()
+        {
+            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); Device.Dialogs.Clear(); });
+            Device.WaitIdle(Limit);
+        }
+    }
+}
