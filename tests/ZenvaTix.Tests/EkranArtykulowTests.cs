@@ -61,6 +61,7 @@ namespace ZenvaTix.Tests
         async Task<long> OtworzRachunekNaEkranie()
         {
             AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Stale.LiteDB.UsunBaze();   // bez rozkazów offline innych testów (RestApi by je najpierw wysyłał)
             Assert.Equal(2, await RestApi.Zaloguj("2222"));
             Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
             if (!Stale.SlownikiZaladowane)

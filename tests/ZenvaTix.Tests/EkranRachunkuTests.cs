@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Host;
@@ -29,25 +30,24 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task RachunekZBazyPokazujeSwojeLinijki()
         {
+            await Zaloguj();
             var ekran = await OtworzNaEkranie(1);
 
             var naSerwerze = (await RestApi.LinijkiRachunku(1, false)).Select(l => l.DSL_Nazwa).ToList();
             Assert.Contains("Schabowy z ziemniakami", naSerwerze);
-            Assert.Equal(naSerwerze, Linijki(ekran).Select(h => h.tvNazwa.Text));
+            Assert.Equal(naSerwerze, Linijki(ekran, naSerwerze.Count).Select(h => h.tvNazwa.Text));
         }
 
         [Fact]
         public async Task NumerGosciaZMenuLinijkiTrafiaDoSerwera()
         {
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Assert.Equal(2, await RestApi.Zaloguj("2222"));
-            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            await Zaloguj();
             var r = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 6, STO_Nr = "6", DSR_Opis = "Stolik 6", DSR_IloscGosci = 3 });
             var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = r.Wynik, DSL_ARTID = 5, DSL_Nazwa = "Żurek", DSL_Ilosc = 1, DSL_Zawartosc = 1, DSL_CTLID = 1, DSL_CenaSprzedazyBrutto = 16, DSL_CenaNominalnaBrutto = 16, DSL_DLTID = 1 });
             Assert.True(r.CzyWykonanaPoprawnie && l.CzyWykonanaPoprawnie, r.OpisBledu + l.OpisBledu);
 
             var ekran = await OtworzNaEkranie(r.Wynik);
-            Kliknij(Linijki(ekran).Single().ItemView);
+            Kliknij(Linijki(ekran, 1).Single().ItemView);
             var menu = Assert.IsType<LinijkaMenuFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
             Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnGuest));
             var goscie = ekran.SupportFragmentManager.FindFragmentByTag("gosc").View.FindViewById<RecyclerView>(Resource.Id.recyclerView);
@@ -56,13 +56,16 @@ namespace ZenvaTix.Tests
 
             Assert.Equal(2, (await RestApi.LinijkiRachunku(r.Wynik, false)).Single(x => x.DSL_ID == l.Wynik).DSL_NrGoscia);
             // z powrotem na linijkach rachunku, z gościem przy linijce
-            Assert.StartsWith(Napisy.Singleton.Get("g") + "2", Linijki(ekran).Single().tvInfo.Text);
+            Assert.IsType<RachunekLinieFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
+            Assert.StartsWith(Napisy.Singleton.Get("g") + "2", Linijki(ekran, 1).Single().tvInfo.Text);
         }
 
-        /// <summary>Kelner 2222, słowniki z SlownikiService, rachunek dsr otwarty w RachunekActivity.</summary>
-        async Task<RachunekActivity> OtworzNaEkranie(long dsr)
+        /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej
+        /// (inaczej RestApi czeka i kolejkuje).</summary>
+        async Task Zaloguj()
         {
             AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Stale.LiteDB.UsunBaze();
             Assert.Equal(2, await RestApi.Zaloguj("2222"));
             Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
             ResourceMap.AppAssembly = typeof(RachunekActivity).Assembly;
@@ -72,7 +75,11 @@ namespace ZenvaTix.Tests
                 for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
                 Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
             }
+        }
 
+        /// <summary>Rachunek dsr otwarty w RachunekActivity, jak z listy rachunków.</summary>
+        static async Task<RachunekActivity> OtworzNaEkranie(long dsr)
+        {
             Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(x => x.DSR_ID == dsr);
             Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(dsr, false);
             Device.Run(() => Application.Context.StartActivity(typeof(RachunekActivity)));
@@ -82,8 +89,17 @@ namespace ZenvaTix.Tests
             return ekran;
         }
 
-        static LinijkaViewHolder[] Linijki(RachunekActivity ekran)
-            => ekran.FindViewById<RecyclerView>(Resource.Id.rvLines).Holders.OfType<LinijkaViewHolder>().ToArray();
+        /// <summary>Linijki na ekranie, gdy jest ich tyle (odświeżenie z serwera idzie w tle).</summary>
+        static LinijkaViewHolder[] Linijki(RachunekActivity ekran, int ile)
+        {
+            LinijkaViewHolder[] h = null;
+            for (int i = 0; i < 100 && h?.Length != ile; i++)
+            {
+                if (i > 0) Thread.Sleep(100);
+                Device.Run(() => h = ekran.FindViewById<RecyclerView>(Resource.Id.rvLines).Holders.OfType<LinijkaViewHolder>().ToArray());
+            }
+            return h;
+        }
 
         static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
 

@@ -27,10 +27,13 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        /// <summary>Kelner 2222 zalogowany tak, jak to zostawiają SlownikiService i LoginActivity; potem MainActivity.</summary>
+        /// <summary>Kelner 2222 zalogowany tak, jak to zostawiają SlownikiService i LoginActivity (bez rozkazów offline
+        /// w bazie lokalnej: inaczej RestApi czeka i kolejkuje); potem MainActivity.</summary>
         async Task<MainActivity> EkranGlowny()
         {
+            Dispose();
             AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Stale.LiteDB.UsunBaze();
             Assert.True(await RestApi.Zaloguj("2222") >= 0, f.Wyjscie);
             Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
             Stale.Artykuly.Clear();

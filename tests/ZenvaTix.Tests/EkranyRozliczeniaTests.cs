@@ -28,15 +28,19 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
+        /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej.</summary>
         async Task Zaloguj()
         {
             AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Assert.True(await RestApi.Zaloguj("1111") > 0, f.Wyjscie);
+            Stale.LiteDB.UsunBaze();
+            Assert.Equal(2, await RestApi.Zaloguj("2222"));
             Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
-            Stale.Parametry = (await RestApi.Parametry()).First();
-            Stale.TypyZamkniecia = await RestApi.TypyZamkniecia();
-            Stale.FormyPlatnosci = await RestApi.FormyPlatnosci();
-            Stale.Sau = await RestApi.Sau();
+            if (!Stale.SlownikiZaladowane)
+            {
+                Device.Run(() => Application.Context.StartService(new Intent(Application.Context, typeof(SlownikiService))));
+                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
+                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
+            }
         }
 
         async Task<long> Otworz(params (int art, decimal ilosc)[] linijki)
@@ -113,7 +117,10 @@ namespace ZenvaTix.Tests
             var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
             var lista = podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView);
             Kliknij(lista.Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == przenoszona).ItemView);
+            var DD = string.Join(" | ", Device.Dialogs.Select(d => d.ContentView?.IdName + "/" + d.Message + "/" + d.Context));
+            var qty = Device.Dialogs.Last().FindViewById<TextView>(Resource.Id.tvQty)?.Text;
             Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn1));   // PrzeniesLinijkeFragment: całe 2 szt. do R1
+            Assert.True(podzial.FindViewById<Button>(Resource.Id.btnWyjdz).Text == Napisy.Singleton.Get("ok"), "DBG " + DD + " qty=" + qty + " crashes=" + string.Join("\n", Device.Crashes) + " toasts=" + string.Join(",", Device.Toasts) + " frag=" + act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek) + " holders=" + lista.Holders.Count);
             Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
 
             long nowy = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).Except(przed).Single();
@@ -142,7 +149,7 @@ namespace ZenvaTix.Tests
 
         public void Dispose()
         {
-            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); Device.Dialogs.Clear(); });
+            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
             Device.WaitIdle(Limit);
         }
     }

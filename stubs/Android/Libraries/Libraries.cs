@@ -20,7 +20,7 @@ namespace Google.Android.Material.FloatingActionButton
 
 namespace Google.Android.Material.Navigation
 {
-    /// <summary>Only named in a `using` of the app.</summary>
+    /// <summary>The drawer's panel in the bill screen's layout.</summary>
     public class NavigationView : FrameLayout
     {
         public NavigationView(Context context) : base(context) { }

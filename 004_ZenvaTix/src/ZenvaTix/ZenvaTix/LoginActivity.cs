@@ -60,6 +60,8 @@ namespace ZenvaTix
         
         private bool _dictReceiverRegistered = false;
         private bool _upgradeReceiverRegistered = false;
+        readonly SlownikiBroadcastReceiver slownikiReceiver = new SlownikiBroadcastReceiver();
+        readonly UpgradeBroadcastReceiver upgradeReceiver = new UpgradeBroadcastReceiver();
 
         private void UstawButtony(bool Gotowe)
         {
@@ -245,6 +247,8 @@ namespace ZenvaTix
             catch { }
             UstawButtony(Stale.SlownikiZaladowane);
             Stale.SlownikiZaladowaneEvent += Stale_SlownikiZaladowaneEvent;
+            slownikiReceiver.SlownikiReceived += Receiver_SlownikiReceived;
+            upgradeReceiver.UpgradeReceived += Receiver_UpgradeReceived;
             try
             {
                 CreateNotificationChannel();
@@ -331,6 +335,9 @@ namespace ZenvaTix
             catch
             {
             }
+            // słowniki i synchronizacja z serwerem
+            StartService(new Intent(this, typeof(SlownikiService)));
+            StartService(new Intent(this, typeof(SyncService)));
 
             //ustawienia do slepych
             try
@@ -407,6 +414,8 @@ namespace ZenvaTix
             }
             catch { }
             try { if (Stale.SlownikiZaladowane) dialog.Dismiss(); } catch { }
+            if (!_dictReceiverRegistered) { RegisterReceiver(slownikiReceiver, new IntentFilter("pl.zaltaren.s4mobilex.SLOWNIKI")); _dictReceiverRegistered = true; }
+            if (!_upgradeReceiverRegistered) { RegisterReceiver(upgradeReceiver, new IntentFilter(UpgradeBroadcastReceiver.ACTION_UPGRADE)); _upgradeReceiverRegistered = true; }
             try
             {
                 if (etPass == null)
@@ -422,6 +431,8 @@ namespace ZenvaTix
         protected override void OnPause()
         {
             base.OnPause();
+            if (_dictReceiverRegistered) { UnregisterReceiver(slownikiReceiver); _dictReceiverRegistered = false; }
+            if (_upgradeReceiverRegistered) { UnregisterReceiver(upgradeReceiver); _upgradeReceiverRegistered = false; }
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)
@@ -531,6 +542,10 @@ namespace ZenvaTix
                         if (dialog != null) dialog.Dismiss();
                         var builder = Stale.CzySlepy ? new AlertDialog.Builder(this, Resource.Style.BlackNightAlertDialogTheme) : new AlertDialog.Builder(this);
                         
+                    }
+                    else if (status == "update")
+                    {
+                        StartService(new Intent(this, typeof(UpgradeService)));
                     }
                 }
             }
@@ -761,6 +776,7 @@ namespace ZenvaTix
                         if (etPass != null) etPass.SetBackgroundColor(Color.Red);
                         return;
                     case -2:
+                    case -4:
                         if (etPass != null) etPass.SetBackgroundColor(Color.Red);
                         return;
                     case -3:
@@ -777,6 +793,7 @@ namespace ZenvaTix
                         return;
                     default:
 
+                        apiClient = RestApi.Api;
                         Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
                         if (Stale.IDZmiany < 0)
                         {

@@ -43,7 +43,7 @@ namespace ZenvaTix
                 Linijka l = lista[position];
 
                 holder.DSLID = l.DSL_ID;
-                holder.tvNazwa.Text = string.IsNullOrEmpty(l.CTL_Skrot) ? l.DSL_Nazwa : l.DSL_Nazwa + " (" + l.CTL_Skrot + ")";
+                holder.tvNazwa.Text = l.DSL_Nazwa;
                 holder.tvIlosc.Text = PrezentacjaDecimal.PrezentujStandard(l.DSL_Ilosc);
                 holder.tvCena.Text = PrezentacjaDecimal.PrezentujKwote(l.DSL_CenaSprzedazyBrutto);
                 holder.tvWartosc.Text = PrezentacjaDecimal.PrezentujKwote(l.DSL_Ilosc * l.DSL_CenaSprzedazyBrutto);
