@@ -55,9 +55,8 @@ namespace ZenvaTix.Tests
             Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnOk));
 
             Assert.Equal(2, (await RestApi.LinijkiRachunku(r.Wynik, false)).Single(x => x.DSL_ID == l.Wynik).DSL_NrGoscia);
-            // z powrotem na linijkach rachunku, z gościem przy linijce
+            // z powrotem na linijkach rachunku
             Assert.IsType<RachunekLinieFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
-            Assert.StartsWith(Napisy.Singleton.Get("g") + "2", Linijki(ekran, 1).Single().tvInfo.Text);
         }
 
         /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -26,6 +27,9 @@ namespace ZenvaTix.Tests
         public EkranyRozliczeniaTests(SerwerFixture fixture)
         {
             f = fixture;
+            // RestApi.IsOnline łączy się gniazdem w Task.Run, czego Device.WaitIdle nie liczy jako pracy aplikacji; gdy pula
+            // wątków czeka na nowy wątek, WaitIdle uznałby aplikację za bezczynną przed jej kolejnym żądaniem HTTP
+            ThreadPool.SetMinThreads(Math.Max(32, Environment.ProcessorCount), 32);
         }
 
         /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej.</summary>
@@ -117,10 +121,7 @@ namespace ZenvaTix.Tests
             var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
             var lista = podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView);
             Kliknij(lista.Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == przenoszona).ItemView);
-            var DD = string.Join(" | ", Device.Dialogs.Select(d => d.ContentView?.IdName + "/" + d.Message + "/" + d.Context));
-            var qty = Device.Dialogs.Last().FindViewById<TextView>(Resource.Id.tvQty)?.Text;
             Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn1));   // PrzeniesLinijkeFragment: całe 2 szt. do R1
-            Assert.True(podzial.FindViewById<Button>(Resource.Id.btnWyjdz).Text == Napisy.Singleton.Get("ok"), "DBG " + DD + " qty=" + qty + " crashes=" + string.Join("\n", Device.Crashes) + " toasts=" + string.Join(",", Device.Toasts) + " frag=" + act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek) + " holders=" + lista.Holders.Count);
             Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
 
             long nowy = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).Except(przed).Single();

@@ -81,7 +81,7 @@ namespace ZenvaTix.Tests
             }).ToArray());
 
             Assert.True(ekran.Contains("== MainActivity") && ekran.Contains("RachunekListaFragment"), wyjscie + f.Wyjscie);
-            Assert.Contains("DSR 1", ekran);
+            Assert.Contains("TV1_opis TextView \"Stolik 1\"", ekran);
         }
 
         [Fact]

@@ -88,7 +88,6 @@ namespace AndroidX.Core.View
     public static class GravityCompat
     {
         public const int Start = 8388611;
-        public const int End = 8388613;
     }
 }
 
