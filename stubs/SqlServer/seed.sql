@@ -115,7 +115,7 @@ INSERT INTO CZP_CzasPracy VALUES
   (1, 1, 1, '2026-12-10 08:00:00.000', NULL),
   (2, 2, 1, '2026-12-10 08:05:00.000', NULL);
 INSERT INTO WIA_Wiadomosci VALUES
-  (1, 2, 1, '2026-12-10 09:00:00.000', 'Stolik 5 zarezerwowany na 18:00', 1, NULL, NULL),
+  (1, 1, 2, '2026-12-10 09:00:00.000', 'Stolik 5 zarezerwowany na 18:00', 1, NULL, NULL),
   (2, 3, 1, '2026-12-10 09:01:00.000', 'Proszę o kontakt z kierownikiem', 1, NULL, NULL);
 
 -- Shift

@@ -1,6 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using TelraLia;
@@ -50,6 +53,19 @@ namespace ZenvaTix.Tests
 
             Assert.Equal(-2, await RestApi.Zaloguj("9876"));
             Assert.True(Stale.Operator.OPR_ID <= 0);
+        }
+    }
+
+    /// <summary>Pliki aplikacji (LocalApplicationData z localdata.db, bazą lokalną z kolejką offline) w katalogu
+    /// tymczasowym tego przebiegu testów, jak w konsoli urządzenia, a nie we wspólnym ~/.local/share.</summary>
+    static class DaneAplikacji
+    {
+        [ModuleInitializer]
+        internal static void Ustaw()
+        {
+            string dane = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "zenvatix-dane-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dane);
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(dane, true); } catch (Exception) { } };
         }
     }
 

@@ -60,23 +60,10 @@ namespace ZenvaTix.Tests
         /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>
         async Task<long> OtworzRachunekNaEkranie()
         {
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Stale.LiteDB.UsunBaze();   // bez rozkazów offline innych testów (RestApi by je najpierw wysyłał)
-            Assert.Equal(2, await RestApi.Zaloguj("2222"));
-            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
-            if (!Stale.SlownikiZaladowane)
-            {
-                Wykonaj(() => Application.Context.StartService(new Android.Content.Intent(Application.Context, typeof(SlownikiService))));
-                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
-                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
-            }
-
+            await StanAplikacji.Zaloguj(f);
             var w = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 7, STO_Nr = "7", DSR_Opis = "Stolik 7", DSR_IloscGosci = 2 });
             Assert.True(w.CzyWykonanaPoprawnie, "otwarcie rachunku: " + w.OpisBledu);
-            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(r => r.DSR_ID == w.Wynik);
-            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(w.Wynik, false);
-            Wykonaj(() => Application.Context.StartActivity(typeof(RachunekActivity)));
-            Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+            await StanAplikacji.EkranRachunku(w.Wynik);
             return w.Wynik;
         }
 

@@ -2,14 +2,13 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.App;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
 using Xunit;
 using ZenvaTix.Fragments;
+using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
 {
@@ -19,7 +18,6 @@ namespace ZenvaTix.Tests
     [Collection(SerwerFixture.Kolekcja)]
     public class EkranRachunkuTests : IDisposable
     {
-        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
         readonly SerwerFixture f;
 
         public EkranRachunkuTests(SerwerFixture fixture)
@@ -30,8 +28,8 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task RachunekZBazyPokazujeSwojeLinijki()
         {
-            await Zaloguj();
-            var ekran = await OtworzNaEkranie(1);
+            await Zaloguj(f);
+            var ekran = await EkranRachunku(1);
 
             var naSerwerze = (await RestApi.LinijkiRachunku(1, false)).Select(l => l.DSL_Nazwa).ToList();
             Assert.Contains("Schabowy z ziemniakami", naSerwerze);
@@ -41,12 +39,12 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task NumerGosciaZMenuLinijkiTrafiaDoSerwera()
         {
-            await Zaloguj();
+            await Zaloguj(f);
             var r = await RestApi.OtworzRachunek(new Rachunek { TOR_ID = 1, STO_ID = 6, STO_Nr = "6", DSR_Opis = "Stolik 6", DSR_IloscGosci = 3 });
             var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = r.Wynik, DSL_ARTID = 5, DSL_Nazwa = "Żurek", DSL_Ilosc = 1, DSL_Zawartosc = 1, DSL_CTLID = 1, DSL_CenaSprzedazyBrutto = 16, DSL_CenaNominalnaBrutto = 16, DSL_DLTID = 1 });
             Assert.True(r.CzyWykonanaPoprawnie && l.CzyWykonanaPoprawnie, r.OpisBledu + l.OpisBledu);
 
-            var ekran = await OtworzNaEkranie(r.Wynik);
+            var ekran = await EkranRachunku(r.Wynik);
             Kliknij(Linijki(ekran, 1).Single().ItemView);
             var menu = Assert.IsType<LinijkaMenuFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
             Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnGuest));
@@ -57,35 +55,6 @@ namespace ZenvaTix.Tests
             Assert.Equal(2, (await RestApi.LinijkiRachunku(r.Wynik, false)).Single(x => x.DSL_ID == l.Wynik).DSL_NrGoscia);
             // z powrotem na linijkach rachunku
             Assert.IsType<RachunekLinieFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
-        }
-
-        /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej
-        /// (inaczej RestApi czeka i kolejkuje).</summary>
-        async Task Zaloguj()
-        {
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Stale.LiteDB.UsunBaze();
-            Assert.Equal(2, await RestApi.Zaloguj("2222"));
-            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
-            ResourceMap.AppAssembly = typeof(RachunekActivity).Assembly;
-            if (!Stale.SlownikiZaladowane)
-            {
-                Device.Run(() => Application.Context.StartService(new Android.Content.Intent(Application.Context, typeof(SlownikiService))));
-                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
-                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
-            }
-        }
-
-        /// <summary>Rachunek dsr otwarty w RachunekActivity, jak z listy rachunków.</summary>
-        static async Task<RachunekActivity> OtworzNaEkranie(long dsr)
-        {
-            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(x => x.DSR_ID == dsr);
-            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(dsr, false);
-            Device.Run(() => Application.Context.StartActivity(typeof(RachunekActivity)));
-            Czekaj();
-            var ekran = Assert.IsType<RachunekActivity>(Device.CurrentActivity);
-            Assert.IsType<RachunekLinieFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
-            return ekran;
         }
 
         /// <summary>Linijki na ekranie, gdy jest ich tyle (odświeżenie z serwera idzie w tle).</summary>
@@ -100,18 +69,6 @@ namespace ZenvaTix.Tests
             return h;
         }
 
-        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
-
-        static void Kliknij(View v)
-        {
-            Device.Run(() => v.PerformClick());
-            Czekaj();
-        }
-
-        public void Dispose()
-        {
-            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
-            Device.WaitIdle(Limit);
-        }
+        public void Dispose() => Zamknij();
     }
 }

@@ -4,11 +4,11 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.FloatingActionButton;
 using Xunit;
+using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
 {
@@ -19,7 +19,6 @@ namespace ZenvaTix.Tests
     [Collection(SerwerFixture.Kolekcja)]
     public class EkranyListyTests : IDisposable
     {
-        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
         readonly SerwerFixture f;
 
         public EkranyListyTests(SerwerFixture fixture)
@@ -27,15 +26,11 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        /// <summary>Kelner 2222 zalogowany tak, jak to zostawiają SlownikiService i LoginActivity (bez rozkazów offline
-        /// w bazie lokalnej: inaczej RestApi czeka i kolejkuje); potem MainActivity.</summary>
+        /// <summary>Kelner 2222 zalogowany, słowniki tak, jak to zostawiają SlownikiService i LoginActivity; potem MainActivity.</summary>
         async Task<MainActivity> EkranGlowny()
         {
             Dispose();
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Stale.LiteDB.UsunBaze();
-            Assert.True(await RestApi.Zaloguj("2222") >= 0, f.Wyjscie);
-            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
+            await Zaloguj(f, slowniki: false);
             Stale.Artykuly.Clear();
             foreach (var a in await RestApi.Artykuly()) Stale.Artykuly[a.ART_ID] = a;
             Stale.TypyOtwarcia = await RestApi.TypyOtwarcia();
@@ -43,22 +38,10 @@ namespace ZenvaTix.Tests
             Stale.Parametry = (await RestApi.Parametry()).First();
             Stale.CzyPokazujemyGrafikStolikow = Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
 
-            ResourceMap.AppAssembly = typeof(MainActivity).Assembly;
             Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity))));
             Czekaj();
             return Assert.IsType<MainActivity>(Device.CurrentActivity);
         }
-
-        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
-
-        static void Kliknij(View v)
-        {
-            Device.Run(() => v.PerformClick());
-            Czekaj();
-        }
-
-        static View Kafelek(RecyclerView rv, string nazwa)
-            => rv.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == nazwa).ItemView;
 
         [Fact]
         public async Task ListaRachunkowPokazujeOtwartyRachunekZBazy()
@@ -95,10 +78,6 @@ namespace ZenvaTix.Tests
             Assert.IsType<RachunekActivity>(Device.CurrentActivity);
         }
 
-        public void Dispose()
-        {
-            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
-            Device.WaitIdle(Limit);
-        }
+        public void Dispose() => Zamknij();
     }
 }

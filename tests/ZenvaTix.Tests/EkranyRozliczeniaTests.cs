@@ -1,15 +1,13 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
-using Android.Content;
 using Android.Host;
-using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
 using Xunit;
+using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
 {
@@ -20,31 +18,12 @@ namespace ZenvaTix.Tests
     [Collection(SerwerFixture.Kolekcja)]
     public class EkranyRozliczeniaTests : IDisposable
     {
-        static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
         const int Schabowy = 1, Cola = 6;
         readonly SerwerFixture f;
 
         public EkranyRozliczeniaTests(SerwerFixture fixture)
         {
             f = fixture;
-            // RestApi.IsOnline łączy się gniazdem w Task.Run, czego Device.WaitIdle nie liczy jako pracy aplikacji; gdy pula
-            // wątków czeka na nowy wątek, WaitIdle uznałby aplikację za bezczynną przed jej kolejnym żądaniem HTTP
-            ThreadPool.SetMinThreads(Math.Max(32, Environment.ProcessorCount), 32);
-        }
-
-        /// <summary>Kelner 2222 na stanowisku, słowniki z SlownikiService, bez rozkazów offline w bazie lokalnej.</summary>
-        async Task Zaloguj()
-        {
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
-            Stale.LiteDB.UsunBaze();
-            Assert.Equal(2, await RestApi.Zaloguj("2222"));
-            Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();
-            if (!Stale.SlownikiZaladowane)
-            {
-                Device.Run(() => Application.Context.StartService(new Intent(Application.Context, typeof(SlownikiService))));
-                for (int i = 0; i < 600 && !Stale.SlownikiZaladowane; i++) await Task.Delay(100);
-                Assert.True(Stale.SlownikiZaladowane, "słowniki nie pobrane\n" + f.Wyjscie);
-            }
         }
 
         async Task<long> Otworz(params (int art, decimal ilosc)[] linijki)
@@ -59,38 +38,16 @@ namespace ZenvaTix.Tests
             return w.Wynik;
         }
 
-        /// <summary>Rachunek wybrany z listy (Stale.Rachunek z linijkami), jak to robi RachunekListaFragment.</summary>
-        async Task<RachunekActivity> EkranRachunku(long dsr)
-        {
-            Stale.Rachunek = (await RestApi.ListaRachunkow()).Single(r => r.DSR_ID == dsr);
-            Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(dsr, false);
-            ResourceMap.AppAssembly = typeof(RachunekActivity).Assembly;
-            Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(RachunekActivity))));
-            Czekaj();
-            return Assert.IsType<RachunekActivity>(Device.CurrentActivity);
-        }
-
-        static void Czekaj() => Assert.True(Device.WaitIdle(Limit), "aplikacja nie skończyła kroku");
-
-        static void Kliknij(View v)
-        {
-            Device.Run(() => v.PerformClick());
-            Czekaj();
-        }
-
         static void Menu(Activity a, int id)
         {
             Device.Run(() => a.PerformOptionsItemSelected(a.OptionsMenu.FindItem(id)));
             Czekaj();
         }
 
-        static View Kafelek(RecyclerView rv, string nazwa)
-            => rv.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == nazwa).ItemView;
-
         [Fact]
         public async Task PolaczenieDwochRachunkowZostawiaJeden()
         {
-            await Zaloguj();
+            await Zaloguj(f);
             long a = await Otworz((Schabowy, 1)), b = await Otworz((Cola, 1));
             var act = await EkranRachunku(a);
 
@@ -110,7 +67,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task PodzialPrzenosiWybranaLinijkeNaNowyRachunek()
         {
-            await Zaloguj();
+            await Zaloguj(f);
             long id = await Otworz((Schabowy, 1), (Cola, 2));
             var linijki = await RestApi.LinijkiRachunku(id, false);
             long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, przenoszona = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
@@ -134,7 +91,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task ZamkniecieKartaWysylaPolecenieZamknieciaDoPosa()
         {
-            await Zaloguj();
+            await Zaloguj(f);
             long id = await Otworz((Cola, 1));
             var act = await EkranRachunku(id);
 
@@ -148,10 +105,6 @@ namespace ZenvaTix.Tests
             Assert.Single(await RestApi.Rozkazy(id));
         }
 
-        public void Dispose()
-        {
-            Device.Run(() => { foreach (var a in Device.Activities.ToList()) a.Finish(); });
-            Device.WaitIdle(Limit);
-        }
+        public void Dispose() => Zamknij();
     }
 }

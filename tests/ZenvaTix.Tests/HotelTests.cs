@@ -2,10 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Http.Json;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -30,17 +27,7 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        async Task<JsonElement> Wyslij(HttpMethod metoda, string sciezka, object tresc = null)
-        {
-            var z = f.Zadanie(metoda, sciezka, Terminal, Kelner);
-            if (tresc != null) z.Content = JsonContent.Create(tresc);
-            using (var odp = await f.Klient.SendAsync(z))
-            {
-                string tekst = await odp.Content.ReadAsStringAsync();
-                Assert.True(odp.IsSuccessStatusCode, $"{metoda} {sciezka}: {(int)odp.StatusCode} {tekst}\n{f.Wyjscie}");
-                return JsonDocument.Parse(tekst).RootElement.Clone();
-            }
-        }
+        Task<JsonElement> Wyslij(HttpMethod metoda, string sciezka, object tresc = null) => f.WyslijJson(metoda, sciezka, tresc, Terminal, Kelner);
 
         /// <summary>Rachunek na wynos (TOR 2) z jedną pozycją w cenie z cennika.</summary>
         async Task<long> Rachunek(int art, decimal ilosc, int konId = 0)
@@ -130,25 +117,11 @@ namespace ZenvaTix.Tests
             public static async Task<SoftCom> Uruchom(JsonElement sposob, string opaska)
             {
                 var s = new SoftCom { m_Sposob = sposob, m_Klucz = sposob.GetProperty("SAU_DodatkoweParametry").GetString() };
-                var l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                s.m_Port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                string konfiguracja = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
-                string dll = Path.Combine(SerwerFixture.KatalogRepo, "stubs", "SoftCom", "bin", konfiguracja, "net10.0", "SoftComStandIn.dll");
+                s.m_Port = SerwerFixture.WolnyPort();
+                string dll = Path.Combine(SerwerFixture.KatalogRepo, "stubs", "SoftCom", "bin", SerwerFixture.Konfiguracja, "net10.0", "SoftComStandIn.dll");
                 var gotowy = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                s.m_Proces = new Process { StartInfo = new ProcessStartInfo("dotnet", $"\"{dll}\" {s.m_Port} {s.m_Klucz} {opaska}") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true } };
-                DataReceivedEventHandler zapis = (_, e) =>
-                {
-                    if (e.Data == null) return;
-                    lock (s.m_Wyjscie) s.m_Wyjscie.AppendLine(e.Data);
-                    if (e.Data.Contains("listening on")) gotowy.TrySetResult(true);
-                };
-                s.m_Proces.OutputDataReceived += zapis;
-                s.m_Proces.ErrorDataReceived += zapis;
-                s.m_Proces.Start();
-                s.m_Proces.BeginOutputReadLine();
-                s.m_Proces.BeginErrorReadLine();
+                s.m_Proces = SerwerFixture.Uruchom("dotnet", $"\"{dll}\" {s.m_Port} {s.m_Klucz} {opaska}", Environment.CurrentDirectory, s.m_Wyjscie,
+                    linia => { if (linia.Contains("listening on")) gotowy.TrySetResult(true); });
                 if (await Task.WhenAny(gotowy.Task, Task.Delay(30000)) != gotowy.Task)
                     throw new TimeoutException("zaślepka SOFTCOM nie wystartowała:\n" + s.Wyjscie);
                 return s;

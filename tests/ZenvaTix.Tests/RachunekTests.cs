@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Xunit;
@@ -22,17 +21,7 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        async Task<JsonElement> Wyslij(HttpMethod metoda, string sciezka, object tresc = null, int opr = Kelner)
-        {
-            var z = f.Zadanie(metoda, sciezka, Terminal, opr);
-            if (tresc != null) z.Content = JsonContent.Create(tresc);
-            using (var odp = await f.Klient.SendAsync(z))
-            {
-                string tekst = await odp.Content.ReadAsStringAsync();
-                Assert.True(odp.IsSuccessStatusCode, $"{metoda} {sciezka}: {(int)odp.StatusCode} {tekst}\n{f.Wyjscie}");
-                return JsonDocument.Parse(tekst).RootElement.Clone();
-            }
-        }
+        Task<JsonElement> Wyslij(HttpMethod metoda, string sciezka, object tresc = null, int opr = Kelner) => f.WyslijJson(metoda, sciezka, tresc, Terminal, opr);
 
         async Task<long> Otworz(int stolik)
         {

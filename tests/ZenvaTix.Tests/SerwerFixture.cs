@@ -3,8 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -53,7 +55,7 @@ namespace ZenvaTix.Tests
         }
 
         /// <summary>Debug albo Release, jak ten projekt testów (bin/&lt;konfiguracja&gt;/net10.0/).</summary>
-        static string Konfiguracja => new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
+        internal static string Konfiguracja => new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
 
         public static string SciezkaZaslepkiSql => Path.Combine(KatalogRepo, "stubs", "SqlServer", "bin", Konfiguracja, "net10.0", "SqlServerStandIn.dll");
         public static string SciezkaSerwera => Path.Combine(KatalogRepo, "003_ZALTARENMobileServer", "bin", Konfiguracja, "net48", "ZALTARENMobileServer.exe");
@@ -133,7 +135,7 @@ namespace ZenvaTix.Tests
             await zadanie;
         }
 
-        static Process Uruchom(string program, string argumenty, string katalog, StringBuilder wyjscie, Action<string> linia)
+        internal static Process Uruchom(string program, string argumenty, string katalog, StringBuilder wyjscie, Action<string> linia)
         {
             var psi = new ProcessStartInfo(program, argumenty)
             {
@@ -158,7 +160,7 @@ namespace ZenvaTix.Tests
             return p;
         }
 
-        static int WolnyPort()
+        internal static int WolnyPort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -180,6 +182,19 @@ namespace ZenvaTix.Tests
 
         public Task<HttpResponseMessage> Wyslij(HttpMethod metoda, string sciezka, string serial = null, int? oprId = null)
             => Klient.SendAsync(Zadanie(metoda, sciezka, serial, oprId));
+
+        /// <summary>Żądanie z treścią JSON, które musi się udać; zwraca JSON odpowiedzi.</summary>
+        public async Task<JsonElement> WyslijJson(HttpMethod metoda, string sciezka, object tresc, string serial, int oprId)
+        {
+            var z = Zadanie(metoda, sciezka, serial, oprId);
+            if (tresc != null) z.Content = JsonContent.Create(tresc);
+            using (var odp = await Klient.SendAsync(z))
+            {
+                string tekst = await odp.Content.ReadAsStringAsync();
+                Assert.True(odp.IsSuccessStatusCode, $"{metoda} {sciezka}: {(int)odp.StatusCode} {tekst}\n{Wyjscie}");
+                return JsonDocument.Parse(tekst).RootElement.Clone();
+            }
+        }
 
         public async Task<string> PobierzTekst(string sciezka, string serial = null, int? oprId = null)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ZenvaTix.Tests
@@ -82,6 +83,19 @@ namespace ZenvaTix.Tests
 
             Assert.True(ekran.Contains("== MainActivity") && ekran.Contains("RachunekListaFragment"), wyjscie + f.Wyjscie);
             Assert.Contains("TV1_opis TextView \"Stolik 1\"", ekran);
+        }
+
+        [Fact]
+        public async Task NieprzeczytanaWiadomoscOperatoraPokazanaPoZalogowaniuIPrzeczytana()
+        {
+            const string Tresc = "Stolik 5 zarezerwowany na 18:00";   // WIA_Wiadomosci 1 dla operatora 1 (PIN 1111)
+            var (ekran, wyjscie) = Konsola(Ustawienia.Concat(new[]
+            {
+                "tap button1Login", "tap button1Login", "tap button1Login", "tap button1Login", "tap buttonOKLogin", "waitfor - " + Tresc,
+            }).ToArray());
+
+            Assert.True(ekran.Contains("== ActivityWiadomosc") && ekran.Contains(Tresc), wyjscie + f.Wyjscie);
+            Assert.DoesNotContain(Tresc, await f.PobierzTekst("api/user/messages", SlownikiTests.Terminal, 1));
         }
 
         [Fact]

@@ -30,20 +30,10 @@ namespace AndroidX.AppCompat.App
     {
         protected AlertDialog(Context context) : base(context) { }
 
-        public class Builder
+        public class Builder : AlertDialogBuilder<Builder, AlertDialog>
         {
-            readonly Context context;
-            readonly AlertParams p = new AlertParams();
-            public Builder(Context context) { this.context = context; }
+            public Builder(Context context) : base(context, c => new AlertDialog(c)) { }
             public Builder(Context context, int themeResId) : this(context) { }
-            public Builder SetTitle(string title) { p.Title = title; return this; }
-            public Builder SetMessage(string message) { p.Message = message; return this; }
-            public Builder SetView(View view) { p.View = view; return this; }
-            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
-            public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
-            public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
         }
     }
 }

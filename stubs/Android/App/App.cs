@@ -134,46 +134,51 @@ namespace Android.App
         }
     }
 
-    /// <summary>What AlertDialog.Builder collects, shared by Android.App's and AndroidX's builders.</summary>
-    internal sealed class AlertParams
+    /// <summary>AlertDialog.Builder of Android.App and of AndroidX: collects the title, message, view and buttons,
+    /// then makes the dialog (TDialog) with them.</summary>
+    public abstract class AlertDialogBuilder<TBuilder, TDialog> where TBuilder : AlertDialogBuilder<TBuilder, TDialog> where TDialog : Dialog
     {
-        public string Title, Message;
-        public View View;
-        public bool Cancelable = true;
-        public readonly List<(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)> Buttons = new();
+        readonly Context context;
+        readonly Func<Context, TDialog> nowy;
+        string title, message;
+        View view;
+        bool cancelable = true;
+        readonly List<(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)> buttons = new();
 
-        public void ApplyTo(Dialog d)
+        protected AlertDialogBuilder(Context context, Func<Context, TDialog> nowy) { this.context = context; this.nowy = nowy; }
+        public TBuilder SetTitle(string title) { this.title = title; return (TBuilder)this; }
+        public TBuilder SetMessage(string message) { this.message = message; return (TBuilder)this; }
+        public TBuilder SetView(View view) { this.view = view; return (TBuilder)this; }
+        public TBuilder SetCancelable(bool cancelable) { this.cancelable = cancelable; return (TBuilder)this; }
+        public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { buttons.Add((DialogButtonType.Positive, text, handler)); return (TBuilder)this; }
+        public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { buttons.Add((DialogButtonType.Negative, text, handler)); return (TBuilder)this; }
+
+        public TDialog Create()
         {
-            d.Title = Title;
-            d.Message = Message;
-            if (View != null) d.SetContentView(View);
-            d.SetCancelable(Cancelable);
-            foreach (var b in Buttons)
+            TDialog d = nowy(context);
+            d.Title = title;
+            d.Message = message;
+            if (view != null) d.SetContentView(view);
+            d.SetCancelable(cancelable);
+            foreach (var b in buttons)
             {
                 d.Buttons[b.which] = b.text;
                 d.handlers[b.which] = b.handler;
             }
+            return d;
         }
+
+        public TDialog Show() { TDialog d = Create(); d.Show(); return d; }
     }
 
     public class AlertDialog : Dialog
     {
         protected AlertDialog(Context context) : base(context) { }
 
-        public class Builder
+        public class Builder : AlertDialogBuilder<Builder, AlertDialog>
         {
-            readonly Context context;
-            readonly AlertParams p = new AlertParams();
-            public Builder(Context context) { this.context = context; }
+            public Builder(Context context) : base(context, c => new AlertDialog(c)) { }
             public Builder(Context context, int themeResId) : this(context) { }
-            public Builder SetTitle(string title) { p.Title = title; return this; }
-            public Builder SetMessage(string message) { p.Message = message; return this; }
-            public Builder SetView(View view) { p.View = view; return this; }
-            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Positive, text, handler)); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.Buttons.Add((DialogButtonType.Negative, text, handler)); return this; }
-            public AlertDialog Create() { var d = new AlertDialog(context); p.ApplyTo(d); return d; }
-            public AlertDialog Show() { AlertDialog d = Create(); d.Show(); return d; }
         }
     }
 

@@ -140,8 +140,8 @@ namespace Android.Host
                         while (true)
                         {
                             View v = null;
-                            Device.Run(() => v = Search(w[1]));
-                            if (v != null && v.Enabled && (text == null || v is TextView t && t.Text.Contains(text))) break;
+                            Device.Run(() => v = Search(w[1], text));
+                            if (v != null && v.Enabled) break;
                             if (DateTime.UtcNow > end) throw new TimeoutException($"waitfor: {w[1]} did not show in 60 s");
                             Thread.Sleep(200);
                         }
@@ -169,25 +169,26 @@ namespace Android.Host
         }
 
         /// <summary>The first shown view of that id name: in the dialogs (top first), then in the activity.</summary>
-        static View Search(string id)
+        /// <summary>The view with this id name ("-": one without an id, as the screen prints it) showing the text, if given.</summary>
+        static View Search(string id, string text = null)
         {
             foreach (Dialog d in Enumerable.Reverse(Device.Dialogs.ToList()))
             {
-                View v = Search(d.Window.DecorView, id);
+                View v = Search(d.Window.DecorView, id, text);
                 if (v != null) return v;
             }
             Activity a = Device.CurrentActivity;
-            return a == null ? null : Search(a.Window.DecorView, id);
+            return a == null ? null : Search(a.Window.DecorView, id, text);
         }
 
-        static View Search(View v, string id)
+        static View Search(View v, string id, string text = null)
         {
             if (v.Visibility == ViewStates.Gone) return null;
-            if (v.IdName == id) return v;
+            if ((v.IdName ?? "-") == id && (text == null || v is TextView t && t.Text.Contains(text))) return v;
             if (v is ViewGroup g)
                 foreach (View c in g.Children.ToList())
                 {
-                    View f = Search(c, id);
+                    View f = Search(c, id, text);
                     if (f != null) return f;
                 }
             return null;

@@ -93,7 +93,8 @@ namespace Android.Host
         public static void Run(Action action) => Looper.MainLooper.Send(action);
 
         /// <summary>Waits until the main thread has nothing queued, no async handler is still running (other than one
-        /// awaiting the camera scanner) and no HTTP request of the app is in flight.</summary>
+        /// awaiting the camera scanner), the thread pool has no work queued (Task.Run), no socket is connecting and
+        /// no HTTP request of the app is in flight.</summary>
         public static bool WaitIdle(TimeSpan timeout) => Looper.MainLooper.WaitIdle(timeout);
 
         /// <summary>The Back key: closes the top dialog if it may be cancelled, else goes to the activity.</summary>

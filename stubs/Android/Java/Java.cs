@@ -117,10 +117,20 @@ namespace Java.Net
     public class Socket : Java.Lang.Object
     {
         readonly System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient();
+        static int connecting;
+
+        /// <summary>Connects in flight: Device.WaitIdle waits for them.</summary>
+        internal static int Connecting => System.Threading.Volatile.Read(ref connecting);
 
         public void Connect(SocketAddress endpoint, int timeout)
         {
-            var ep = (InetSocketAddress)endpoint;
+            System.Threading.Interlocked.Increment(ref connecting);
+            try { Connect((InetSocketAddress)endpoint, timeout); }
+            finally { System.Threading.Interlocked.Decrement(ref connecting); }
+        }
+
+        void Connect(InetSocketAddress ep, int timeout)
+        {
             System.Threading.Tasks.Task t;
             try { t = client.ConnectAsync(ep.HostName, ep.Port); }
             catch (System.Exception e) { throw new ConnectException(e.Message); }

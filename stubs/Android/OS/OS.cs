@@ -79,7 +79,9 @@ namespace Android.OS
             {
                 // an async handler awaiting the camera scanner waits for the user: that counts as idle
                 bool handlersDone = context.Operations == 0 || Device.PendingScan != null;
-                if (Volatile.Read(ref pending) == 0 && handlersDone && HttpMonitor.InFlight == 0) { if (++quiet >= 3) return true; }
+                // work the app hands to the thread pool (Task.Run) counts while queued, as a device's AsyncTask pool does
+                bool poolDone = ThreadPool.PendingWorkItemCount == 0 && Java.Net.Socket.Connecting == 0;
+                if (Volatile.Read(ref pending) == 0 && handlersDone && poolDone && HttpMonitor.InFlight == 0) { if (++quiet >= 3) return true; }
                 else quiet = 0;
                 Thread.Sleep(10);
             }

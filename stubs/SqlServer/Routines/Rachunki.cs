@@ -22,15 +22,15 @@ namespace SqlServerStandIn
             r.Procedure("spDSR_ZmienTypOtwarcia",
                 "@DSR_ID bigint, @STA_ID int, @CzyCzasPrzygotowania bit, @CzasPrzygotowania datetime, @CzyWartoscUstalona bit, @WartoscUstalona decimal(18,2), " +
                 "@CzyRabat bit, @FRB_ID int, @OPR_ID int, @Opis nvarchar(500), @STO_ID int, @NrStolika nvarchar(20), @TOR_ID tinyint, @KON_ID int, " +
-                "@OpisDostawy nvarchar(500), @Telefon nvarchar(50), @OBS_ID int, @ADR_ID int, @CzyRZN bit, @NrPokoju nvarchar(50), @RZN_ID bigint", ZmienTypOtwarcia);
-            r.Procedure("spDSR_Wyjscie", "@DSR_ID bigint, @STA_ID int, @OPR_ID int", Wyjscie);
-            r.Procedure("spDSR_PrzypisanieRachunkuInnemuKelnerowi", "@DSR_ID bigint, @OPR_IDNowy int, @OPR_ID int, @STA_ID int", PrzypiszKelnerowi);
-            r.Procedure("spDSR_PrzejmijRachunek", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @CzyPrzejecie bit", PrzejmijRachunek);
-            r.Procedure("spDSR_PrzekazOperatorowi", "@DSR_ID bigint, @STA_ID int, @OPR_IDNadawca int, @OPR_IDOdbiorca int, @CzyPrzekazanie bit", PrzekazOperatorowi);
-            r.Procedure("spDSR_StornujWszystko", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @Powod nvarchar(200)", StornujWszystko);
+                "@OpisDostawy nvarchar(500), @Telefon nvarchar(50), @OBS_ID int, @ADR_ID int, @CzyRZN bit, @NrPokoju nvarchar(50), @RZN_ID bigint", NaRachunku(ZmienTypOtwarcia));
+            r.Procedure("spDSR_Wyjscie", "@DSR_ID bigint, @STA_ID int, @OPR_ID int", NaRachunku(Wyjscie));
+            r.Procedure("spDSR_PrzypisanieRachunkuInnemuKelnerowi", "@DSR_ID bigint, @OPR_IDNowy int, @OPR_ID int, @STA_ID int", NaRachunku(PrzypiszKelnerowi));
+            r.Procedure("spDSR_PrzejmijRachunek", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @CzyPrzejecie bit", NaRachunku(PrzejmijRachunek));
+            r.Procedure("spDSR_PrzekazOperatorowi", "@DSR_ID bigint, @STA_ID int, @OPR_IDNadawca int, @OPR_IDOdbiorca int, @CzyPrzekazanie bit", NaRachunku(PrzekazOperatorowi));
+            r.Procedure("spDSR_StornujWszystko", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @Powod nvarchar(200)", NaRachunku(StornujWszystko));
             r.Procedure("spDSR_PodzielDlaPOS", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @IloscRachunkow int, @Linijki nvarchar(4000), @CzyDrukowac bit", Podziel);
-            r.Procedure("spDSR_Polacz", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @Dolaczane nvarchar(4000)", Polacz);
-            r.Procedure("spDSR_ZmienNapiwek", "@OPR_ID int, @STA_ID int, @DSR_ID bigint, @FRB_ID int", ZmienNapiwek);
+            r.Procedure("spDSR_Polacz", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @Dolaczane nvarchar(4000)", NaRachunku(Polacz));
+            r.Procedure("spDSR_ZmienNapiwek", "@OPR_ID int, @STA_ID int, @DSR_ID bigint, @FRB_ID int", NaRachunku(ZmienNapiwek));
             r.Procedure("spDSL_PrzeliczDokumentSprzedazy",
                 "@Tryb tinyint, @CzyTylkoLinijki bit, @DSR_ID bigint, @STA_ID int, @OPR_ID int, @FRB_ID int, @FPL_ID tinyint, " +
                 "@CzyWartoscUstalona bit, @WartoscUstalona decimal(18,2), @CzyNapiwek bit, @KwotaNapiwku decimal(18,2)", PrzeliczDokument);
@@ -40,8 +40,8 @@ namespace SqlServerStandIn
                 return dsr == null || CzyZamkniety(dsr);
             });
             r.Procedure("spDSL_WpiszFormyPlatnosci",
-                "@DSR_ID bigint, @FPL_ID tinyint, @FPL_ID2 tinyint, @Kwota1 decimal(18,2), @Kwota2 decimal(18,2), @STA_ID int, @OPR_ID int", WpiszFormyPlatnosci);
-            r.Procedure("spDSR_ZamknijRachunek", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @TZR_ID int, @CzyDrukowac bit, @Opis nvarchar(500)", ZamknijRachunek);
+                "@DSR_ID bigint, @FPL_ID tinyint, @FPL_ID2 tinyint, @Kwota1 decimal(18,2), @Kwota2 decimal(18,2), @STA_ID int, @OPR_ID int", NaRachunku(WpiszFormyPlatnosci));
+            r.Procedure("spDSR_ZamknijRachunek", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @TZR_ID int, @CzyDrukowac bit, @Opis nvarchar(500)", NaRachunku(ZamknijRachunek));
             r.Procedure("spDSU_NIPDoParagonu", "@DSR_ID bigint, @STA_ID int, @OPR_ID int, @NIP nvarchar(30)", ctx =>
             {
                 int w = SprawdzRachunek(ctx, ctx.Arg<long>("@DSR_ID"), out _);
@@ -65,6 +65,18 @@ namespace SqlServerStandIn
                     return 1;
                 });
         }
+
+        /// <summary>A procedure changing the bill @DSR_ID: only while the bill may still change; after the change (1, or an error
+        /// code) the bill's totals are brought up to date.</summary>
+        static Func<RoutineContext, int> NaRachunku(Func<RoutineContext, long, int> zmiana) => ctx =>
+        {
+            long id = ctx.Arg<long>("@DSR_ID");
+            int w = SprawdzRachunek(ctx, id, out _);
+            if (w < 0) return w;
+            w = zmiana(ctx, id);
+            if (w > 0) Przelicz(ctx, id);
+            return w;
+        };
 
         static int OtworzRachunek(RoutineContext ctx)
         {
@@ -140,11 +152,8 @@ namespace SqlServerStandIn
                 .SetType("DSR_ID", SqlType.BigInt).SetType("DSR_KwotaRachunku", SqlType.Decimal).SetType("OPR_NazwiskoIImie", SqlType.NVarChar);
         }
 
-        static int ZmienTypOtwarcia(RoutineContext ctx)
+        static int ZmienTypOtwarcia(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             var tor = Rekord(ctx, "SELECT TOR_CzyWymagaWskazaniaStolika FROM TOR_TypyOtwarciaRachunkow WHERE TOR_ID = $1", ctx["@TOR_ID"]);
             if (tor == null) return Blad(ctx, BledneDane, "Nieznany typ otwarcia rachunku " + ctx["@TOR_ID"]);
             int stoId = ctx.Arg<int>("@STO_ID");
@@ -158,70 +167,49 @@ namespace SqlServerStandIn
                 ctx.Arg<int>("@KON_ID") > 0 ? ctx["@KON_ID"] : null, ctx["@OpisDostawy"], ctx["@Telefon"],
                 ctx.Arg<int>("@OBS_ID") > 0 ? ctx["@OBS_ID"] : null, ctx.Arg<int>("@ADR_ID") > 0 ? ctx["@ADR_ID"] : null,
                 ctx.Arg<bool>("@CzyCzasPrzygotowania"), ctx["@CzasPrzygotowania"]);
-            Przelicz(ctx, id);
             return 1;
         }
 
         /// <summary>Leaving the bill sends its new lines to the kitchen: they become ordered (a delayed one when its time comes).</summary>
-        static int Wyjscie(RoutineContext ctx)
+        static int Wyjscie(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             ctx.Execute(@"UPDATE DSL_DokumentySprzedazyLinijki SET DSL_DLSID = 3, DSL_CzyZamowiony = 1, DSL_DataZamowienia = IFNULL(DSL_DataZamowienia, $2), DSL_CzyWyslane = 0
                 WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL AND DSL_DLSID < 3 AND (DSL_DataZamowienia IS NULL OR DSL_DataZamowienia <= $2)", id, ctx.Now);
-            Przelicz(ctx, id);
             return 1;
         }
 
-        static int PrzypiszKelnerowi(RoutineContext ctx)
+        static int PrzypiszKelnerowi(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             if (Rekord(ctx, "SELECT OPR_ID FROM OPR_Operatorzy WHERE OPR_ID = $1", ctx["@OPR_IDNowy"]) == null)
                 return Blad(ctx, BrakDanych, "Nie znaleziono operatora " + ctx["@OPR_IDNowy"]);
             ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_OPRID = $2, DSR_OPRIDPrzekazany = NULL WHERE DSR_ID = $1", id, ctx["@OPR_IDNowy"]);
-            Przelicz(ctx, id);
             return 1;
         }
 
         /// <summary>The answer to a hand-over: taken (the bill becomes the operator's) or declined (the offer is dropped).</summary>
-        static int PrzejmijRachunek(RoutineContext ctx)
+        static int PrzejmijRachunek(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             if (ctx.Arg<bool>("@CzyPrzejecie"))
                 ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_OPRID = $2, DSR_OPRIDPrzekazany = NULL WHERE DSR_ID = $1", id, ctx["@OPR_ID"]);
             else
                 ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_OPRIDPrzekazany = NULL WHERE DSR_ID = $1", id);
-            Przelicz(ctx, id);
             return 1;
         }
 
-        static int PrzekazOperatorowi(RoutineContext ctx)
+        static int PrzekazOperatorowi(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             if (Rekord(ctx, "SELECT OPR_ID FROM OPR_Operatorzy WHERE OPR_ID = $1", ctx["@OPR_IDOdbiorca"]) == null)
                 return Blad(ctx, BrakDanych, "Nie znaleziono operatora " + ctx["@OPR_IDOdbiorca"]);
             ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_OPRIDPrzekazany = $2 WHERE DSR_ID = $1", id, ctx["@OPR_IDOdbiorca"]);
-            Przelicz(ctx, id);
             return 1;
         }
 
         /// <summary>Voids every line and the bill as a whole (the caller checked right 10022 for ordered lines).</summary>
-        static int StornujWszystko(RoutineContext ctx)
+        static int StornujWszystko(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             ctx.Execute("UPDATE DSL_DokumentySprzedazyLinijki SET DSL_DataStorna = $2, DSL_OPRIDStorna = $3, DSL_PowodStorna = $4, DSL_CzyWyslane = 0 WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL",
                 id, ctx.Now, ctx["@OPR_ID"], ctx["@Powod"]);
             ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_DataAnulowania = $2 WHERE DSR_ID = $1", id, ctx.Now);
-            Przelicz(ctx, id);
             return 1;
         }
 
@@ -330,17 +318,14 @@ namespace SqlServerStandIn
         }
 
         /// <summary>Merges the bills listed in @Dolaczane ("id|id|") into @DSR_ID: their lines move over, they end as merged.</summary>
-        static int Polacz(RoutineContext ctx)
+        static int Polacz(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             var dolaczane = (ctx.Arg<string>("@Dolaczane") ?? "").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(s => long.TryParse(s.Trim(), out long d) ? d : 0).Where(d => d > 0 && d != id).Distinct().ToList();
             if (dolaczane.Count == 0) return Blad(ctx, BledneDane, "Brak rachunków do połączenia");
             foreach (long d in dolaczane)
             {
-                w = SprawdzRachunek(ctx, d, out _);
+                int w = SprawdzRachunek(ctx, d, out _);
                 if (w < 0) return w;
             }
             foreach (long d in dolaczane)
@@ -350,7 +335,6 @@ namespace SqlServerStandIn
                 ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_DSRIDPolaczony = $2 WHERE DSR_ID = $1", d, id);
                 Przelicz(ctx, d);
             }
-            Przelicz(ctx, id);
             return 1;
         }
 
@@ -363,16 +347,12 @@ namespace SqlServerStandIn
                 });
         }
 
-        static int ZmienNapiwek(RoutineContext ctx)
+        static int ZmienNapiwek(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             int frb = ctx.Arg<int>("@FRB_ID");
             if (frb > 0 && Rekord(ctx, "SELECT FRB_ID FROM FRB_FormyRabatowania WHERE FRB_ID = $1", frb) == null)
                 return Blad(ctx, BrakDanych, "Nie znaleziono formy rabatowania " + frb);
             Uzupelnienie(ctx, id, "DSU_FRBIDNapiwek", frb > 0 ? (object)frb : null);
-            Przelicz(ctx, id);
             return 1;
         }
 
@@ -421,11 +401,8 @@ namespace SqlServerStandIn
         }
 
         /// <summary>Pays the bill's value: one pay form, or the first for @Kwota1 and the second for the rest.</summary>
-        static int WpiszFormyPlatnosci(RoutineContext ctx)
+        static int WpiszFormyPlatnosci(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             int fpl = ctx.Arg<int>("@FPL_ID"), fpl2 = ctx.Arg<int>("@FPL_ID2");
             if (Rekord(ctx, "SELECT FPL_ID FROM FPL_FormyPlatnosci WHERE FPL_ID = $1", fpl) == null) return Blad(ctx, BrakDanych, "Nie znaleziono formy płatności " + fpl);
             decimal wartosc = ctx.Scalar<decimal>("SELECT VRAW_Wartosc FROM VRAW_RachunkiWartosc WHERE VRAW_DSRID = $1", 0m, id);
@@ -440,18 +417,13 @@ namespace SqlServerStandIn
                     ["DSP_ID"] = ctx.NextId("DSP_DokumentySprzedazyPlatnosci", "DSP_ID"), ["DSP_DSRID"] = id, ["DSP_FPLID"] = f, ["DSP_Kwota"] = kwota, ["DSP_Data"] = ctx.Now,
                 });
             ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_FPLID = $2, DSR_FPLID2 = $3 WHERE DSR_ID = $1", id, fpl, fpl2 > 0 ? (object)fpl2 : null);
-            Przelicz(ctx, id);
             return 1;
         }
 
-        static int ZamknijRachunek(RoutineContext ctx)
+        static int ZamknijRachunek(RoutineContext ctx, long id)
         {
-            long id = ctx.Arg<long>("@DSR_ID");
-            int w = SprawdzRachunek(ctx, id, out _);
-            if (w < 0) return w;
             if (Rekord(ctx, "SELECT TZR_ID FROM TZR_TypyZamknieciaRachunku WHERE TZR_ID = $1", ctx["@TZR_ID"]) == null)
                 return Blad(ctx, BrakDanych, "Nie znaleziono typu zamknięcia " + ctx["@TZR_ID"]);
-            Przelicz(ctx, id);
             ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_TZRID = $2, DSR_DataZamkniecia = $3, DSR_OPRIDZamkniecia = $4, DSR_STAIDZamkniecia = $5 WHERE DSR_ID = $1",
                 id, ctx["@TZR_ID"], ctx.Now, ctx["@OPR_ID"], ctx["@STA_ID"]);
             return 1;
