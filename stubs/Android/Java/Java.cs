@@ -89,6 +89,8 @@ namespace Java.IO
 
 namespace Java.Net
 {
+    using Sockets = System.Net.Sockets;
+
     public class SocketAddress : Java.Lang.Object { }
 
     public class InetSocketAddress : SocketAddress
@@ -129,15 +131,22 @@ namespace Java.Net
             finally { System.Threading.Interlocked.Decrement(ref connecting); }
         }
 
+        /// <summary>Blocks this thread only, as Java's connect: a non-blocking connect and the system's poll. Waiting on
+        /// ConnectAsync would need a free thread-pool thread to finish it, and under load time out with the server up.</summary>
         void Connect(InetSocketAddress ep, int timeout)
         {
-            System.Threading.Tasks.Task t;
-            try { t = client.ConnectAsync(ep.HostName, ep.Port); }
-            catch (System.Exception e) { throw new ConnectException(e.Message); }
-            bool done;
-            try { done = t.Wait(timeout <= 0 ? System.Threading.Timeout.Infinite : timeout); }
-            catch (AggregateException e) { throw new ConnectException(e.InnerException?.Message ?? e.Message); }
-            if (!done) { client.Dispose(); throw new SocketTimeoutException("connect timed out"); }
+            Sockets.Socket s = client.Client;
+            try
+            {
+                s.Blocking = false;
+                try { s.Connect(ep.HostName, ep.Port); }
+                catch (Sockets.SocketException e) when (e.SocketErrorCode == Sockets.SocketError.WouldBlock || e.SocketErrorCode == Sockets.SocketError.InProgress) { }
+                if (!s.Poll(timeout <= 0 ? -1 : timeout * 1000, Sockets.SelectMode.SelectWrite)) { client.Dispose(); throw new SocketTimeoutException("connect timed out"); }
+                var error = (Sockets.SocketError)(int)s.GetSocketOption(Sockets.SocketOptionLevel.Socket, Sockets.SocketOptionName.Error);
+                if (error != Sockets.SocketError.Success) throw new Sockets.SocketException((int)error);
+                s.Blocking = true;
+            }
+            catch (Sockets.SocketException e) { throw new ConnectException(e.Message); }
         }
 
         public void Close() => client.Dispose();
