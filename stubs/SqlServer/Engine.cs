@@ -1,5 +1,5 @@
 // SQL Server stand-in (not Microsoft's product): the T-SQL engine. Batches are parsed with ScriptDom; control flow
-// (DECLARE, SET, IF, WHILE, BEGIN/END, transactions, EXEC of the ZALTAREN routines, PRINT, RETURN) runs here in C#,
+// (DECLARE, SET, IF, BEGIN/END, transactions, EXEC of the ZALTAREN routines, PRINT, RETURN) runs here in C#,
 // queries and DML are translated to SQLite SQL (EngineSql.cs) and run on the database file.
 using System;
 using System.Collections.Concurrent;
@@ -66,7 +66,7 @@ namespace SqlServerStandIn
         public object Value;
     }
 
-    enum Flow { Next, Break, Continue, Return, Abort }
+    enum Flow { Next, Return, Abort }
 
     /// <summary>An error that ends the batch (SQL Server's compile and name-binding errors).</summary>
     sealed class BatchAbortException : SqlErrorException
@@ -81,7 +81,6 @@ namespace SqlServerStandIn
         internal SqliteTransaction Tx;
         internal int TranCount;
         internal int LastError;
-        internal long RowCount;
         internal int TempSeq;
         internal Exception UdfError;
         IBatchSink sink;
@@ -158,7 +157,7 @@ namespace SqlServerStandIn
             try
             {
                 var f = Dispatch(st, vars);
-                if (!(st is IfStatement || st is BeginEndBlockStatement || st is WhileStatement)) LastError = 0;
+                if (!(st is IfStatement || st is BeginEndBlockStatement)) LastError = 0;
                 return f;
             }
             catch (Exception e)
@@ -225,7 +224,6 @@ namespace SqlServerStandIn
                         var v = Var(vars, s.Variable.Name);
                         if (s.AssignmentKind != AssignmentKind.Equals) throw new SqlErrorException(50000, "Compound assignment is not supported by the stand-in.");
                         v.Value = Types.ToClr(Eval(s.Expression, vars), v.Type);
-                        RowCount = 1;
                         return Flow.Next;
                     }
 
@@ -235,13 +233,8 @@ namespace SqlServerStandIn
                 case DeleteStatement _:
                     {
                         var gen = new SqlGen(this, vars);
-                        try
-                        {
-                            var sql = gen.Dml((DataModificationStatement)st);
-                            RowCount = Execute(sql, gen.Params);
-                        }
+                        try { sink.RowCount(Execute(gen.Dml((DataModificationStatement)st), gen.Params)); }
                         finally { gen.DropTemps(); }
-                        sink.RowCount(RowCount);
                         return Flow.Next;
                     }
 
@@ -253,18 +246,6 @@ namespace SqlServerStandIn
                         return i.ElseStatement != null ? RunStatement(i.ElseStatement, vars) : Flow.Next;
                     }
 
-                case WhileStatement w:
-                    while (Test(w.Predicate, vars))
-                    {
-                        LastError = 0;
-                        var f = RunStatement(w.Statement, vars);
-                        if (f == Flow.Break) break;
-                        if (f == Flow.Return || f == Flow.Abort) return f;
-                    }
-                    return Flow.Next;
-
-                case BreakStatement _: return Flow.Break;
-                case ContinueStatement _: return Flow.Continue;
                 case BeginEndBlockStatement b: return RunList(b.StatementList.Statements, vars);
                 case ReturnStatement _: return Flow.Return;
 
@@ -287,12 +268,7 @@ namespace SqlServerStandIn
 
                 case ExecuteStatement e: Exec(e.ExecuteSpecification, vars); return Flow.Next;
 
-                case UseStatement _:
                 case SetTransactionIsolationLevelStatement _:
-                case PredicateSetStatement _:
-                case SetCommandStatement _:
-                case SetRowCountStatement _:
-                case SetOnOffStatement _:
                     return Flow.Next;
 
                 default:
@@ -358,70 +334,32 @@ namespace SqlServerStandIn
                     if (cols.Any(c => c.Target != null))
                     {
                         object[] last = null;
-                        long n = 0;
                         while (rd.Read())
                         {
                             last = new object[rd.FieldCount];
                             for (int i = 0; i < last.Length; i++) last[i] = rd.IsDBNull(i) ? null : rd.GetValue(i);
-                            n++;
                         }
                         if (last != null)
                             for (int i = 0; i < cols.Count; i++)
                                 if (cols[i].Target != null) cols[i].Target.Value = Types.ToClr(last[i], cols[i].Target.Type);
-                        RowCount = n;
                         return;
                     }
-                    var rs = ReadResult(rd, cols);
-                    RowCount = rs.Rows.Count;
-                    sink.ResultSet(rs);
+                    sink.ResultSet(ReadResult(rd, cols));
                 }
             }
             finally { gen.DropTemps(); }
         }
 
-        /// <summary>Builds a typed result set: the type the T-SQL expression implies, else the declared type of the
-        /// table column, else the type of the values.</summary>
+        /// <summary>Builds a typed result set: the type the T-SQL expression implies, else what Types.Read finds.</summary>
         internal static ResultSet ReadResult(SqliteDataReader rd, List<OutCol> cols)
         {
-            int n = rd.FieldCount;
-            var decl = new string[n];
-            System.Data.DataTable schema = null;
-            try { schema = rd.GetSchemaTable(); } catch { }
-            for (int i = 0; i < n; i++)
-                if (schema != null && schema.Rows[i]["BaseColumnName"] is string) decl[i] = rd.GetDataTypeName(i);
-
             // a '*' that could not be expanded stands for the reader's columns that the other items leave over
-            var slots = new List<OutCol>();
-            int stars = n - cols.Count(c => !c.Star);
+            var slots = new List<(string Name, SqlType? Type)>();
+            int stars = rd.FieldCount - cols.Count(c => !c.Star);
             foreach (var c in cols)
-                if (!c.Star) slots.Add(c);
-                else for (int k = 0; k < stars; k++) slots.Add(new OutCol { Name = rd.GetName(slots.Count) });
-            while (slots.Count < n) slots.Add(new OutCol { Name = rd.GetName(slots.Count) });
-
-            var raw = new List<object[]>();
-            while (rd.Read())
-            {
-                var row = new object[n];
-                for (int i = 0; i < n; i++) row[i] = rd.IsDBNull(i) ? null : rd.GetValue(i);
-                raw.Add(row);
-            }
-            var rs = new ResultSet();
-            for (int i = 0; i < n; i++)
-            {
-                var sample = raw.Select(r => r[i]).FirstOrDefault(x => x != null);
-                SqlType t = slots[i].Type ?? (decl[i] != null ? SqlGen.DeclType(decl[i]) ?? Types.FromDecl(null, sample) : Types.FromDecl(null, sample));
-                if (t == SqlType.Int && raw.Any(r => r[i] is long l && (l > int.MaxValue || l < int.MinValue))) t = SqlType.BigInt;
-                var col = new Column(slots[i].Name ?? "", t);
-                try { foreach (var r in raw) Types.ToClr(r[i], t); }
-                catch (Exception) { col.Type = Types.FromDecl(null, sample); }
-                rs.Columns.Add(col);
-            }
-            foreach (var r in raw)
-            {
-                for (int i = 0; i < n; i++) r[i] = Types.ToClr(r[i], rs.Columns[i].Type);
-                rs.Rows.Add(r);
-            }
-            return rs;
+                if (!c.Star) slots.Add((c.Name ?? "", c.Type));
+                else for (int k = 0; k < stars; k++) slots.Add((rd.GetName(slots.Count), null));
+            return Types.Read(rd, slots);
         }
 
         // ---------------------------------------------------------------- routines

@@ -39,7 +39,6 @@ namespace SqlServerStandIn
         readonly Dictionary<string, Variable> vars;
         public readonly List<object> Params = new List<object>();
         readonly List<string> temps = new List<string>();
-        readonly Dictionary<TSqlFragment, SqlType?> subqueryTypes = new Dictionary<TSqlFragment, SqlType?>();
         Scope scope;
 
         public SqlGen(Session session, Dictionary<string, Variable> variables)
@@ -117,10 +116,7 @@ namespace SqlServerStandIn
                 case GlobalVariableExpression _: return SqlType.Int;
                 case IntegerLiteral i: return long.TryParse(i.Value, out var l) && l <= int.MaxValue ? SqlType.Int : SqlType.BigInt;
                 case NumericLiteral _: return SqlType.Decimal;
-                case RealLiteral _: return SqlType.Float;
-                case MoneyLiteral _: return SqlType.Money;
                 case StringLiteral _: return SqlType.NVarChar;
-                case BinaryLiteral _: return SqlType.VarBinary;
                 case ParenthesisExpression p: return TypeOf(p.Expression);
                 case UnaryExpression u: return TypeOf(u.Expression);
                 case BinaryExpression b:
@@ -128,17 +124,6 @@ namespace SqlServerStandIn
                     return Wider(TypeOf(b.FirstExpression), TypeOf(b.SecondExpression));
                 case CastCall c: return TypeOfDataType(c.DataType);
                 case ConvertCall c: return TypeOfDataType(c.DataType);
-                case TryCastCall c: return TypeOfDataType(c.DataType);
-                case TryConvertCall c: return TypeOfDataType(c.DataType);
-                case ParameterlessCall p: return p.ParameterlessCallType == ParameterlessCallType.CurrentTimestamp ? SqlType.DateTime : SqlType.NVarChar;
-                case LeftFunctionCall _:
-                case RightFunctionCall _: return SqlType.NVarChar;
-                case CoalesceExpression c: return c.Expressions.Select(TypeOf).FirstOrDefault(t => t != null);
-                case NullIfExpression n: return TypeOf(n.FirstExpression);
-                case IIfCall i: return TypeOf(i.ThenExpression) ?? TypeOf(i.ElseExpression);
-                case SearchedCaseExpression c: return c.WhenClauses.Select(w => TypeOf(w.ThenExpression)).Concat(new[] { c.ElseExpression == null ? null : TypeOf(c.ElseExpression) }).FirstOrDefault(t => t != null);
-                case SimpleCaseExpression c: return c.WhenClauses.Select(w => TypeOf(w.ThenExpression)).Concat(new[] { c.ElseExpression == null ? null : TypeOf(c.ElseExpression) }).FirstOrDefault(t => t != null);
-                case ScalarSubquery q: return subqueryTypes.TryGetValue(q, out var st) ? st : null;
                 case FunctionCall f: return FunctionType(f);
             }
             return null;
@@ -154,11 +139,10 @@ namespace SqlServerStandIn
             switch (name.ToUpperInvariant())
             {
                 case "ISNULL": return Arg0() ?? (f.Parameters.Count > 1 ? TypeOf(f.Parameters[1]) : null);
-                case "GETDATE": case "SYSDATETIME": case "GETUTCDATE": return SqlType.DateTime;
-                case "LTRIM": case "RTRIM": case "UPPER": case "LOWER": case "SUBSTRING": case "REPLACE": return SqlType.NVarChar;
-                case "LEN": case "CHARINDEX": case "COUNT": case "YEAR": case "MONTH": case "DAY": return SqlType.Int;
-                case "COUNT_BIG": return SqlType.BigInt;
-                case "SUM": case "MAX": case "MIN": case "AVG": case "ABS": case "ROUND": return Arg0();
+                case "GETDATE": return SqlType.DateTime;
+                case "LTRIM": return SqlType.NVarChar;
+                case "COUNT": return SqlType.Int;
+                case "MAX": return Arg0();
             }
             return null;
         }
@@ -191,23 +175,7 @@ namespace SqlServerStandIn
 
         public string Query(QueryExpression q, List<OutCol> cols)
         {
-            switch (q)
-            {
-                case QuerySpecification spec: return Spec(spec, cols);
-                case QueryParenthesisExpression p:
-                    return q.OrderByClause == null ? Query(p.QueryExpression, cols) : "SELECT * FROM (" + Query(p.QueryExpression, cols) + ")" + OrderBy(q.OrderByClause);
-                case BinaryQueryExpression b:
-                    {
-                        string op;
-                        switch (b.BinaryQueryExpressionType)
-                        {
-                            case BinaryQueryExpressionType.Union: op = b.All ? " UNION ALL " : " UNION "; break;
-                            case BinaryQueryExpressionType.Except: op = " EXCEPT "; break;
-                            default: op = " INTERSECT "; break;
-                        }
-                        return Query(b.FirstQueryExpression, cols) + op + Query(b.SecondQueryExpression, new List<OutCol>()) + OrderBy(q.OrderByClause);
-                    }
-            }
+            if (q is QuerySpecification spec) return Spec(spec, cols);
             throw new SqlErrorException(50000, q.GetType().Name + " is not supported by the stand-in.");
         }
 
@@ -275,10 +243,8 @@ namespace SqlServerStandIn
                 if (q.GroupByClause != null)
                     sb.Append(" GROUP BY ").Append(string.Join(", ", q.GroupByClause.GroupingSpecifications.Select(g =>
                         g is ExpressionGroupingSpecification eg ? Expr(eg.Expression) : throw new SqlErrorException(50000, g.GetType().Name + " is not supported by the stand-in."))));
-                if (q.HavingClause != null) sb.Append(" HAVING ").Append(Bool(q.HavingClause.SearchCondition));
                 sb.Append(OrderBy(q.OrderByClause));
                 if (q.TopRowFilter != null) sb.Append(" LIMIT ").Append(Expr(q.TopRowFilter.Expression));
-                if (q.OffsetClause != null) sb.Append(q.TopRowFilter == null ? " LIMIT " + Expr(q.OffsetClause.FetchExpression) : "").Append(" OFFSET ").Append(Expr(q.OffsetClause.OffsetExpression));
                 return sb.ToString();
             }
             finally { scope = sc.Outer; }
@@ -311,27 +277,8 @@ namespace SqlServerStandIn
                     {
                         var left = TableRef(j.FirstTableReference);
                         var right = TableRef(j.SecondTableReference);
-                        string kind;
-                        switch (j.QualifiedJoinType)
-                        {
-                            case QualifiedJoinType.LeftOuter: kind = " LEFT JOIN "; break;
-                            case QualifiedJoinType.RightOuter: kind = " RIGHT JOIN "; break;
-                            case QualifiedJoinType.FullOuter: kind = " FULL JOIN "; break;
-                            default: kind = " JOIN "; break;
-                        }
-                        return left + kind + right + " ON " + Bool(j.SearchCondition);
-                    }
-                case UnqualifiedJoin u when u.UnqualifiedJoinType == UnqualifiedJoinType.CrossJoin:
-                    return TableRef(u.FirstTableReference) + " CROSS JOIN " + TableRef(u.SecondTableReference);
-                case JoinParenthesisTableReference p:
-                    return "(" + TableRef(p.Join) + ")";
-                case QueryDerivedTable d:
-                    {
-                        var cols = new List<OutCol>();
-                        var sql = Query(d.QueryExpression, cols);
-                        var alias = d.Alias?.Value ?? "derived" + (++s.TempSeq);
-                        scope.Sources.Add(new Source { Name = alias, Columns = cols.Any(c => c.Star) ? null : cols.Select(c => (c.Name, c.Type)).ToList() });
-                        return "(" + sql + ") AS " + Q(alias);
+                        if (j.QualifiedJoinType != QualifiedJoinType.Inner && j.QualifiedJoinType != QualifiedJoinType.LeftOuter) break;
+                        return left + (j.QualifiedJoinType == QualifiedJoinType.LeftOuter ? " LEFT JOIN " : " JOIN ") + right + " ON " + Bool(j.SearchCondition);
                     }
             }
             throw new SqlErrorException(50000, t.GetType().Name + " is not supported by the stand-in.");
@@ -453,7 +400,6 @@ namespace SqlServerStandIn
                 case InsertStatement i:
                     {
                         var spec = i.InsertSpecification;
-                        if (spec.OutputClause != null) throw new SqlErrorException(50000, "INSERT with OUTPUT is not supported by the stand-in.");
                         var table = Target(spec.Target);
                         var all = scope.Sources[0].Columns ?? new List<(string Name, SqlType? Type)>();
                         var names = spec.Columns.Count > 0 ? spec.Columns.Select(c => c.MultiPartIdentifier.Identifiers.Last().Value).ToList() : all.Select(c => c.Name).ToList();
@@ -467,7 +413,7 @@ namespace SqlServerStandIn
                                 scope = null;
                                 return head + " " + Query(sel.Select, new List<OutCol>());
                         }
-                        throw new SqlErrorException(50000, "INSERT ... EXEC is not supported by the stand-in.");
+                        break;
                     }
             }
             throw new SqlErrorException(50000, st.GetType().Name + " is not supported by the stand-in.");
@@ -505,63 +451,19 @@ namespace SqlServerStandIn
                     }
                 case VariableReference v: return P(Session.Var(vars, v.Name).Value);
                 case GlobalVariableExpression g:
-                    switch (g.Name.ToUpperInvariant())
-                    {
-                        case "@@ERROR": return P(s.LastError);
-                        case "@@ROWCOUNT": return P(s.RowCount);
-                        case "@@TRANCOUNT": return P(s.TranCount);
-                    }
+                    if (g.Name.Equals("@@ERROR", StringComparison.OrdinalIgnoreCase)) return P(s.LastError);
                     throw new SqlErrorException(50000, g.Name + " is not supported by the stand-in.");
                 case IntegerLiteral i: return i.Value;
                 case NumericLiteral n: return n.Value;
-                case RealLiteral r: return r.Value;
-                case MoneyLiteral m: return m.Value.TrimStart('$');
                 case StringLiteral st: return Lit(st.Value);
-                case BinaryLiteral b: return "X'" + (b.Value.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? b.Value.Substring(2) : b.Value) + "'";
                 case NullLiteral _: return "NULL";
                 case ParenthesisExpression p: return "(" + Expr(p.Expression) + ")";
-                case UnaryExpression u:
-                    return (u.UnaryExpressionType == UnaryExpressionType.Negative ? "-" : u.UnaryExpressionType == UnaryExpressionType.BitwiseNot ? "~" : "+") + Expr(u.Expression);
-                case BinaryExpression b:
-                    {
-                        var l = Expr(b.FirstExpression);
-                        var r = Expr(b.SecondExpression);
-                        switch (b.BinaryExpressionType)
-                        {
-                            case BinaryExpressionType.Add: return "(" + l + (IsString(b.FirstExpression) || IsString(b.SecondExpression) ? " || " : " + ") + r + ")";
-                            case BinaryExpressionType.Subtract: return "(" + l + " - " + r + ")";
-                            case BinaryExpressionType.Multiply: return "(" + l + " * " + r + ")";
-                            case BinaryExpressionType.Divide: return "(" + l + " / " + r + ")";
-                            case BinaryExpressionType.Modulo: return "(" + l + " % " + r + ")";
-                            case BinaryExpressionType.BitwiseAnd: return "(" + l + " & " + r + ")";
-                            case BinaryExpressionType.BitwiseOr: return "(" + l + " | " + r + ")";
-                            default: return "((" + l + " | " + r + ") - (" + l + " & " + r + "))";
-                        }
-                    }
+                case UnaryExpression u when u.UnaryExpressionType == UnaryExpressionType.Negative: return "-" + Expr(u.Expression);
+                case BinaryExpression b when b.BinaryExpressionType == BinaryExpressionType.Add:
+                    return "(" + Expr(b.FirstExpression) + (IsString(b.FirstExpression) || IsString(b.SecondExpression) ? " || " : " + ") + Expr(b.SecondExpression) + ")";
                 case FunctionCall f: return Function(f);
-                case LeftFunctionCall lf: return "substr(" + Expr(lf.Parameters[0]) + ", 1, " + Expr(lf.Parameters[1]) + ")";
-                case RightFunctionCall rf: return "substr(" + Expr(rf.Parameters[0]) + ", -(" + Expr(rf.Parameters[1]) + "))";
                 case CastCall c: return Cast(c.DataType, c.Parameter);
                 case ConvertCall c: return Cast(c.DataType, c.Parameter);
-                case TryCastCall c: return Cast(c.DataType, c.Parameter);
-                case TryConvertCall c: return Cast(c.DataType, c.Parameter);
-                case ParameterlessCall p when p.ParameterlessCallType == ParameterlessCallType.CurrentTimestamp: return P(DateTime.Now);
-                case CoalesceExpression c: return "COALESCE(" + string.Join(", ", c.Expressions.Select(Expr)) + ")";
-                case NullIfExpression n: return "NULLIF(" + Expr(n.FirstExpression) + ", " + Expr(n.SecondExpression) + ")";
-                case IIfCall i: return "(CASE WHEN " + Bool(i.Predicate) + " THEN " + Expr(i.ThenExpression) + " ELSE " + Expr(i.ElseExpression) + " END)";
-                case SearchedCaseExpression c:
-                    return "(CASE" + string.Concat(c.WhenClauses.Select(w => " WHEN " + Bool(w.WhenExpression) + " THEN " + Expr(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + Expr(c.ElseExpression) : "") + " END)";
-                case SimpleCaseExpression c:
-                    return "(CASE " + Expr(c.InputExpression) + string.Concat(c.WhenClauses.Select(w => " WHEN " + Expr(w.WhenExpression) + " THEN " + Expr(w.ThenExpression)))
-                        + (c.ElseExpression != null ? " ELSE " + Expr(c.ElseExpression) : "") + " END)";
-                case ScalarSubquery q:
-                    {
-                        var cols = new List<OutCol>();
-                        var sql = Query(q.QueryExpression, cols);
-                        subqueryTypes[q] = cols.Count > 0 ? cols[0].Type : null;
-                        return "(" + sql + ")";
-                    }
             }
             throw new SqlErrorException(50000, e.GetType().Name + " is not supported by the stand-in.");
         }
@@ -578,20 +480,10 @@ namespace SqlServerStandIn
                 var target = f.CallTarget is MultiPartIdentifierCallTarget mt ? string.Join(".", mt.MultiPartIdentifier.Identifiers.Select(i => i.Value)) + "." : "";
                 throw new BatchAbortException(4121, $"Cannot find either column \"{target.TrimEnd('.')}\" or the user-defined function or aggregate \"{target}{name}\", or the name is ambiguous.");
             }
-            string A(int i) => Expr(f.Parameters[i]);
             switch (name.ToUpperInvariant())
             {
                 case "ISNULL": return "IFNULL(" + Args() + ")";
-                case "GETDATE":
-                case "SYSDATETIME": return P(DateTime.Now);
-                case "GETUTCDATE": return P(DateTime.UtcNow);
-                case "LEN": return "length(rtrim(" + A(0) + "))";
-                case "SUBSTRING": return "substr(" + Args() + ")";
-                case "CHARINDEX": return "instr(" + A(1) + ", " + A(0) + ")";
-                case "COUNT_BIG": name = "COUNT"; break;
-                case "YEAR": return "CAST(strftime('%Y', " + A(0) + ") AS INTEGER)";
-                case "MONTH": return "CAST(strftime('%m', " + A(0) + ") AS INTEGER)";
-                case "DAY": return "CAST(strftime('%d', " + A(0) + ") AS INTEGER)";
+                case "GETDATE": return P(DateTime.Now);
             }
             return name + "(" + (f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "") + Args() + ")";
         }
@@ -670,16 +562,7 @@ namespace SqlServerStandIn
                         var list = i.Subquery != null ? Query(i.Subquery.QueryExpression, new List<OutCol>()) : string.Join(", ", i.Values.Select(Expr));
                         return Expr(i.Expression) + (i.NotDefined ? " NOT IN (" : " IN (") + list + ")";
                     }
-                case LikePredicate l:
-                    return Expr(l.FirstExpression) + (l.NotDefined ? " NOT LIKE " : " LIKE ") + Expr(l.SecondExpression) + (l.EscapeExpression != null ? " ESCAPE " + Expr(l.EscapeExpression) : "");
                 case ExistsPredicate x: return "EXISTS (" + Query(x.Subquery.QueryExpression, new List<OutCol>()) + ")";
-                case BooleanTernaryExpression t:
-                    {
-                        bool date = TypeOf(t.FirstExpression) == SqlType.DateTime;
-                        var lo = date ? DateSide(t.SecondExpression) : Expr(t.SecondExpression);
-                        var hi = date ? DateSide(t.ThirdExpression) : Expr(t.ThirdExpression);
-                        return Expr(t.FirstExpression) + (t.TernaryExpressionType == BooleanTernaryExpressionType.NotBetween ? " NOT BETWEEN " : " BETWEEN ") + lo + " AND " + hi;
-                    }
             }
             throw new SqlErrorException(50000, b.GetType().Name + " is not supported by the stand-in.");
         }

@@ -249,10 +249,9 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>The type of a result column: from the declared type of a table column, else from the value.</summary>
-        public static SqlType FromDecl(string decl, object sample)
+        /// <summary>The type of a result column from its values.</summary>
+        public static SqlType FromValue(object sample)
         {
-            if (!string.IsNullOrEmpty(decl)) return Parse(decl);
             switch (sample)
             {
                 case long l: return l >= int.MinValue && l <= int.MaxValue ? SqlType.Int : SqlType.BigInt;
@@ -264,33 +263,40 @@ namespace SqlServerStandIn
             }
         }
 
-        public static ResultSet Read(SqliteDataReader rd)
+        /// <summary>Reads a typed result set. A column's type is the one given in slots (the type the T-SQL expression implies),
+        /// else the declared type of its table column, else the type of its values; its name the one given, else the reader's.</summary>
+        public static ResultSet Read(SqliteDataReader rd, IList<(string Name, SqlType? Type)> slots = null)
         {
-            var rs = new ResultSet();
+            int n = rd.FieldCount;
             // A column has a declared type only when it comes from a table column (BaseColumnName is set);
             // for other columns GetDataTypeName answers with the storage class of a value, so they go by their values.
-            var decls = new string[rd.FieldCount];
+            var decls = new string[n];
             System.Data.DataTable schema = null;
             try { schema = rd.GetSchemaTable(); } catch { }
-            for (int i = 0; i < decls.Length; i++)
+            for (int i = 0; i < n; i++)
                 if (schema != null && schema.Rows[i]["BaseColumnName"] is string) decls[i] = rd.GetDataTypeName(i);
             var raw = new List<object[]>();
             while (rd.Read())
             {
-                var row = new object[rd.FieldCount];
-                for (int i = 0; i < row.Length; i++) row[i] = rd.IsDBNull(i) ? null : rd.GetValue(i);
+                var row = new object[n];
+                for (int i = 0; i < n; i++) row[i] = rd.IsDBNull(i) ? null : rd.GetValue(i);
                 raw.Add(row);
             }
-            for (int i = 0; i < rd.FieldCount; i++)
+            var rs = new ResultSet();
+            for (int i = 0; i < n; i++)
             {
                 object sample = raw.Select(r => r[i]).FirstOrDefault(x => x != null);
-                var col = new Column(rd.GetName(i), FromDecl(decls[i], sample));
-                if (col.Type == SqlType.Int && raw.Any(r => r[i] is long l && (l > int.MaxValue || l < int.MinValue))) col.Type = SqlType.BigInt;
+                var given = slots != null && i < slots.Count ? slots[i] : default;
+                SqlType t = given.Type ?? SqlGen.DeclType(decls[i]) ?? FromValue(sample);
+                if (t == SqlType.Int && raw.Any(r => r[i] is long l && (l > int.MaxValue || l < int.MinValue))) t = SqlType.BigInt;
+                var col = new Column(given.Name ?? rd.GetName(i), t);
+                try { foreach (var r in raw) ToClr(r[i], t); }
+                catch (Exception) { col.Type = FromValue(sample); }
                 rs.Columns.Add(col);
             }
             foreach (var r in raw)
             {
-                for (int i = 0; i < r.Length; i++) r[i] = ToClr(r[i], rs.Columns[i].Type);
+                for (int i = 0; i < n; i++) r[i] = ToClr(r[i], rs.Columns[i].Type);
                 rs.Rows.Add(r);
             }
             return rs;

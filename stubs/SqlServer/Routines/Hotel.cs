@@ -76,13 +76,17 @@ namespace SqlServerStandIn
         {
             var row = RachunkiWspolne.Rekord(ctx, "SELECT ROW_KwotaLimitu, ROW_ROPID FROM RZL_RezerwacjeLudzie JOIN ROW_Limity ON ROW_ID = RZL_ROWID WHERE RZL_ID = $1", rzlId);
             if (row == null || row["ROW_KwotaLimitu"] == null) return WLimicie;
-            decimal wydane = ctx.Scalar<decimal>(@"SELECT IFNULL(SUM(VRAW_Wartosc), 0) FROM DSR_DokumentySprzedazyRachunki JOIN VRAW_RachunkiWartosc ON VRAW_DSRID = DSR_ID
-                WHERE DSR_RZLID = $1 AND DSR_ID <> $2 AND DSR_DataAnulowania IS NULL AND substr(DSR_DataOtwarcia, 1, 10) = $3",
-                0m, rzlId, dsrId, ctx.Now.ToString("yyyy-MM-dd"));
-            decimal ten = ctx.Scalar<decimal>("SELECT VRAW_Wartosc FROM VRAW_RachunkiWartosc WHERE VRAW_DSRID = $1", 0m, dsrId);
+            decimal wydane = Wydane(ctx, rzlId, ctx.Now, dsrId);
+            decimal ten = RachunkiWspolne.Wartosc(ctx, dsrId);
             if (wydane + ten <= RachunkiWspolne.Dec(row["ROW_KwotaLimitu"])) return WLimicie;
             return Restrykcja(ctx, rzlId, 0) == 3 ? PonadLimitBlokada : PonadLimitOstrzezenie;
         }
+
+        /// <summary>What the guest's bills opened that day (but the one left out) are worth, voided bills aside.</summary>
+        internal static decimal Wydane(RoutineContext ctx, long rzlId, DateTime dzien, long pominDsr = 0) =>
+            ctx.Scalar<decimal>(@"SELECT IFNULL(SUM(VRAW_Wartosc), 0) FROM DSR_DokumentySprzedazyRachunki JOIN VRAW_RachunkiWartosc ON VRAW_DSRID = DSR_ID
+                WHERE DSR_RZLID = $1 AND DSR_ID <> $2 AND DSR_DataAnulowania IS NULL AND substr(DSR_DataOtwarcia, 1, 10) = $3",
+                0m, rzlId, pominDsr, dzien.ToString("yyyy-MM-dd"));
 
         /// <summary>Charges a bill to a hotel stay: the reservation, the checked-in room and the guest (each checked), and the customer.</summary>
         static int PrzypiszRZN(RoutineContext ctx)
@@ -109,7 +113,7 @@ namespace SqlServerStandIn
                     return RachunkiWspolne.Blad(ctx, PrzekroczonyLimit, "Rachunek przekracza limit gościa");
             }
             ctx.Execute(@"UPDATE DSR_DokumentySprzedazyRachunki SET DSR_RZNID = $2, DSR_RZMID = $3, DSR_RZLID = $4, DSR_KONID = $5, DSR_CzyWyslane = 0,
-                DSR_Timestamp = (SELECT IFNULL(MAX(DSR_Timestamp), 0) + 1 FROM DSR_DokumentySprzedazyRachunki) WHERE DSR_ID = $1",
+                DSR_Timestamp = " + RachunkiWspolne.NowyTs + " WHERE DSR_ID = $1",
                 dsrId, rznId, rzmId > 0 ? (object)rzmId : null, rzlId > 0 ? (object)rzlId : null, konId > 0 ? konId : rzn["RZN_KONID"]);
             return 1;
         }
@@ -127,12 +131,12 @@ namespace SqlServerStandIn
                 return RachunkiWspolne.Blad(ctx, RachunkiWspolne.BledneDane, "Bilet jest już rozliczony");
             if (bil["BIL_DataWaznosci"] is DateTime waznosc && waznosc < ctx.Now)
                 return RachunkiWspolne.Blad(ctx, RachunkiWspolne.BledneDane, "Bilet jest nieważny");
-            decimal wartosc = ctx.Scalar<decimal>("SELECT VRAW_Wartosc FROM VRAW_RachunkiWartosc WHERE VRAW_DSRID = $1", 0m, dsrId);
+            decimal wartosc = RachunkiWspolne.Wartosc(ctx, dsrId);
             if (bil["BIL_Kwota"] != null && wartosc > RachunkiWspolne.Dec(bil["BIL_Kwota"]))
                 return RachunkiWspolne.Blad(ctx, PrzekroczonyLimit, "Rachunek przekracza kwotę biletu");
             ctx.Execute("UPDATE BIL_Bilety SET BIL_DataRozliczenia = $2, BIL_DSRID = $3 WHERE BIL_ID = $1", bilId, ctx.Now, dsrId);
             ctx.Execute(@"UPDATE DSR_DokumentySprzedazyRachunki SET DSR_BILID = $2, DSR_CzyWyslane = 0,
-                DSR_Timestamp = (SELECT IFNULL(MAX(DSR_Timestamp), 0) + 1 FROM DSR_DokumentySprzedazyRachunki) WHERE DSR_ID = $1", dsrId, bilId);
+                DSR_Timestamp = " + RachunkiWspolne.NowyTs + " WHERE DSR_ID = $1", dsrId, bilId);
             return 1;
         }
 

@@ -78,8 +78,6 @@ namespace SqlServerStandIn
             return wynik > 0 ? 1 : (int)wynik;
         }
 
-        static readonly string[] Dni = { "CEL_CzyNd", "CEL_CzyPn", "CEL_CzyWt", "CEL_CzySr", "CEL_CzyCz", "CEL_CzyPt", "CEL_CzySo" };
-
         /// <summary>Adds a line priced from the price list of the bill's price level (an open-price article keeps the given price),
         /// with the set components of @p_strSkladniki ("ADD|art|price|content|", "DEL|...") as lines linked by DSL_DSLIDPowiazana.</summary>
         static int DodajLinijke(RoutineContext ctx)
@@ -100,7 +98,7 @@ namespace SqlServerStandIn
             string ctl = ctx.Arg<string>("@p_strCTL_Skrot")?.Trim() ?? "";
             decimal zawartosc = ctx.Arg<decimal>("@p_decZawartosc");
             var cel = Rekord(ctx, $@"SELECT CEL_Cena, CEL_Zawartosc, CEL_CTLID FROM CEL_CennikiLinijki LEFT JOIN CTL_CennikiTypyLinijek ON CTL_ID = CEL_CTLID
-                    WHERE CEL_CENID = $1 AND CEL_ARTID = $2 AND IFNULL(CEL_GodzinaOd, 0) <= $3 AND IFNULL(CEL_GodzinaDo, 1440) > $3 AND {Dni[(int)ctx.Now.DayOfWeek]} = 1
+                    WHERE CEL_CENID = $1 AND CEL_ARTID = $2 AND IFNULL(CEL_GodzinaOd, 0) <= $3 AND IFNULL(CEL_GodzinaDo, 1440) > $3 AND {Slowniki.KolumnaDnia(ctx.Now)} = 1
                       AND ($4 = '' OR CTL_Skrot = $4)
                     ORDER BY CASE WHEN CEL_Zawartosc = $5 THEN 0 ELSE 1 END, CTL_Nr, CEL_ID LIMIT 1",
                 cenId, artId, ctx.Now.Hour * 60 + ctx.Now.Minute, ctl, zawartosc);
@@ -212,7 +210,7 @@ namespace SqlServerStandIn
             int w = SprawdzLinijke(ctx, id, out var l);
             if (w < 0) return w;
             int opr = Operator(ctx.Arg<string>("@OPR"));
-            if (((bool)l["DSL_CzyZamowiony"] || Int(l["DSL_DLSID"]) > 2) && PoziomUprawnienia(ctx, opr, 10022) < 3)
+            if (((bool)l["DSL_CzyZamowiony"] || Int(l["DSL_DLSID"]) > 2) && Operatorzy.PoziomUprawnienia(ctx, opr, 10022) < 3)
                 return Blad(ctx, BrakUprawnien, "Brak uprawnień do storna zamówionej pozycji");
             ctx.Execute(@"UPDATE DSL_DokumentySprzedazyLinijki SET DSL_DataStorna = $2, DSL_OPRIDStorna = $3, DSL_PowodStorna = $4, DSL_CzyWyslane = 0
                 WHERE (DSL_ID = $1 OR DSL_DSLIDPowiazana = $1) AND DSL_DataStorna IS NULL", id, ctx.Now, opr, ctx["@Powod"]);

@@ -13,7 +13,8 @@ namespace SqlServerStandIn
             r.TableFunction("fnOPR_ZalogujOperatora", "@OPR_Login nvarchar(50), @OPR_Haslo nvarchar(50), @OPR_NrKarty nvarchar(100), @OPR_PIN int", ZalogujOperatora);
             r.Procedure("spPBI_OPRLOGIN", "@STA_Nr int, @OPR_ID int, @Wynik int output", ZapiszLogowanie);
             r.TableFunction("fnOPR_ListaOperatorow", "@STA_ID int, @OPR_ID int = 0, @CzyTylkoAktywni bit = 1", ListaOperatorow);
-            r.ScalarFunction("fnOPR_PoziomUprawnienia", "@OPR_ID int, @UPR_Nr int", SqlType.Int, PoziomUprawnienia);
+            r.ScalarFunction("fnOPR_PoziomUprawnienia", "@OPR_ID int, @UPR_Nr int", SqlType.Int,
+                ctx => PoziomUprawnienia(ctx, ctx.Arg<int>("OPR_ID"), ctx.Arg<int>("UPR_Nr")));
             r.TableFunction("fnOPU_ListaUprawnienOperatora", "@OPR_ID int", ListaUprawnien);
             r.ScalarFunction("fnCZP_CzyOperatorZameldowanyDoPracy", "@OPR_ID int, @STA_ID int", SqlType.Int, CzyZameldowany);
             r.TableFunction("fnWIA_NieodczytaneWiadomosciOperatoraDlaBonownika", "@OPR_ID int", NieodczytaneWiadomosci);
@@ -54,7 +55,7 @@ namespace SqlServerStandIn
         static int ZapiszLogowanie(RoutineContext ctx)
         {
             int oprId = ctx.Arg<int>("OPR_ID");
-            int staId = ctx.Scalar<int>("SELECT STA_ID FROM STA_Stanowiska WHERE STA_Nr = $1 ORDER BY STA_ID LIMIT 1", 0, ctx.Arg<int>("STA_Nr"));
+            int staId = RachunkiWspolne.Int(RachunkiWspolne.StanowiskoPoNr(ctx, ctx.Arg<int>("STA_Nr"))?["STA_ID"]);
             int wynik;
             if (staId <= 0) wynik = -1;
             else if (ctx.Scalar<int>("SELECT COUNT(*) FROM OPR_Operatorzy WHERE OPR_ID = $1 AND OPR_CzyAktywny = 1 AND OPR_CzyUsuniety = 0", 0, oprId) == 0) wynik = -2;
@@ -79,9 +80,8 @@ namespace SqlServerStandIn
                 ctx.Arg<int>("STA_ID"), ctx.Arg<int>("OPR_ID"), ctx.Arg<bool>("CzyTylkoAktywni", true));
 
         /// <summary>The operator's power of a right (EnumMocUprawnien): 1 when there is no entry, else 2..4.</summary>
-        static object PoziomUprawnienia(RoutineContext ctx) =>
-            ctx.Scalar<int>("SELECT MAX(OPU_Moc) FROM OPU_OperatorzyUprawnienia WHERE OPU_OPRID = $1 AND OPU_UPRNr = $2", 1,
-                ctx.Arg<int>("OPR_ID"), ctx.Arg<int>("UPR_Nr"));
+        internal static int PoziomUprawnienia(RoutineContext ctx, int oprId, int nr) =>
+            ctx.Scalar<int>("SELECT MAX(OPU_Moc) FROM OPU_OperatorzyUprawnienia WHERE OPU_OPRID = $1 AND OPU_UPRNr = $2", 1, oprId, nr);
 
         static ResultSet ListaUprawnien(RoutineContext ctx) =>
             ctx.Query(@"SELECT OPU_UPRNr AS Nr, MAX(OPU_Moc) AS Moc, MAX(UPR_Nazwa) AS UPR_Nazwa FROM OPU_OperatorzyUprawnienia
@@ -119,7 +119,7 @@ namespace SqlServerStandIn
             int staId = ctx.Arg<int>("STA_ID"), oprId = ctx.Arg<int>("OPR_ID");
             int sspId = ctx.Scalar<int>("SELECT STA_SSPID FROM STA_Stanowiska WHERE STA_ID = $1", 0, staId);
             if (sspId <= 0) { ctx.Print("Nie znaleziono stanowiska " + staId); return -1; }
-            if (ctx.Scalar<int>("SELECT MAX(OPU_Moc) FROM OPU_OperatorzyUprawnienia WHERE OPU_OPRID = $1 AND OPU_UPRNr = 10011", 1, oprId) < 3)
+            if (PoziomUprawnienia(ctx, oprId, 10011) < 3)
             { ctx.Print("Operator nie ma uprawnienia do otwarcia zmiany"); return -6; }
             if (OtwartaZmiana(ctx, staId) > 0) { ctx.Print("Zmiana jest już otwarta"); return -2; }
             long id = ctx.NextId("DSN_DokumentySprzedazyZmiany", "DSN_ID");
@@ -175,8 +175,8 @@ namespace SqlServerStandIn
                 WHERE S.STA_ID = $1 AND G.STA_CzyGlowne = 1 AND (G.STA_OPRIDZalogowany IS NOT NULL OR G.STA_DataOstatniejAktywnosci >= $2)", 0,
                 ctx.Arg<int>("STA_ID"), ctx.Now.AddMinutes(-15)) > 0 ? 1 : 0;
 
-        internal static void Loguj(RoutineContext ctx, int oprId, int staId, int lotId, long klucz, string tabela, string zapis) =>
+        internal static void Loguj(RoutineContext ctx, int oprId, int staId, int lotId, long klucz, string tabela, string zapis, int lopId = 1, bool czyWyslane = false) =>
             ctx.Execute(@"INSERT INTO LOG_LOG (LOG_ID, LOG_Czas, LOG_OPRID, LOG_LOTID, LOG_LOPID, LOG_STAID, LOG_Klucz, LOG_Tabela, LOG_Zapis, LOG_CzyWyslane)
-                VALUES ((SELECT IFNULL(MAX(LOG_ID), 0) + 1 FROM LOG_LOG), $1, $2, $3, 1, $4, $5, $6, $7, 0)", ctx.Now, oprId, lotId, staId, klucz, tabela, zapis);
+                VALUES ((SELECT IFNULL(MAX(LOG_ID), 0) + 1 FROM LOG_LOG), $1, $2, $3, $8, $4, $5, $6, $7, $9)", ctx.Now, oprId, lotId, staId, klucz, tabela, zapis, lopId, czyWyslane);
     }
 }

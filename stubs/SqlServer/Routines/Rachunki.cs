@@ -56,12 +56,8 @@ namespace SqlServerStandIn
                 "@LOG_OPRID int, @LOG_LOTID int, @LOG_LOPID int, @LOG_STAID int, @LOG_Klucz bigint, @LOG_Tabela nvarchar(100), @LOG_Zapis nvarchar(4000), @LOG_CzyWyslane bit = 0",
                 ctx =>
                 {
-                    Wstaw(ctx, "LOG_LOG", new Dictionary<string, object>
-                    {
-                        ["LOG_ID"] = ctx.NextId("LOG_LOG", "LOG_ID"), ["LOG_Czas"] = ctx.Now, ["LOG_OPRID"] = ctx["@LOG_OPRID"], ["LOG_LOTID"] = ctx["@LOG_LOTID"],
-                        ["LOG_LOPID"] = ctx["@LOG_LOPID"], ["LOG_STAID"] = ctx["@LOG_STAID"], ["LOG_Klucz"] = ctx["@LOG_Klucz"], ["LOG_Tabela"] = ctx["@LOG_Tabela"],
-                        ["LOG_Zapis"] = ctx["@LOG_Zapis"], ["LOG_CzyWyslane"] = ctx.Arg<bool>("@LOG_CzyWyslane"),
-                    });
+                    Operatorzy.Loguj(ctx, ctx.Arg<int>("@LOG_OPRID"), ctx.Arg<int>("@LOG_STAID"), ctx.Arg<int>("@LOG_LOTID"), ctx.Arg<long>("@LOG_Klucz"),
+                        ctx.Arg<string>("@LOG_Tabela"), ctx.Arg<string>("@LOG_Zapis"), ctx.Arg<int>("@LOG_LOPID"), ctx.Arg<bool>("@LOG_CzyWyslane"));
                     return 1;
                 });
         }
@@ -78,17 +74,26 @@ namespace SqlServerStandIn
             return w;
         };
 
+        /// <summary>The opening type @TOR_ID and the table @STO_ID (null: none), or an error code (PRINTed) when the type is unknown
+        /// or needs a table and has none.</summary>
+        static int TypIStolik(RoutineContext ctx, out Dictionary<string, object> tor, out Dictionary<string, object> sto)
+        {
+            int stoId = ctx.Arg<int>("@STO_ID");
+            sto = stoId > 0 ? Rekord(ctx, "SELECT STO_ID, STO_Nr FROM STO_Stoliki WHERE STO_ID = $1 AND STO_CzyUsuniety = 0", stoId) : null;
+            tor = Rekord(ctx, "SELECT TOR_CzyWymagaWskazaniaStolika, TOR_FRBID FROM TOR_TypyOtwarciaRachunkow WHERE TOR_ID = $1", ctx["@TOR_ID"]);
+            if (tor == null) return Blad(ctx, BledneDane, "Nieznany typ otwarcia rachunku " + ctx["@TOR_ID"]);
+            if ((bool)tor["TOR_CzyWymagaWskazaniaStolika"] && sto == null) return Blad(ctx, BledneDane, "Typ otwarcia wymaga wskazania stolika");
+            return 1;
+        }
+
         static int OtworzRachunek(RoutineContext ctx)
         {
             var sta = StanowiskoPoId(ctx, ctx.Arg<int>("@STA_ID"));
             if (sta == null) return Blad(ctx, BrakDanych, "Nie znaleziono stanowiska " + ctx["@STA_ID"]);
             var zmiana = Rekord(ctx, "SELECT DSN_ID, DSN_Nr FROM DSN_DokumentySprzedazyZmiany WHERE DSN_ID = $1", Operatorzy.OtwartaZmiana(ctx, Int(sta["STA_ID"])));
             if (zmiana == null) return Blad(ctx, BrakZmiany, "Brak otwartej zmiany");
-            var tor = Rekord(ctx, "SELECT TOR_CzyWymagaWskazaniaStolika, TOR_FRBID FROM TOR_TypyOtwarciaRachunkow WHERE TOR_ID = $1", ctx["@TOR_ID"]);
-            if (tor == null) return Blad(ctx, BledneDane, "Nieznany typ otwarcia rachunku " + ctx["@TOR_ID"]);
-            int stoId = ctx.Arg<int>("@STO_ID");
-            var sto = stoId > 0 ? Rekord(ctx, "SELECT STO_ID, STO_Nr FROM STO_Stoliki WHERE STO_ID = $1 AND STO_CzyUsuniety = 0", stoId) : null;
-            if ((bool)tor["TOR_CzyWymagaWskazaniaStolika"] && sto == null) return Blad(ctx, BledneDane, "Typ otwarcia wymaga wskazania stolika");
+            int w = TypIStolik(ctx, out var tor, out var sto);
+            if (w < 0) return w;
 
             long id = ctx.NextId("DSR_DokumentySprzedazyRachunki", "DSR_ID");
             int nr = ctx.Scalar<int>("SELECT IFNULL(MAX(DSR_NrRachunku), 0) + 1 FROM DSR_DokumentySprzedazyRachunki WHERE DSR_DSNID = $1", 1, zmiana["DSN_ID"]);
@@ -154,11 +159,8 @@ namespace SqlServerStandIn
 
         static int ZmienTypOtwarcia(RoutineContext ctx, long id)
         {
-            var tor = Rekord(ctx, "SELECT TOR_CzyWymagaWskazaniaStolika FROM TOR_TypyOtwarciaRachunkow WHERE TOR_ID = $1", ctx["@TOR_ID"]);
-            if (tor == null) return Blad(ctx, BledneDane, "Nieznany typ otwarcia rachunku " + ctx["@TOR_ID"]);
-            int stoId = ctx.Arg<int>("@STO_ID");
-            var sto = stoId > 0 ? Rekord(ctx, "SELECT STO_ID, STO_Nr FROM STO_Stoliki WHERE STO_ID = $1 AND STO_CzyUsuniety = 0", stoId) : null;
-            if ((bool)tor["TOR_CzyWymagaWskazaniaStolika"] && sto == null) return Blad(ctx, BledneDane, "Typ otwarcia wymaga wskazania stolika");
+            int w = TypIStolik(ctx, out _, out var sto);
+            if (w < 0) return w;
             string nrStolika = ctx.Arg<string>("@NrStolika")?.Trim();
             ctx.Execute(@"UPDATE DSR_DokumentySprzedazyRachunki SET DSR_TORID = $2, DSR_STOID = $3, DSR_NrStolika = $4, DSR_Opis = $5, DSR_KONID = $6,
                     DSR_OpisDostawy = $7, DSR_Telefon = $8, DSR_OBSID = $9, DSR_ADRID = $10,
@@ -405,7 +407,7 @@ namespace SqlServerStandIn
         {
             int fpl = ctx.Arg<int>("@FPL_ID"), fpl2 = ctx.Arg<int>("@FPL_ID2");
             if (Rekord(ctx, "SELECT FPL_ID FROM FPL_FormyPlatnosci WHERE FPL_ID = $1", fpl) == null) return Blad(ctx, BrakDanych, "Nie znaleziono formy płatności " + fpl);
-            decimal wartosc = ctx.Scalar<decimal>("SELECT VRAW_Wartosc FROM VRAW_RachunkiWartosc WHERE VRAW_DSRID = $1", 0m, id);
+            decimal wartosc = Wartosc(ctx, id);
             decimal kwota1 = ctx.Arg<decimal>("@Kwota1");
             ctx.Execute("DELETE FROM DSP_DokumentySprzedazyPlatnosci WHERE DSP_DSRID = $1", id);
             var platnosci = fpl2 > 0 && kwota1 > 0 && kwota1 < wartosc

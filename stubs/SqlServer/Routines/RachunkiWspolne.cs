@@ -1,5 +1,5 @@
 // SQL Server stand-in (not Microsoft's product): what the ZALTAREN bill (DSR) and bill-line (DSL) routines share:
-// reading rows, the station and its price level, rights, whether a bill is closed, prices after a discount,
+// reading rows, the station and its price level, whether a bill is closed, prices after a discount,
 // and bringing a bill's totals up to date after its lines change.
 using System;
 using System.Collections.Generic;
@@ -47,16 +47,17 @@ namespace SqlServerStandIn
 
         const string StanowiskoSql = "SELECT STA_ID, STA_Nr, STA_SSPID, SSP_SSGID FROM STA_Stanowiska LEFT JOIN SSP_StanowiskaSprzedazy ON SSP_ID = STA_SSPID ";
         public static Dictionary<string, object> StanowiskoPoId(RoutineContext ctx, int staId) => Rekord(ctx, StanowiskoSql + "WHERE STA_ID = $1", staId);
-        public static Dictionary<string, object> StanowiskoPoNr(RoutineContext ctx, int staNr) => Rekord(ctx, StanowiskoSql + "WHERE STA_Nr = $1", staNr);
+        public static Dictionary<string, object> StanowiskoPoNr(RoutineContext ctx, int staNr) => Rekord(ctx, StanowiskoSql + "WHERE STA_Nr = $1 ORDER BY STA_ID LIMIT 1", staNr);
 
         /// <summary>The station's price level, as fnCEN_JakiPoziomCenowyDlaStanowiska answers it.</summary>
         public static int PoziomCenowy(RoutineContext ctx, Dictionary<string, object> sta) => Operatorzy.PoziomCenowy(ctx, Int(sta["STA_ID"]), ctx.Now);
 
-        public static int PoziomUprawnienia(RoutineContext ctx, int oprId, int nr) =>
-            ctx.Scalar<int>("SELECT fnOPR_PoziomUprawnienia($1, $2)", 0, oprId, nr);
-
         public static Dictionary<string, object> Rachunek(RoutineContext ctx, long dsrId) =>
             Rekord(ctx, "SELECT * FROM DSR_DokumentySprzedazyRachunki WHERE DSR_ID = $1", dsrId);
+
+        /// <summary>The bill's value as VRAW_RachunkiWartosc gives it; 0 for no bill.</summary>
+        public static decimal Wartosc(RoutineContext ctx, long dsrId) =>
+            ctx.Scalar<decimal>("SELECT VRAW_Wartosc FROM VRAW_RachunkiWartosc WHERE VRAW_DSRID = $1", 0m, dsrId);
 
         /// <summary>Closed, voided as a whole, or merged into another bill: nothing on it may change any more.</summary>
         public static bool CzyZamkniety(Dictionary<string, object> dsr) =>
@@ -98,13 +99,16 @@ namespace SqlServerStandIn
         public static void WartoscLinijki(RoutineContext ctx, long dslId) =>
             ctx.Execute("UPDATE DSL_DokumentySprzedazyLinijki SET DSL_Wartosc = ROUND(DSL_Ilosc * DSL_CenaSprzedazyBrutto, 2), DSL_CzyWyslane = 0 WHERE DSL_ID = $1 OR DSL_DSLIDPowiazana = $1", dslId);
 
+        /// <summary>The next change stamp (ts) of a bill, by which the app sees that a bill changed.</summary>
+        public const string NowyTs = "(SELECT IFNULL(MAX(DSR_Timestamp), 0) + 1 FROM DSR_DokumentySprzedazyRachunki)";
+
         /// <summary>After its lines changed: the bill's amounts, last service time and change stamp (ts).</summary>
         public static void Przelicz(RoutineContext ctx, long dsrId) =>
             ctx.Execute(@"UPDATE DSR_DokumentySprzedazyRachunki SET
                 DSR_KwotaRachunku = (SELECT IFNULL(SUM(DSL_Wartosc), 0) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL),
                 DSR_CenaNominalnaBrutto = (SELECT IFNULL(SUM(ROUND(DSL_Ilosc * DSL_CenaNominalnaBrutto, 2)), 0) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = $1 AND DSL_DataStorna IS NULL),
                 DSR_DataOstatniejObslugi = $2,
-                DSR_Timestamp = (SELECT IFNULL(MAX(DSR_Timestamp), 0) + 1 FROM DSR_DokumentySprzedazyRachunki),
+                DSR_Timestamp = " + NowyTs + @",
                 DSR_CzyWyslane = 0
                 WHERE DSR_ID = $1", dsrId, ctx.Now);
 

@@ -39,7 +39,7 @@ namespace SqlServerStandIn
         const string KontrahentKolumny = "KON_ID, KON_Nr, KON_Skrot, KON_Nazwa, KON_NIP, KON_Adres, KON_KodPocztowy, KON_Miejscowosc, KON_Telefon, KON_FPLID, KON_FRBID, KON_DataWaznosciKarty, KON_CzyUsuniety, KON_CzyZablokowany";
 
         /// <summary>The CEL column of a day of the week.</summary>
-        static string KolumnaDnia(DateTime d)
+        internal static string KolumnaDnia(DateTime d)
         {
             switch (d.DayOfWeek)
             {
@@ -124,7 +124,7 @@ namespace SqlServerStandIn
         /// @Wynik and the return value: how many.</summary>
         static int SkladnikiZestawu(RoutineContext ctx)
         {
-            int staId = ctx.Scalar<int>("SELECT STA_ID FROM STA_Stanowiska WHERE STA_Nr = $1 ORDER BY STA_ID LIMIT 1", 0, ctx.Arg<int>("STA_Nr"));
+            int staId = RachunkiWspolne.Int(RachunkiWspolne.StanowiskoPoNr(ctx, ctx.Arg<int>("STA_Nr"))?["STA_ID"]);
             int cen = Operatorzy.PoziomCenowy(ctx, staId, ctx.Now);
             var rs = ctx.Query(@"SELECT ZEL_ID, ZEN_ARTID AS ART_ID, ZEL_ARTID, A.ART_Nazwa, A.ART_Kolor, C.CTL_ID, C.CTL_Skrot,
                     IFNULL(ZEL_ZGMID, 0) AS ZGM_ID, ZGM_Skrot, ZGM_MinIloscDoWybrania, ZGM_MaxIloscDoWybrania,
@@ -209,11 +209,7 @@ namespace SqlServerStandIn
                 long rzl = w[4] == null ? 0 : Convert.ToInt64(w[4]);
                 decimal pozostaly = 99999999.99m;
                 if (w[8] != null)
-                {
-                    decimal wydane = ctx.Scalar<decimal>(@"SELECT IFNULL(SUM(VRAW_Wartosc), 0) FROM VRAW_RachunkiWartosc JOIN DSR_DokumentySprzedazyRachunki ON DSR_ID = VRAW_DSRID
-                        WHERE DSR_RZLID = $1 AND substr(DSR_DataOtwarcia, 1, 10) = $2 AND DSR_DataAnulowania IS NULL", 0m, rzl, dzien.ToString("yyyy-MM-dd"));
-                    pozostaly = Convert.ToDecimal(w[8]) - wydane;
-                }
+                    pozostaly = Convert.ToDecimal(w[8]) - Hotel.Wydane(ctx, rzl, dzien);
                 string opis = ((w[5] ?? "") + " " + (w[6] ?? "")).Trim();
                 rs.Rows.Add(new object[] { w[0], w[1], w[2], w[3], opis.Length > 0 ? opis : w[9], w[0] + "|" + rzl, rzl, w[7], pozostaly });
             }
