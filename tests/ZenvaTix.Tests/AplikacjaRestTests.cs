@@ -18,8 +18,6 @@ namespace ZenvaTix.Tests
     [Collection(SerwerFixture.Kolekcja)]
     public class AplikacjaRestTests
     {
-        const string NumerTerminala = "TERM-0001";
-
         readonly SerwerFixture f;
 
         public AplikacjaRestTests(SerwerFixture fixture)
@@ -27,17 +25,10 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        internal static void Stanowisko(string serwer)
-        {
-            Stale.Server = serwer;
-            Stale.ApiKey = NumerTerminala;
-            Stale.Logout();
-        }
-
         [Fact]
         public async Task ZalogujPinemUstawiaOperatoraIJegoUprawnienia()
         {
-            Stanowisko(f.Adres.TrimEnd('/'));
+            StanAplikacji.Stanowisko(f.Adres.TrimEnd('/'));
 
             int wynik = await RestApi.Zaloguj("2222");
 
@@ -49,7 +40,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task ZalogujNieznanymPinemZwracaMinusDwa()
         {
-            Stanowisko(f.Adres.TrimEnd('/'));
+            StanAplikacji.Stanowisko(f.Adres.TrimEnd('/'));
 
             Assert.Equal(-2, await RestApi.Zaloguj("9876"));
             Assert.True(Stale.Operator.OPR_ID <= 0);
@@ -82,7 +73,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task BezSerweraRachunekILinijkaCzekajaWKolejceZTymczasowymiID()
         {
-            AplikacjaRestTests.Stanowisko("http://127.0.0.1:" + ZamknietyPort());
+            StanAplikacji.Stanowisko("http://127.0.0.1:" + ZamknietyPort());
             Stale.Operator = new Operator { OPR_ID = 2 };
             Stale.IDZmiany = 1;
             Stale.CzyMoznaUzywacTrybuOffline = true;

@@ -49,7 +49,7 @@ namespace ZenvaTix.Tests
             var menu = Assert.IsType<LinijkaMenuFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
             Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnGuest));
             var goscie = ekran.SupportFragmentManager.FindFragmentByTag("gosc").View.FindViewById<RecyclerView>(Resource.Id.recyclerView);
-            Kliknij(goscie.Holders.OfType<KafelekViewHolder>().Single(h => h.tvNazwa.Text == "2").ItemView);
+            Kliknij(Kafelek(goscie, "2"));
             Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnOk));
 
             Assert.Equal(2, (await RestApi.LinijkiRachunku(r.Wynik, false)).Single(x => x.DSL_ID == l.Wynik).DSL_NrGoscia);

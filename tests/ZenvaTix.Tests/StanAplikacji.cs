@@ -18,11 +18,19 @@ namespace ZenvaTix.Tests
     {
         static readonly TimeSpan Limit = TimeSpan.FromSeconds(60);
 
+        /// <summary>Aplikacja na stanowisku SlownikiTests.Terminal wobec serwera, nikt nie zalogowany.</summary>
+        internal static void Stanowisko(string serwer)
+        {
+            Stale.Server = serwer;
+            Stale.ApiKey = SlownikiTests.Terminal;
+            Stale.Logout();
+        }
+
         /// <summary>Kelner 2222 na stanowisku, bez rozkazów offline w bazie lokalnej (inaczej RestApi czeka i kolejkuje);
         /// ze słownikami: pobranymi przez SlownikiService.</summary>
         internal static async Task Zaloguj(SerwerFixture f, bool slowniki = true)
         {
-            AplikacjaRestTests.Stanowisko(f.Adres.TrimEnd('/'));
+            Stanowisko(f.Adres.TrimEnd('/'));
             Stale.LiteDB.UsunBaze();
             Assert.True(await RestApi.Zaloguj("2222") == 2, f.Wyjscie);
             Stale.IDZmiany = await RestApi.CzyOtwartaZmiana();

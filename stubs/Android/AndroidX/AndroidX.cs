@@ -14,16 +14,13 @@ namespace AndroidX.AppCompat.App
 {
     public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
     {
-        /// <summary>The toolbar that carries the activity's title and options menu.</summary>
-        public AndroidX.AppCompat.Widget.Toolbar SupportToolbar { get; private set; }
-
-        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportToolbar = toolbar;
+        /// <summary>The console shows the options menu with the activity, whichever view carries it.</summary>
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) { }
     }
 
     public class AppCompatDialog : Dialog
     {
         public AppCompatDialog(Context context) : base(context) { }
-        public AppCompatDialog(Context context, int theme) : base(context, theme) { }
     }
 
     public class AlertDialog : AppCompatDialog
@@ -44,8 +41,7 @@ namespace AndroidX.AppCompat.Widget
     {
         public Toolbar(Context context) : base(context) { }
         public string Title { get; set; }
-        public int TitleTextColor { get; private set; }
-        public void SetTitleTextColor(int color) => TitleTextColor = color;
+        public void SetTitleTextColor(int color) { }
     }
 }
 
@@ -59,17 +55,14 @@ namespace AndroidX.ConstraintLayout.Widget
 
 namespace AndroidX.DrawerLayout.Widget
 {
-    /// <summary>A drawer (a child with layout_gravity start) over the content. The user's swipe from the edge is
-    /// OpenDrawer; the stand-in keeps the drawer's views on the screen either way and only remembers the state.</summary>
+    /// <summary>A drawer (a child with layout_gravity start) over the content. Nothing opens it on the stand-in,
+    /// which keeps the drawer's views on the screen either way.</summary>
     public class DrawerLayout : ViewGroup
     {
-        bool open;
-
         public DrawerLayout(Context context) : base(context) { }
 
-        public bool IsDrawerOpen(int gravity) => open;
-        public void OpenDrawer(int gravity) => open = true;
-        public void CloseDrawer(int gravity) => open = false;
+        public bool IsDrawerOpen(int gravity) => false;
+        public void CloseDrawer(int gravity) { }
     }
 }
 
@@ -114,14 +107,14 @@ namespace AndroidX.Core.App
         {
             readonly Notification n = new Notification();
             public Builder(Context context) { }
-            public Builder(Context context, string channelId) { n.ChannelId = channelId; }
+            public Builder(Context context, string channelId) { }
             public Builder SetContentTitle(string title) { n.Title = title; return this; }
             public Builder SetContentText(string text) { n.Text = text; return this; }
-            public Builder SetSmallIcon(int icon) { n.SmallIcon = icon; return this; }
-            public Builder SetProgress(int max, int progress, bool indeterminate) { n.ProgressMax = max; n.Progress = progress; return this; }
+            public Builder SetSmallIcon(int icon) => this;
+            public Builder SetProgress(int max, int progress, bool indeterminate) => this;
             public Builder SetVibrate(long[] pattern) => this;
-            public Builder SetAutoCancel(bool autoCancel) { n.AutoCancel = autoCancel; return this; }
-            public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
+            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetContentIntent(PendingIntent intent) => this;
             public Notification Build() => n;
         }
     }

@@ -27,7 +27,6 @@ namespace AndroidX.RecyclerView.Widget
         public RecyclerView(Context context) : base(context) { }
 
         public bool HasFixedSize { get; set; }
-        public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
 
         /// <summary>The holders of the items shown, by position.</summary>
         public IReadOnlyList<ViewHolder> Holders => holders;
@@ -45,7 +44,8 @@ namespace AndroidX.RecyclerView.Widget
 
         public Adapter GetAdapter() => adapter;
 
-        public void ScrollToPosition(int position) => layout?.ScrollToPosition(position);
+        /// <summary>Every item is shown: there is nothing to scroll.</summary>
+        public void ScrollToPosition(int position) { }
 
         /// <summary>Schedules a layout pass: of the whole list (position -1) or of one item.</summary>
         internal void RequestLayoutPass(int position)
@@ -87,7 +87,6 @@ namespace AndroidX.RecyclerView.Widget
             {
                 ViewHolder h = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(i));
                 h.position = i;
-                h.ItemViewType = adapter.GetItemViewType(i);
                 holders.Add(h);
                 if (h.ItemView.Parent is ViewGroup p) p.RemoveView(h.ItemView);
                 AddView(h.ItemView);
@@ -133,14 +132,9 @@ namespace AndroidX.RecyclerView.Widget
 
             public View ItemView { get; }
             public int AdapterPosition => position;
-            public int ItemViewType { get; internal set; }
         }
 
-        public abstract class LayoutManager
-        {
-            public int ScrolledTo { get; private set; }
-            public virtual void ScrollToPosition(int position) => ScrolledTo = position;
-        }
+        public abstract class LayoutManager { }
 
         public abstract class ItemDecoration { }
     }
@@ -150,17 +144,13 @@ namespace AndroidX.RecyclerView.Widget
         public const int Horizontal = 0;
         public const int Vertical = 1;
 
-        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
-        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; ReverseLayout = reverseLayout; }
-
-        public int Orientation { get; set; }
-        public bool ReverseLayout { get; set; }
+        public LinearLayoutManager(Context context) { }
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { }
     }
 
     public class GridLayoutManager : LinearLayoutManager
     {
-        public GridLayoutManager(Context context, int spanCount) : base(context) { SpanCount = spanCount; }
-        public int SpanCount { get; set; }
+        public GridLayoutManager(Context context, int spanCount) : base(context) { }
     }
 
     public class ItemTouchHelper : RecyclerView.ItemDecoration

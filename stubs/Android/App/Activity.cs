@@ -23,19 +23,15 @@ namespace Android.App
 
         public Activity() : base(null) { }
 
-        public Intent Intent { get; set; }
         public string Title { get; set; }
         public bool IsFinishing { get; private set; }
-        public bool IsDestroyed => stage == Stage.Destroyed;
         public Application Application => Application.Instance;
         public Window Window => window ??= new Window(this);
-        public int ThemeResId { get; private set; }
 
         /// <summary>The options menu as last created (null before the activity is resumed).</summary>
         public IMenu OptionsMenu { get; private set; }
 
         public MenuInflater MenuInflater => new MenuInflater(this);
-        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
@@ -44,7 +40,6 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { }
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
@@ -53,7 +48,7 @@ namespace Android.App
         /// <summary>Back: leaves the activity.</summary>
         public virtual void OnBackPressed() => Finish();
 
-        public void SetTheme(int resid) => ThemeResId = resid;
+        public void SetTheme(int resid) { }
 
         public void SetContentView(int layoutResID)
         {
@@ -89,7 +84,7 @@ namespace Android.App
 
         public void InvalidateOptionsMenu()
         {
-            var menu = new Menu(this);
+            var menu = new Menu();
             if (OnCreateOptionsMenu(menu))
             {
                 DispatchCreateOptionsMenu(menu);
@@ -139,7 +134,6 @@ namespace Android.App
                 Activity prev = Device.CurrentActivity;
                 if (prev != null && prev.stage == Stage.Resumed) prev.Pause();
                 var a = (Activity)System.Activator.CreateInstance(intent.ComponentType);
-                a.Intent = intent;
                 Device.Activities.Add(a);
                 a.OnCreate(null);
                 a.stage = Stage.Created;
@@ -198,7 +192,5 @@ namespace Android.App
         public static Context Context => Instance;
         public override Context ApplicationContext => this;
         public override Context BaseContext => this;
-
-        public virtual void OnCreate() { }
     }
 }

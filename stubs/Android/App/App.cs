@@ -13,7 +13,7 @@ namespace Android.App
     public enum StartCommandResult { NotSticky = 2, Sticky = 1 }
 
     [Flags]
-    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+    public enum StartCommandFlags { }
 
     /// <summary>A service: StartService creates it once (OnCreate) and hands it each start (OnStartCommand) on the main thread.</summary>
     public abstract class Service : ContextWrapper
@@ -47,7 +47,7 @@ namespace Android.App
                 }
                 s.OnStartCommand(intent, 0, ++s.startId);
             });
-            return new ComponentName(Device.PackageName, type.FullName);
+            return new ComponentName();
         }
 
         internal static bool Stop(Type type)
@@ -70,7 +70,6 @@ namespace Android.App
         public Dialog(Context context, int themeResId) : this(context) { }
 
         Window window;
-        internal bool dismissMessageCleared;
         internal Action Dismissed;
 
         public Context Context { get; }
@@ -80,19 +79,13 @@ namespace Android.App
         public string Title { get; set; }
         public string Message { get; set; }
 
-        /// <summary>The dialog's own content (a custom view, a DialogFragment's view), or null.</summary>
-        public View ContentView => Window.DecorView.ChildCount > 0 ? Window.DecorView.GetChildAt(0) : null;
-
         /// <summary>The buttons shown (Positive, Negative, Neutral) with their labels.</summary>
         public readonly Dictionary<DialogButtonType, string> Buttons = new Dictionary<DialogButtonType, string>();
         internal readonly Dictionary<DialogButtonType, EventHandler<DialogClickEventArgs>> handlers = new();
 
-        public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
-
         public void SetCancelable(bool flag) => IsCancelable = flag;
         public void SetContentView(View view) { Window.DecorView.RemoveAllViews(); Window.DecorView.AddView(view); }
-        public void SetDismissMessage(Message msg) => dismissMessageCleared = msg == null;
+        public void SetDismissMessage(Message msg) { }
 
         public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
 
@@ -113,23 +106,18 @@ namespace Android.App
                 if (!IsShowing) return;
                 IsShowing = false;
                 Device.Dialogs.Remove(this);
-                DismissEvent?.Invoke(this, EventArgs.Empty);
                 Dismissed?.Invoke();
             });
         }
 
-        public void Cancel()
-        {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            Dismiss();
-        }
+        public void Cancel() => Dismiss();
 
         /// <summary>A tap on one of the dialog's buttons: its handler runs, then the dialog closes.</summary>
         public void ClickButton(DialogButtonType which)
         {
             if (!Buttons.ContainsKey(which)) throw new InvalidOperationException($"the dialog has no {which} button");
             handlers.TryGetValue(which, out var h);
-            h?.Invoke(this, new DialogClickEventArgs((int)which));
+            h?.Invoke(this, new DialogClickEventArgs());
             Dismiss();
         }
     }
@@ -178,33 +166,24 @@ namespace Android.App
         public class Builder : AlertDialogBuilder<Builder, AlertDialog>
         {
             public Builder(Context context) : base(context, c => new AlertDialog(c)) { }
-            public Builder(Context context, int themeResId) : this(context) { }
         }
     }
 
     // ---- notifications ----
 
-    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4 }
+    public enum NotificationImportance { Low = 2, Default = 3 }
 
     public class Notification
     {
-        public string ChannelId { get; internal set; }
         public string Title { get; internal set; }
         public string Text { get; internal set; }
-        public int SmallIcon { get; internal set; }
-        public int ProgressMax { get; internal set; }
-        public int Progress { get; internal set; }
-        public bool AutoCancel { get; internal set; }
-        public PendingIntent ContentIntent { get; internal set; }
         public Android.Net.Uri Sound { get; set; }
     }
 
     public class NotificationChannel
     {
-        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; }
         public string Id { get; }
-        public string Name { get; }
-        public NotificationImportance Importance { get; }
         public string Description { get; set; }
     }
 
@@ -216,26 +195,16 @@ namespace Android.App
         public static NotificationManager FromContext(Context context) => (NotificationManager)context.GetSystemService(Context.NotificationService);
         public void CreateNotificationChannel(NotificationChannel channel) { lock (Channels) Channels[channel.Id] = channel; }
         public void Notify(int id, Notification notification) { lock (Device.Notifications) Device.Notifications[id] = notification; }
-        public void Cancel(int id) { lock (Device.Notifications) Device.Notifications.Remove(id); }
     }
 
     [Flags]
-    public enum PendingIntentFlags { UpdateCurrent = 0x8000000, Immutable = 0x4000000 }
+    public enum PendingIntentFlags { Immutable = 0x4000000 }
 
+    /// <summary>Nothing taps a notification on the stand-in, so a pending intent is never sent.</summary>
     public class PendingIntent
     {
-        PendingIntent(Context context, Intent intent, bool broadcast) { Context = context; Intent = intent; IsBroadcast = broadcast; }
-        public Context Context { get; }
-        public Intent Intent { get; }
-        public bool IsBroadcast { get; }
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, true);
-
-        /// <summary>Carries out the intent (a tap on the notification).</summary>
-        public void Send()
-        {
-            if (IsBroadcast) Context.SendBroadcast(Intent);
-            else Context.StartActivity(Intent);
-        }
+        PendingIntent() { }
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent();
     }
 
     // ---- manifest attributes ----
@@ -260,8 +229,7 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
-        public string[] Actions { get; }
+        public IntentFilterAttribute(string[] actions) { }
     }
 }
 

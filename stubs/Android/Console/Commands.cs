@@ -49,8 +49,8 @@ namespace Android.Host
                             : k.Length == 1 && char.IsDigit(k[0]) ? Keycode.Num0 + (k[0] - '0') : throw new ArgumentException("key: enter, del, done or a digit");
                         Device.Run(() =>
                         {
-                            bool handled = t.DispatchKey(code, new KeyEvent(KeyEventActions.Down, code));
-                            t.DispatchKey(code, new KeyEvent(KeyEventActions.Up, code));
+                            bool handled = t.DispatchKey(code);   // the key goes down
+                            t.DispatchKey(code);                  // and up
                             if (handled || !(t is EditText)) return;
                             if (code == Keycode.Del && t.Text.Length > 0) t.Text = t.Text.Substring(0, t.Text.Length - 1);
                             else if (code != Keycode.Del && code != Keycode.Enter) t.Append(k);
@@ -168,8 +168,8 @@ namespace Android.Host
             return v ?? throw new ArgumentException($"no view {id} on the screen");
         }
 
-        /// <summary>The first shown view of that id name: in the dialogs (top first), then in the activity.</summary>
-        /// <summary>The view with this id name ("-": one without an id, as the screen prints it) showing the text, if given.</summary>
+        /// <summary>The first shown view with this id name ("-": one without an id, as the screen prints it) showing the
+        /// text, if given: in the dialogs (top first), then in the activity.</summary>
         static View Search(string id, string text = null)
         {
             foreach (Dialog d in Enumerable.Reverse(Device.Dialogs.ToList()))

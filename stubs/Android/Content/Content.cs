@@ -58,8 +58,6 @@ namespace Android.Content
 
         public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
 
-        public virtual string GetString(int resId) => ResourceMap.String(ResourceMap.Name("string", resId) ?? "") ?? "";
-
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
@@ -105,12 +103,7 @@ namespace Android.Content
 
     public enum FileCreationMode { Private = 0 }
 
-    public class ComponentName
-    {
-        public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
-        public string PackageName { get; }
-        public string ClassName { get; }
-    }
+    public class ComponentName { }
 
     public class ContentResolver
     {
@@ -131,10 +124,8 @@ namespace Android.Content
     {
         public const string ActionInstallPackage = "android.intent.action.INSTALL_PACKAGE";
 
-        public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(Context packageContext, Type type) { ComponentType = type; }
-        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
 
         /// <summary>The activity or service class this intent names, if any.</summary>
         public Type ComponentType { get; set; }
@@ -174,17 +165,9 @@ namespace Android.Content
         public bool Exported { get; set; }
     }
 
-    public interface IDialogInterface
-    {
-        void Dismiss();
-        void Cancel();
-    }
+    public interface IDialogInterface { }
 
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-        public int Which { get; }
-    }
+    public class DialogClickEventArgs : EventArgs { }
 
     public interface ISharedPreferences
     {
@@ -265,9 +248,9 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-    public enum Permission { Granted = 0, Denied = -1 }
+    public enum Permission { Granted = 0 }
 
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Locked = 14 }
+    public enum ScreenOrientation { Portrait = 1, Locked = 14 }
 
     public class PackageManager
     {
@@ -310,7 +293,6 @@ namespace Android.Content.Res
                 string value = name == null ? null : ResourceMap.ValuesEntry("color", name);
                 if (value == null) return false;
                 outValue.ResourceId = ResourceMap.IdOf("color", name);
-                outValue.Data = Android.Graphics.Color.ParseColor(value).ToArgb();
                 return true;
             }
         }
@@ -323,9 +305,8 @@ namespace Android.Content.Res
 
     public class ColorStateList
     {
-        ColorStateList(Android.Graphics.Color c) { DefaultColor = c.ToArgb(); }
-        public int DefaultColor { get; }
-        public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color);
+        ColorStateList() { }
+        public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList();
     }
 
     public class AssetManager

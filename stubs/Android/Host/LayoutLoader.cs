@@ -102,7 +102,7 @@ namespace Android.Host
                 if (A("text") != null) tv.SetTextQuiet(ResourceMap.Text(A("text")));
                 if (A("hint") != null) tv.Hint = ResourceMap.Text(A("hint"));
             }
-            if (view is CompoundButton cb && A("checked") == "true") cb.SetCheckedQuiet(true);
+            if (view is CompoundButton cb && A("checked") == "true") cb.Checked = true;
             if (view is ImageView iv && A("src") is string src && src.StartsWith("@") && src.Contains('/'))
                 iv.SetImageResource(ResourceMap.IdOf(src.Substring(1, src.IndexOf('/') - 1), src.Substring(src.IndexOf('/') + 1)));
             if (A("background") is string bg)
@@ -130,7 +130,7 @@ namespace Android.Host
                 if (e.Name.LocalName == "group") { AddItems(context, e, menu); continue; }
                 if (e.Name.LocalName != "item") continue;
                 string A(string n) => (string)e.Attribute(AndroidNs + n);
-                var item = new MenuItem(menu, A("id") != null ? ResourceMap.IdFromXml(A("id")) : 0, ResourceMap.Text(A("title")) ?? "");
+                var item = new MenuItem(A("id") != null ? ResourceMap.IdFromXml(A("id")) : 0, ResourceMap.Text(A("title")) ?? "");
                 if (A("visible") == "false") item.SetVisible(false);
                 if (A("enabled") == "false") item.SetEnabled(false);
                 menu.Items.Add(item);

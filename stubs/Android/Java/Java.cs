@@ -12,20 +12,16 @@ namespace Java.Lang
 
     public class Throwable : System.Exception
     {
-        public Throwable() { }
         public Throwable(string message) : base(message) { }
-        public Throwable(string message, System.Exception inner) : base(message, inner) { }
     }
 
     public class Exception : Throwable
     {
-        public Exception() { }
         public Exception(string message) : base(message) { }
     }
 
     public class RuntimeException : Exception
     {
-        public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
     }
 
@@ -41,10 +37,7 @@ namespace Java.Lang
 
     public class Thread : Object
     {
-        public interface IUncaughtExceptionHandler
-        {
-            void UncaughtException(Thread t, Throwable e);
-        }
+        public interface IUncaughtExceptionHandler { }
     }
 }
 

@@ -35,25 +35,21 @@ namespace Google.Android.Material.Snackbar
         public const int LengthShort = -1;
         public const int LengthLong = 0;
 
-        Snackbar(View view, string text, int duration) { View = view; Text = text; Duration = duration; }
-        public View View { get; }
+        Snackbar(string text) { Text = text; }
         public string Text { get; }
-        public int Duration { get; }
-        public string ActionText { get; private set; }
 
-        public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text, duration);
-        public Snackbar SetAction(string text, View.IOnClickListener listener) { ActionText = text; return this; }
+        public static Snackbar Make(View view, string text, int duration) => new Snackbar(text);
+        public Snackbar SetAction(string text, View.IOnClickListener listener) => this;
         public void Show() { lock (Device.Toasts) Device.Toasts.Add(Text); }
     }
 }
 
 namespace Xamarin.Essentials
 {
-    public enum NetworkAccess { Unknown = 0, None = 1, Local = 2, ConstrainedInternet = 3, Internet = 4 }
+    public enum NetworkAccess { Unknown = 0, None = 1, Internet = 4 }
 
     public class ConnectivityChangedEventArgs : EventArgs
     {
-        public ConnectivityChangedEventArgs(NetworkAccess access) { NetworkAccess = access; }
         public NetworkAccess NetworkAccess { get; }
     }
 

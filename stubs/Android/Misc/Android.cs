@@ -70,12 +70,11 @@ namespace Android.Util
         public AndroidException(string message) : base(message) { }
     }
 
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+    public enum ComplexUnitType { Sp = 2 }
 
     public class TypedValue
     {
         public int ResourceId { get; set; }
-        public int Data { get; set; }
     }
 
     /// <summary>A 1080x1920 phone at 420 dpi.</summary>

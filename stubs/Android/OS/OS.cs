@@ -35,8 +35,6 @@ namespace Android.OS
 
         public static Looper MyLooper() => current;
 
-        public Thread Thread => thread;
-
         internal bool IsCurrentThread => Thread.CurrentThread == thread;
 
         void Loop()
@@ -56,9 +54,6 @@ namespace Android.OS
             Interlocked.Increment(ref pending);
             queue.Add(a);
         }
-
-        internal void PostDelayed(Action a, long delayMillis)
-            => System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => Post(a));
 
         /// <summary>Runs the action on this thread and waits for it; inline when called on it.</summary>
         internal void Send(Action a)
@@ -100,16 +95,6 @@ namespace Android.OS
             public override void OperationCompleted() => Interlocked.Decrement(ref operations);
             public override SynchronizationContext CreateCopy() => this;
         }
-    }
-
-    public class Handler
-    {
-        readonly Looper looper;
-        public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper) { }
-        public Handler(Looper looper) { this.looper = looper; }
-        public Looper Looper => looper;
-        public bool Post(Action action) { looper.Post(action); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { looper.PostDelayed(action, delayMillis); return true; }
     }
 
     public interface IBinder { }
@@ -159,9 +144,5 @@ namespace Android.OS
         }
     }
 
-    public class OperationCanceledException : Android.Util.AndroidException
-    {
-        public OperationCanceledException() { }
-        public OperationCanceledException(string message) : base(message) { }
-    }
+    public class OperationCanceledException : Android.Util.AndroidException { }
 }

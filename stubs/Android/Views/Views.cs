@@ -89,13 +89,7 @@ namespace Android.Views
         }
 
         internal virtual int WrapHeight(float density) => (int)(48 * density);
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
         public IBinder WindowToken { get; } = new Binder();
-        public bool IsFocused { get; private set; }
-        public Android.Views.Animations.Animation Animation { get; private set; }
 
         public event EventHandler Click;
         public event EventHandler<LongClickEventArgs> LongClick;
@@ -104,11 +98,11 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new ResourceDrawable(resid);
-        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
+        public void SetPadding(int left, int top, int right, int bottom) { }
         public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
-        public void StartAnimation(Android.Views.Animations.Animation animation) => Animation = animation;
-        public bool RequestFocusFromTouch() { IsFocused = true; return true; }
-        public void ClearFocus() => IsFocused = false;
+        public void StartAnimation(Android.Views.Animations.Animation animation) { }
+        public bool RequestFocusFromTouch() => true;
+        public void ClearFocus() { }
 
         public T FindViewById<T>(int id) where T : View
         {
@@ -153,23 +147,18 @@ namespace Android.Views
             return args.Handled;
         }
 
-        public bool DispatchKey(Keycode keyCode, KeyEvent e)
+        /// <summary>The key going down or up: the KeyPress handlers run.</summary>
+        public bool DispatchKey(Keycode keyCode)
         {
             if (KeyPress == null) return false;
-            var args = new KeyEventArgs(true, keyCode, e);
+            var args = new KeyEventArgs(true, keyCode);
             KeyPress(this, args);
             return args.Handled;
         }
 
-        /// <summary>Draws the view on a canvas (custom views override OnDraw).</summary>
-        public void Draw(Canvas canvas) => OnDraw(canvas);
-
         protected virtual void OnDraw(Canvas canvas) { }
 
-        public interface IOnClickListener
-        {
-            void OnClick(View v);
-        }
+        public interface IOnClickListener { }
 
         public class LongClickEventArgs : EventArgs
         {
@@ -186,10 +175,9 @@ namespace Android.Views
 
         public class KeyEventArgs : EventArgs
         {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
+            public KeyEventArgs(bool handled, Keycode keyCode) { Handled = handled; KeyCode = keyCode; }
             public bool Handled { get; set; }
             public Keycode KeyCode { get; }
-            public KeyEvent Event { get; }
         }
     }
 
@@ -201,8 +189,6 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context) { }
 
-        public int ChildCount => children.Count;
-        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
         public IReadOnlyList<View> Children => children;
 
         public void AddView(View child) => AddView(child, -1);
@@ -255,7 +241,6 @@ namespace Android.Views
         public class LayoutParams
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width { get; set; }
@@ -267,8 +252,6 @@ namespace Android.Views
             public MarginLayoutParams(int width, int height) : base(width, height) { }
             public int LeftMargin { get; set; }
             public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
         }
     }
 
@@ -279,8 +262,6 @@ namespace Android.Views
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
         /// <summary>Builds the view tree of layout <paramref name="resource"/> from the app's layout XML.</summary>
-        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
-
         public View Inflate(int resource, ViewGroup root, bool attachToRoot) => LayoutLoader.Inflate(Context, resource, root, attachToRoot);
     }
 
@@ -289,36 +270,18 @@ namespace Android.Views
     {
         internal Window(Context context) { DecorView = new Android.Widget.FrameLayout(context); }
         public Android.Widget.FrameLayout DecorView { get; }
-        public int Width { get; private set; } = ViewGroup.LayoutParams.WrapContent;
-        public int Height { get; private set; } = ViewGroup.LayoutParams.WrapContent;
-        public void SetLayout(int width, int height) { Width = width; Height = height; }
+        public void SetLayout(int width, int height) { }
     }
 
     [Flags]
-    public enum GravityFlags
-    {
-        NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, CenterVertical = 16, CenterHorizontal = 1, Center = 17,
-        Start = 8388611, End = 8388613,
-    }
+    public enum GravityFlags { Center = 17 }
 
-    public enum TextAlignment { Inherit = 0, Gravity = 1, TextStart = 2, TextEnd = 3, Center = 4, ViewStart = 5, ViewEnd = 6 }
+    public enum TextAlignment { Gravity = 1 }
 
-    public enum Keycode
-    {
-        Unknown = 0, Back = 4, Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14,
-        Num8 = 15, Num9 = 16, Enter = 66, Del = 67, NumpadEnter = 160,
-    }
+    /// <summary>Num0 + n is the key of digit n.</summary>
+    public enum Keycode { Num0 = 7, Enter = 66, Del = 67 }
 
-    public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
-
-    public class KeyEvent
-    {
-        public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
-        public KeyEventActions Action { get; }
-        public Keycode KeyCode { get; }
-    }
-
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2 }
 
     public class MotionEvent
     {
@@ -339,7 +302,6 @@ namespace Android.Views
     public interface IMenuItem
     {
         int ItemId { get; }
-        bool IsVisible { get; }
         IMenuItem SetVisible(bool visible);
         IMenuItem SetIcon(int iconRes);
     }
@@ -347,25 +309,22 @@ namespace Android.Views
     /// <summary>An options menu: its items in XML order.</summary>
     public class Menu : IMenu
     {
-        internal Menu(Context context) { Context = context; }
-        public Context Context { get; }
+        internal Menu() { }
         public readonly List<MenuItem> Items = new List<MenuItem>();
         public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
     }
 
     public class MenuItem : IMenuItem
     {
-        internal MenuItem(Menu menu, int id, string title) { Menu = menu; ItemId = id; Title = title; }
-        public Menu Menu { get; }
+        internal MenuItem(int id, string title) { ItemId = id; Title = title; }
         public int ItemId { get; }
         public string Title { get; }
         public string IdName => ResourceMap.Name("id", ItemId);
         public bool IsVisible { get; private set; } = true;
         public bool IsEnabled { get; private set; } = true;
-        public int IconRes { get; private set; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         internal void SetEnabled(bool enabled) => IsEnabled = enabled;
-        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
+        public IMenuItem SetIcon(int iconRes) => this;
     }
 
     public class MenuInflater
@@ -380,28 +339,23 @@ namespace Android.Views
 
 namespace Android.Views.Animations
 {
-    public class Animation
-    {
-        public long Duration { get; set; }
-    }
+    public class Animation { }
 
     public class AlphaAnimation : Animation
     {
-        public AlphaAnimation(float fromAlpha, float toAlpha) { FromAlpha = fromAlpha; ToAlpha = toAlpha; }
-        public float FromAlpha { get; }
-        public float ToAlpha { get; }
+        public AlphaAnimation(float fromAlpha, float toAlpha) { }
     }
 }
 
 namespace Android.Views.InputMethods
 {
     [Flags]
-    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1 }
 
     [Flags]
-    public enum ShowFlags { Implicit = 1, Forced = 2 }
+    public enum ShowFlags { Forced = 2 }
 
-    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
+    public enum ImeAction { Done = 6 }
 
     /// <summary>The soft keyboard: the stand-in only remembers whether it is shown.</summary>
     public class InputMethodManager

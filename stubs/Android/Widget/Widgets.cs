@@ -21,7 +21,6 @@ namespace Android.Widget
         public TextView(Context context) : base(context) { }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
-        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
         public string Text
@@ -29,10 +28,8 @@ namespace Android.Widget
             get => text;
             set
             {
-                string old = text;
                 text = value ?? "";
-                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, old.Length, text.Length));
-                AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(text));
+                TextChanged?.Invoke(this, new TextChangedEventArgs(text));
             }
         }
 
@@ -44,42 +41,37 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public InputTypes InputType { get; set; }
-        public int TextWidth { get; private set; }
-        public int TextHeight { get; private set; }
 
         public void SetText(string value, BufferType type) => Text = value;
-        public void SetText(int resId) => Text = Context.GetString(resId);
         public void Append(string value) => Text = text + value;
         public void SetTextColor(Color color) => CurrentTextColor = color;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
-        public void SetWidth(int pixels) => TextWidth = pixels;
-        public void SetHeight(int pixels) => TextHeight = pixels;
+        public void SetWidth(int pixels) { }
+        public void SetHeight(int pixels) { }
 
         /// <summary>The keyboard's action key (Done, Go, ...): the EditorAction handlers run.</summary>
         public bool PerformEditorAction(ImeAction action)
         {
             if (EditorAction == null) return false;
-            var args = new EditorActionEventArgs(true, action, null);
+            var args = new EditorActionEventArgs(true, action);
             EditorAction(this, args);
             return args.Handled;
         }
 
-        public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+        public enum BufferType { Normal = 0 }
 
         public class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e) { Handled = handled; ActionId = actionId; Event = e; }
+            public EditorActionEventArgs(bool handled, ImeAction actionId) { Handled = handled; ActionId = actionId; }
             public bool Handled { get; set; }
             public ImeAction ActionId { get; }
-            public KeyEvent Event { get; }
         }
     }
 
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
-        public int SelectionStart { get; private set; }
-        public void SetSelection(int index) => SelectionStart = index;
+        public void SetSelection(int index) { }
     }
 
     public class Button : TextView
@@ -89,23 +81,9 @@ namespace Android.Widget
 
     public class CompoundButton : Button
     {
-        bool isChecked;
         public CompoundButton(Context context) : base(context) { }
 
-        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-        public bool Checked
-        {
-            get => isChecked;
-            set
-            {
-                if (isChecked == value) return;
-                isChecked = value;
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
-            }
-        }
-
-        internal void SetCheckedQuiet(bool value) => isChecked = value;
+        public bool Checked { get; set; }
 
         public void Toggle() => Checked = !Checked;
 
@@ -114,12 +92,6 @@ namespace Android.Widget
             if (!Enabled) return false;
             Toggle();
             return base.PerformClick();
-        }
-
-        public class CheckedChangeEventArgs : EventArgs
-        {
-            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-            public bool IsChecked { get; }
         }
     }
 
@@ -159,13 +131,6 @@ namespace Android.Widget
     {
         public LinearLayout(Context context) : base(context) { }
         public Orientation Orientation { get; set; }
-
-        public new class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
-            public float Weight { get; set; }
-        }
     }
 
     public class RelativeLayout : ViewGroup
@@ -188,11 +153,9 @@ namespace Android.Widget
     /// <summary>A shown toast goes to Android.Host.Device.Toasts.</summary>
     public class Toast
     {
-        Toast(string text, ToastLength duration) { Text = text; Duration = duration; }
+        Toast(string text) { Text = text; }
         public string Text { get; }
-        public ToastLength Duration { get; }
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId), duration);
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
         public void Show() { lock (Device.Toasts) Device.Toasts.Add(Text); }
     }
 }
@@ -200,26 +163,12 @@ namespace Android.Widget
 namespace Android.Text
 {
     [Flags]
-    public enum InputTypes
-    {
-        Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4,
-        NumberFlagSigned = 0x1000, NumberFlagDecimal = 0x2000, TextVariationPassword = 0x80, NumberVariationPassword = 0x10,
-        TextFlagCapCharacters = 0x1000, TextFlagMultiLine = 0x20000,
-    }
+    public enum InputTypes { ClassText = 1, ClassNumber = 2, NumberFlagDecimal = 0x2000 }
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
+        public TextChangedEventArgs(IEnumerable<char> text) { Text = text; }
         public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
-    }
-
-    public class AfterTextChangedEventArgs : EventArgs
-    {
-        public AfterTextChangedEventArgs(string editable) { Editable = editable; }
-        public string Editable { get; }
     }
 }
 
