@@ -122,8 +122,7 @@ namespace ZenvaTix.Tests
                 var gotowy = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 s.m_Proces = SerwerFixture.Uruchom("dotnet", $"\"{dll}\" {s.m_Port} {s.m_Klucz} {opaska}", Environment.CurrentDirectory, s.m_Wyjscie,
                     linia => { if (linia.Contains("listening on")) gotowy.TrySetResult(true); });
-                if (await Task.WhenAny(gotowy.Task, Task.Delay(30000)) != gotowy.Task)
-                    throw new TimeoutException("zaślepka SOFTCOM nie wystartowała:\n" + s.Wyjscie);
+                await SerwerFixture.Czekaj(gotowy.Task, s.m_Proces, s.m_Wyjscie, "zaślepka SOFTCOM");
                 return s;
             }
 
@@ -142,16 +141,7 @@ namespace ZenvaTix.Tests
                 }
             }
 
-            public void Dispose()
-            {
-                try
-                {
-                    if (!m_Proces.HasExited) m_Proces.Kill(true);
-                    m_Proces.WaitForExit(10000);
-                }
-                catch (Exception) { }
-                m_Proces.Dispose();
-            }
+            public void Dispose() => SerwerFixture.Zabij(m_Proces);
         }
     }
 }

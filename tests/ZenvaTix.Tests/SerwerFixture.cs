@@ -121,7 +121,7 @@ namespace ZenvaTix.Tests
             }
         }
 
-        static async Task Czekaj(Task zadanie, Process proces, StringBuilder wyjscie, string co)
+        internal static async Task Czekaj(Task zadanie, Process proces, StringBuilder wyjscie, string co)
         {
             var koniec = DateTime.UtcNow + CzasStartu;
             while (!zadanie.IsCompleted)
@@ -221,7 +221,7 @@ namespace ZenvaTix.Tests
             return Task.CompletedTask;
         }
 
-        static void Zabij(Process p)
+        internal static void Zabij(Process p)
         {
             if (p == null) return;
             try
