@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using Android.Graphics;
-using Android.Graphics.Drawables;
 using Android.Views;
-using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
@@ -14,42 +11,18 @@ namespace ZenvaTix
     /// <summary>
     /// Przesunięcie składnika zestawu na liście składników (SublinesFragment): w lewo usuwa składnik
     /// (domyślny zostaje oznaczony do usunięcia, dodany traci jedną sztukę), w prawo przywraca usunięty
-    /// albo dodaje kolejną sztukę dodanego, w granicach grupy modyfikacji.
+    /// albo dodaje kolejną sztukę dodanego, w granicach grupy modyfikacji. Tło i ikony rysuje SwipeLineCallback.
     /// </summary>
-    public class SwipeSubLineCallback : ItemTouchHelper.SimpleCallback
+    public class SwipeSubLineCallback : SwipeLineCallback
     {
-        private readonly Android.Content.Context _ctx;
         private readonly FragmentActivity _activity;
 
         private RecyclerView.Adapter _adapter;
 
-        private Drawable _iconAdd;
-        private Drawable _iconDelete;
-        private ColorDrawable _background;
-
         public SwipeSubLineCallback(Android.Content.Context ctx, FragmentActivity activity)
-            : base(0, ItemTouchHelper.Right | ItemTouchHelper.Left)
+            : base(ctx, activity)
         {
-            _ctx = ctx;
             _activity = activity;
-
-            try
-            {
-                _iconAdd = ContextCompat.GetDrawable(_ctx, Resource.Drawable.ikona_zwieksz_bialy20);
-                _iconDelete = ContextCompat.GetDrawable(_ctx, Resource.Drawable.ikona_skasuj_bialy);
-                _background = new ColorDrawable(Color.Transparent);
-            }
-            catch (Exception)
-            {
-                _iconAdd = null;
-                _iconDelete = null;
-                _background = new ColorDrawable(Color.Transparent);
-            }
-        }
-
-        public override bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target)
-        {
-            return false;
         }
 
         public override int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
@@ -129,55 +102,6 @@ namespace ZenvaTix
             {
                 Logging.Error(this, ex, "OnSwiped");
                 SafeNotifyReset();
-            }
-        }
-
-        public override void OnChildDraw(Canvas c, RecyclerView recyclerView,
-                                         RecyclerView.ViewHolder viewHolder,
-                                         float dX, float dY, int actionState,
-                                         bool isCurrentlyActive)
-        {
-            base.OnChildDraw(c, recyclerView, viewHolder, dX, dY, actionState, isCurrentlyActive);
-
-            try
-            {
-                View item = viewHolder.ItemView;
-                if (item == null) return;
-
-                int padding = 20;
-                Drawable icon = dX > 0 ? _iconAdd : _iconDelete;
-
-                if (dX > 0)
-                {
-                    _background.Color = Color.Green;
-                    _background.SetBounds(item.Left, item.Top, item.Left + (int)dX + padding, item.Bottom);
-                }
-                else if (dX < 0)
-                {
-                    _background.Color = Color.Red;
-                    _background.SetBounds(item.Right + (int)dX - padding, item.Top, item.Right, item.Bottom);
-                }
-                else
-                {
-                    _background.Color = Color.Transparent;
-                    _background.SetBounds(0, 0, 0, 0);
-                    return;
-                }
-
-                if (icon != null)
-                {
-                    int iconMargin = (item.Height - icon.IntrinsicHeight) / 2;
-                    int left = dX > 0 ? item.Left + iconMargin : item.Right - iconMargin - icon.IntrinsicWidth;
-                    int top = item.Top + iconMargin;
-                    icon.SetBounds(left, top, left + icon.IntrinsicWidth, top + icon.IntrinsicHeight);
-                }
-
-                _background.Draw(c);
-                icon?.Draw(c);
-            }
-            catch (Exception)
-            {
-                // ignoruj chwilowe wyjątki geometrii
             }
         }
 
