@@ -45,7 +45,7 @@ namespace ZenvaTix.Tests
         public async Task OtwartaZmianaMaIdIDrugiejNieMoznaOtworzyc()
         {
             Assert.Equal(1L, await Pobierz<long>(f, "api/user/zmiana", Terminal));          // zmiana baru z danych startowych
-            Assert.Equal(0L, await Pobierz<long>(f, "api/user/zmiana", TerminalOgrodka));
+            Assert.Equal(-1L, await Pobierz<long>(f, "api/user/zmiana", TerminalOgrodka));   // brak zmiany: liczba ujemna, jak ją czyta logowanie
 
             Assert.True(await Pobierz<bool>(f, "api/rachunek/otworzzmiane", TerminalOgrodka, Kelner));
             long zmiana = await Pobierz<long>(f, "api/user/zmiana", TerminalOgrodka);

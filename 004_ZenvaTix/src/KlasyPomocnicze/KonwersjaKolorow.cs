@@ -30,7 +30,7 @@ namespace ZenvaTix.KlasyPomocnicze
                 byte r = (byte)((wartosc >> 16) & 255);
                 byte g = (byte)((wartosc >> 8) & 255);
                 byte b = (byte)(wartosc & 255);
-                wynik = new Color(a, r, g, b);
+                wynik = new Color(r, g, b, a);
             }
             catch (System.Exception)
             {

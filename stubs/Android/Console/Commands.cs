@@ -1,6 +1,7 @@
 // The device console of the Android stand-in (not Google's or Microsoft's code): carries out one command line as
 // the device's touch screen, keys, NFC reader and camera would (Program.Usage lists the commands). Views are looked
-// up by their id name, in the top dialog first, then in the activity.
+// up by their id name, in the top dialog first, then in the activity; views without an id by "-" and their text, index
+// or place.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,7 +27,9 @@ namespace Android.Host
                 case "tap":
                 case "long":
                     {
-                        View v = w.Length >= 3 ? ListItem(Arg(1), Arg(2), w.Length > 3 ? w[3] : null) : Find(Arg(1));
+                        View v = Arg(1) == "-" && w.Length >= 3 && !(int.TryParse(w[2], out _) && Shown<RecyclerView>("-") != null)
+                            ? Shown<View>("-", line.Substring(line.IndexOf(" - ") + 3).Trim()) ?? throw new ArgumentException("no view without an id shows that text")
+                            : w.Length >= 3 ? ListItem(Arg(1), Arg(2), w.Length > 3 ? w[3] : null) : Find(Arg(1));
                         bool done = false, enabled = true;
                         Device.Run(() => { enabled = v.Enabled; done = w[0] == "tap" ? v.PerformClick() : v.PerformLongClick(); });
                         if (!enabled) Console.WriteLine($"({Arg(1)} is disabled)");
@@ -35,14 +38,14 @@ namespace Android.Host
                     }
                 case "type":
                     {
-                        var t = Find<TextView>(Arg(1));
+                        var t = Field(Arg(1));
                         string text = line.Substring(line.IndexOf(Arg(1), line.IndexOf(' ')) + Arg(1).Length).Trim();
                         Device.Run(() => { t.RequestFocusFromTouch(); t.Text = text; });
                         break;
                     }
                 case "key":
                     {
-                        var t = Find<TextView>(Arg(1));
+                        var t = Field(Arg(1));
                         string k = Arg(2);
                         if (k == "done") { Device.Run(() => t.PerformEditorAction(ImeAction.Done)); break; }
                         Keycode code = k == "enter" ? Keycode.Enter : k == "del" ? Keycode.Del
@@ -159,7 +162,48 @@ namespace Android.Host
         static int Index(string s) => int.TryParse(s, out int i) ? i : throw new ArgumentException($"{s} is not an item index");
 
         static T Find<T>(string id) where T : View
-            => Find(id) as T ?? throw new ArgumentException($"{id} is not a {typeof(T).Name}");
+            => (id == "-" ? Shown<T>(id) : Find(id) as T) ?? throw new ArgumentException($"{id} is not a {typeof(T).Name}");
+
+        /// <summary>A field by its id name; "-" the first field without an id of the top dialog (else of the activity),
+        /// "-2" the second.</summary>
+        static TextView Field(string id)
+        {
+            if (!id.StartsWith("-")) return Find<TextView>(id);
+            int n = id == "-" ? 1 : Index(id.Substring(1));
+            EditText f = null;
+            Device.Run(() => f = Roots().Select(r => Unnamed(r).OfType<EditText>().Skip(n - 1).FirstOrDefault()).FirstOrDefault(e => e != null));
+            return f ?? throw new ArgumentException($"no field {id} without an id on the screen");
+        }
+
+        /// <summary>The first shown T without an id ("-"): in the dialogs (top first), then in the activity; with a text,
+        /// the one showing just that text, else the first whose text holds it.</summary>
+        static T Shown<T>(string id, string text = null) where T : View
+        {
+            T v = null;
+            Device.Run(() =>
+            {
+                var all = Roots().SelectMany(Unnamed).OfType<T>().ToList();
+                v = text == null ? all.FirstOrDefault()
+                    : all.FirstOrDefault(x => x is TextView t && t.Text == text) ?? all.FirstOrDefault(x => x is TextView t && t.Text.Contains(text));
+            });
+            return v;
+        }
+
+        static IEnumerable<View> Roots()
+        {
+            foreach (Dialog d in Enumerable.Reverse(Device.Dialogs.ToList())) yield return d.Window.DecorView;
+            if (Device.CurrentActivity != null) yield return Device.CurrentActivity.Window.DecorView;
+        }
+
+        /// <summary>The shown views without an id under v, in the order the screen prints them.</summary>
+        static IEnumerable<View> Unnamed(View v)
+        {
+            if (v.Visibility == ViewStates.Gone) yield break;
+            if (v.IdName == null) yield return v;
+            if (v is ViewGroup g)
+                foreach (View c in g.Children.ToList())
+                    foreach (View f in Unnamed(c)) yield return f;
+        }
 
         static View Find(string id)
         {
@@ -170,16 +214,7 @@ namespace Android.Host
 
         /// <summary>The first shown view with this id name ("-": one without an id, as the screen prints it) showing the
         /// text, if given: in the dialogs (top first), then in the activity.</summary>
-        static View Search(string id, string text = null)
-        {
-            foreach (Dialog d in Enumerable.Reverse(Device.Dialogs.ToList()))
-            {
-                View v = Search(d.Window.DecorView, id, text);
-                if (v != null) return v;
-            }
-            Activity a = Device.CurrentActivity;
-            return a == null ? null : Search(a.Window.DecorView, id, text);
-        }
+        static View Search(string id, string text = null) => Roots().Select(r => Search(r, id, text)).FirstOrDefault(v => v != null);
 
         static View Search(View v, string id, string text = null)
         {

@@ -19,7 +19,7 @@ namespace SqlServerStandIn
             r.ScalarFunction("fnCZP_CzyOperatorZameldowanyDoPracy", "@OPR_ID int, @STA_ID int", SqlType.Int, CzyZameldowany);
             r.TableFunction("fnWIA_NieodczytaneWiadomosciOperatoraDlaBonownika", "@OPR_ID int", NieodczytaneWiadomosci);
             r.Procedure("spWIA_OdczytajWiadomosc", "@WIA_ID int, @OPR_ID int, @STA_ID int = 0", OdczytajWiadomosc);
-            r.ScalarFunction("fnDSN_IDDokumentuOtwartejZmiany", "@STA_ID int", SqlType.BigInt, ctx => OtwartaZmiana(ctx, ctx.Arg<int>("STA_ID")));
+            r.ScalarFunction("fnDSN_IDDokumentuOtwartejZmiany", "@STA_ID int", SqlType.BigInt, ctx => OtwartaZmiana(ctx, ctx.Arg<int>("STA_ID"), -1));
             r.Procedure("spDSN_OtwarcieZmiany", "@STA_ID int, @OPR_ID int", OtwarcieZmiany);
             r.ScalarFunction("fnCEN_JakiPoziomCenowyDlaStanowiska", "@STA_ID int", SqlType.Int, ctx => PoziomCenowy(ctx, ctx.Arg<int>("STA_ID"), ctx.Now));
             r.ScalarFunction("fnCEN_JakiPoziomCenowyDlaStanowiskaWDniu", "@STA_ID int, @Data datetime", SqlType.Int,
@@ -107,10 +107,10 @@ namespace SqlServerStandIn
             return n > 0 ? 1 : -1;
         }
 
-        /// <summary>The open shift of the station's sales point, 0 when none.</summary>
-        internal static long OtwartaZmiana(RoutineContext ctx, int staId) =>
+        /// <summary>The open shift of the station's sales point, brak (0; the function answers -1, as the login reads it) when none.</summary>
+        internal static long OtwartaZmiana(RoutineContext ctx, int staId, long brak = 0) =>
             ctx.Scalar<long>(@"SELECT DSN_ID FROM DSN_DokumentySprzedazyZmiany JOIN STA_Stanowiska ON STA_SSPID = DSN_SSPID
-                WHERE STA_ID = $1 AND DSN_DataZamkniecia IS NULL ORDER BY DSN_ID DESC LIMIT 1", 0, staId);
+                WHERE STA_ID = $1 AND DSN_DataZamkniecia IS NULL ORDER BY DSN_ID DESC LIMIT 1", brak, staId);
 
         /// <summary>Opens a shift on the station's sales point: the new DSN_ID, or -1 no station, -2 a shift is open,
         /// -6 the operator lacks the right (10011 with power 3 or more).</summary>
