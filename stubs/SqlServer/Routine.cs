@@ -285,7 +285,8 @@ namespace SqlServerStandIn
             var rs = new ResultSet();
             for (int i = 0; i < n; i++)
             {
-                object sample = raw.Select(r => r[i]).FirstOrDefault(x => x != null);
+                // a REAL among whole numbers (SQLite keeps 206.00 as an integer) makes the column a number with a fraction
+                object sample = raw.Select(r => r[i]).FirstOrDefault(x => x is double) ?? raw.Select(r => r[i]).FirstOrDefault(x => x != null);
                 var given = slots != null && i < slots.Count ? slots[i] : default;
                 SqlType t = given.Type ?? SqlGen.DeclType(decls[i]) ?? FromValue(sample);
                 if (t == SqlType.Int && raw.Any(r => r[i] is long l && (l > int.MaxValue || l < int.MinValue))) t = SqlType.BigInt;

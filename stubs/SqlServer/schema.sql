@@ -247,9 +247,10 @@ CREATE TABLE DSL_DokumentySprzedazyLinijki (
   DSL_CzyZamowiony BIT NOT NULL DEFAULT 0,
   DSL_DataStorna DATETIME, DSL_OPRIDStorna INT, DSL_PowodStorna NVARCHAR(200) COLLATE NOCASE,
   DSL_CzyWyslane BIT NOT NULL DEFAULT 0, DSL_CzyWydanieGratisu BIT NOT NULL DEFAULT 0);
-CREATE VIEW VRAW_RachunkiWartosc AS
+CREATE VIEW VRAW_RachunkiWartosc AS       -- the lines' value and the tip the bill was recalculated with
   SELECT DSR_ID AS VRAW_DSRID,
-         CAST(IFNULL((SELECT SUM(DSL_Wartosc) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = DSR_ID AND DSL_DataStorna IS NULL), 0) AS DECIMAL(18,2)) AS VRAW_Wartosc
+         CAST(IFNULL((SELECT SUM(DSL_Wartosc) FROM DSL_DokumentySprzedazyLinijki WHERE DSL_DSRID = DSR_ID AND DSL_DataStorna IS NULL), 0)
+              + CASE WHEN DSR_CzyNapiwek = 1 THEN IFNULL(DSR_KwotaNapiwku, 0) ELSE 0 END AS DECIMAL(18,2)) AS VRAW_Wartosc
   FROM DSR_DokumentySprzedazyRachunki;
 
 -- I. POS command queue, signatures

@@ -50,6 +50,8 @@ INSERT INTO UPR_Uprawnienia VALUES
   (10022, 'Storno po zamówieniu'),
   (10042, 'Przejmowanie obcych rachunków'),
   (10054, 'Rabatowanie pozycji'),
+  (10059, 'Rabatowanie rachunku'),
+  (10060, 'Wartość ustalona'),
   (10061, 'Dowolna cena'),
   (10062, 'Zwrot'),
   (10063, 'Zmiana ilości przed zamówieniem'),
@@ -59,25 +61,26 @@ INSERT INTO UPR_Uprawnienia VALUES
   (10200, 'Sprzedaż POS'),
   (10301, 'Sprzedaż zastrzeżona'),
   (10302, 'Zastrzeżone formy rabatowania');
--- Power: 1 none, 2 needs authorisation, 3 has, 4 may authorise others. Operator 1 (manager) has 4 everywhere.
+-- Power: 1 none, 2 needs authorisation, 3 has, 4 may authorise others. Operator 1 (manager) has 4, and 3 where the bill screen
+-- accepts only 2 and 3 (price, quantity, POS sale, restricted sale, closing).
 INSERT INTO OPU_OperatorzyUprawnienia VALUES
   (1, 1, 103, 4),
   (2, 1, 105, 4),
   (3, 1, 10001, 4),
-  (4, 1, 10002, 4),
+  (4, 1, 10002, 3),
   (5, 1, 10011, 4),
   (6, 1, 10021, 4),
   (7, 1, 10022, 4),
   (8, 1, 10042, 4),
   (9, 1, 10054, 4),
-  (10, 1, 10061, 4),
+  (10, 1, 10061, 3),
   (11, 1, 10062, 4),
-  (12, 1, 10063, 4),
+  (12, 1, 10063, 3),
   (13, 1, 10064, 4),
   (14, 1, 10068, 4),
   (15, 1, 10069, 4),
-  (16, 1, 10200, 4),
-  (17, 1, 10301, 4),
+  (16, 1, 10200, 3),
+  (17, 1, 10301, 3),
   (18, 1, 10302, 4),
   (19, 2, 10001, 3),
   (20, 2, 10002, 3),
@@ -110,7 +113,13 @@ INSERT INTO OPU_OperatorzyUprawnienia VALUES
   (47, 3, 10069, 3),
   (48, 3, 10200, 3),
   (49, 3, 10301, 1),
-  (50, 3, 10302, 2);
+  (50, 3, 10302, 2),
+  (51, 1, 10059, 4),
+  (52, 1, 10060, 4),
+  (53, 2, 10059, 3),
+  (54, 2, 10060, 2),
+  (55, 3, 10059, 1),
+  (56, 3, 10060, 1);
 INSERT INTO CZP_CzasPracy VALUES
   (1, 1, 1, '2026-12-10 08:00:00.000', NULL),
   (2, 2, 1, '2026-12-10 08:05:00.000', NULL);
@@ -127,19 +136,19 @@ INSERT INTO KGR_KategorieGrupy VALUES (1, 'Kuchnia'), (2, 'Bar');
 INSERT INTO KAT_Kategorie (KAT_ID, KAT_Nr, KAT_Skrot, KAT_Nazwa, KAT_KGRID, KAT_KATIDNadrzednej, KAT_Kolor, KAT_CzyWymuszacOpisDoKuchni, KAT_CzyCechaK, KAT_CzyCechaP, KAT_CzyCechaR, KAT_KategoriaHotelowa) VALUES
   (1, 1, 'DANIA', 'Dania główne', 1, NULL, -23296, 0, 0, 0, 0, 'GASTRO 11'),
   (2, 2, 'ZUPY', 'Zupy', 1, NULL, -32944, 0, 0, 0, 0, 'GASTRO 11'),
-  (3, 3, 'NAPOJE', 'Napoje', 2, NULL, -16728876, 0, 0, 0, 0, 'NAPOJE 12'),
+  (3, 3, 'NAPOJE', 'Napoje', 1, NULL, -16728876, 0, 0, 0, 0, 'NAPOJE 12'),
   (4, 4, 'PIZZA', 'Pizza', 1, 1, -5317, 1, 0, 0, 0, 'GASTRO 11'),
   (5, 5, 'DODATKI', 'Dodatki', 1, NULL, -6632142, 0, 0, 0, 0, 'GASTRO 11'),
   (6, 6, 'CECHA', 'Cechy kuchenne', 1, NULL, 0, 0, 1, 0, 0, NULL);
 INSERT INTO ART_Artykuly (ART_ID, ART_Nr, ART_Skrot, ART_Nazwa, ART_Opis, ART_ARRID, ART_VATID, ART_CenaKatalogowa, ART_CzyCenaOtwarta, ART_PrecyzjaSprzedazy, ART_Kolor, ART_PunktyPlus, ART_PunktyMinus, ART_CzySprzedazZastrzezona) VALUES
   (1, 101, 'SCHAB', 'Schabowy z ziemniakami', 'Kotlet schabowy, ziemniaki, kapusta', 1, 2, 32.00, 0, 0, -23296, 3, 0, 0),
-  (2, 102, 'PIEROGI', 'Pierogi ruskie', 'Pierogi z serem i ziemniakami', 1, 2, 24.00, 0, 0, NULL, 2, 0, 0),
+  (2, 102, 'PIEROGI', 'Pierogi ruskie', 'Pierogi z serem i ziemniakami', 1, 2, 24.00, 0, 0, NULL, 2, 100, 0),
   (3, 103, 'BURGER', 'Burger wołowy', 'Burger z wołowiną', 1, 2, 36.00, 0, 0, -65536, 4, 0, 0),
   (4, 201, 'ROSOL', 'Rosół', 'Rosół z makaronem', 1, 2, 14.00, 0, 0, NULL, 1, 0, 0),
-  (5, 202, 'ZUREK', 'Żurek', 'Żurek z jajkiem', 1, 2, 16.00, 0, 0, NULL, 1, 0, 0),
-  (6, 301, 'COLA', 'Coca-Cola 0,33', NULL, 1, 1, 9.00, 0, 0, NULL, 1, 0, 0),
+  (5, 202, 'ZUREK', 'Żurek', 'Żurek z jajkiem', 1, 2, 16.00, 0, 0, NULL, 1, 50, 0),
+  (6, 301, 'COLA', 'Coca-Cola 0,33', NULL, 1, 1, 9.00, 0, 0, NULL, 1, 30, 0),
   (7, 302, 'WODA', 'Woda mineralna', NULL, 1, 1, 7.00, 0, 0, NULL, 0, 0, 0),
-  (8, 303, 'KAWA', 'Kawa czarna', NULL, 1, 1, 10.00, 0, 0, -7650029, 1, 0, 0),
+  (8, 303, 'KAWA', 'Kawa czarna', NULL, 1, 1, 10.00, 0, 0, -7650029, 1, 40, 0),
   (9, 304, 'PIWO', 'Piwo 0,5', NULL, 1, 1, 14.00, 0, 0, NULL, 1, 0, 1),
   (10, 401, 'MARGH', 'Pizza Margherita', 'Sos, ser, bazylia', 3, 2, 30.00, 0, 0, NULL, 3, 0, 0),
   (11, 501, 'FRYTKI', 'Frytki', NULL, 1, 2, 9.00, 0, 0, NULL, 0, 0, 0),
@@ -202,32 +211,35 @@ INSERT INTO ZEL_ZestawyLinijki VALUES
   (7, 2, 3, 16, 1, 1, 0, 0, 0, 0, 0, 2),
   (8, 2, 3, 12, 1, 1, 7.00, 0, 1, 0, 0, 3);
 
--- Images, screens, buttons
+-- Images, screens, buttons: a button shows on the screen PRZ_EKRIDParent, a navigation button (no article) opens PRZ_EKRID
 INSERT INTO OBR_Obrazki VALUES (1, 'logo', X'89504E470D0A1A0A');
 INSERT INTO EKR_Ekrany VALUES (1, 'Ekran główny', 800, 600, -1, NULL), (2, 'Napoje', 800, 600, -1, NULL);
 INSERT INTO PRZ_Przyciski VALUES
-  (1, 1, 0, 1, 1, 0, 0, 100, 150, 'Schabowy', -23296, 0, 'Arial', 12, 1, 0, 0, -16777216, 1, 1),
-  (2, 1, 0, 2, 1, 150, 0, 100, 150, 'Pierogi', -23296, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (3, 1, 0, 14, 1, 300, 0, 100, 150, 'Zestaw', -16711936, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (4, 1, 2, 0, 3, 0, 100, 100, 150, 'Napoje', -16728876, 0, 'Arial', 12, 1, 0, 0, -1, 0, 0),
-  (5, 2, 0, 6, 3, 0, 0, 100, 150, 'Cola', -16728876, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (6, 2, 0, 8, 3, 150, 0, 100, 150, 'Kawa', -7650029, 1, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
-  (7, 1, 0, 16, 6, 450, 0, 100, 150, 'Bez cebuli', 0, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 0);
+  (1, 0, 1, 1, 1, 0, 0, 100, 150, 'Schabowy', -23296, 0, 'Arial', 12, 1, 0, 0, -16777216, 1, 1),
+  (2, 0, 1, 2, 1, 150, 0, 100, 150, 'Pierogi', -23296, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (3, 0, 1, 14, 1, 300, 0, 100, 150, 'Zestaw', -16711936, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (4, 2, 1, 0, 0, 0, 100, 100, 150, 'Napoje', -16728876, 0, 'Arial', 12, 1, 0, 0, -1, 0, 0),
+  (5, 0, 2, 6, 3, 0, 0, 100, 150, 'Cola', -16728876, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (6, 0, 2, 8, 3, 150, 0, 100, 150, 'Kawa', -7650029, 1, 'Arial', 12, 0, 0, 0, -16777216, 1, 1),
+  (7, 0, 1, 16, 6, 450, 0, 100, 150, 'Bez cebuli', 0, 0, 'Arial', 12, 0, 0, 0, -16777216, 1, 0);
 
 -- Pay forms, discounts, opening and closing types, authorisation
-INSERT INTO FPT_FormyPlatnosciTypy VALUES (1, 'Gotówka'), (2, 'Karta'), (3, 'Pokój hotelowy'), (4, 'Opaska');
-INSERT INTO SAT_SystemyAutoryzacjiTransakcji VALUES (1, 'Hotel'), (20, 'SOFTCOM');
+INSERT INTO FPT_FormyPlatnosciTypy VALUES (1, 'Gotówka'), (2, 'Karta'), (3, 'Pokój hotelowy'), (4, 'Opaska'), (5, 'Bilet');
+-- Systems by the ids the close screen routes on: 8 hotel room, 76 ticket, 78 SOFTCOM
+INSERT INTO SAT_SystemyAutoryzacjiTransakcji VALUES (8, 'Hotel'), (76, 'Bilet'), (78, 'SOFTCOM');
 INSERT INTO SAU_SposobyAutoryzacjiTransakcji (SAU_ID, SAU_Nazwa, SAU_SATID, SAU_Serwer, SAU_KatalogWymiany, SAU_Port, SAU_Baza, SAU_User, SAU_Haslo, SAU_DodatkoweParametry, SAU_ZmianaFormyPlatnosci, SAU_IloscKopiiWydruku, SAU_MID) VALUES
-  (1, 'Obciążenie pokoju', 1, '127.0.0.1', '', 0, '', '', '', '', '', 1, ''),
-  (2, 'Opaska SOFTCOM', 20, 'http://127.0.0.1:18181', '', 18181, '', '', '', 'softcom-test-key', '', 1, '');
+  (1, 'Obciążenie pokoju', 8, '127.0.0.1', '', 0, '', '', '', '', '', 1, ''),
+  (2, 'Opaska SOFTCOM', 78, 'http://127.0.0.1:18181', '', 18181, '', '', '', 'softcom-test-key', '', 1, ''),
+  (3, 'Bilet', 76, '', '', 0, '', '', '', '', '', 1, '');
 INSERT INTO SAS_SposobyAutoryzacjiTransakcjiStanowiska VALUES (1, 1, 2, ''), (2, 2, 2, ''), (3, 1, 1, ''), (4, 2, 1, '');
 INSERT INTO FPL_FormyPlatnosci VALUES
   (1, 1, 'GOT', 'Gotówka', 1, NULL, NULL, 0, 1),
   (2, 2, 'KARTA', 'Karta płatnicza', 2, NULL, NULL, 0, 1),
   (3, 3, 'HOTEL', 'Obciążenie pokoju', 3, 1, 3, 0, 1),
-  (4, 4, 'OPASKA', 'Opaska SOFTCOM', 4, 2, NULL, 0, 1);
+  (4, 4, 'OPASKA', 'Opaska SOFTCOM', 4, 2, NULL, 0, 1),
+  (5, 5, 'BILET', 'Bilet', 5, 3, NULL, 0, 1);
 INSERT INTO FXS_FplXSsp VALUES (1, 1, 2), (2, 2, 2);
-INSERT INTO FRT_FormyRabatowaniaTypy VALUES (1, 'Rabat na rachunek'), (2, 'Rabat na pozycję');
+INSERT INTO FRT_FormyRabatowaniaTypy VALUES (1, 'Rabat na rachunek'), (2, 'Rabat na pozycję'), (3, 'Napiwek');
 INSERT INTO FRB_FormyRabatowania VALUES
   (1, 1, 'P10', 'Rabat 10% na pozycję', 2, 10, NULL, 'Rabat procentowy na pozycję', 0, 0, 1),
   (2, 2, 'P5ZL', 'Rabat 5 zł na pozycję', 2, NULL, 5.00, 'Rabat kwotowy na pozycję', 0, 0, 1),
@@ -235,7 +247,7 @@ INSERT INTO FRB_FormyRabatowania VALUES
   (4, 4, 'WU', 'Wartość ustalona', 1, NULL, NULL, 'Cena rachunku ustalona ręcznie', 0, 0, 1),
   (5, 5, 'R10', 'Rabat 10% na rachunek', 1, 10, NULL, 'Rabat procentowy na rachunek', 0, 0, 1),
   (6, 6, 'R20', 'Rabat 20% na rachunek', 1, 20, NULL, 'Rabat zastrzeżony na rachunek', 1, 0, 1),
-  (7, 7, 'N10', 'Napiwek 10%', 1, 10, NULL, 'Napiwek doliczany do rachunku', 0, 1, 1);
+  (7, 7, 'N10', 'Napiwek 10%', 3, 10, NULL, 'Napiwek doliczany do rachunku', 0, 1, 1);
 INSERT INTO RXS_FrbXSsp VALUES (1, 1, 1), (2, 2, 1), (3, 3, 1), (4, 5, 1), (5, 6, 1), (6, 7, 1);
 INSERT INTO TOR_TypyOtwarciaRachunkow VALUES
   (1, 'SALA', 'Na sali', NULL, -16711936, 1, 0, 0, 0, 1, 0, 0, NULL, 1, NULL, 1, 0, 0, 0, 0, 1, 1, NULL, NULL),
@@ -277,7 +289,8 @@ INSERT INTO ROW_Limity VALUES (1, 'Bez limitu', NULL, 1), (2, 'HB - obiadokolacj
 INSERT INTO RZN_Rezerwacje VALUES (1, 'RZ/2026/001', 3, '2026-12-08 14:00:00.000', '2026-12-15 12:00:00.000', 'Pobyt 7 dni', 0);
 INSERT INTO RZM_RezerwacjeMeldunki VALUES (1, 1, 1, '2026-12-08 14:00:00.000', '2026-12-15 12:00:00.000', NULL);
 INSERT INTO RZL_RezerwacjeLudzie VALUES (1, 1, 'Jan', 'Wiśniewski', 2), (2, 1, 'Zofia', 'Wiśniewska', 1);
-INSERT INTO BIL_Bilety VALUES (1, 'BIL-0001', 50.00, '2030-12-31 00:00:00.000', NULL, NULL, NULL);
+INSERT INTO BIL_Bilety VALUES (1, 'BIL-0001', 50.00, '2030-12-31 00:00:00.000', NULL, NULL, NULL),
+  (2, '0A1B2C3D', 100.00, '2030-12-31 00:00:00.000', NULL, NULL, NULL);
 
 -- One open bill on table 1 of station 1 (waiter 2) with two lines
 INSERT INTO DSR_DokumentySprzedazyRachunki (DSR_ID, DSR_DSNID, DSR_NrRachunku, DSR_NrPelny, DSR_STAID, DSR_SSPID, DSR_OPRID, DSR_OPRIDOtwarcia, DSR_CENID, DSR_TORID, DSR_TZRID, DSR_STOID, DSR_NrStolika, DSR_Opis, DSR_IloscGosci, DSR_DataOtwarcia, DSR_DataOstatniejObslugi, DSR_CenaNominalnaBrutto, DSR_KwotaRachunku, DSR_Timestamp) VALUES

@@ -32,7 +32,7 @@ namespace ZenvaTix.Tests
             Assert.True(w.CzyWykonanaPoprawnie && w.Wynik > 0, "otwarcie rachunku: " + w.OpisBledu);
             foreach (var (art, ilosc) in linijki)
             {
-                var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = w.Wynik, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 1, CTL_Skrot = "" });
+                var l = await RestApi.DodajLinijke(new Linijka { DSL_DSRID = w.Wynik, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 0, CTL_Skrot = "" });
                 Assert.True(l.CzyWykonanaPoprawnie, "dodanie linijki: " + l.OpisBledu);
             }
             return w.Wynik;

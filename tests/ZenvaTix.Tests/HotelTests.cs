@@ -34,7 +34,7 @@ namespace ZenvaTix.Tests
         {
             long id = (await Wyslij(HttpMethod.Post, "api/rachunek", new { TOR_ID = 2, STO_ID = 0, STO_Nr = "", DSR_Opis = "Hotel", DSR_IloscGosci = 1, DSR_KONID = konId })).GetInt64();
             Assert.True(id > 0, "otwarcie rachunku zwróciło " + id);
-            var w = await Wyslij(HttpMethod.Post, "api/linijka", new { DSL_DSRID = id, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 1, CTL_Skrot = "" });
+            var w = await Wyslij(HttpMethod.Post, "api/linijka", new { DSL_DSRID = id, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 0, CTL_Skrot = "" });
             Assert.True(w.GetProperty("Wynik").GetBoolean(), "dodanie linijki: " + w);
             return id;
         }

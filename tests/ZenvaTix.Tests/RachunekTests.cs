@@ -31,7 +31,7 @@ namespace ZenvaTix.Tests
         }
 
         async Task<JsonElement> Dodaj(long dsr, int art, decimal ilosc, object sublines = null, int opr = Kelner) =>
-            await Wyslij(HttpMethod.Post, "api/linijka", new { DSL_DSRID = dsr, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 1, CTL_Skrot = "", sublines }, opr);
+            await Wyslij(HttpMethod.Post, "api/linijka", new { DSL_DSRID = dsr, DSL_ARTID = art, DSL_Ilosc = ilosc, DSL_Zawartosc = 1, DSL_CenaSprzedazyBrutto = 0, CTL_Skrot = "", sublines }, opr);
 
         async Task<long> DodajId(long dsr, int art, decimal ilosc, object sublines = null)
         {

@@ -66,7 +66,7 @@ namespace ZenvaTix.Tests
         public async Task FormyPlatnosciICennikWedlugPunktuSprzedazy()
         {
             // Bar: bez przypisanych form płatności (wszystkie dostępne); jego cennik od daty (styczeń) minął, więc cennik punktu.
-            Assert.Equal(new[] { 1, 2, 3, 4 }, (await Pobierz<FormaPlatnosci[]>(f, "api/slowniki/formyp", Terminal)).Select(p => p.FPL_ID));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, (await Pobierz<FormaPlatnosci[]>(f, "api/slowniki/formyp", Terminal)).Select(p => p.FPL_ID));
             Assert.Equal(1, await Pobierz<int>(f, "api/slowniki/stacen", Terminal));
 
             // Ogródek: tylko gotówka i karta; cennik 2 obowiązuje od daty bez końca.

@@ -38,7 +38,8 @@ namespace ZenvaTix.Tests
 
             var kierownik = await Pobierz<Uprawnienia[]>(f, "api/user/uprawnienia/1", null);
             Assert.Contains(kierownik, u => (int)u.Nr == 10011);
-            Assert.All(kierownik, u => Assert.Equal(EnumMocUprawnien.MozeAutoryzowac, u.Moc));
+            Assert.All(kierownik, u => Assert.True(u.Moc >= EnumMocUprawnien.Posiada, u.Nr + ": " + u.Moc));
+            Assert.Equal(EnumMocUprawnien.MozeAutoryzowac, kierownik.Single(u => (int)u.Nr == 10022).Moc);
         }
 
         [Fact]

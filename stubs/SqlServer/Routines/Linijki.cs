@@ -78,8 +78,10 @@ namespace SqlServerStandIn
             return wynik > 0 ? 1 : (int)wynik;
         }
 
-        /// <summary>Adds a line priced from the price list of the bill's price level (an open-price article keeps the given price),
-        /// with the set components of @p_strSkladniki ("ADD|art|price|content|", "DEL|...") as lines linked by DSL_DSLIDPowiazana.</summary>
+        /// <summary>Adds a line at the price the caller sends (a typed price, a set's price with its surcharges); with none (0) at the
+        /// price list's of the bill's price level plus the surcharges of the added components. The set components of @p_strSkladniki
+        /// ("ADD|art|price|content|", "DEL|...") become lines linked by DSL_DSLIDPowiazana: those of the set's definition in its price,
+        /// an extra one at its own.</summary>
         static int DodajLinijke(RoutineContext ctx)
         {
             var sta = StanowiskoPoNr(ctx, ctx.Arg<int>("@p_iSTA_Nr"));
@@ -104,8 +106,26 @@ namespace SqlServerStandIn
                 cenId, artId, ctx.Now.Hour * 60 + ctx.Now.Minute, ctl, zawartosc);
             bool cenaOtwarta = (bool)art["ART_CzyCenaOtwarta"];
             if (cel == null && !cenaOtwarta) return Odpowiedz(ctx, BrakCeny, $"Brak ceny artykułu {art["ART_Nazwa"]} w cenniku {cenId}");
-            decimal nominalna = cenaOtwarta ? ctx.Arg<decimal>("@p_decCenaSprzedazyBrutto") : Dec(cel["CEL_Cena"]);
             if (cel != null) zawartosc = Dec(cel["CEL_Zawartosc"]);
+
+            var skladniki = new List<(string Op, int Art, decimal Cena, decimal Zaw, Dictionary<string, object> SklArt, Dictionary<string, object> Zel)>();
+            var pola = (ctx.Arg<string>("@p_strSkladniki") ?? "").Split('|');
+            for (int i = 0; i < pola.Length; i++)
+            {
+                string op = pola[i].Trim().ToUpperInvariant();
+                if (op != "ADD" && op != "DEL") continue;
+                if (i + 3 >= pola.Length || !int.TryParse(pola[i + 1].Trim(), out int artSkl)) return Odpowiedz(ctx, BledneDane, "Błędny opis składników zestawu");
+                decimal cenaSkl = Liczba(pola[i + 2]), zawSkl = Liczba(pola[i + 3]);
+                i += 3;
+                var sklArt = Rekord(ctx, "SELECT ART_Nazwa, ART_ARRID, VAT_Procent FROM ART_Artykuly LEFT JOIN VAT_StawkiVAT ON VAT_ID = ART_VATID WHERE ART_ID = $1", artSkl);
+                if (sklArt == null) return Odpowiedz(ctx, BrakDanych, "Nie znaleziono artykułu składnika " + artSkl);
+                var zel = Rekord(ctx, @"SELECT ZEL_ID, ZEL_ZGMID, ZEL_Ilosc, ZEL_CzyCenaDodawanaDoCenyArtykuluSprzedawanego AS Dodawana
+                        FROM ZEL_ZestawyLinijki JOIN ZEN_ZestawyNaglowki ON ZEN_ID = ZEL_ZENID WHERE ZEN_ARTID = $1 AND ZEL_ARTID = $2 ORDER BY ZEL_ID LIMIT 1", artId, artSkl);
+                skladniki.Add((op, artSkl, cenaSkl, zawSkl, sklArt, zel));
+            }
+            decimal podana = ctx.Arg<decimal>("@p_decCenaSprzedazyBrutto");
+            decimal nominalna = cenaOtwarta || podana > 0 ? podana
+                : Dec(cel["CEL_Cena"]) + skladniki.Where(s => s.Op == "ADD" && s.Zel != null && (bool)s.Zel["Dodawana"]).Sum(s => s.Cena * Dec(s.Zel["ZEL_Ilosc"]));
             bool blokadaRabatu = ctx.Arg<bool>("@p_bCzyZablokowacRabatowanie");
             int frb = blokadaRabatu ? 0 : Int(dsr["DSR_FRBID"]);
 
@@ -142,20 +162,10 @@ namespace SqlServerStandIn
             };
             Wstaw(ctx, "DSL_DokumentySprzedazyLinijki", linijka);
 
-            var pola = (ctx.Arg<string>("@p_strSkladniki") ?? "").Split('|');
-            for (int i = 0; i < pola.Length; i++)
+            foreach (var (op, artSkl, cenaSkl, zawSkl, sklArt, zel) in skladniki)
             {
-                string op = pola[i].Trim().ToUpperInvariant();
-                if (op != "ADD" && op != "DEL") continue;
-                if (i + 3 >= pola.Length || !int.TryParse(pola[i + 1].Trim(), out int artSkl)) return Odpowiedz(ctx, BledneDane, "Błędny opis składników zestawu");
-                decimal cenaSkl = Liczba(pola[i + 2]), zawSkl = Liczba(pola[i + 3]);
-                i += 3;
-                var sklArt = Rekord(ctx, "SELECT ART_Nazwa, ART_ARRID, VAT_Procent FROM ART_Artykuly LEFT JOIN VAT_StawkiVAT ON VAT_ID = ART_VATID WHERE ART_ID = $1", artSkl);
-                if (sklArt == null) return Odpowiedz(ctx, BrakDanych, "Nie znaleziono artykułu składnika " + artSkl);
-                // a component of the article's set definition is in the set's price unless its price is added; an extra one costs its price
-                var zel = Rekord(ctx, @"SELECT ZEL_ID, ZEL_ZGMID, ZEL_Ilosc, ZEL_CzyCenaDodawanaDoCenyArtykuluSprzedawanego AS Dodawana
-                        FROM ZEL_ZestawyLinijki JOIN ZEN_ZestawyNaglowki ON ZEN_ID = ZEL_ZENID WHERE ZEN_ARTID = $1 AND ZEL_ARTID = $2 ORDER BY ZEL_ID LIMIT 1", artId, artSkl);
-                decimal cenaSprzedazySkl = zel == null || (bool)zel["Dodawana"] ? cenaSkl : 0m;
+                // a component of the article's set definition is in the set's price (with its surcharge); an extra one costs its price
+                decimal cenaSprzedazySkl = zel == null ? cenaSkl : 0m;
                 long idSkl = ctx.NextId("DSL_DokumentySprzedazyLinijki", "DSL_ID");
                 Wstaw(ctx, "DSL_DokumentySprzedazyLinijki", new Dictionary<string, object>(linijka)
                 {

@@ -431,13 +431,14 @@ namespace SqlServerStandIn
             return 1;
         }
 
-        /// <summary>Queues a command for the POS main station (1 pre-bill, 2 close); answers the command's id.</summary>
+        /// <summary>Queues a command for the POS main station (1 pre-bill, 2 close); answers the command's id. A pre-bill is printed
+        /// for a closed bill too (the room screen asks for it right after charging the room).</summary>
         static int PolecenieDoPosa(RoutineContext ctx)
         {
             long dsrId = ctx.Arg<long>("@POB_DSRID");
-            int w = SprawdzRachunek(ctx, dsrId, out var dsr);
-            if (w < 0) return w;
             int polecenie = ctx.Arg<int>("@POB_Polecenie");
+            int w = SprawdzRachunek(ctx, dsrId, out var dsr);
+            if (w < 0 && !(w == RachunekZamkniety && polecenie == 1)) return w;
             int id = (int)ctx.NextId("POB_PoleceniaBonownikow", "POB_ID");
             Wstaw(ctx, "POB_PoleceniaBonownikow", new Dictionary<string, object>
             {
@@ -448,7 +449,7 @@ namespace SqlServerStandIn
             });
             if (polecenie == 1)
                 ctx.Execute("UPDATE DSR_DokumentySprzedazyRachunki SET DSR_IloscRachunkowWstepnych = DSR_IloscRachunkowWstepnych + 1 WHERE DSR_ID = $1", dsrId);
-            Przelicz(ctx, dsrId);
+            if (w > 0) Przelicz(ctx, dsrId);
             return id;
         }
     }

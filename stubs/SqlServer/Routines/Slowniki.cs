@@ -146,13 +146,13 @@ namespace SqlServerStandIn
             return rs.Rows.Count;
         }
 
-        /// <summary>Discount forms available (tips aside), flagged when assigned to the station's sales point; the form named as the
-        /// fixed value (the second argument) is left out: the app offers the fixed value itself.</summary>
+        /// <summary>Discount forms available (tips too, by their own type), flagged when assigned to the station's sales point; the form
+        /// named as the fixed value (the second argument) is left out: the app offers the fixed value itself.</summary>
         static ResultSet ListaRabatow(RoutineContext ctx) =>
             ctx.Query(@"SELECT FRB_ID, FRB_Nr, FRB_Skrot, FRB_Nazwa, FRB_FRTID, FRB_ProcentRabatu, FRB_Kwota, FRB_Opis,
                     CASE WHEN EXISTS (SELECT 1 FROM RXS_FrbXSsp JOIN STA_Stanowiska ON STA_SSPID = RXS_SSPID WHERE RXS_FRBID = FRB_ID AND STA_ID = $1) THEN 1 ELSE 0 END AS FRB_CzyPrzypisanyDoSSP,
                     FRB_CzyZastrzezony
-                FROM FRB_FormyRabatowania WHERE FRB_CzyDostepny = 1 AND FRB_CzyNapiwek = 0 AND FRB_Nazwa <> $2 ORDER BY FRB_ID",
+                FROM FRB_FormyRabatowania WHERE FRB_CzyDostepny = 1 AND FRB_Nazwa <> $2 ORDER BY FRB_ID",
                 ctx.Arg<int>("STA_ID"), (ctx.Arg<string>("NazwaWartosciUstalonej") ?? "").Trim())
                .SetType("FRB_CzyPrzypisanyDoSSP", SqlType.Bit);
 

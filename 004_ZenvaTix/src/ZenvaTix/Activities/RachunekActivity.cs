@@ -251,7 +251,7 @@ namespace ZenvaTix
 
         private void ZmienNapiwek()
         {
-            var napiwki = Stale.Rabaty.Where(x => x.FRB_FRTID == 1).ToList();
+            var napiwki = Stale.Rabaty.Where(x => x.FRB_FRTID == 3).ToList();
             if (napiwki.Count == 0)
             {
                 Toast.MakeText(this, Napisy.Singleton.Get("no_tips_defined"), ToastLength.Short)!.Show();
