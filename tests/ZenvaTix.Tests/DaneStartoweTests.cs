@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Host;
 using Android.Views;
 using Android.Widget;
