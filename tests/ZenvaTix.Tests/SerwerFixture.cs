@@ -75,11 +75,26 @@ namespace ZenvaTix.Tests
 
             ZapiszUstawienia();
 
-            string plikBlokady = Path.Combine(KatalogRoboczy, "serwer.lock");
-            m_Serwer = Uruchom("mono-service", $"--debug -l:\"{plikBlokady}\" -d:\"{KatalogRoboczy}\" \"{SciezkaSerwera}\"",
-                KatalogRoboczy, m_WyjscieSerwera, null);
             Klient = new HttpClient(new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip }) { BaseAddress = new Uri(Adres), Timeout = TimeSpan.FromSeconds(60) };
+            await UruchomSerwer();
+        }
+
+        /// <summary>Startuje serwer mobilny (mono-service) i czeka na api/wersja; po ZatrzymajSerwer na tym samym porcie.</summary>
+        public async Task UruchomSerwer()
+        {
+            m_Serwer = Uruchom("mono-service", $"--debug -l:\"{PlikBlokady}\" -d:\"{KatalogRoboczy}\" \"{SciezkaSerwera}\"",
+                KatalogRoboczy, m_WyjscieSerwera, null);
             await Czekaj(CzekajNaWersje(), m_Serwer, m_WyjscieSerwera, "serwer mobilny");
+        }
+
+        string PlikBlokady => Path.Combine(KatalogRoboczy, "serwer.lock");
+
+        /// <summary>Zatrzymuje serwer mobilny: aplikacja traci połączenie (praca offline). Zabity mono-service zostawia
+        /// plik blokady, z którym nie wystartuje ponownie.</summary>
+        public void ZatrzymajSerwer()
+        {
+            Zabij(m_Serwer);
+            File.Delete(PlikBlokady);
         }
 
         /// <summary>Zapisuje configS4Hds.dat w katalogu roboczym przez KonfZALTAREN.ZapiszKonfiguracje.</summary>

@@ -278,6 +278,10 @@ namespace ZenvaTix
                                     case EnumRodzajOperacji.DodaniePozycji:
                                     case EnumRodzajOperacji.WydaniePozycji:
                                     case EnumRodzajOperacji.ZmianaPozycjiNaWydrukowana:
+                                    case EnumRodzajOperacji.ZmianaIlosci:
+                                    case EnumRodzajOperacji.DodanieOpisu:
+                                    case EnumRodzajOperacji.RabatDoLinijki:
+                                    case EnumRodzajOperacji.ZmienKolejnoscSerwowania:
                                         try
                                         {
                                             Linijka ob = Newtonsoft.Json.JsonConvert.DeserializeObject<Linijka>(rozkaz.POB_Dane);
@@ -408,6 +412,7 @@ namespace ZenvaTix
 
                                     // WYDRUK RACHUNKU WSTĘPNEGO
                                     case EnumRodzajOperacji.WydrukRachunkuWstepnego:
+                                    case EnumRodzajOperacji.OdczytajWiadomosc:
                                         try
                                         {
                                             if (long.TryParse(rozkaz.POB_Dane, out tempLong))

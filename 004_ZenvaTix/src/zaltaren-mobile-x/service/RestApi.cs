@@ -1394,8 +1394,7 @@ namespace ZenvaTix
                         OPR_ID = Stale.Operator.OPR_ID,
                         POB_Polecenie = EnumRodzajOperacji.UsunLinijke,
                         IDZmiany = Stale.IDZmiany,
-                        POB_Dane = PowodStorna,
-                        POB_DSRID = id
+                        POB_Dane = id.ToString()
                     };
                     Stale.LiteDB.DodajRozkaz(R);
                 }

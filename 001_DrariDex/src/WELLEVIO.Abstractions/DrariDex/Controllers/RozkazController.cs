@@ -112,7 +112,7 @@ namespace DrariDex.Controllers
                             SqlKonw.Int(r.DSR_FRBID) + Sep +
                             SqlKonw.Int(r.FPLID) + Sep +
                             SqlKonw.Int(r.DSR_FPLID2) + Sep +
-                            SqlKonw.Dec(r.DSR_CenaNominalnaBrutto) + Sep +
+                            SqlKonw.Dec(r.KwotaFP1) + Sep +
                             SqlKonw.Bol(r.DSR_CzyWartoscUstalona) + Sep +
                             SqlKonw.Dec(r.DSR_WartoscUstalona) + Sep +
                             SqlKonw.Bol(r.DSR_CzyNapiwek) + Sep +
@@ -141,8 +141,9 @@ namespace DrariDex.Controllers
                         }
 
                     case EnumRodzajOperacji.Storno:
-                        Logowanie.Get.ZapiszDoLogu(String.Format("Rozkaz offline: Storno rachunku {0}", rozkaz.POB_DSRID)); 
-                        wynik = komendy.StornujWszystko(rozkaz.POB_DSRID, oprid, stationId, rozkaz.POB_Dane);
+                        long.TryParse(rozkaz.POB_Dane, out lret);
+                        Logowanie.Get.ZapiszDoLogu(String.Format("Rozkaz offline: Storno rachunku {0}", lret));
+                        wynik = komendy.StornujWszystko(lret, oprid, stationId, null);
                         return Ok(wynik ? 1 : 0);
 
                     case EnumRodzajOperacji.ZmianaTypuOtwarcia:
@@ -236,7 +237,7 @@ namespace DrariDex.Controllers
                         {
                             using (var dl = new DataLayer())
                             {
-                                return Ok(dl.SetMsgReaded(msgid, oprid));
+                                return Ok(dl.SetMsgReaded(msgid, oprid) ? 1 : 0);
                             }
                         }
                         return Ok(0);
