@@ -120,7 +120,7 @@ namespace ZenvaTix.Fragments
                         try
                         {
                             DlaSlepego.Singleton.Ustaw(ref LayoutPrzesuwny);
-                            FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fabNew);
+                            FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
                             if (b != null) DlaSlepego.Singleton.Ustaw(ref b);
                         }
                         catch { }
@@ -404,7 +404,7 @@ namespace ZenvaTix.Fragments
                         // "Wszystko" = widok listy
                         Stale.CzyPokazujemyGrafikStolikow = false;
                         Stale.SalaID = 0;
-                        var fab = Activity.FindViewById<FloatingActionButton>(Resource.Id.fabNew);
+                        var fab = Activity.FindViewById<FloatingActionButton>(Resource.Id.fab);
                         if (fab != null)
                         {
                             fab.Visibility = ViewStates.Visible;
@@ -700,7 +700,7 @@ namespace ZenvaTix.Fragments
                     try { (Activity as Activity)?.OnBackPressed(); } catch { }
                     return;
                 }
-                FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fabNew);
+                FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
                 if (b != null) b.Visibility = ViewStates.Gone;
                 var listaSto = Stale.stoliki.Where(x => x.STO_UKSID == uksId).ToList();
                 if (listaSto == null || listaSto.Count == 0 || relativeLayout == null) return;

@@ -325,6 +325,7 @@ namespace ZenvaTix
                 if (etTagNFC != null && sm != null)
                 {
                     sm.SetTagNFC(((TextView)etTagNFC).Text);
+                    Stale.SposobOdczytuTaguNFC = sm.GetTagNFC();
                 }
                 ;
             }

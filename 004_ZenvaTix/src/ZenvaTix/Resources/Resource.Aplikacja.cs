@@ -298,9 +298,6 @@ namespace ZenvaTix {
 			// aapt resource value: 0x7F0A00E6
 			public const int fab = 2131362022;
 
-			// aapt resource value: 0x7F0A00E7
-			public const int fabNew = 2131362023;
-
 			// aapt resource value: 0x7F0A00E8
 			public const int fragment_container = 2131362024;
 

@@ -801,7 +801,7 @@ namespace ZenvaTix
                             try { if (Stale.ListaUprawnien != null) up = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10011).FirstOrDefault(); } catch { }
                             if (up != null)
                             {
-                                if (up.Moc == EnumMocUprawnien.Brak || up.Moc == EnumMocUprawnien.Blokada)
+                                if (up.Moc != EnumMocUprawnien.Brak && up.Moc != EnumMocUprawnien.Blokada)
                                 {
                                     var builder = Stale.CzySlepy ? new AlertDialog.Builder(this, Resource.Style.BlackNightAlertDialogTheme) : new AlertDialog.Builder(this);
                                     var message = Napisy.Singleton.Get("open_shift");

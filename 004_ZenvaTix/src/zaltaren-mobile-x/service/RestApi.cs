@@ -680,7 +680,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wynik = await Api.zamknijpoaut(dane);
+                    var wynik = (await Api.zamknijpoaut(dane))?.Replace("\"", "");
                     return wynik;
                 }
                 catch (Exception ex)
@@ -707,7 +707,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wynik = await Api.bilet(dane);
+                    var wynik = (await Api.bilet(dane))?.Replace("\"", "");
                     return wynik;
                 }
                 catch (Exception ex)

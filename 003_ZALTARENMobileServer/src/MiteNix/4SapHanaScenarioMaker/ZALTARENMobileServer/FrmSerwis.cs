@@ -87,6 +87,7 @@ namespace ZALTARENMobileServer
             konf.Port = (int)numPort.Value;
             if (konf.ZapiszKonfiguracje())
             {
+                konf.CzyOdczytany = true;
                 Logowanie.Get.ZapiszDoLogu("Zapisano konfigurację");
             }
             else

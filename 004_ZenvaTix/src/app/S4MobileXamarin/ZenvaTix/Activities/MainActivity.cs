@@ -524,6 +524,18 @@ namespace ZenvaTix
                 }
                 else if (id == Resource.Id.action_download)
                 {
+                    // pobranie jak przy logowaniu: UpgradeService, po pobraniu prośba o instalację
+                    var odbiornik = new UpgradeBroadcastReceiver();
+                    odbiornik.UpgradeReceived += (s, e) =>
+                    {
+                        UnregisterReceiver(odbiornik);
+                        var intent = s as Intent;
+                        if (intent?.GetStringExtra("MESSAGE") == "end")
+                            StartActivity(new Intent(Intent.ActionInstallPackage).AddFlags(ActivityFlags.GrantReadUriPermission)
+                                .SetDataAndType(FileProvider.GetUriForFile(ApplicationContext, PackageName + ".fileprovider", new Java.IO.File(intent.GetStringExtra("UPGRADE_FILEPATH"))), "application/vnd.android.package-archive"));
+                    };
+                    RegisterReceiver(odbiornik, new IntentFilter(UpgradeBroadcastReceiver.ACTION_UPGRADE));
+                    StartService(new Intent(this, typeof(UpgradeService)));
                     return true;
                 }
                 else if (id == Resource.Id.action_about)
