@@ -24,11 +24,13 @@ namespace ZenvaTix.Tests
         static string SciezkaKonsoli => Path.Combine(SerwerFixture.KatalogRepo, "stubs", "Android", "Console", "bin",
             new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name, "net10.0", "DeviceConsole.dll");
 
-        /// <summary>Uruchamia konsolę z komendami; zwraca ekran po ostatniej komendzie i całe wyjście.</summary>
-        static (string ekran, string wyjscie) Konsola(params string[] komendy)
+        static (string ekran, string wyjscie) Konsola(params string[] komendy) => KonsolaNa(SlownikiTests.Terminal, komendy);
+
+        /// <summary>Uruchamia konsolę urządzenia o danym ANDROID_ID z komendami; zwraca ekran po ostatniej komendzie i całe wyjście.</summary>
+        internal static (string ekran, string wyjscie) KonsolaNa(string terminal, params string[] komendy)
         {
             string dane = Path.Combine(Path.GetTempPath(), "zenvatix-urzadzenie-" + Guid.NewGuid().ToString("N"));
-            var psi = new ProcessStartInfo("dotnet", $"\"{SciezkaKonsoli}\" --data \"{dane}\" --android-id {SlownikiTests.Terminal}")
+            var psi = new ProcessStartInfo("dotnet", $"\"{SciezkaKonsoli}\" --data \"{dane}\" --android-id {terminal}")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
+using Google.Android.Material.FloatingActionButton;
+using TelraLia;
+using Xunit;
+using static ZenvaTix.Tests.StanAplikacji;
+
+namespace ZenvaTix.Tests
+{
+    /// <summary>
+    /// Złącza aplikacji i okna ustawień serwera: przycisk nowego rachunku po planie sali, logowanie bez zmiany,
+    /// odpowiedzi tekstowe rozliczeń, okno ustawień po pierwszym zapisie.
+    /// </summary>
+    [Collection(SerwerFixture.Kolekcja)]
+    public class PolaczeniaTests : IDisposable
+    {
+        readonly SerwerFixture f;
+
+        public PolaczeniaTests(SerwerFixture fixture)
+        {
+            f = fixture;
+        }
+
+        public void Dispose() => Zamknij();
+
+        /// <summary>Uruchamia skrypt powłoki csharp Mono w katalogu (okno: pod Xvfb); zwraca jego wyjście.</summary>
+        static string Mono(string katalog, string skrypt, bool okno = false)
+        {
+            File.WriteAllText(Path.Combine(katalog, "skrypt.csx"), skrypt);
+            var wyjscie = new StringBuilder();
+            using (var p = SerwerFixture.Uruchom(okno ? "xvfb-run" : "csharp", (okno ? "-a csharp " : "") + "skrypt.csx", katalog, wyjscie, null))
+            {
+                if (!p.WaitForExit(120000))
+                    p.Kill(true);
+                p.WaitForExit();
+            }
+            lock (wyjscie) return wyjscie.ToString();
+        }
+
+        /// <summary>Kasa zamyka zmianę ogródka (poza serwerem mobilnym): jak w danych startowych, bez otwartej zmiany.</summary>
+        void ZamknijZmianeOgrodka()
+        {
+            string wynik = Mono(f.KatalogRoboczy, "LoadAssembly(\"System.Data\");\n" +
+                $"var c = new System.Data.SqlClient.SqlConnection(\"Server=127.0.0.1,{f.PortSql}; UID=sa; PWD=zaltaren; Database=ZALTAREN\"); c.Open();\n" +
+                "Console.WriteLine(\"zamknieto=\" + new System.Data.SqlClient.SqlCommand(\"UPDATE DSN_DokumentySprzedazyZmiany SET DSN_DataZamkniecia = GETDATE() " +
+                "WHERE DSN_SSPID = 2 AND DSN_DataZamkniecia IS NULL\", c).ExecuteNonQuery());\n");
+            Assert.True(wynik.Contains("zamknieto="), wynik);
+        }
+
+        [Fact]
+        public async Task PoPlanieSaliWszystkiePrzyciskOtwieraNowyRachunek()
+        {
+            await Zaloguj(f);
+            Stale.CzyPokazujemyGrafikStolikow = false;
+            Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity))));
+            Czekaj();
+            var main = Assert.IsType<MainActivity>(Device.CurrentActivity);
+
+            Device.Run(() => main.PerformOptionsItemSelected(main.OptionsMenu.FindItem(Resource.Id.action_old_new_list)));   // plan sali
+            Czekaj();
+            Kliknij(Kafelek(main.FindViewById<RecyclerView>(Resource.Id.rvSala), Napisy.Singleton.Get("all")));
+
+            var fab = main.FindViewById<FloatingActionButton>(Resource.Id.fab);
+            Assert.Equal(ViewStates.Visible, fab.Visibility);
+            Kliknij(fab);
+            Assert.NotNull(main.SupportFragmentManager.FindFragmentByTag("typo"));
+        }
+
+        [Fact]
+        public async Task PinBezOtwartejZmianyPytaOOtwarcieIWchodziNaEkranGlowny()
+        {
+            ZamknijZmianeOgrodka();   // zmianę ogródka otwierają też inne testy (UzytkownikTests)
+            try
+            {
+                var (ekran, wyjscie) = StartAplikacjiTests.KonsolaNa(SlownikiTests.TerminalOgrodka,
+                    "type etServer 127.0.0.1:" + f.PortSerwera, "tap btnReload", "waitfor buttonOKLogin",
+                    "type editTextHasloLogin 2222", "tap buttonOKLogin", "button positive", "waitfor fab");   // kelner ma 10011 (Posiada)
+
+                Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && ekran.Contains("== MainActivity"), wyjscie + f.Wyjscie);
+                Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", SlownikiTests.TerminalOgrodka));
+            }
+            finally
+            {
+                ZamknijZmianeOgrodka();
+            }
+        }
+
+        [Fact]
+        public async Task BiletIZamkniecieAutoryzacjaOddajaTekstBezCudzyslowow()
+        {
+            await Zaloguj(f, slowniki: false);
+            long id = (await f.WyslijJson(HttpMethod.Post, "api/rachunek", new { TOR_ID = 2, STO_ID = 0, STO_Nr = "", DSR_Opis = "Bilet", DSR_IloscGosci = 1, DSR_KONID = 0 },
+                SlownikiTests.Terminal, Stale.Operator.OPR_ID)).GetInt64();
+
+            Assert.Equal("Brak biletu", await RestApi.DopiszBilet(new ZapisRachunkuBilet { Bilet = "BIL-BRAK", DSRID = id, FPLID = 1, TZRID = 1 }));
+            Assert.Equal("", await RestApi.ZamknijPoAut(new ZapisRachunkuAut { DSRID = id, OpisAut = "AUT-1", FPLID = 1, TZRID = 1 }));
+            Assert.True((await f.WyslijJson(HttpMethod.Get, "api/rachunek/zamkniety/" + id, null, SlownikiTests.Terminal, Stale.Operator.OPR_ID)).GetBoolean());
+        }
+
+        [Fact]
+        public void OknoUstawienPoZapiszIStartSerwujeBaze()
+        {
+            string katalog = Path.Combine(f.KatalogRoboczy, "okno");
+            Directory.CreateDirectory(katalog);
+            File.WriteAllBytes(Path.Combine(katalog, "configS4Hds.dat"), new byte[0]);   // pierwsze ustawienie: pusty plik w katalogu roboczym
+            string b = Path.GetDirectoryName(SerwerFixture.SciezkaSerwera);
+            int port = SerwerFixture.WolnyPort();
+
+            string wyjscie = Mono(katalog,
+                $"LoadAssembly(\"System.Windows.Forms\"); LoadAssembly(\"{b}/System.Net.Http.Formatting.dll\");\n" +
+                $"LoadAssembly(\"{b}/System.Web.Http.dll\"); LoadAssembly(\"{b}/ZALTARENMobileServer.exe\");\n" +
+                "using System.Reflection; using System.Windows.Forms;\n" +
+                "var okno = new ZALTARENMobileServer.FrmSerwis();\n" +
+                "Func<string, object> pole = n => okno.GetType().GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(okno);\n" +
+                $"((Control)pole(\"txtSerwer\")).Text = \"127.0.0.1,{f.PortSql}\"; ((Control)pole(\"txtUzytkownik\")).Text = \"sa\";\n" +
+                $"((Control)pole(\"cmbBaza\")).Text = \"ZALTAREN\"; ((Control)pole(\"txtAdresIp\")).Text = \"127.0.0.1\"; ((NumericUpDown)pole(\"numPort\")).Value = {port};\n" +
+                "foreach (var n in new[] { \"btnZapisz_Click\", \"btnStart_Click\" })\n" +
+                "    okno.GetType().GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(okno, new object[] { okno, EventArgs.Empty });\n" +
+                "var k = new System.Net.WebClient(); k.Headers.Add(\"Authorization\", \"TERM-0001\");\n" +
+                $"Console.WriteLine(\"stanr=\" + k.DownloadString(\"http://127.0.0.1:{port}/api/stanr\"));\n" +
+                "Environment.Exit(0);\n", okno: true);
+
+            Assert.True(wyjscie.Contains("stanr=\"1\""), wyjscie);
+        }
+    }
+}
