@@ -7,11 +7,14 @@ INSERT INTO SSG_StanowiskaSprzedazyGrupy VALUES (1, 1, 1, 'SALA', 'Sala główna
 INSERT INTO SSP_StanowiskaSprzedazy VALUES (1, 1, 1, 'BAR', 'Bar', 1, 1);
 -- A second sales point (the garden bar): its own price level from a date on, only cash and card, no shift open yet
 INSERT INTO SSP_StanowiskaSprzedazy VALUES (2, 1, 2, 'OGR', 'Ogródek', 1, 1);
+-- A third one (the terrace), no shift open: where a login meets no shift
+INSERT INTO SSP_StanowiskaSprzedazy VALUES (3, 1, 3, 'TAR', 'Taras', 1, 1);
 INSERT INTO STA_Stanowiska (STA_ID, STA_SSPID, STA_Nr, STA_Skrot, STA_Nazwa, STA_NumerSeryjnyTerminala, STA_CzyGlowne, STA_CzyMobilne, STA_CENID, STA_OPRIDZalogowany, STA_DataOstatniejAktywnosci) VALUES
   (1, 1, 1, 'T1', 'Terminal 1', 'TERM-0001', 0, 1, NULL, NULL, NULL),
   (2, 1, 2, 'T2', 'Terminal 2', 'TERM-0002', 0, 1, NULL, NULL, NULL),
   (3, 1, 10, 'POS', 'Kasa główna', 'POS-0010', 1, 0, NULL, 1, '2026-12-10 08:00:00.000'),
-  (4, 2, 3, 'T3', 'Terminal 3', 'TERM-0003', 0, 1, NULL, NULL, NULL);
+  (4, 2, 3, 'T3', 'Terminal 3', 'TERM-0003', 0, 1, NULL, NULL, NULL),
+  (5, 3, 4, 'T4', 'Terminal 4', 'TERM-0004', 0, 1, NULL, NULL, NULL);
 
 INSERT INTO PAR_Parametry VALUES (1, NULL,
   1, 4, 6,

@@ -45,16 +45,6 @@ namespace ZenvaTix.Tests
             lock (wyjscie) return wyjscie.ToString();
         }
 
-        /// <summary>Kasa zamyka zmianę ogródka (poza serwerem mobilnym): jak w danych startowych, bez otwartej zmiany.</summary>
-        void ZamknijZmianeOgrodka()
-        {
-            string wynik = Mono(f.KatalogRoboczy, "LoadAssembly(\"System.Data\");\n" +
-                $"var c = new System.Data.SqlClient.SqlConnection(\"Server=127.0.0.1,{f.PortSql}; UID=sa; PWD=zaltaren; Database=ZALTAREN\"); c.Open();\n" +
-                "Console.WriteLine(\"zamknieto=\" + new System.Data.SqlClient.SqlCommand(\"UPDATE DSN_DokumentySprzedazyZmiany SET DSN_DataZamkniecia = GETDATE() " +
-                "WHERE DSN_SSPID = 2 AND DSN_DataZamkniecia IS NULL\", c).ExecuteNonQuery());\n");
-            Assert.True(wynik.Contains("zamknieto="), wynik);
-        }
-
         [Fact]
         public async Task PoPlanieSaliWszystkiePrzyciskOtwieraNowyRachunek()
         {
@@ -77,20 +67,12 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task PinBezOtwartejZmianyPytaOOtwarcieIWchodziNaEkranGlowny()
         {
-            ZamknijZmianeOgrodka();   // zmianę ogródka otwierają też inne testy (UzytkownikTests)
-            try
-            {
-                var (ekran, wyjscie) = StartAplikacjiTests.KonsolaNa(SlownikiTests.TerminalOgrodka,
-                    "type etServer 127.0.0.1:" + f.PortSerwera, "tap btnReload", "waitfor buttonOKLogin",
-                    "type editTextHasloLogin 2222", "tap buttonOKLogin", "button positive", "waitfor fab");   // kelner ma 10011 (Posiada)
+            var (ekran, wyjscie) = StartAplikacjiTests.KonsolaNa("TERM-0004",   // taras: zmiany nie otwiera nikt inny
+                "type etServer 127.0.0.1:" + f.PortSerwera, "tap btnReload", "waitfor buttonOKLogin",
+                "type editTextHasloLogin 2222", "tap buttonOKLogin", "button positive", "waitfor fab");   // kelner ma 10011 (Posiada)
 
-                Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && ekran.Contains("== MainActivity"), wyjscie + f.Wyjscie);
-                Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", SlownikiTests.TerminalOgrodka));
-            }
-            finally
-            {
-                ZamknijZmianeOgrodka();
-            }
+            Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && ekran.Contains("== MainActivity"), wyjscie + f.Wyjscie);
+            Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", "TERM-0004"));
         }
 
         [Fact]
