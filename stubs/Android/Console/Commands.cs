@@ -112,7 +112,7 @@ namespace Android.Host
                     }
                 case "button":
                     {
-                        Dialog d = Device.Dialogs.LastOrDefault() ?? throw new InvalidOperationException("no dialog on the screen");
+                        Dialog d = Device.ShownDialogs.LastOrDefault() ?? throw new InvalidOperationException("no dialog on the screen");
                         var which = Arg(1) switch
                         {
                             "positive" => DialogButtonType.Positive,
@@ -191,7 +191,7 @@ namespace Android.Host
 
         static IEnumerable<View> Roots()
         {
-            foreach (Dialog d in Enumerable.Reverse(Device.Dialogs.ToList())) yield return d.Window.DecorView;
+            foreach (Dialog d in Enumerable.Reverse(Device.ShownDialogs)) yield return d.Window.DecorView;
             if (Device.CurrentActivity != null) yield return Device.CurrentActivity.Window.DecorView;
         }
 

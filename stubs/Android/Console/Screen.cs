@@ -44,7 +44,7 @@ namespace Android.Host
                         + (f is DialogFragment df && df.Dialog != null ? " (dialog)" : ""))));
                 Tree(a.Window.DecorView, 0, o);
             }
-            foreach (Dialog d in Device.Dialogs.ToList())
+            foreach (Dialog d in Device.ShownDialogs)
             {
                 var owner = fragments.OfType<DialogFragment>().FirstOrDefault(f => f.Dialog == d);
                 o.Append("-- dialog" + (owner != null ? " " + owner.GetType().Name : ""));

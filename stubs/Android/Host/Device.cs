@@ -68,6 +68,8 @@ namespace Android.Host
         public static readonly List<Activity> Activities = new List<Activity>();
         public static Activity CurrentActivity => Activities.LastOrDefault(a => !a.IsFinishing);
         public static readonly List<Dialog> Dialogs = new List<Dialog>();
+        /// <summary>The dialogs on the screen: those of the current activity (another's lie under it), top last.</summary>
+        public static List<Dialog> ShownDialogs => Dialogs.Where(d => !(d.Context is Activity a) || a == CurrentActivity).ToList();
         public static readonly List<string> Toasts = new List<string>();
         public static readonly Dictionary<int, Notification> Notifications = new Dictionary<int, Notification>();
         public static readonly List<Exception> Crashes = new List<Exception>();
@@ -102,7 +104,7 @@ namespace Android.Host
         {
             Run(() =>
             {
-                Dialog top = Dialogs.LastOrDefault();
+                Dialog top = ShownDialogs.LastOrDefault();
                 if (top != null)
                 {
                     if (top.IsCancelable) top.Cancel();
