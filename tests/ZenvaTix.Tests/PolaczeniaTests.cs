@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -30,20 +29,6 @@ namespace ZenvaTix.Tests
         }
 
         public void Dispose() => Zamknij();
-
-        /// <summary>Uruchamia skrypt powłoki csharp Mono w katalogu (okno: pod Xvfb); zwraca jego wyjście.</summary>
-        static string Mono(string katalog, string skrypt, bool okno = false)
-        {
-            File.WriteAllText(Path.Combine(katalog, "skrypt.csx"), skrypt);
-            var wyjscie = new StringBuilder();
-            using (var p = SerwerFixture.Uruchom(okno ? "xvfb-run" : "csharp", (okno ? "-a csharp " : "") + "skrypt.csx", katalog, wyjscie, null))
-            {
-                if (!p.WaitForExit(120000))
-                    p.Kill(true);
-                p.WaitForExit();
-            }
-            lock (wyjscie) return wyjscie.ToString();
-        }
 
         [Fact]
         public async Task PoPlanieSaliWszystkiePrzyciskOtwieraNowyRachunek()
@@ -96,7 +81,7 @@ namespace ZenvaTix.Tests
             string b = Path.GetDirectoryName(SerwerFixture.SciezkaSerwera);
             int port = SerwerFixture.WolnyPort();
 
-            string wyjscie = Mono(katalog,
+            string wyjscie = SerwerFixture.Skrypt(katalog,
                 $"LoadAssembly(\"System.Windows.Forms\"); LoadAssembly(\"{b}/System.Net.Http.Formatting.dll\");\n" +
                 $"LoadAssembly(\"{b}/System.Web.Http.dll\"); LoadAssembly(\"{b}/ZALTARENMobileServer.exe\");\n" +
                 "using System.Reflection; using System.Windows.Forms;\n" +

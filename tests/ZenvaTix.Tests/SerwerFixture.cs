@@ -103,22 +103,28 @@ namespace ZenvaTix.Tests
             // ZapiszKonfiguracje pisze do katalogu roboczego tylko gdy plik już tam jest.
             File.WriteAllBytes(Path.Combine(KatalogRoboczy, "configS4Hds.dat"), new byte[0]);
             string drariDex = Path.Combine(Path.GetDirectoryName(SciezkaSerwera), "DrariDex.dll");
-            string skrypt = Path.Combine(KatalogRoboczy, "ustawienia.csx");
-            File.WriteAllText(skrypt,
+            string wyjscie = Skrypt(KatalogRoboczy,
                 $"LoadAssembly(\"{drariDex}\");\n" +
                 "var k = DrariDex.KonfZALTAREN.Singleton;\n" +
                 $"k.Serwer = \"127.0.0.1,{PortSql}\"; k.User = \"sa\"; k.Haslo = \"zaltaren\"; k.Baza = \"ZALTAREN\";\n" +
                 $"k.AdresIp = \"127.0.0.1\"; k.Port = {PortSerwera}; k.UseHttps = false;\n" +
                 "Console.WriteLine(\"zapisano=\" + k.ZapiszKonfiguracje());\n");
+            if (!wyjscie.Contains("zapisano=True"))
+                throw new InvalidOperationException("Nie zapisano ustawień serwera:\n" + wyjscie);
+        }
+
+        /// <summary>Uruchamia skrypt powłoki csharp Mono w katalogu (okno: pod Xvfb, do 120 s, inaczej do 60 s); zwraca jego wyjście.</summary>
+        internal static string Skrypt(string katalog, string skrypt, bool okno = false)
+        {
+            File.WriteAllText(Path.Combine(katalog, "skrypt.csx"), skrypt);
             var wyjscie = new StringBuilder();
-            using (var p = Uruchom("csharp", $"\"{skrypt}\"", KatalogRoboczy, wyjscie, null))
+            using (var p = Uruchom(okno ? "xvfb-run" : "csharp", (okno ? "-a csharp " : "") + "skrypt.csx", katalog, wyjscie, null))
             {
-                if (!p.WaitForExit(60000))
+                if (!p.WaitForExit(okno ? 120000 : 60000))
                     p.Kill(true);
                 p.WaitForExit();
-                if (!wyjscie.ToString().Contains("zapisano=True"))
-                    throw new InvalidOperationException("Nie zapisano ustawień serwera:\n" + wyjscie);
             }
+            lock (wyjscie) return wyjscie.ToString();
         }
 
         async Task CzekajNaWersje()

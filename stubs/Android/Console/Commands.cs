@@ -27,8 +27,8 @@ namespace Android.Host
                 case "tap":
                 case "long":
                     {
-                        View v = Arg(1) == "-" && w.Length >= 3 && !(int.TryParse(w[2], out _) && Shown<RecyclerView>("-") != null)
-                            ? Shown<View>("-", line.Substring(line.IndexOf(" - ") + 3).Trim()) ?? throw new ArgumentException("no view without an id shows that text")
+                        View v = Arg(1) == "-" && w.Length >= 3 && !(int.TryParse(w[2], out _) && Shown<RecyclerView>() != null)
+                            ? Shown<View>(line.Substring(line.IndexOf(" - ") + 3).Trim()) ?? throw new ArgumentException("no view without an id shows that text")
                             : w.Length >= 3 ? ListItem(Arg(1), Arg(2), w.Length > 3 ? w[3] : null) : Find(Arg(1));
                         bool done = false, enabled = true;
                         Device.Run(() => { enabled = v.Enabled; done = w[0] == "tap" ? v.PerformClick() : v.PerformLongClick(); });
@@ -162,7 +162,7 @@ namespace Android.Host
         static int Index(string s) => int.TryParse(s, out int i) ? i : throw new ArgumentException($"{s} is not an item index");
 
         static T Find<T>(string id) where T : View
-            => (id == "-" ? Shown<T>(id) : Find(id) as T) ?? throw new ArgumentException($"{id} is not a {typeof(T).Name}");
+            => (id == "-" ? Shown<T>() : Find(id) as T) ?? throw new ArgumentException($"{id} is not a {typeof(T).Name}");
 
         /// <summary>A field by its id name; "-" the first field without an id of the top dialog (else of the activity),
         /// "-2" the second.</summary>
@@ -177,7 +177,7 @@ namespace Android.Host
 
         /// <summary>The first shown T without an id ("-"): in the dialogs (top first), then in the activity; with a text,
         /// the one showing just that text, else the first whose text holds it.</summary>
-        static T Shown<T>(string id, string text = null) where T : View
+        static T Shown<T>(string text = null) where T : View
         {
             T v = null;
             Device.Run(() =>
