@@ -159,13 +159,14 @@ INSERT INTO ART_Artykuly (ART_ID, ART_Nr, ART_Skrot, ART_Nazwa, ART_Opis, ART_AR
   (13, 503, 'SOS', 'Sos czosnkowy', NULL, 1, 2, 3.00, 0, 0, NULL, 0, 0, 0),
   (14, 601, 'ZESTAW', 'Zestaw dnia', 'Zupa, danie i napój', 2, 2, 39.00, 0, 0, -16711936, 5, 0, 0),
   (15, 901, 'NAPIWEK', 'Napiwek', NULL, 1, 1, 0, 1, 2, NULL, 0, 0, 0),
-  (16, 902, 'BEZCEB', 'Bez cebuli', NULL, 1, 2, 0, 0, 0, NULL, 0, 0, 0);
+  (16, 902, 'BEZCEB', 'Bez cebuli', NULL, 1, 2, 0, 0, 0, NULL, 0, 0, 0),
+  (17, 104, 'RYBA', 'Ryba dnia', 'Cena wg wagi', 1, 2, 45.00, 1, 0, NULL, 0, 0, 0);
 INSERT INTO REN_Receptury VALUES
   (1, 1, 'Schab panierowany smażony na smalcu', 'schab 200 g, bułka tarta, jajko, ziemniaki 250 g, kapusta 150 g'),
   (2, 10, 'Ciasto 30 cm', 'mąka, sos pomidorowy, mozzarella 150 g, bazylia');
 INSERT INTO AXK_ArtXKat VALUES
   (1, 1, 1), (2, 2, 1), (3, 3, 1), (4, 4, 2), (5, 5, 2), (6, 6, 3), (7, 7, 3), (8, 8, 3), (9, 9, 3), (10, 10, 4),
-  (11, 11, 5), (12, 12, 5), (13, 13, 5), (14, 14, 1), (15, 15, 3), (16, 16, 6);
+  (11, 11, 5), (12, 12, 5), (13, 13, 5), (14, 14, 1), (15, 15, 3), (16, 16, 6), (17, 17, 1);
 INSERT INTO SXK_SspXKat VALUES (1, 1, 1), (2, 1, 2), (3, 1, 3), (4, 1, 4), (5, 1, 5), (6, 1, 6);
 INSERT INTO SXA_SsgXArt VALUES (1, 1, 2, 20, 1, 1001), (2, 1, 4, 15, 1, 1002);
 INSERT INTO AKK_ArtykulyKodyKreskowe VALUES (1, 6, 1, 1, '5449000000996'), (2, 7, 1, 1, '5900541000000');
@@ -196,7 +197,8 @@ INSERT INTO CEL_CennikiLinijki (CEL_ID, CEL_CENID, CEL_ARTID, CEL_GodzinaOd, CEL
   (17, 1, 16, 0, 1440, 1, 0, 0, 1, NULL),
   (18, 1, 4, 0, 1440, 0.5, 9.00, 8.33, 3, NULL),
   (19, 2, 6, 0, 1440, 1, 6.00, 4.88, 1, NULL),
-  (20, 2, 9, 0, 1440, 1, 10.00, 8.13, 1, NULL);
+  (20, 2, 9, 0, 1440, 1, 10.00, 8.13, 1, NULL),
+  (21, 1, 17, 0, 1440, 1, 45.00, 41.67, 1, NULL);
 
 -- Sets and modifier groups: the set "Zestaw dnia" (14) and the pizza's (10) extras
 INSERT INTO ZEN_ZestawyNaglowki VALUES (1, 14, 'Zestaw dnia'), (2, 10, 'Pizza - dodatki');

@@ -54,9 +54,12 @@ namespace ZenvaTix.Tests
         {
             var (ekran, wyjscie) = StartAplikacjiTests.KonsolaNa("TERM-0004",   // taras: zmiany nie otwiera nikt inny
                 "type etServer 127.0.0.1:" + f.PortSerwera, "tap btnReload", "waitfor buttonOKLogin",
-                "type editTextHasloLogin 2222", "tap buttonOKLogin", "button positive", "waitfor fab");   // kelner ma 10011 (Posiada)
+                "type editTextHasloLogin 2222", "tap buttonOKLogin", "button negative",   // kelner ma 10011 (Posiada); najpierw "Nie"
+                "type editTextHasloLogin 2222", "tap buttonOKLogin", "button positive", "waitfor fab",
+                "back", "button positive", "waitfor buttonOKLogin");   // wylogowanie z jedynego ekranu głównego
 
-            Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && ekran.Contains("== MainActivity"), wyjscie + f.Wyjscie);
+            Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && wyjscie.Contains("== MainActivity")
+                && ekran.Contains("== LoginActivity") && !ekran.Contains("Brak otwartej zmiany"), wyjscie + f.Wyjscie);
             Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", "TERM-0004"));
         }
 

@@ -807,7 +807,7 @@ namespace ZenvaTix
                                     var message = Napisy.Singleton.Get("open_shift");
                                     var yesText = Napisy.Singleton.Get("yes");
                                     var noText = Napisy.Singleton.Get("no");
-                                    ChceOtwieracZmiane += LoginActivity_ChceOtwieracZmiane;
+                                    ChceOtwieracZmiane = LoginActivity_ChceOtwieracZmiane;
                                     builder.SetMessage(message)
                                         .SetPositiveButton(yesText, (senderAlert, args) =>
                                         {
