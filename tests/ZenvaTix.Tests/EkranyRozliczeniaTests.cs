@@ -2,11 +2,13 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Host;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
 using Xunit;
+using ZenvaTix.Fragments;
 using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
@@ -42,6 +44,24 @@ namespace ZenvaTix.Tests
         {
             Device.Run(() => a.PerformOptionsItemSelected(a.OptionsMenu.FindItem(id)));
             Czekaj();
+        }
+
+        /// <summary>Ekran zamknięcia rachunku id z wybraną formą płatności.</summary>
+        async Task<RachunekActivity> EkranZamkniecia(long id, string forma)
+        {
+            var act = await EkranRachunku(id);
+            Kliknij(act.FindViewById<Button>(Resource.Id.btnClose));
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_payform_list), forma));
+            return act;
+        }
+
+        /// <summary>Kwota pierwszej formy płatności z klawiatury.</summary>
+        static void PierwszaWplata(Activity act, int klawisz)
+        {
+            Kliknij(act.FindViewById<TextView>(Resource.Id.closebill_fpl1));
+            var klawiatura = Device.Dialogs.Last();
+            Kliknij(klawiatura.FindViewById<Button>(klawisz));
+            Kliknij(klawiatura.FindViewById<Button>(Resource.Id.btnOK));
         }
 
         [Fact]
@@ -103,6 +123,73 @@ namespace ZenvaTix.Tests
             Assert.True(act.IsFinishing, string.Join("\n", Device.Dialogs.Select(d => d.Title + " " + d.Message)));
             Assert.True(Stale.listaZaplaconych.ContainsKey(id));
             Assert.Single(await RestApi.Rozkazy(id));
+        }
+
+        [Fact]
+        public async Task CzesciowaPierwszaWplataBezDrugiejFormyNieZamykaRachunku()
+        {
+            await Zaloguj(f);
+            long id = await Otworz((Cola, 1));
+            var act = await EkranZamkniecia(id, "Karta płatnicza");
+
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_close_types), "Paragon"));
+            PierwszaWplata(act, Resource.Id.klaw5);                                   // 5 z 9 zł, bez drugiej formy
+            Kliknij(act.FindViewById<Button>(Resource.Id.closebill_close));
+
+            Assert.False(act.IsFinishing);
+            Assert.Empty(await RestApi.Rozkazy(id));
+        }
+
+        [Fact]
+        public async Task ZaznaczonyPierwszyWierszZmieniaPierwszaFormePlatnosci()
+        {
+            await Zaloguj(f);
+            var act = await EkranZamkniecia(await Otworz((Cola, 1)), "Gotówka");
+            PierwszaWplata(act, Resource.Id.klaw5);
+
+            Kliknij(act.FindViewById<TextView>(Resource.Id.closebill_payform1));
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_payform_list), "Karta płatnicza"));
+
+            Assert.Equal("Karta płatnicza", act.FindViewById<TextView>(Resource.Id.closebill_payform1).Text);
+            Assert.Equal((2, 0), (Stale.Rachunek.FPLID, Stale.Rachunek.DSR_FPLID2));
+        }
+
+        [Fact]
+        public async Task RabatPoWyborzeTypuZamknieciaINipuZachowujeWybor()
+        {
+            await Zaloguj(f);
+            long id = await Otworz((Cola, 1));
+            var act = await EkranZamkniecia(id, "Karta płatnicza");
+
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_close_types), "Paragon"));
+            Kliknij(act.FindViewById<Button>(Resource.Id.closebill_nip));
+            var nip = Device.Dialogs.Last();
+            Device.Run(() =>
+            {
+                ((EditText)nip.Window.DecorView.Children.Single()).Text = "5260000000";
+                nip.ClickButton(DialogButtonType.Positive);
+            });
+            Czekaj();
+            Kliknij(Kafelek(act.FindViewById<RecyclerView>(Resource.Id.closebill_discount_list), "Rabat 10% na rachunek"));
+
+            Assert.Equal("5260000000", Stale.Rachunek.NIP);
+            Kliknij(act.FindViewById<Button>(Resource.Id.closebill_close));
+            Assert.True(act.IsFinishing, string.Join("\n", Device.Dialogs.Select(d => d.Title + " " + d.Message)));
+            Assert.StartsWith("1|0|5|2|", Assert.Single(await RestApi.Rozkazy(id)).POB_Dane);   // paragon, rabat 10%, karta
+        }
+
+        [Fact]
+        public async Task EkranZamknieciaBezRachunkuWracaBezBledu()
+        {
+            await Zaloguj(f);
+            var act = await EkranRachunku(await Otworz((Cola, 1)));
+            int bledy = Device.Crashes.Count;
+
+            Stale.Rachunek = null;                                                    // ekran zamknięcia odtworzony bez rachunku
+            Device.Run(() => act.SupportFragmentManager.BeginTransaction().Replace(Resource.Id.frameProgress, new ZamknijRachunekFragment()).AddToBackStack("zamknij").Commit());
+            Czekaj();
+
+            Assert.Equal(bledy, Device.Crashes.Count);
         }
 
         public void Dispose() => Zamknij();

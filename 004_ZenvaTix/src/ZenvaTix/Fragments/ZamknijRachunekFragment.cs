@@ -228,7 +228,11 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     {
         base.OnDestroyView();
         Stale.ZmianaStanuPolaczenia -= OnConnectionChanged;
-        _btnClose!.Click -= OnCloseClicked;
+        if (_btnClose is null)
+        {
+            return;
+        }
+        _btnClose.Click -= OnCloseClicked;
         _btnCancel!.Click -= OnCancelClicked;
         _btnTip!.Click -= OnTipClicked;
         _btnNip!.Click -= OnNipClicked;
@@ -461,7 +465,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
         var fp = _payForms[e.Position];
-        if (_tvFpl2.Visibility == ViewStates.Visible)
+        if (_tvFpl2.Visibility == ViewStates.Visible && _tvPayform1.Background == null)
         {
             Stale.Rachunek.DSR_FPLID2 = fp.FPL_ID;
             _tvPayform2.Text = fp.FPL_Nazwa;
@@ -469,7 +473,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         else
         {
-            Stale.Rachunek.DSR_FPLID2 = 0;
+            Stale.Rachunek.DSR_FPLID2 = _tvFpl2.Visibility == ViewStates.Visible ? Stale.Rachunek.DSR_FPLID2 : 0;
             Stale.Rachunek.FPLID = fp.FPL_ID;
             _tvPayform1.Text = fp.FPL_Nazwa;
             _tvPayform1.Background = null;
@@ -493,7 +497,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             ShowAlert(Napisy.Singleton.Get("select_payment_form"));
             return;
         }
-        if (Stale.Rachunek.DSR_KwotaRachunku + Stale.Rachunek.KwotaNapiwku < _billValueCurrent &&
+        if (_fpl1Amount < _billValueCurrent &&
             Stale.Rachunek.DSR_FPLID2 == 0)
         {
             ShowAlert(Napisy.Singleton.Get("select_close_pay_type"));
@@ -788,12 +792,16 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 try
                 {
                     var id = Stale.Rachunek.DSR_ID;
+                    var wybrany = Stale.Rachunek;
                     Stale.ListaRachunkow = await RestApi.ListaRachunkow();
                     Stale.Rachunek = Stale.ListaRachunkow?.FirstOrDefault(x => x.DSR_ID == id) ?? Stale.Rachunek;
                     Stale.Rachunek.DSR_CzyWartoscUstalona = przeliczenie.CzyWartoscUstalona;
                     Stale.Rachunek.DSR_WartoscUstalona = przeliczenie.WartoscUstalona;
                     Stale.Rachunek.KwotaNapiwku = przeliczenie.KwotaNapiwku;
                     Stale.Rachunek.FPLID = przeliczenie.FPLID;
+                    Stale.Rachunek.TZR_ID = wybrany.TZR_ID;
+                    Stale.Rachunek.NIP = wybrany.NIP;
+                    Stale.Rachunek.DSR_FPLID2 = wybrany.DSR_FPLID2;
                     var rachunek = Stale.Rachunek;
                     rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
                 }
