@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Host;
+using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
@@ -64,6 +65,10 @@ namespace ZenvaTix.Tests
             Kliknij(klawiatura.FindViewById<Button>(Resource.Id.btnOK));
         }
 
+        /// <summary>Podział rachunku: linijka dsl z listy na ekranie podziału.</summary>
+        static View Linijka(View podzial, long dsl)
+            => podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView).Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == dsl).ItemView;
+
         [Fact]
         public async Task PolaczenieDwochRachunkowZostawiaJeden()
         {
@@ -106,6 +111,53 @@ namespace ZenvaTix.Tests
             var przeniesiona = Assert.Single(await RestApi.LinijkiRachunku(nowy, false));
             Assert.Equal((Cola, 2m), (przeniesiona.DSL_ARTID, przeniesiona.DSL_Ilosc));
             Assert.True(act.IsFinishing);
+        }
+
+        [Fact]
+        public async Task LinijkaZRachunku3WracaNaRachunekGlowny()
+        {
+            await Zaloguj(f);
+            long id = await Otworz((Schabowy, 1), (Cola, 2));
+            long cola = (await RestApi.LinijkiRachunku(id, false)).Single(l => l.DSL_ARTID == Cola).DSL_ID;
+            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+            var act = await EkranRachunku(id);
+
+            Menu(act, Resource.Id.action_podziel);
+            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
+            Kliknij(Linijka(podzial, cola));
+            Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn3));   // całe 2 szt. do R3
+            Kliknij(podzial.FindViewById<Button>(Resource.Id.btn3));
+            Kliknij(Linijka(podzial, cola));                                         // z R3 z powrotem
+            Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
+
+            Assert.Empty((await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).Except(przed));
+            Assert.Equal(2, (await RestApi.LinijkiRachunku(id, false)).Count);
+        }
+
+        [Fact]
+        public async Task LinijkaPrzenoszonaDwaRazyTrafiaCalaNaNowyRachunek()
+        {
+            await Zaloguj(f);
+            long id = await Otworz((Schabowy, 1), (Cola, 2));
+            var linijki = await RestApi.LinijkiRachunku(id, false);
+            long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, cola = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
+            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+            var act = await EkranRachunku(id);
+
+            Menu(act, Resource.Id.action_podziel);
+            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
+            for (int i = 0; i < 2; i++)                                               // po 1 szt. do R1
+            {
+                Kliknij(Linijka(podzial, cola));
+                Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btnLess));
+                Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn1));
+            }
+            Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
+
+            long nowy = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).Except(przed).Single();
+            Assert.Equal(new[] { zostaje }, (await RestApi.LinijkiRachunku(id, false)).Select(l => l.DSL_ID));
+            var przeniesiona = Assert.Single(await RestApi.LinijkiRachunku(nowy, false));
+            Assert.Equal((Cola, 2m), (przeniesiona.DSL_ARTID, przeniesiona.DSL_Ilosc));
         }
 
         [Fact]

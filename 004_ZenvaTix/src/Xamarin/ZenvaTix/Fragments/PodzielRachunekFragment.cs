@@ -733,7 +733,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     {
                         var item = lista3[pos];
                         lista3.RemoveAt(pos);
-                        lista1.Add(item);
+                        lista.Add(item);
 
                         if (recyclerView != null && recyclerView.GetAdapter() != null)
                         {
@@ -839,27 +839,22 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     try
                     {
                         var lista1l = new List<decimal>();
-                        Linijka l2;
 
-                        l2 = this.lista.Where(x => x.DSL_ID == l.DSL_ID).SingleOrDefault();
-                        if (l2 != null) lista1l.Add(l2.DSL_Ilosc); else lista1l.Add(0m);
+                        lista1l.Add(this.lista.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
 
                         if (lista1.Count > 0)
                         {
-                            l2 = lista1.Where(x => x.DSL_ID == l.DSL_ID).SingleOrDefault();
-                            lista1l.Add(l2 != null ? l2.DSL_Ilosc : 0m);
+                            lista1l.Add(lista1.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista2.Count > 0)
                         {
-                            l2 = lista2.Where(x => x.DSL_ID == l.DSL_ID).SingleOrDefault();
-                            lista1l.Add(l2 != null ? l2.DSL_Ilosc : 0m);
+                            lista1l.Add(lista2.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista3.Count > 0)
                         {
-                            l2 = lista3.Where(x => x.DSL_ID == l.DSL_ID).SingleOrDefault();
-                            lista1l.Add(l2 != null ? l2.DSL_Ilosc : 0m);
+                            lista1l.Add(lista3.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista1l.Count > 0)
