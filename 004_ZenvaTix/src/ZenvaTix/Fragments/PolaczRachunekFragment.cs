@@ -350,6 +350,7 @@ namespace ZenvaTix.Fragments
             catch (Exception ex)
             {
                 Logging.Error(this, ex, "Button_Click");
+                UaktualnijStanPrzycisku();
                 PokazBladSnack("Wystąpił błąd podczas łączenia rachunków.");
             }
         }

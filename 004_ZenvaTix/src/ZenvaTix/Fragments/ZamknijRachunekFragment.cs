@@ -343,7 +343,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         _tipEnabled = !_tipEnabled;
         if (_tipEnabled && Stale.Parametry?.PAR_NapiwkuNAPID == 1)
         {
-            var input = new EditText(Activity) { InputType = InputTypes.NumberFlagDecimal };
+            var input = new EditText(Activity) { InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal };
             input.Click += (_, __) => { input.Text = string.Empty; };
             new AlertDialog.Builder(Activity!)
                 .SetTitle(Napisy.Singleton.Get("tip_value"))
@@ -422,7 +422,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
         var rabat = _discounts[e.Position];
-        if (Stale.Rachunek.DSR_FRBID == rabat.FRB_ID)
+        if (Stale.Rachunek.DSR_FRBID == rabat.FRB_ID || (rabat.FRB_ID == -999 && Stale.Rachunek.DSR_CzyWartoscUstalona))
         {
             if (rabat.FRB_ID == -999)
             {
@@ -434,7 +434,6 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
 
-        Stale.Rachunek.DSR_FRBID = rabat.FRB_ID;
         if (rabat.FRB_ID == -999)
         {
             var dialog = new KlawiaturaFragment { opisLinii = Napisy.Singleton.Get("bill_value"), rodzaj = "fpl" };
@@ -452,6 +451,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         else
         {
+            Stale.Rachunek.DSR_FRBID = rabat.FRB_ID;
             Stale.Rachunek.DSR_CzyWartoscUstalona = false;
             Stale.Rachunek.DSR_WartoscUstalona = 0m;
             _ = RefreshDataAsync();
@@ -610,7 +610,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 {
                     var input = new EditText(Activity!)
                     {
-                        InputType = InputTypes.ClassNumber,
+                        InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal,
                         Text = PrezentacjaDecimal.PrezentujKwote(_billValueCurrent)
                     };
                     input.Click += (_, __) => { input.Text = string.Empty; };
