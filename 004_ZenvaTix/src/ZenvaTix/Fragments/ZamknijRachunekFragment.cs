@@ -228,7 +228,11 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     {
         base.OnDestroyView();
         Stale.ZmianaStanuPolaczenia -= OnConnectionChanged;
-        _btnClose!.Click -= OnCloseClicked;
+        if (_btnClose is null)
+        {
+            return;
+        }
+        _btnClose.Click -= OnCloseClicked;
         _btnCancel!.Click -= OnCancelClicked;
         _btnTip!.Click -= OnTipClicked;
         _btnNip!.Click -= OnNipClicked;
@@ -339,7 +343,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         _tipEnabled = !_tipEnabled;
         if (_tipEnabled && Stale.Parametry?.PAR_NapiwkuNAPID == 1)
         {
-            var input = new EditText(Activity) { InputType = InputTypes.NumberFlagDecimal };
+            var input = new EditText(Activity) { InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal };
             input.Click += (_, __) => { input.Text = string.Empty; };
             new AlertDialog.Builder(Activity!)
                 .SetTitle(Napisy.Singleton.Get("tip_value"))
@@ -418,7 +422,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
         var rabat = _discounts[e.Position];
-        if (Stale.Rachunek.DSR_FRBID == rabat.FRB_ID)
+        if (Stale.Rachunek.DSR_FRBID == rabat.FRB_ID || (rabat.FRB_ID == -999 && Stale.Rachunek.DSR_CzyWartoscUstalona))
         {
             if (rabat.FRB_ID == -999)
             {
@@ -430,7 +434,6 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
 
-        Stale.Rachunek.DSR_FRBID = rabat.FRB_ID;
         if (rabat.FRB_ID == -999)
         {
             var dialog = new KlawiaturaFragment { opisLinii = Napisy.Singleton.Get("bill_value"), rodzaj = "fpl" };
@@ -448,6 +451,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         else
         {
+            Stale.Rachunek.DSR_FRBID = rabat.FRB_ID;
             Stale.Rachunek.DSR_CzyWartoscUstalona = false;
             Stale.Rachunek.DSR_WartoscUstalona = 0m;
             _ = RefreshDataAsync();
@@ -461,7 +465,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             return;
         }
         var fp = _payForms[e.Position];
-        if (_tvFpl2.Visibility == ViewStates.Visible)
+        if (_tvFpl2.Visibility == ViewStates.Visible && _tvPayform1.Background == null)
         {
             Stale.Rachunek.DSR_FPLID2 = fp.FPL_ID;
             _tvPayform2.Text = fp.FPL_Nazwa;
@@ -469,7 +473,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         else
         {
-            Stale.Rachunek.DSR_FPLID2 = 0;
+            Stale.Rachunek.DSR_FPLID2 = _tvFpl2.Visibility == ViewStates.Visible ? Stale.Rachunek.DSR_FPLID2 : 0;
             Stale.Rachunek.FPLID = fp.FPL_ID;
             _tvPayform1.Text = fp.FPL_Nazwa;
             _tvPayform1.Background = null;
@@ -493,7 +497,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             ShowAlert(Napisy.Singleton.Get("select_payment_form"));
             return;
         }
-        if (Stale.Rachunek.DSR_KwotaRachunku + Stale.Rachunek.KwotaNapiwku < _billValueCurrent &&
+        if (_fpl1Amount < _billValueCurrent &&
             Stale.Rachunek.DSR_FPLID2 == 0)
         {
             ShowAlert(Napisy.Singleton.Get("select_close_pay_type"));
@@ -606,7 +610,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 {
                     var input = new EditText(Activity!)
                     {
-                        InputType = InputTypes.ClassNumber,
+                        InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal,
                         Text = PrezentacjaDecimal.PrezentujKwote(_billValueCurrent)
                     };
                     input.Click += (_, __) => { input.Text = string.Empty; };
@@ -788,12 +792,16 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 try
                 {
                     var id = Stale.Rachunek.DSR_ID;
+                    var wybrany = Stale.Rachunek;
                     Stale.ListaRachunkow = await RestApi.ListaRachunkow();
                     Stale.Rachunek = Stale.ListaRachunkow?.FirstOrDefault(x => x.DSR_ID == id) ?? Stale.Rachunek;
                     Stale.Rachunek.DSR_CzyWartoscUstalona = przeliczenie.CzyWartoscUstalona;
                     Stale.Rachunek.DSR_WartoscUstalona = przeliczenie.WartoscUstalona;
                     Stale.Rachunek.KwotaNapiwku = przeliczenie.KwotaNapiwku;
                     Stale.Rachunek.FPLID = przeliczenie.FPLID;
+                    Stale.Rachunek.TZR_ID = wybrany.TZR_ID;
+                    Stale.Rachunek.NIP = wybrany.NIP;
+                    Stale.Rachunek.DSR_FPLID2 = wybrany.DSR_FPLID2;
                     var rachunek = Stale.Rachunek;
                     rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
                 }
