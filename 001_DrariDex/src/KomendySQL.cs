@@ -333,7 +333,7 @@ namespace DrariDex
             }
             if (row == null)
                 return "Brak biletu";
-            if (row["BIL_DataRozliczenia"] != DBNull.Value && WalkaZNullami.DateTime2DateTime(row["BIL_DataRozliczenia"]).Year > 2024)
+            if (row["BIL_DataRozliczenia"] != DBNull.Value && WalkaZNullami.DateTime2DateTime(row["BIL_DataRozliczenia"]).Year > 1900)
             {
                 return "Bilet rozliczony ";
             }

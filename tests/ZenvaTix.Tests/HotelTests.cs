@@ -69,6 +69,19 @@ namespace ZenvaTix.Tests
         }
 
         [Fact]
+        public async Task BiletRozliczonyWPoprzednimRokuNieObciazaRachunku()
+        {
+            string wyjscie = SerwerFixture.Skrypt(f.KatalogRoboczy, "LoadAssembly(\"System.Data\");\n" +
+                $"using (var c = new System.Data.SqlClient.SqlConnection(\"Server=127.0.0.1,{f.PortSql};User Id=sa;Password=zaltaren;Database=ZALTAREN\")) {{\n" +
+                "c.Open(); Console.WriteLine(\"wstawiono=\" + new System.Data.SqlClient.SqlCommand(\"INSERT INTO BIL_Bilety VALUES (3, 'BIL-2024', 50.00, '2030-12-31 00:00:00.000', '2024-06-30 12:00:00.000', NULL, NULL)\", c).ExecuteNonQuery()); }\n");
+            Assert.Contains("wstawiono=1", wyjscie);
+
+            long id = await Rachunek(Pierogi, 1);
+            Assert.StartsWith("Bilet rozliczony", (await Wyslij(HttpMethod.Put, "api/rachunek/bilet", new { Bilet = "BIL-2024", DSRID = id, FPLID = FormaGotowka, TZRID = Paragon })).GetString());
+            Assert.False(await Zamkniety(id));
+        }
+
+        [Fact]
         public async Task PunktyToStanKlientaIPunktyRachunku()
         {
             long id = await Rachunek(Schabowy, 2, KlientZKarta);
