@@ -112,11 +112,22 @@ namespace ZenvaTix.Tests
             }
         }
 
+        [Fact]
+        public async Task OpaskaSoftcomZKluczemZeZnakiemRownosci()
+        {
+            using (var softcom = await SoftCom.Uruchom(await SposobSoftcom(), "OPASKA-3=100", "a2x1Y3o="))
+            {
+                long id = await Rachunek(Schabowy, 1);
+                Assert.True((await Wyslij(HttpMethod.Get, softcom.Zapytanie(id, "OPASKA-3", "|KEY=a2x1Y3o="))).GetBoolean(), softcom.Wyjscie);
+                Assert.True(await Zamkniety(id));
+            }
+        }
+
         /// <summary>Sposób autoryzacji SOFTCOM stanowiska, tak jak aplikacja bierze go z api/rachunek/sau.</summary>
         async Task<JsonElement> SposobSoftcom() =>
             (await Wyslij(HttpMethod.Get, "api/rachunek/sau")).EnumerateArray().Single(s => s.GetProperty("SAT_Nazwa").GetString() == "SOFTCOM");
 
-        /// <summary>Zaślepka SOFTCOM na wolnym porcie z kluczem sposobu autoryzacji; serwer kieruje się na nią parametrem SERWER=.</summary>
+        /// <summary>Zaślepka SOFTCOM na wolnym porcie z kluczem sposobu autoryzacji (albo podanym); serwer kieruje się na nią parametrem SERWER=.</summary>
         sealed class SoftCom : IDisposable
         {
             Process m_Proces;
@@ -127,9 +138,9 @@ namespace ZenvaTix.Tests
 
             public string Wyjscie { get { lock (m_Wyjscie) return m_Wyjscie.ToString(); } }
 
-            public static async Task<SoftCom> Uruchom(JsonElement sposob, string opaska)
+            public static async Task<SoftCom> Uruchom(JsonElement sposob, string opaska, string klucz = null)
             {
-                var s = new SoftCom { m_Sposob = sposob, m_Klucz = sposob.GetProperty("SAU_DodatkoweParametry").GetString() };
+                var s = new SoftCom { m_Sposob = sposob, m_Klucz = klucz ?? sposob.GetProperty("SAU_DodatkoweParametry").GetString() };
                 s.m_Port = SerwerFixture.WolnyPort();
                 string dll = Path.Combine(SerwerFixture.KatalogRepo, "stubs", "SoftCom", "bin", SerwerFixture.Konfiguracja, "net10.0", "SoftComStandIn.dll");
                 var gotowy = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);

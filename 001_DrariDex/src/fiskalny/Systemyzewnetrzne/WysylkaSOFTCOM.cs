@@ -46,7 +46,7 @@ namespace DrariDex.SystemyZewnetrzne
                     {
                         try
                         {
-                            var ParaPosKlucz = ParaPos.Split('=');
+                            var ParaPosKlucz = ParaPos.Split(new char[] { '=' }, 2);
                             if (ParaPosKlucz.Length > 1)
                             {
                                 switch (ParaPosKlucz[0].ToUpper().Trim())
