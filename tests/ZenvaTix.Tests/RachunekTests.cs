@@ -137,5 +137,14 @@ namespace ZenvaTix.Tests
             var zmiana = await Wyslij(HttpMethod.Put, "api/linijka", new { DSL_ID = dsl, DSL_Ilosc = 3 });
             Assert.False(zmiana.GetProperty("Wynik").GetBoolean());
         }
+
+        [Fact]
+        public async Task WstepnyBezOperatoraLubBezRachunkuJestOdrzucany()
+        {
+            using (var odp = await f.Wyslij(HttpMethod.Put, "api/rachunek/wstepny?DSR_ID=0", Terminal))
+                Assert.Equal(System.Net.HttpStatusCode.BadRequest, odp.StatusCode);
+            using (var odp = await f.Wyslij(HttpMethod.Put, "api/rachunek/wstepny?DSR_ID=0", Terminal, Kelner))
+                Assert.Equal(System.Net.HttpStatusCode.BadRequest, odp.StatusCode);
+        }
     }
 }

@@ -831,7 +831,7 @@ namespace DrariDex.Controllers
         [Route("api/rachunek/wstepny")]
         public IHttpActionResult Wstepny(long DSR_ID)
         {
-            if (Request.Headers.Contains("UserID") || DSR_ID <= 0)
+            if (Request.Headers.Contains("UserID") && DSR_ID > 0)
             {
                 long IDWys = 0;
                 string OPRID = Request.Headers.GetValues("UserID").First();
