@@ -325,7 +325,7 @@ namespace DrariDex
             {
                 if (strKon.Contains("Serwer:"))
                 {
-                    strTabWartosc = strKon.Split(':');
+                    strTabWartosc = strKon.Split(new char[] { ':' }, 2);
                     if (strTabWartosc.Length > 1)
                     {
                         Serwer = strTabWartosc[1].Trim();
@@ -333,7 +333,7 @@ namespace DrariDex
                 }
                 if (strKon.Contains("Uzytkownik"))
                 {
-                    strTabWartosc = strKon.Split(':');
+                    strTabWartosc = strKon.Split(new char[] { ':' }, 2);
                     if (strTabWartosc.Length > 1)
                     {
                         User = strTabWartosc[1].Trim();
@@ -342,7 +342,7 @@ namespace DrariDex
 
                 if (strKon.Contains("Haslo"))
                 {
-                    strTabWartosc = strKon.Split(':');
+                    strTabWartosc = strKon.Split(new char[] { ':' }, 2);
                     if (strTabWartosc.Length > 1)
                     {
                         Haslo = strTabWartosc[1].Trim();
@@ -350,7 +350,7 @@ namespace DrariDex
                 }
                 if (strKon.Contains("BazaDanych"))
                 {
-                    strTabWartosc = strKon.Split(':');
+                    strTabWartosc = strKon.Split(new char[] { ':' }, 2);
                     if (strTabWartosc.Length > 1)
                     {
                         Baza = strTabWartosc[1].Trim();
@@ -358,7 +358,7 @@ namespace DrariDex
                 }
                 if (strKon.Contains("AdresIp"))
                 {
-                    strTabWartosc = strKon.Split(':');
+                    strTabWartosc = strKon.Split(new char[] { ':' }, 2);
                     if (strTabWartosc.Length > 1)
                     {
                         AdresIp = strTabWartosc[1].Trim();
