@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -52,6 +53,39 @@ namespace ZenvaTix.Tests
             {
                 Directory.Delete(katalog, true);
             }
+        }
+
+        [Fact]
+        public async Task ZatrzymanieUslugiZapisujeOstatnieWpisyLogu()
+        {
+            // Log serwera: <CommonApplicationData>\ZALTAREN_Mobile\Log_<data>.txt (na Linuksie ukośniki wsteczne są w nazwie pliku).
+            string log = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ZALTAREN_Mobile\\Log_" + DateTime.Today.ToString("yyyy_MM_dd") + ".txt";
+            string znacznik = "zatrzymanie-" + Guid.NewGuid().ToString("N");
+            Assert.Equal("null", await f.PobierzTekst("api/slowniki/semafor/" + znacznik, "TERM-0001", 2));
+
+            // Zatrzymanie usługi (mono-service na SIGTERM wywołuje OnStop) i ponowny start na tym samym porcie.
+            string blokada = Path.Combine(f.KatalogRoboczy, "serwer.lock");
+            using (var serwer = Process.GetProcessById(int.Parse(File.ReadAllText(blokada).Trim())))
+            {
+                using (var kill = Process.Start("kill", serwer.Id.ToString()))
+                    kill.WaitForExit();
+                try
+                {
+                    Assert.True(serwer.WaitForExit(30000), "serwer nie zakończył się po SIGTERM");
+                }
+                finally
+                {
+                    File.Delete(blokada);
+                    await f.UruchomSerwer();
+                }
+            }
+
+            string tekst;
+            using (var sr = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                tekst = sr.ReadToEnd();
+            int i = tekst.IndexOf("Pobieranie semafora: " + znacznik);
+            Assert.True(i >= 0, "brak wpisu żądania w logu");
+            Assert.Contains("Stop usługi", tekst.Substring(i));
         }
     }
 }

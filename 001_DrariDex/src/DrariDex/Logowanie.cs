@@ -47,7 +47,7 @@ namespace DrariDex
             Stop = false;
             int ile = 0;
             string[] Tablica = new string[0];
-            while (!Stop)
+            while (!Stop || DoZapisania.Count > 0)
             {
                 {
                     Tablica = new string[0];
