@@ -534,7 +534,7 @@ namespace DrariDex
         {
             bool flag = false;
             long num = this.ObiektDostepuDoBazySQL.PobierzWartosc("SELECT COUNT(syscolumns.name) AS I FROM dbo.syscolumns INNER JOIN  dbo.sysobjects ON dbo.syscolumns.id = dbo.sysobjects.id  " +
-                "AND   dbo.sysobjects.name = 'spPBI_ZAMLFull' AND sys.syscolumns.name = '@p_tiIloscTalerzy'", false, out flag);
+                "AND   dbo.sysobjects.name = 'spPBI_ZAMLFull' AND dbo.syscolumns.name = '@p_tiIloscTalerzy'", false, out flag);
             if (flag)
             {
                 return;
