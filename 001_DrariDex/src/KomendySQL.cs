@@ -119,7 +119,7 @@ namespace DrariDex
         {
             string sqlStatement = "begin transaction ";
             sqlStatement += " UPDATE dbo.DSL_DokumentySprzedazyLinijki WITH (ROWLOCK) SET DSL_CzyWyslane=0,DSL_CzyWydanieGratisu=0 WHERE DSL_DSRID= " + SqlKonw.Lon(DSRID);
-            sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -1  end ";
+            sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -1 RETURN end ";
             string cos = string.Empty;
             foreach (var item in DSLID)
             {
@@ -127,7 +127,7 @@ namespace DrariDex
                     cos += ",";
                 cos += item;
                 sqlStatement += " UPDATE dbo.DSL_DokumentySprzedazyLinijki WITH (ROWLOCK) SET DSL_CzyWyslane=0,DSL_CzyWydanieGratisu=1 WHERE DSL_ID= " + SqlKonw.Lon(item);
-                sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -2  end ";
+                sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -2 RETURN end ";
             }
             sqlStatement += " Commit transaction ";
             sqlStatement += "EXEC dbo.spLOG_Zapisz @LOG_OPRID =" + SqlKonw.Int(p_iZalogowanyUzytkownik) + ",";
