@@ -14,7 +14,7 @@ namespace DrariDex
                 PropertyInfo property = item.GetType().GetProperty(column.ColumnName);
                 if (property != null && dataRow[column] != System.DBNull.Value)
                 {
-                    object val = System.Convert.ChangeType(dataRow[column], property.PropertyType);
+                    object val = System.Convert.ChangeType(dataRow[column], Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType);
                     property.SetValue(item, val, null);
                 }
             }
