@@ -13,14 +13,18 @@ namespace DrariDex.Controllers
         private Thread WatekCzyszczenia;
         private bool CzyStop;
         private static Blokady m_Obiekt;
+        private static readonly object m_Zamek = new object();
         public static Blokady Get
         {
             get
             {
-                if (m_Obiekt == null)
+                lock (m_Zamek)
                 {
-                    m_Obiekt = new Blokady();
-                    m_Obiekt.Start();
+                    if (m_Obiekt == null)
+                    {
+                        m_Obiekt = new Blokady();
+                        m_Obiekt.Start();
+                    }
                 }
                 return m_Obiekt;
             }

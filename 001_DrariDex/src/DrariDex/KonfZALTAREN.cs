@@ -80,7 +80,7 @@ namespace DrariDex
                     break;
                 }
             }
-            return m_LokalneIP.ToString();
+            return m_LokalneIP == null ? string.Empty : m_LokalneIP.ToString();
         }
 
         public string LokalnyKatalog

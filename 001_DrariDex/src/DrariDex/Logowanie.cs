@@ -95,7 +95,10 @@ namespace DrariDex
                             }
                             swStream.Close();
                         }
-                        catch (Exception) { }
+                        catch (Exception)
+                        {
+                            try { swStream?.Close(); } catch (Exception) { }
+                        }
 
                     }
                     else
@@ -111,7 +114,10 @@ namespace DrariDex
                 swStream.WriteLine("KONIEC LOGOWANIA");
                 swStream.Close();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                try { swStream?.Close(); } catch (Exception) { }
+            }
 
 
         }

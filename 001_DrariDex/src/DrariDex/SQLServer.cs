@@ -38,7 +38,7 @@ namespace DrariDex
                     i += "\\" + dr[1].ToString().Trim();
                 }
                 _PelneSerwerySQL.Add(i);
-                _SerwerySQL.Add(dr[1].ToString().Trim());
+                _SerwerySQL.Add(dr[0].ToString().Trim());
             }
         }
 

@@ -491,7 +491,7 @@ namespace DrariDex.Controllers
                 return BadRequest("Brak terminala na liście stanowisk");
 
             var OPRID = 0;
-            if (!Int32.TryParse(Request.Headers.GetValues("UserID").FirstOrDefault(), out OPRID))
+            if (!Request.Headers.Contains("UserID") || !Int32.TryParse(Request.Headers.GetValues("UserID").FirstOrDefault(), out OPRID))
                 return BadRequest("Błąd konwersji operatora");
 
             Logowanie.Get.ZapiszDoLogu($"Pobieranie semafora: {nazwa}");

@@ -141,7 +141,10 @@ namespace DrariDex.Controllers
                         }
 
                     case EnumRodzajOperacji.Storno:
-                        long.TryParse(rozkaz.POB_Dane, out lret);
+                        if (!long.TryParse(rozkaz.POB_Dane, out lret))
+                        {
+                            return Ok(-1);
+                        }
                         Logowanie.Get.ZapiszDoLogu(String.Format("Rozkaz offline: Storno rachunku {0}", lret));
                         wynik = komendy.StornujWszystko(lret, oprid, stationId, null);
                         return Ok(wynik ? 1 : 0);

@@ -9,7 +9,10 @@ namespace DrariDex.Controllers
 
         public static void Wyczysc()
         {
-            Info.Clear();
+            lock (Info)
+            {
+                Info.Clear();
+            }
         } 
 
         public static InformacjaOStanowisku Znajdz(string NumerSeryjnyTerminala)

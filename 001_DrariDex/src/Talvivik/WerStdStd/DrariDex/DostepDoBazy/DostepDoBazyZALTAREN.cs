@@ -166,6 +166,7 @@ namespace DrariDex
                     UstawOpisBledu(exSql2);
                     Logowanie.Get.ZapiszDoLogu("Błąd w wykonaniu komendy " + strKomenda);
                     Logowanie.Get.ZapiszDoLogu(m_OstatniBlad);
+                    return null;
                 }
                 finally
                 {
