@@ -47,7 +47,7 @@ namespace DrariDex
             Stop = false;
             int ile = 0;
             string[] Tablica = new string[0];
-            while (!Stop)
+            while (!Stop || DoZapisania.Count > 0)
             {
                 {
                     Tablica = new string[0];
@@ -95,7 +95,10 @@ namespace DrariDex
                             }
                             swStream.Close();
                         }
-                        catch (Exception) { }
+                        catch (Exception)
+                        {
+                            try { swStream?.Close(); } catch (Exception) { }
+                        }
 
                     }
                     else
@@ -111,7 +114,10 @@ namespace DrariDex
                 swStream.WriteLine("KONIEC LOGOWANIA");
                 swStream.Close();
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                try { swStream?.Close(); } catch (Exception) { }
+            }
 
 
         }
