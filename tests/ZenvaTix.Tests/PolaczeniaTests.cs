@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Host;
 using Android.Views;
+using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.FloatingActionButton;
 using TelraLia;
@@ -16,7 +18,7 @@ namespace ZenvaTix.Tests
 {
     /// <summary>
     /// Złącza aplikacji i okna ustawień serwera: przycisk nowego rachunku po planie sali, logowanie bez zmiany,
-    /// odpowiedzi tekstowe rozliczeń, okno ustawień po pierwszym zapisie.
+    /// odpowiedzi tekstowe rozliczeń, pobranie aktualizacji do plików aplikacji, okno ustawień po pierwszym zapisie.
     /// </summary>
     [Collection(SerwerFixture.Kolekcja)]
     public class PolaczeniaTests : IDisposable
@@ -61,6 +63,32 @@ namespace ZenvaTix.Tests
             Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && wyjscie.Contains("== MainActivity")
                 && ekran.Contains("== LoginActivity") && !ekran.Contains("Brak otwartej zmiany"), wyjscie + f.Wyjscie);
             Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", "TERM-0004"));
+        }
+
+        [Fact]
+        public async Task PobranaAktualizacjaZostajeWPlikachAplikacjiIIdzieDoInstalacji()
+        {
+            string apkSerwera = Path.Combine(Path.GetDirectoryName(SerwerFixture.SciezkaSerwera), "files", "pl.zaltaren.zenvatix.apk");
+            Directory.CreateDirectory(Path.GetDirectoryName(apkSerwera));
+            File.WriteAllBytes(apkSerwera, new byte[] { 0x50, 0x4B, 3, 4 });
+            string apk = Path.Combine(Application.Context.FilesDir.Path, Application.Context.PackageName + ".apk");
+            File.Delete(apk);
+            try
+            {
+                await Zaloguj(f, slowniki: false);
+                Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity))));
+                Czekaj();
+                var main = Assert.IsType<MainActivity>(Device.CurrentActivity);
+                Device.Run(() => main.PerformOptionsItemSelected(main.OptionsMenu.FindItem(Resource.Id.action_download)));   // Pobierz
+                for (int i = 0; i < 300 && !Device.Toasts.ToList().Any(t => t.Contains(Intent.ActionInstallPackage)); i++) await Task.Delay(100);
+
+                Assert.Contains(Device.Toasts.ToList(), t => t.Contains(Intent.ActionInstallPackage));
+                Assert.Equal(new byte[] { 0x50, 0x4B, 3, 4 }, File.ReadAllBytes(apk));
+            }
+            finally
+            {
+                File.Delete(apkSerwera);
+            }
         }
 
         [Fact]

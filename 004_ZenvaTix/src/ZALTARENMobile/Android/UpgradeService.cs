@@ -123,7 +123,7 @@ namespace ZenvaTix
                     }
 
                     byte[] apkcode = memory.ToArray();
-                    var directory = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).Path;
+                    var directory = ApplicationContext.FilesDir.Path; // katalog prywatny aplikacji, udostępniany instalatorowi przez FileProvider
                     Filepath = System.IO.Path.Combine(directory, ApplicationContext.PackageName);
                     Filepath = Filepath.Replace('\\', '/');
                     Filepath += ".apk";
