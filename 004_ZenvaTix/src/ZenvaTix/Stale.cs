@@ -421,11 +421,13 @@ public static partial class Stale
                 TelraLia.Operator user = new TelraLia.Operator();
                 RestApi.Api.LoginAsync(e.Text).ContinueWith(t =>
                 {
+                    if (!t.IsCompletedSuccessfully) { tcs.TrySetResult(false); return; }
                     user = t.Result;
                     if (user.OPR_ID > 0)
                     {
                         RestApi.Api.ListaUprawnien(user.OPR_ID).ContinueWith(Zmienna =>
                         {
+                            if (!Zmienna.IsCompletedSuccessfully) { tcs.TrySetResult(false); return; }
                             uprawnieniaManagera = Zmienna.Result;
                             var up=uprawnieniaManagera.Where(x => x.Nr == eUprawnienia).FirstOrDefault();
                             if(up!=null)
@@ -435,8 +437,10 @@ public static partial class Stale
                                     tcs.TrySetResult(true);
                                 }
                             }
+                            tcs.TrySetResult(false);
                         });
                     }
+                    else tcs.TrySetResult(false);
                 });
             };
 
