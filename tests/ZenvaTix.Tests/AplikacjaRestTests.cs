@@ -103,6 +103,27 @@ namespace ZenvaTix.Tests
             Assert.Equal(rachunek.Wynik - 100, Stale.PobierzNowyDSR(rachunek.Wynik - 100));
         }
 
+        [Fact]
+        public async Task SerwerZrywajacyPolaczeniePoSondzieDajeNieudaneOtwarcieRachunku()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);   // sonda się łączy, a żądanie HTTP zostaje bez odpowiedzi
+            l.Start();
+            _ = Task.Run(async () => { while (true) (await l.AcceptTcpClientAsync()).Close(); });
+            try
+            {
+                StanAplikacji.Stanowisko("http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port);
+                Stale.Operator = new Operator { OPR_ID = 2 };
+                Stale.IDZmiany = 1;
+                Stale.CzyMoznaUzywacTrybuOffline = false;
+
+                Assert.False((await RestApi.OtworzRachunek(new Rachunek { DSR_Opis = "zerwane" })).CzyWykonanaPoprawnie);
+            }
+            finally
+            {
+                l.Stop();
+            }
+        }
+
         static int ZamknietyPort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);

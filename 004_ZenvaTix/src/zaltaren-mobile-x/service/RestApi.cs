@@ -456,8 +456,15 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online)
             {
-                Boolean result = await Api.Czyopzam(id.ToString().Trim());
-                return result;
+                try
+                {
+                    Boolean result = await Api.Czyopzam(id.ToString().Trim());
+                    return result;
+                }
+                catch (Exception ex)
+                {
+                    Logging.Error(LoggingTag, ex, "CzyZameldowany");
+                }
             }
             return true;
         }
