@@ -18,7 +18,8 @@ namespace ZenvaTix.Tests
 {
     /// <summary>
     /// Złącza aplikacji i okna ustawień serwera: przycisk nowego rachunku po planie sali, logowanie bez zmiany,
-    /// odpowiedzi tekstowe rozliczeń, pobranie aktualizacji do plików aplikacji, okno ustawień po pierwszym zapisie.
+    /// odpowiedzi tekstowe rozliczeń, pobranie aktualizacji do plików aplikacji,
+    /// brak serwera przy sprawdzaniu wersji, okno ustawień po pierwszym zapisie.
     /// </summary>
     [Collection(SerwerFixture.Kolekcja)]
     public class PolaczeniaTests : IDisposable
@@ -63,6 +64,21 @@ namespace ZenvaTix.Tests
             Assert.True(wyjscie.Contains("-- dialog message \"Czy chcesz otworzyć zmianę ?\"") && wyjscie.Contains("== MainActivity")
                 && ekran.Contains("== LoginActivity") && !ekran.Contains("Brak otwartej zmiany"), wyjscie + f.Wyjscie);
             Assert.NotEqual("-1", await f.PobierzTekst("api/user/zmiana", "TERM-0004"));
+        }
+
+        [Fact]
+        public async Task BrakSerweraPrzySprawdzaniuWersjiPokazujeBrakPolaczeniaZamiastAktualizacji()
+        {
+            await Zaloguj(f);
+            Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(LoginActivity))));
+            Czekaj();
+            var login = Assert.IsType<LoginActivity>(Device.CurrentActivity);
+            Stale.Server = "http://127.0.0.1:" + SerwerFixture.WolnyPort();   // serwer nie odpowiada
+            Device.Run(() => login.FindViewById<EditText>(Resource.Id.editTextHasloLogin).Text = "2222");
+            Kliknij(login.FindViewById<Button>(Resource.Id.buttonOKLogin));
+
+            Assert.Contains(Device.ShownDialogs, d => d.Message?.StartsWith(Napisy.Singleton.Get("no_connection")) == true);
+            Assert.Null(login.SupportFragmentManager.FindFragmentByTag("progress-05"));
         }
 
         [Fact]

@@ -498,7 +498,7 @@ namespace ZenvaTix
             }
             catch
             {
-                return false;
+                throw; // błąd połączenia to nie inna wersja: BtnOK_Click pokazuje brak połączenia
             }
         }
 
@@ -828,6 +828,7 @@ namespace ZenvaTix
             }
             catch (Exception ex)
             {
+                ProgressFragment.DismissSafe(SupportFragmentManager, ProgressFragmentTag);
                 if (etPass != null) etPass.SetBackgroundColor(Color.Orange);
                 var builder = Stale.CzySlepy ? new AlertDialog.Builder(this, Resource.Style.BlackNightAlertDialogTheme) : new AlertDialog.Builder(this);
                 builder.SetMessage(Napisy.Singleton.Get("no_connection") + ex.Message)
