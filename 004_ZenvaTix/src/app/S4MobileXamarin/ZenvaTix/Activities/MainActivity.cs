@@ -363,7 +363,7 @@ namespace ZenvaTix
                     }
                     catch (Exception ex)
                     {
-
+                        Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
                     }
                 })
                 .SetNegativeButton(Napisy.Singleton.Get("no"), (a, b) =>
