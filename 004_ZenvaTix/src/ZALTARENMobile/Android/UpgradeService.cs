@@ -49,7 +49,7 @@ namespace ZenvaTix
                 notificationManager.CreateNotificationChannel(notificationChannel);
             }
 
-            NotificationCompat.Builder notify = new NotificationCompat.Builder(this)
+            NotificationCompat.Builder notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                 .SetContentTitle(Napisy.Singleton.Get("update"))
                 .SetContentText(Napisy.Singleton.Get("update_description"))
                 .SetSmallIcon(Android.Resource.Drawable.StatSysDownload)
@@ -65,7 +65,7 @@ namespace ZenvaTix
                 {
                     intentMessage.PutExtra("MESSAGE", "end");
                     intentMessage.PutExtra("UPGRADE_FILEPATH", Filepath);
-                    notify = new NotificationCompat.Builder(this)
+                    notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                         .SetContentTitle(Napisy.Singleton.Get("update"))
                         .SetContentText(Napisy.Singleton.Get("update_downloaded"))
                         .SetSmallIcon(Android.Resource.Drawable.StatSysDownloadDone)
@@ -76,7 +76,7 @@ namespace ZenvaTix
                 {
                     intentMessage.PutExtra("MESSAGE", "error");
                     intentMessage.PutExtra("ERROR_CODE", ErrorCode);
-                    notify = new NotificationCompat.Builder(this)
+                    notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                         .SetContentTitle(Napisy.Singleton.Get("update"))
                         .SetContentText(Napisy.Singleton.Get("error_downloading_update"))
                         .SetSmallIcon(Android.Resource.Drawable.StatSysDownloadDone)
