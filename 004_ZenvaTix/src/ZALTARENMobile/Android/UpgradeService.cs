@@ -86,6 +86,7 @@ namespace ZenvaTix
 
                 SendBroadcast(intentMessage);
                 notificationManagerCompat.Notify(UPGRADE_NOTIFY, notify.Build());
+                StopSelf();
 
             });
 
@@ -137,8 +138,14 @@ namespace ZenvaTix
                         }
 
                         FileOutputStream fos = new FileOutputStream(Filepath);
-                        fos.Write(apkcode);
-                        fos.Close();
+                        try
+                        {
+                            fos.Write(apkcode);
+                        }
+                        finally
+                        {
+                            fos.Close();
+                        }
                     }
                     catch (Exception ex01)
                     {
@@ -150,13 +157,13 @@ namespace ZenvaTix
             }
             catch (Refit.ApiException ex)
             {
-                ErrorCode = (int)UpgradeErrorsConsts.ApkZeroLength;
+                ErrorCode = (int)UpgradeErrorsConsts.EndpointError;
                 Log.Error(LogTag, ex.Message);
                 return false;
             }
             catch (Exception ex)
             {
-                ErrorCode = (int)UpgradeErrorsConsts.ApkZeroLength;
+                ErrorCode = (int)UpgradeErrorsConsts.EndpointError;
                 Log.Error(LogTag, ex.Message);
                 return false;
             }
