@@ -93,7 +93,11 @@ namespace ZenvaTix
                 if (!Stale.CzySlepy)
                     SetContentView(Resource.Layout.activity_main);
                 else
+                {
+                    // ustaw temat dla niewidomych przed załadowaniem widoków
+                    SetTheme(Resource.Style.Theme_S_blindDark);
                     SetContentView(Resource.Layout.activity_main_s);
+                }
             }
             catch (Exception ex)
             {
@@ -136,7 +140,8 @@ namespace ZenvaTix
 
             try
             {
-                SupportFragmentManager.BeginTransaction().Add(Resource.Id.fragment_container, new RachunekListaFragment()).Commit();
+                if (savedInstanceState == null) // po odtworzeniu stanu fragment wraca sam
+                    SupportFragmentManager.BeginTransaction().Add(Resource.Id.fragment_container, new RachunekListaFragment()).Commit();
             }
             catch(Exception ex)
             {
@@ -160,9 +165,6 @@ namespace ZenvaTix
                     if(Stale.CzySlepy)
                     {
                         DlaSlepego.Singleton.Ustaw(ref fab);
-
-                        // ustaw temat dla niewidomych
-                        SetTheme(Resource.Style.Theme_S_blindDark);
                     }
                 }                
             }
