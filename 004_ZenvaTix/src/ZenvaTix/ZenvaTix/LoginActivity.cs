@@ -90,7 +90,7 @@ namespace ZenvaTix
 
             base.OnCreate(savedInstanceState);
 
-            if (Stale.CzySlepy)
+            if (Stale.CzySlepy || new SharedPrefsManager(this.ApplicationContext).GetDlaSlepego()) // przy zimnym starcie Stale jeszcze bez preferencji
             {
                 SetTheme(Resource.Style.BlackNightTheme);
             }
