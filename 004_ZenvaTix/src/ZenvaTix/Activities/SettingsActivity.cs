@@ -278,7 +278,7 @@ namespace ZenvaTix
                 if (input == null) { input = ""; }
                 string adres = input.Trim();
                 if (adres.Length == 0) { return ""; }
-                if (adres.IndexOf(":") < 0) { adres = adres + ":20000"; }
+                if (adres.Replace("://", "").IndexOf(":") < 0) { adres = adres + ":20000"; }
                 if (adres.IndexOf("http", StringComparison.OrdinalIgnoreCase) != 0) { adres = "http://" + adres; }
                 return adres;
             }
