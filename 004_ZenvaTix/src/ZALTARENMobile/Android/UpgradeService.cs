@@ -49,7 +49,7 @@ namespace ZenvaTix
                 notificationManager.CreateNotificationChannel(notificationChannel);
             }
 
-            NotificationCompat.Builder notify = new NotificationCompat.Builder(this)
+            NotificationCompat.Builder notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                 .SetContentTitle(Napisy.Singleton.Get("update"))
                 .SetContentText(Napisy.Singleton.Get("update_description"))
                 .SetSmallIcon(Android.Resource.Drawable.StatSysDownload)
@@ -65,7 +65,7 @@ namespace ZenvaTix
                 {
                     intentMessage.PutExtra("MESSAGE", "end");
                     intentMessage.PutExtra("UPGRADE_FILEPATH", Filepath);
-                    notify = new NotificationCompat.Builder(this)
+                    notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                         .SetContentTitle(Napisy.Singleton.Get("update"))
                         .SetContentText(Napisy.Singleton.Get("update_downloaded"))
                         .SetSmallIcon(Android.Resource.Drawable.StatSysDownloadDone)
@@ -76,7 +76,7 @@ namespace ZenvaTix
                 {
                     intentMessage.PutExtra("MESSAGE", "error");
                     intentMessage.PutExtra("ERROR_CODE", ErrorCode);
-                    notify = new NotificationCompat.Builder(this)
+                    notify = new NotificationCompat.Builder(this, UPGRADE_NOTIFY_CHANNEL)
                         .SetContentTitle(Napisy.Singleton.Get("update"))
                         .SetContentText(Napisy.Singleton.Get("error_downloading_update"))
                         .SetSmallIcon(Android.Resource.Drawable.StatSysDownloadDone)
@@ -86,6 +86,7 @@ namespace ZenvaTix
 
                 SendBroadcast(intentMessage);
                 notificationManagerCompat.Notify(UPGRADE_NOTIFY, notify.Build());
+                StopSelf();
 
             });
 
@@ -123,7 +124,7 @@ namespace ZenvaTix
                     }
 
                     byte[] apkcode = memory.ToArray();
-                    var directory = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDownloads).Path;
+                    var directory = ApplicationContext.FilesDir.Path; // katalog prywatny aplikacji, udostępniany instalatorowi przez FileProvider
                     Filepath = System.IO.Path.Combine(directory, ApplicationContext.PackageName);
                     Filepath = Filepath.Replace('\\', '/');
                     Filepath += ".apk";
@@ -137,8 +138,14 @@ namespace ZenvaTix
                         }
 
                         FileOutputStream fos = new FileOutputStream(Filepath);
-                        fos.Write(apkcode);
-                        fos.Close();
+                        try
+                        {
+                            fos.Write(apkcode);
+                        }
+                        finally
+                        {
+                            fos.Close();
+                        }
                     }
                     catch (Exception ex01)
                     {
@@ -150,13 +157,13 @@ namespace ZenvaTix
             }
             catch (Refit.ApiException ex)
             {
-                ErrorCode = (int)UpgradeErrorsConsts.ApkZeroLength;
+                ErrorCode = (int)UpgradeErrorsConsts.EndpointError;
                 Log.Error(LogTag, ex.Message);
                 return false;
             }
             catch (Exception ex)
             {
-                ErrorCode = (int)UpgradeErrorsConsts.ApkZeroLength;
+                ErrorCode = (int)UpgradeErrorsConsts.EndpointError;
                 Log.Error(LogTag, ex.Message);
                 return false;
             }
