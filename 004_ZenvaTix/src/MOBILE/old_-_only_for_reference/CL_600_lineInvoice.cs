@@ -101,7 +101,7 @@ namespace ZenvaTix
                             }
                             catch (Exception)
                             {
-                                czyZamowione = false;
+                                czyZamowione = true;
                             }
                             bool maUprawneniaDoUsunieciaPozycji = MaUprawnienie(czyZamowione ? EnumUprawnienia.ZamowieniaUsuwaniePozycji : EnumUprawnienia.ZamowieniaUsuwaniePozycjiNiezamowionej);
                             if (maUprawneniaDoUsunieciaPozycji)
@@ -114,7 +114,7 @@ namespace ZenvaTix
                                     {
                                         try
                                         {
-                                            if (pos < Stale.Rachunek.Linijki.Count)
+                                            if ((pos = Stale.Rachunek.Linijki.FindIndex(l => l.DSL_ID == DSLID)) >= 0)
                                             {
                                                 var linijka = Stale.Rachunek.Linijki[pos];
                                                 var obiektPytaniaOPowod = new PytanieOPowodStorna();
@@ -187,7 +187,7 @@ namespace ZenvaTix
                     {
                         var line = Stale.Rachunek.Linijki[pos];
 
-                        bool maUprawneniaDoZwiekszania = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_WZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_NieWZamowieniu);
+                        bool maUprawneniaDoZwiekszania = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciPoZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciPrzedZamowieniem);
                         if (maUprawneniaDoZwiekszania)
                         {
                             try
