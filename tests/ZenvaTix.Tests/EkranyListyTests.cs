@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Host;
+using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.FloatingActionButton;
@@ -76,6 +77,20 @@ namespace ZenvaTix.Tests
             var nowy = (await RestApi.ListaRachunkow()).Single(r => !przed.Contains(r.DSR_ID));
             Assert.Equal((2, (byte)1, nowy.DSR_ID), (nowy.STO_ID, nowy.TOR_ID, Stale.Rachunek.DSR_ID));
             Assert.IsType<RachunekActivity>(Device.CurrentActivity);
+        }
+
+        [Fact]
+        public async Task FiltrKelnerowNiePochlaniaKlawiszyInnychNizEnter()
+        {
+            await EkranGlowny();
+            var act = await EkranRachunku(1);
+            Device.Run(() => act.PerformOptionsItemSelected(act.OptionsMenu.FindItem(Resource.Id.action_przekaz)));
+            Czekaj();
+            var filtr = act.SupportFragmentManager.FindFragmentByTag("operator").View.FindViewById<EditText>(Resource.Id.OPetEdytuj);
+
+            bool pochloniety = true;
+            Device.Run(() => pochloniety = filtr.DispatchKey(Keycode.Del));     // kasowanie z klawiatury sprzętowej trafia do pola
+            Assert.False(pochloniety);
         }
 
         public void Dispose() => Zamknij();

@@ -326,6 +326,7 @@ namespace ZenvaTix.Fragments
             {
                 if (e != null)
                 {
+                    e.Handled = false;
                     if (e.KeyCode == Keycode.Enter)
                     {
                         if (imm != null)

@@ -334,6 +334,7 @@ namespace ZenvaTix.Fragments
         {
             try
             {
+                if (e != null) e.Handled = false;
                 if (e != null && e.KeyCode == Keycode.Enter)
                 {
                     if (imm != null && editText != null)
