@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
@@ -9,6 +10,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.FloatingActionButton;
 using Xunit;
+using ZenvaTix.Fragments;
 using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
@@ -91,6 +93,28 @@ namespace ZenvaTix.Tests
             bool pochloniety = true;
             Device.Run(() => pochloniety = filtr.DispatchKey(Keycode.Del));     // kasowanie z klawiatury sprzętowej trafia do pola
             Assert.False(pochloniety);
+        }
+
+        [Fact]
+        public async Task ZamkniecieWyboruKontrahentaPrzedOdpowiedziaSerweraZdejmujeLadowanie()
+        {
+            var main = await EkranGlowny();
+            Stale.Kontrahenci = new List<TelraLia.Kontrahent>();     // lista pobierana z serwera przy otwarciu okna
+            Kliknij(main.FindViewById<FloatingActionButton>(Resource.Id.fab));
+            var fm = main.SupportFragmentManager;
+            var okno = fm.FindFragmentByTag("typo").View;
+
+            Device.Run(() =>
+            {
+                Kafelek(okno.FindViewById<RecyclerView>(Resource.Id.rv_types), "Gość hotelowy").PerformClick();
+                fm.ExecutePendingTransactions();
+                ((KontrahentFragment)fm.FindFragmentByTag("dialog menu")).Dismiss();   // kelner zamyka okno od razu
+                fm.ExecutePendingTransactions();
+            });
+            Czekaj();
+
+            Assert.Null(fm.FindFragmentByTag("dialog menu"));
+            Assert.Null(fm.FindFragmentByTag("progress-06"));
         }
 
         public void Dispose() => Zamknij();

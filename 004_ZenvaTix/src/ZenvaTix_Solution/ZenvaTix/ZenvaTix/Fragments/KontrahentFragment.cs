@@ -188,7 +188,8 @@ namespace ZenvaTix.Fragments
 
                 // Pokazujemy kontrolkę ładowania.
                 string ProgressFragmentTag = "progress-06";
-                ProgressFragment.ShowSafe(Activity.SupportFragmentManager, ProgressFragmentTag, string.Empty);
+                FragmentActivity aktywnosc = Activity;
+                ProgressFragment.ShowSafe(aktywnosc.SupportFragmentManager, ProgressFragmentTag, string.Empty);
 
                 try
                 {
@@ -216,7 +217,7 @@ namespace ZenvaTix.Fragments
                         Stale.Kontrahenci = kontrahenci;
                         ZrodloDanychOKontrahentach = kontrahenci;
 
-                        ProgressFragment.DismissSafe(Activity.SupportFragmentManager, ProgressFragmentTag);
+                        aktywnosc.RunOnUiThread(() => ProgressFragment.DismissSafe(aktywnosc.SupportFragmentManager, ProgressFragmentTag));
 
                         // Operacje na widoku tylko na wątku głównym.
                         if (!IsAdded || Activity == null)
