@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -16,7 +17,7 @@ using static ZenvaTix.Tests.StanAplikacji;
 namespace ZenvaTix.Tests
 {
     /// <summary>
-    /// Lista rachunków i okno nowego rachunku: prawdziwe aktywności i fragmenty aplikacji na zaślepce Androida
+    /// Lista rachunków, plan sali, okno nowego rachunku i okna wyboru (kontrahent, kelner): prawdziwe aktywności i fragmenty aplikacji na zaślepce Androida
     /// wobec prawdziwego serwera.
     /// </summary>
     [Collection(SerwerFixture.Kolekcja)]
@@ -29,8 +30,9 @@ namespace ZenvaTix.Tests
             f = fixture;
         }
 
-        /// <summary>Kelner 2222 zalogowany, słowniki tak, jak to zostawiają SlownikiService i LoginActivity; potem MainActivity.</summary>
-        async Task<MainActivity> EkranGlowny()
+        /// <summary>Kelner 2222 zalogowany, słowniki tak, jak to zostawiają SlownikiService i LoginActivity; potem MainActivity
+        /// (z planem sali, gdy grafik).</summary>
+        async Task<MainActivity> EkranGlowny(bool grafik = false)
         {
             Dispose();
             await Zaloguj(f, slowniki: false);
@@ -39,7 +41,8 @@ namespace ZenvaTix.Tests
             Stale.TypyOtwarcia = await RestApi.TypyOtwarcia();
             Stale.stoliki = await RestApi.Stoliki();
             Stale.Parametry = (await RestApi.Parametry()).First();
-            Stale.CzyPokazujemyGrafikStolikow = Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
+            Stale.CzyPokazujemyGrafikStolikow = grafik || Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
+            Stale.ListaUKS = await RestApi.Uks();
 
             Device.Run(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(MainActivity))));
             Czekaj();
@@ -82,6 +85,26 @@ namespace ZenvaTix.Tests
         }
 
         [Fact]
+        public async Task RachunekWybranyZeStolikaZKilkomaRachunkamiJestBlokowanyJakZListy()
+        {
+            await Zaloguj(f, slowniki: false);
+            for (int i = 0; i < 2; i++)
+                await RestApi.OtworzRachunek(new TelraLia.Rachunek { TOR_ID = 1, STO_ID = 3, STO_Nr = "3", DSR_Opis = "Stolik 3", DSR_IloscGosci = 2 });
+            var ids = (await RestApi.ListaRachunkow()).Where(r => r.STO_ID == 3).Select(r => r.DSR_ID).ToList();
+            foreach (long id in ids)    // inne urządzenie już edytuje rachunki stolika
+                Assert.True((await f.Wyslij(HttpMethod.Get, $"api/rachunek/blokrachdod?DSRID={id}&Urzadzenie=INNE", "TERM-0002", 3)).IsSuccessStatusCode);
+            var main = await EkranGlowny(grafik: true);
+
+            Kliknij(Widoki(main.Window.DecorView).OfType<TextView>().Single(t => t.Tag?.ToString() == "3"));
+            var rachunki = Widoki(Device.Dialogs.Last().Window.DecorView).OfType<RecyclerView>().Single();
+            Kliknij(rachunki.Holders[0].ItemView);
+
+            Assert.IsType<MainActivity>(Device.CurrentActivity);
+            Assert.Equal(Napisy.Singleton.Get("bill_blocked"), Device.Dialogs.Last().Message);
+            foreach (long id in ids) await f.Wyslij(HttpMethod.Get, "api/rachunek/blokrachusun?DSRID=" + id, "TERM-0002", 3);
+        }
+
+        [Fact]
         public async Task FiltrKelnerowNiePochlaniaKlawiszyInnychNizEnter()
         {
             await EkranGlowny();
@@ -116,6 +139,9 @@ namespace ZenvaTix.Tests
             Assert.Null(fm.FindFragmentByTag("dialog menu"));
             Assert.Null(fm.FindFragmentByTag("progress-06"));
         }
+
+        static IEnumerable<View> Widoki(View v) =>
+            new[] { v }.Concat(v is ViewGroup g ? g.Children.ToList().SelectMany(Widoki) : Enumerable.Empty<View>());
 
         public void Dispose() => Zamknij();
     }

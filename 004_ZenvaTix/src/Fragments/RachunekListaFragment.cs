@@ -484,6 +484,13 @@ namespace ZenvaTix.Fragments
 
                                 if (Stale.Rachunek.DSR_ID != 0)
                                 {
+                                    bool blok = false;
+                                    try { blok = await RestApi.BlokRachDod(Stale.Rachunek.DSR_ID); } catch (Exception ex) { LogE("BlokRachDod(dialog)", ex); }
+                                    if (!blok)
+                                    {
+                                        NewAlert(Napisy.Singleton.Get("bill_blocked")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
+                                        return;
+                                    }
                                     // pobierz linijki wybranego rachunku
                                     if (Stale.Rachunek.Linijki == null)
                                     {
