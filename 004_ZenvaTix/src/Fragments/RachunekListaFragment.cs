@@ -214,7 +214,7 @@ namespace ZenvaTix.Fragments
                         var shadow = JsonConvert.DeserializeObject<Rachunek>(r.POB_Dane);
                         if (shadow != null)
                         {
-                            shadow.OPR_NazwiskoIIMie = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
+                            shadow.OPR_NazwiskoIIMie = Stale.Operator.OPR_Nazwisko + " " + Stale.Operator.OPR_Imie;
                             shadow.DSR_DataOstatniejObslugi = "------";
                             lista.Add(shadow);
                         }
@@ -832,7 +832,7 @@ namespace ZenvaTix.Fragments
                             try
                             {
                                 var markerLayout = new RelativeLayout.LayoutParams(15, 15);
-                                markerLayout.TopMargin = parDoSh.TopMargin + v.Height / 2 - 17;
+                                markerLayout.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
                                 markerLayout.LeftMargin = parDoSh.LeftMargin;
                                 var marker = markerLayout;
 
@@ -847,7 +847,7 @@ namespace ZenvaTix.Fragments
                                     if (czyMojeZajete)
                                     {
                                         var markerLayoutInne = new RelativeLayout.LayoutParams(15, 15);
-                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + v.Height / 2 - 17;
+                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
                                         markerLayoutInne.LeftMargin = parDoSh.LeftMargin + 20;
                                         marker = markerLayoutInne;
                                     }
