@@ -24,7 +24,7 @@ namespace ZenvaTix.Stoliki
             _shape = new ShapeDrawable(new RectShape())
             {
             };
-            _shape.SetBounds(X, Y, sizeX, sizeY);
+            _shape.SetBounds(X, Y, X + sizeX, Y + sizeY);
         }
 
         protected override void OnDraw(Canvas canvas)
