@@ -23,6 +23,10 @@ namespace ZenvaTix.Fragments
         private Button btnWyjdz;
         public List<Rabat> rabaty;
 
+        public NapiwkiFragment()
+        {
+        }
+
         public NapiwkiFragment(List<Rabat> pRabaty)
         {
             try
