@@ -41,6 +41,10 @@ namespace ZenvaTix
                 {
                     vh.ItemView.SetBackgroundColor(new Android.Graphics.Color(z.ART_Kolor));
                 }
+                else
+                {
+                    vh.ItemView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+                }
             }
             catch (Exception ex) { Logging.Error(this, ex, "OnBindViewHolder"); }
         }

@@ -46,6 +46,10 @@ namespace ZenvaTix
                 {
                     vh.ItemView.SetBackgroundColor(new Android.Graphics.Color(a.ART_Kolor.Value));
                 }
+                else
+                {
+                    vh.ItemView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+                }
             }
             catch (Exception ex) { Logging.Error(this, ex, "OnBindViewHolder"); }
         }

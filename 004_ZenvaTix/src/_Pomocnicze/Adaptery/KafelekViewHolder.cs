@@ -35,7 +35,7 @@ namespace ZenvaTix
                             clickListener(itemView, position);
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception ex) { Logging.Error(this, ex, "Click"); }
                 };
             }
             catch (Exception ex)

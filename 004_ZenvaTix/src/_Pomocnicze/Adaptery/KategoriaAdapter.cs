@@ -39,6 +39,10 @@ namespace ZenvaTix
                 {
                     vh.ItemView.SetBackgroundColor(new Android.Graphics.Color(k.KAT_Kolor));
                 }
+                else
+                {
+                    vh.ItemView.SetBackgroundColor(Android.Graphics.Color.Transparent);
+                }
             }
             catch (Exception ex) { Logging.Error(this, ex, "OnBindViewHolder"); }
         }

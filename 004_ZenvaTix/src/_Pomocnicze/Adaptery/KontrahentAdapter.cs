@@ -88,7 +88,7 @@ namespace ZenvaTix
                             clickListener(new KontrahentClickEventArgs { View = itemView, Position = position });
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception ex) { Logging.Error(this, ex, "Click"); }
                 };
             }
             catch (Exception ex)

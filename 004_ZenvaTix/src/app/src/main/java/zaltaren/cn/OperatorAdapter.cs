@@ -102,8 +102,9 @@ public class OperatorViewHolder : RecyclerView.ViewHolder
                         clickListener(new OperatorClickEventArgs { View = itemView, Position = position });
                     }
                 }
-                catch (Exception)
+                catch (Exception exc)
                 {
+                    Logging.Error<OperatorViewHolder>(this, exc, "Click");
                 }
 
             };
