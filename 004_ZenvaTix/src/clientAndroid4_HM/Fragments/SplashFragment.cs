@@ -53,12 +53,12 @@ namespace ZenvaTix.Fragments
         }
 
         /// <summary>
-        /// Dismisses istniejący splash, jeśli jest widoczny.
+        /// Dismisses istniejący splash, także jeszcze niewidoczny.
         /// </summary>
         public void Hide(FragmentManager fm)
         {
             var existing = fm.FindFragmentByTag(Tag) as SplashFragment;
-            if (existing?.Dialog != null && existing.IsVisible)
+            if (existing != null)
             {
                 existing.DismissAllowingStateLoss();
             }
@@ -98,7 +98,7 @@ namespace ZenvaTix.Fragments
         {
             var b = Arguments ?? new Bundle();
             b.PutString(ArgMessage, newMessage ?? string.Empty);
-            Arguments = b;
+            if (Arguments == null) Arguments = b;
 
             // UI update, jeśli już utworzony
             var tv = View?.FindViewById<TextView>(Resource.Id.tv_message);
