@@ -41,7 +41,7 @@ namespace ZenvaTix.Fragments
                 _btnCancel.Text = Napisy.Singleton.Get( "cancel" );
                 _btnCancel.SetBackgroundColor(Android.Graphics.Color.ParseColor("#ef4444"));
                 _btnCancel.Visibility = ViewStates.Visible;
-                _btnCancel.Click += (_, __) => Dismiss();
+                _btnCancel.Click += BtnCancel_Click;
             }
 
             _rvButtons = view.FindViewById<RecyclerView>(Resource.Id.rvButtons);
@@ -126,6 +126,8 @@ namespace ZenvaTix.Fragments
             }
         }
 
+        private void BtnCancel_Click(object? sender, System.EventArgs e) => Dismiss();
+
         public override void OnDestroyView()
         {
             base.OnDestroyView();
@@ -142,7 +144,7 @@ namespace ZenvaTix.Fragments
 
             if (_btnCancel != null)
             {
-                try { _btnCancel.Click -= (_, __) => Dismiss(); }
+                try { _btnCancel.Click -= BtnCancel_Click; }
                 catch { }
             }
 

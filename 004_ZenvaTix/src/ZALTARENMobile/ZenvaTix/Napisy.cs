@@ -28,15 +28,16 @@ namespace ZenvaTix
                     {
                         if (m_N == null)
                         {
-                            m_N = new Napisy();
+                            Napisy n = new Napisy();
                             try
                             {
-                                m_N.Start();
+                                n.Start();
                             }
                             catch (Exception)
                             {
                                 // Keep singleton even if init fails - Get() falls back to key.
                             }
+                            m_N = n;
                         }
                     }
                 }
@@ -282,7 +283,7 @@ namespace ZenvaTix
                 Put(S, "choose_room", "Room:");
                 Put(S, "bills", "Bills ");
 
-                Put(S, "communicate", "Komunikacja ");
+                Put(S, "communicate", "Communication ");
                 Put(S, "get", "Get ");
                 Put(S, "send", "Send ");
                 Put(S, "enter_server_address", "Enter valid server address ");
@@ -506,6 +507,7 @@ namespace ZenvaTix
                 Put(S1, "action_odswiez", "Odśwież słowniki");
                 Put(S1, "action_sala", "Sala");
                 Put(S1, "action_info", "Informacje o wersji");
+                Put(S1, "action_log", "Log");
 
                 Put(S1, "choose_room", "Sala:");
                 Put(S1, "bills", "Rachunki");
