@@ -11,6 +11,7 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using TelraLia;
 using Xunit;
+using ZenvaTix.Fragments;
 using static ZenvaTix.Tests.StanAplikacji;
 
 namespace ZenvaTix.Tests
@@ -127,6 +128,25 @@ namespace ZenvaTix.Tests
             Wykonaj(() => act.PerformOptionsItemSelected(act.OptionsMenu.FindItem(Resource.Id.action_napiwek)));
             var lista = Device.Dialogs.Last().Window.DecorView.FindViewById<RecyclerView>(Resource.Id.rvRabaty);
             Assert.Equal(new[] { "Napiwek 10%" }, lista.Holders.OfType<KafelekViewHolder>().Select(h => h.tvNazwa.Text));
+        }
+
+        [Fact]
+        public async Task PonowneStuknieciePozostalegoGosciaZostajePrzyNim()
+        {
+            await Zaloguj(f);
+            long id = await Otworz(Schabowy);
+            var act = await EkranRachunku(id);
+            var zofia = (await RestApi.ListaMeldunkow("101")).Single(m => m.Opis == "Zofia Wiśniewska");
+            // pierwszy na liście: gość innego meldunku z wyczerpanym limitem
+            var goscie = new List<Meldunek> { new Meldunek { RZM_ID = 2, ZAS_Nazwa = "101", Opis = "Adam Nowak", Ids = "2|3", PozostalyLimit = 0 }, zofia };
+            Wykonaj(() => new RecepcjaFragment { ListaMeldunkow = goscie, KwotaRachunku = 32m, FPLID = 3, TZRID = 3 }.Show(act.SupportFragmentManager, "recepcja"));
+            var lista = Device.Dialogs.Last().Window.DecorView.FindViewById<RecyclerView>(Resource.Id.listaGosci);
+
+            Kliknij(lista.Holders[1].ItemView);
+            Kliknij(lista.Holders.Single().ItemView);                   // jedyny pozostały wiersz: znów Zofia
+
+            Assert.NotNull(act.SupportFragmentManager.FindFragmentByTag("recepcja"));
+            Assert.DoesNotContain(Device.Dialogs, d => d.Message != null && d.Message.StartsWith(Napisy.Singleton.Get("limit_exceeded")));
         }
 
         public void Dispose()

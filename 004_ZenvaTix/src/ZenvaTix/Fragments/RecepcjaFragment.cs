@@ -187,7 +187,8 @@ namespace ZenvaTix.Fragments
 
             _listaGosci.Enabled = false;
             _adapter.ItemClick -= Adapter_ItemClick;
-            _adapter = new RecepcjaAdapter(ListaMeldunkow.Where(x => x.RZM_ID == Stale.RZM_IDWybrane).ToList());
+            ListaMeldunkow = ListaMeldunkow.Where(x => x.RZM_ID == Stale.RZM_IDWybrane).ToList();
+            _adapter = new RecepcjaAdapter(ListaMeldunkow);
             _adapter.ItemClick += Adapter_ItemClick;
             _listaGosci.SetAdapter(_adapter);
 
