@@ -99,6 +99,30 @@ namespace ZenvaTix.Tests
             }
         }
 
+        [Fact]
+        public void NumerKartyNfcZCzterechBajtowWTrybachLiczbowych()
+        {
+            var karta = new Karta();
+            var czytnik = new CzytnikKartNFC(new WeakReference<CzytnikKartNFC.AccountCallback>(karta));
+            int sposob = Stale.SposobOdczytuTaguNFC;
+            try
+            {
+                Stale.SposobOdczytuTaguNFC = (int)Stale.eSposobyOdczytuTaguNFC.int_0_1_2_3_4_5_6_7;
+                czytnik.OnTagDiscovered(new Android.Nfc.Tag(new byte[] { 0xA1, 0xB2, 0xC3, 0xD4 }));
+                Assert.Equal(0xD4C3B2A1L.ToString(), karta.Numer);
+                Stale.SposobOdczytuTaguNFC = (int)Stale.eSposobyOdczytuTaguNFC.int_7_6_5_4_3_2_1_0;
+                czytnik.OnTagDiscovered(new Android.Nfc.Tag(new byte[] { 0xA1, 0xB2, 0xC3, 0xD4 }));
+                Assert.Equal(0xA1B2C3D4L.ToString(), karta.Numer);
+            }
+            finally { Stale.SposobOdczytuTaguNFC = sposob; }
+        }
+
+        sealed class Karta : CzytnikKartNFC.AccountCallback
+        {
+            public string Numer;
+            public void OnAccountRecieved(string account) => Numer = account;
+        }
+
         /// <summary>Sposób autoryzacji SOFTCOM stanowiska, tak jak aplikacja bierze go z api/rachunek/sau.</summary>
         async Task<JsonElement> SposobSoftcom() =>
             (await Wyslij(HttpMethod.Get, "api/rachunek/sau")).EnumerateArray().Single(s => s.GetProperty("SAT_Nazwa").GetString() == "SOFTCOM");

@@ -22,7 +22,7 @@ namespace ZenvaTix
             if (id.Length > 0)
             {
                 Int64 numer = 0;
-                int mno = 1;
+                Int64 mno = 1;
                 switch ((Stale.eSposobyOdczytuTaguNFC)Stale.SposobOdczytuTaguNFC)
                 {
                     case Stale.eSposobyOdczytuTaguNFC.hex_7_6_5_4_3_2_1_0:
