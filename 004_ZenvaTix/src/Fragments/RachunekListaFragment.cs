@@ -214,7 +214,7 @@ namespace ZenvaTix.Fragments
                         var shadow = JsonConvert.DeserializeObject<Rachunek>(r.POB_Dane);
                         if (shadow != null)
                         {
-                            shadow.OPR_NazwiskoIIMie = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
+                            shadow.OPR_NazwiskoIIMie = Stale.Operator.OPR_Nazwisko + " " + Stale.Operator.OPR_Imie;
                             shadow.DSR_DataOstatniejObslugi = "------";
                             lista.Add(shadow);
                         }
@@ -484,6 +484,13 @@ namespace ZenvaTix.Fragments
 
                                 if (Stale.Rachunek.DSR_ID != 0)
                                 {
+                                    bool blok = false;
+                                    try { blok = await RestApi.BlokRachDod(Stale.Rachunek.DSR_ID); } catch (Exception ex) { LogE("BlokRachDod(dialog)", ex); }
+                                    if (!blok)
+                                    {
+                                        NewAlert(Napisy.Singleton.Get("bill_blocked")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
+                                        return;
+                                    }
                                     // pobierz linijki wybranego rachunku
                                     if (Stale.Rachunek.Linijki == null)
                                     {
@@ -825,7 +832,7 @@ namespace ZenvaTix.Fragments
                             try
                             {
                                 var markerLayout = new RelativeLayout.LayoutParams(15, 15);
-                                markerLayout.TopMargin = parDoSh.TopMargin + v.Height / 2 - 17;
+                                markerLayout.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
                                 markerLayout.LeftMargin = parDoSh.LeftMargin;
                                 var marker = markerLayout;
 
@@ -840,7 +847,7 @@ namespace ZenvaTix.Fragments
                                     if (czyMojeZajete)
                                     {
                                         var markerLayoutInne = new RelativeLayout.LayoutParams(15, 15);
-                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + v.Height / 2 - 17;
+                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
                                         markerLayoutInne.LeftMargin = parDoSh.LeftMargin + 20;
                                         marker = markerLayoutInne;
                                     }
