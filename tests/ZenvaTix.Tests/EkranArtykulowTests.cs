@@ -57,6 +57,29 @@ namespace ZenvaTix.Tests
             Assert.DoesNotContain(zestaw.sublines, s => s.DSL_ARTID == Rosol && s.DSL_Ilosc > 0);
         }
 
+        [Fact]
+        public async Task BezUprawnieniaSprzedazyPOSKlawiszEkranuIKodEanNieBonuja()
+        {
+            Stale.CzyCzytnikEAN = true;    // ustawienie "czytnik EAN"
+            try
+            {
+                long dsr = await OtworzRachunekNaEkranie();
+                Stale.ListaUprawnien.Single(u => u.Nr == EnumUprawnienia.SprzedazPOS).Moc = EnumMocUprawnien.Nie;   // kelner bez sprzedaży POS
+
+                KliknijKlawisz("Pierogi");                                     // klawisz ekranu POS 1
+                Wykonaj(() => Widok<Button>(Resource.Id.btnEAN).PerformClick());
+                Wykonaj(() => Device.Scan("5449000000996", ZXing.BarcodeFormat.EAN_13));
+                await Task.Delay(1000);                                        // kod bonuje wątek EAN
+                Wykonaj(() => { });
+
+                Assert.Empty(await RestApi.LinijkiRachunku(dsr, false));
+            }
+            finally
+            {
+                Stale.CzyCzytnikEAN = false;
+            }
+        }
+
         /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>
         async Task<long> OtworzRachunekNaEkranie()
         {

@@ -1915,6 +1915,12 @@ namespace ZenvaTix.Fragments
             }
             else
             {
+                if (!Uprawnienie(EnumUprawnienia.BonowanieOProdukcie))
+                {
+                    Info(Napisy.Singleton.Get("no_access"));
+                    return;
+                }
+
                 if (!Stale.Artykuly.TryGetValue(p.PRZ_ARTID, out Artykul? art))
                 {
                     return;
@@ -2055,6 +2061,12 @@ namespace ZenvaTix.Fragments
 
                 if (akk != null)
                 {
+                    if (!Uprawnienie(EnumUprawnienia.BonowanieOProdukcie))
+                    {
+                        Info(Napisy.Singleton.Get("no_access"));
+                        return;
+                    }
+
                     Interlocked.Exchange(ref ARTIDDOZabonowaniaZEAN, akk.AKK_ARTID);
                 }
                 else
