@@ -80,6 +80,20 @@ namespace ZenvaTix.Tests
             }
         }
 
+        [Fact]
+        public async Task CenaOtwartaBezCenyZKlawiaturyNieDodajeLinijki()
+        {
+            long dsr = await OtworzRachunekNaEkranie();
+
+            KliknijPozycje<KategoriaAdapter>("Dania główne");
+            KliknijKlawisz("Ryba dnia");
+            Dialog klawiatura = Device.Dialogs.Last();
+            for (int i = 0; i < 10; i++) Wykonaj(() => klawiatura.FindViewById<Button>(Resource.Id.klawCofnij).PerformClick());   // podpowiedziana cena skasowana
+            Wykonaj(() => klawiatura.FindViewById<Button>(Resource.Id.btnOK).PerformClick());
+
+            Assert.Empty(await RestApi.LinijkiRachunku(dsr, false));
+        }
+
         /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>
         async Task<long> OtworzRachunekNaEkranie()
         {

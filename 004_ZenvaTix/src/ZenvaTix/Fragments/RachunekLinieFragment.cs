@@ -1935,9 +1935,8 @@ namespace ZenvaTix.Fragments
                         if (decimal.TryParse(a.Text, out decimal d))
                         {
                             SetCena(d);
+                            DodajLinijke(p.PRZ_ARTID);
                         }
-
-                        DodajLinijke(p.PRZ_ARTID);
                     };
                 }
                 else
