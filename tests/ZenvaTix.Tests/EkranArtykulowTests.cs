@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Host;
 using Android.Views;
 using Android.Widget;
@@ -20,7 +21,7 @@ namespace ZenvaTix.Tests
     [Collection(SerwerFixture.Kolekcja)]
     public class EkranArtykulowTests
     {
-        const int Rosol = 4, Zurek = 5, ZestawDnia = 14;
+        const int Schabowy = 1, Rosol = 4, Zurek = 5, ZestawDnia = 14;
         readonly SerwerFixture f;
 
         public EkranArtykulowTests(SerwerFixture fixture)
@@ -92,6 +93,61 @@ namespace ZenvaTix.Tests
             Wykonaj(() => klawiatura.FindViewById<Button>(Resource.Id.btnOK).PerformClick());
 
             Assert.Empty(await RestApi.LinijkiRachunku(dsr, false));
+        }
+
+        [Fact]
+        public async Task OknoWymuszonegoOpisuNieZnikaOdBackIOpisInnejLinijkiJejNieDubluje()
+        {
+            long dsr = await OtworzRachunekNaEkranie();
+            string tytul = Napisy.Singleton.Get("add_description");
+            KliknijPozycje<KategoriaAdapter>("Zupy");
+            KliknijKlawisz("Żurek");
+
+            KliknijPozycje<KategoriaAdapter>("Dania główne");
+            KliknijKlawisz("Pizza");                    // podkategoria Pizza
+            KliknijKlawisz("Pizza");                    // Pizza Margherita: kategoria z wymuszonym opisem do kuchni
+            Wykonaj(Device.Back);
+            Dialog opis = Device.Dialogs.LastOrDefault(d => d.Title == tytul);
+            Assert.NotNull(opis);
+            Wykonaj(() => opis.ClickButton(DialogButtonType.Positive));                    // Anuluj
+            Wykonaj(() => Device.Dialogs.Last().ClickButton(DialogButtonType.Positive));   // brak wymaganego opisu
+
+            View zurek = null;
+            Device.Run(() => zurek = Widok<RecyclerView>(Resource.Id.rvLines).Holders.OfType<LinijkaViewHolder>().Single().ItemView);
+            Wykonaj(() => zurek.PerformLongClick());
+            RecyclerView opisy = Device.Dialogs.Last(d => d.Title == tytul).Window.DecorView.Children.OfType<RecyclerView>().Single();
+            Wykonaj(() => StanAplikacji.Kafelek(opisy, "Na szybko").PerformClick());
+
+            var linie = await RestApi.LinijkiRachunku(dsr, false);
+            Assert.Equal(new[] { (Zurek, "Na szybko") }, linie.Select(l => (l.DSL_ARTID, l.DSL_InformacjeDoKuchni)));
+        }
+
+        [Fact]
+        public async Task WymuszonyOpisBezOpisowKategoriiNieDublujeInnejLinijki()
+        {
+            long dsr = await OtworzRachunekNaEkranie();
+            var opisyPizzy = Stale.Opisy.Where(o => o.KAT_ID == 0 || o.KAT_ID == 4).ToList();
+            Stale.Opisy.RemoveAll(opisyPizzy.Contains);     // pizza bez opisów do kuchni
+            try
+            {
+                KliknijPozycje<KategoriaAdapter>("Dania główne");
+                KliknijKlawisz("Schabowy");
+                KliknijKlawisz("Pizza");
+                KliknijKlawisz("Pizza");                // tylko komunikat o braku opisów
+
+                View schabowy = null;
+                Device.Run(() => schabowy = Widok<RecyclerView>(Resource.Id.rvLines).Holders.OfType<LinijkaViewHolder>().Single().ItemView);
+                Wykonaj(() => schabowy.PerformLongClick());
+                RecyclerView opisy = Device.Dialogs.Last().Window.DecorView.Children.OfType<RecyclerView>().Single();
+                Wykonaj(() => StanAplikacji.Kafelek(opisy, "Bez ziemniaków").PerformClick());
+
+                var linie = await RestApi.LinijkiRachunku(dsr, false);
+                Assert.Equal(new[] { (Schabowy, "Bez ziemniaków") }, linie.Select(l => (l.DSL_ARTID, l.DSL_InformacjeDoKuchni)));
+            }
+            finally
+            {
+                Stale.Opisy.AddRange(opisyPizzy);
+            }
         }
 
         /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>

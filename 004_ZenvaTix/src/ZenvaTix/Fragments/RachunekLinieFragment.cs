@@ -1256,6 +1256,7 @@ namespace ZenvaTix.Fragments
 
                 if (opisy.Count == 0)
                 {
+                    ZakonczonoWpisywanieOpisu -= PoWpisaniuOpisu; //linijka czekająca na wymuszony opis nie zostanie dodana
                     Toast.MakeText(Activity!, Napisy.Singleton.Get("no_descriptions"), ToastLength.Long)!.Show();
                     return;
                 }
@@ -1318,6 +1319,7 @@ namespace ZenvaTix.Fragments
                     .SetTitle(Napisy.Singleton.Get("add_description"))
                     .SetView(r)
                     .SetPositiveButton(Napisy.Singleton.Get("cancel"), (_, __) => { ZakonczonoWpisywanieOpisu?.Invoke(l, EventArgs.Empty); })
+                    .SetCancelable(false)
                     .Create();
                     
                 dialog.Show();
