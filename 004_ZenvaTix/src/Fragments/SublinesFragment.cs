@@ -564,7 +564,7 @@ namespace ZenvaTix.Fragments
             lin.DSL_CenaNominalnaBrutto = cenyZestawu.CEL_Cena;
             lin.DSL_CenaSprzedazyBrutto = cenyZestawu.CEL_Cena;
 
-            if (_grupy.Count > czesc && _grupy[czesc].Count > 0)
+            if (czesc == Stale.AktualnaCzescPizzy && _grupy.Count > czesc && _grupy[czesc].Count > 0)
                 RefreshButtons(_grupy[czesc][0].ZGM_ID);
 
             if (lin.sublines == null) lin.sublines = new List<Subline>();
