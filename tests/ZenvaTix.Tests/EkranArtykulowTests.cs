@@ -150,6 +150,29 @@ namespace ZenvaTix.Tests
             }
         }
 
+        [Fact]
+        public async Task ZamianaSkladnikaObnizajacegoCeneNieSchodziPonizejCenyZestawu()
+        {
+            await OtworzRachunekNaEkranie();
+            // domyślny rosół zestawu dnia obniża cenę zestawu, nie poniżej jego ceny
+            var rosol = Stale.Zel.Where(z => z.ZEL_ID == 2).ToList();
+            rosol.ForEach(z => z.ZEL_CzyCenaOdejmowanaOdCenyArtykuluSprzedawanego = true);
+            try
+            {
+                KliknijPozycje<KategoriaAdapter>("Dania główne");
+                KliknijKlawisz("Zestaw dnia");
+                Wykonaj(() => Widok<TextView>(Resource.Id.tvPolowa1).PerformClick());
+                KliknijPozycje<GrupaModyfikacjiAdapter>("ZUPA");
+                KliknijPozycje<LinijkaZestawuAdapter>("Żurek");   // zamiast domyślnego rosołu
+
+                Assert.Equal(PrezentacjaDecimal.PrezentujKwote(39m), Device.CurrentActivity.Title);
+            }
+            finally
+            {
+                rosol.ForEach(z => z.ZEL_CzyCenaOdejmowanaOdCenyArtykuluSprzedawanego = false);
+            }
+        }
+
         /// <summary>Kelner zalogowany, słowniki pobrane przez SlownikiService, nowy rachunek otwarty na ekranie rachunku.</summary>
         async Task<long> OtworzRachunekNaEkranie()
         {

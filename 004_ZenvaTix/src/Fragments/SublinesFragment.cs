@@ -689,7 +689,7 @@ namespace ZenvaTix.Fragments
                 decimal kwota = result - (s.DSL_Cena * s.DSL_Ilosc) / Stale.PizzaCzesci;
                 if (s.CzyZmniejszaCene)
                 {
-                    bool min0 = Stale.Rachunek.Linijki[idx].DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci < kwota;
+                    bool min0 = kwota < Stale.Rachunek.Linijki[idx].DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
                     if (min0)
                     {
                         var item = Stale.Zel.FirstOrDefault(z => z.ZEL_ID == s.ZEL_ID);
