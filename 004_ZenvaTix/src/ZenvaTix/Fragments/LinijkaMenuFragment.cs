@@ -663,6 +663,16 @@ namespace ZenvaTix.Fragments
                         do
                         {
                             wynik = await RestApi.UsunLinijke(UsuwanaLinijka.DSL_ID, e.PowodStorna);
+                            if (wynik.Wartosc < 0 && UsuwanaLinijka.DSL_ID == e.DSLID) //serwer odmówił storna wybranej linijki, zostaje na rachunku
+                            {
+                                AndroidX.AppCompat.App.AlertDialog.Builder dlgBlad = CreateDialogBuilder();
+                                dlgBlad.SetMessage(Napisy.Singleton.Get("general error") + " " + wynik.OpisBledu)
+                                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (a, b) =>
+                                    {
+                                        return;
+                                    }).SetCancelable(false).Show();
+                                return;
+                            }
                             Stale.Rachunek.Linijki.Remove(UsuwanaLinijka);
                             if (Stale.Parametry.PAR_CzyStornowacWszystkieCzesciPizzy && DSLIDPowiazanej > 0) //grypa zamowien do storna
                             {
