@@ -60,6 +60,19 @@ namespace ZenvaTix.Tests
         }
 
         [Fact]
+        public async Task PustyOpisDoKuchniZMenuLinijkiKasujeOpisNaSerwerze()
+        {
+            var (dsr, dsl) = await RachunekZZurkiem("Bez jajka");
+            var ekran = await EkranRachunku(dsr);
+            Kliknij(Linijki(ekran, 1).Single().ItemView);
+            var menu = Assert.IsType<LinijkaMenuFragment>(ekran.SupportFragmentManager.FindFragmentById(Resource.Id.frameProgress));
+            Device.Run(() => menu.View.FindViewById<EditText>(Resource.Id.etInfo).Text = "");
+            Kliknij(menu.View.FindViewById<Button>(Resource.Id.btnOk));
+
+            Assert.Equal("", (await RestApi.LinijkiRachunku(dsr, false)).Single(x => x.DSL_ID == dsl).DSL_InformacjeDoKuchni);
+        }
+
+        [Fact]
         public async Task StornoOdrzuconePrzezSerwerZostawiaLinijkeNaRachunku()
         {
             var (dsr, dsl) = await RachunekZZurkiem(null);

@@ -1062,7 +1062,7 @@ namespace ZenvaTix.Fragments
                     return;
                 }
 
-                if (etInfo != null && !string.IsNullOrEmpty(etInfo.Text) && Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni != etInfo.Text)
+                if (etInfo != null && (Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni ?? string.Empty) != (etInfo.Text ?? string.Empty))
                 {
                     Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni = etInfo.Text;
                     Task<WynikOperacji> cnbDanie = RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);
