@@ -1337,17 +1337,17 @@ namespace ZenvaTix.Fragments
             {
                 Stale.CzyZmieniacKolejnoscWRachunku = false;
 
-                try
-                {
-                    _ = await RestApi.UsunBlokade(Stale.Rachunek!.DSR_ID);
-                }
-                catch { }
-
                 if (!Uprawnienie(EnumUprawnienia.RegulowanieRachunkow))
                 {
                     Alert(Napisy.Singleton.Get("no_access"));
                     return;
                 }
+
+                try
+                {
+                    _ = await RestApi.UsunBlokade(Stale.Rachunek!.DSR_ID);
+                }
+                catch { }
 
                 if ((await RestApi.IsOnline()) != true) //tylko w trybie online
                 {
