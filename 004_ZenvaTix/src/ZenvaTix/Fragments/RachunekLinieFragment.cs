@@ -1053,6 +1053,10 @@ namespace ZenvaTix.Fragments
                             if (_czyEkranMaGarmaz && Stale.CzyAktualizowacGarmazerkeNaKlawiszach)
                             {
                                 Stale.DataOstatniegoOdswiezeniaGarmazerki = DateTime.MinValue; //musi się dziać, bo mogą kilka osób sprzedawać
+                                if (_stosEkranow.Count > 0 && _stosEkranow[^1] == Stale.OstatniiWybranyEkran)
+                                {
+                                    _stosEkranow.RemoveAt(_stosEkranow.Count - 1); //ten sam ekran pokazywany ponownie, nie drugi raz na stosie
+                                }
                                 PokazEkran(Stale.OstatniiWybranyEkran, Stale.OstatniaWybranaKategoria);
                             }
                         });
