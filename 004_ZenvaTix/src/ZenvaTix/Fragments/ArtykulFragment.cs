@@ -497,7 +497,8 @@ namespace ZenvaTix.Fragments
                                 {
                                 }
 
-                                Stale.AktywnaLinijka = 0;
+                                Stale.PizzaCzesci = 1; //druga połowa nie dodana: zostaje pizza w jednej części, wybrana linijka bez zmian
+                                ItemMenu?.SetIcon(Resource.Drawable.pizza_dzielona);
                                 AlertDialog.Builder builder = CreateDialogBuilder();
                                 builder.SetMessage(Napisy.Singleton.Get("set_not_properly_configured"))
                                     .SetPositiveButton(Napisy.Singleton.Get("ok"), (senderAlert, args) => { })
