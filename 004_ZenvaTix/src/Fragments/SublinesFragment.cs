@@ -564,7 +564,7 @@ namespace ZenvaTix.Fragments
             lin.DSL_CenaNominalnaBrutto = cenyZestawu.CEL_Cena;
             lin.DSL_CenaSprzedazyBrutto = cenyZestawu.CEL_Cena;
 
-            if (_grupy.Count > czesc && _grupy[czesc].Count > 0)
+            if (czesc == Stale.AktualnaCzescPizzy && _grupy.Count > czesc && _grupy[czesc].Count > 0)
                 RefreshButtons(_grupy[czesc][0].ZGM_ID);
 
             if (lin.sublines == null) lin.sublines = new List<Subline>();
@@ -689,7 +689,7 @@ namespace ZenvaTix.Fragments
                 decimal kwota = result - (s.DSL_Cena * s.DSL_Ilosc) / Stale.PizzaCzesci;
                 if (s.CzyZmniejszaCene)
                 {
-                    bool min0 = Stale.Rachunek.Linijki[idx].DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci < kwota;
+                    bool min0 = kwota < Stale.Rachunek.Linijki[idx].DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
                     if (min0)
                     {
                         var item = Stale.Zel.FirstOrDefault(z => z.ZEL_ID == s.ZEL_ID);

@@ -663,6 +663,16 @@ namespace ZenvaTix.Fragments
                         do
                         {
                             wynik = await RestApi.UsunLinijke(UsuwanaLinijka.DSL_ID, e.PowodStorna);
+                            if (wynik.Wartosc < 0 && UsuwanaLinijka.DSL_ID == e.DSLID) //serwer odmówił storna wybranej linijki, zostaje na rachunku
+                            {
+                                AndroidX.AppCompat.App.AlertDialog.Builder dlgBlad = CreateDialogBuilder();
+                                dlgBlad.SetMessage(Napisy.Singleton.Get("general error") + " " + wynik.OpisBledu)
+                                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (a, b) =>
+                                    {
+                                        return;
+                                    }).SetCancelable(false).Show();
+                                return;
+                            }
                             Stale.Rachunek.Linijki.Remove(UsuwanaLinijka);
                             if (Stale.Parametry.PAR_CzyStornowacWszystkieCzesciPizzy && DSLIDPowiazanej > 0) //grypa zamowien do storna
                             {
@@ -1052,7 +1062,7 @@ namespace ZenvaTix.Fragments
                     return;
                 }
 
-                if (etInfo != null && !string.IsNullOrEmpty(etInfo.Text) && Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni != etInfo.Text)
+                if (etInfo != null && (Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni ?? string.Empty) != (etInfo.Text ?? string.Empty))
                 {
                     Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni = etInfo.Text;
                     Task<WynikOperacji> cnbDanie = RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);

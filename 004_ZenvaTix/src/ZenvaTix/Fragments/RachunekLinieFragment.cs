@@ -1053,6 +1053,10 @@ namespace ZenvaTix.Fragments
                             if (_czyEkranMaGarmaz && Stale.CzyAktualizowacGarmazerkeNaKlawiszach)
                             {
                                 Stale.DataOstatniegoOdswiezeniaGarmazerki = DateTime.MinValue; //musi się dziać, bo mogą kilka osób sprzedawać
+                                if (_stosEkranow.Count > 0 && _stosEkranow[^1] == Stale.OstatniiWybranyEkran)
+                                {
+                                    _stosEkranow.RemoveAt(_stosEkranow.Count - 1); //ten sam ekran pokazywany ponownie, nie drugi raz na stosie
+                                }
                                 PokazEkran(Stale.OstatniiWybranyEkran, Stale.OstatniaWybranaKategoria);
                             }
                         });
@@ -1256,6 +1260,7 @@ namespace ZenvaTix.Fragments
 
                 if (opisy.Count == 0)
                 {
+                    ZakonczonoWpisywanieOpisu -= PoWpisaniuOpisu; //linijka czekająca na wymuszony opis nie zostanie dodana
                     Toast.MakeText(Activity!, Napisy.Singleton.Get("no_descriptions"), ToastLength.Long)!.Show();
                     return;
                 }
@@ -1318,6 +1323,7 @@ namespace ZenvaTix.Fragments
                     .SetTitle(Napisy.Singleton.Get("add_description"))
                     .SetView(r)
                     .SetPositiveButton(Napisy.Singleton.Get("cancel"), (_, __) => { ZakonczonoWpisywanieOpisu?.Invoke(l, EventArgs.Empty); })
+                    .SetCancelable(false)
                     .Create();
                     
                 dialog.Show();
@@ -1335,17 +1341,17 @@ namespace ZenvaTix.Fragments
             {
                 Stale.CzyZmieniacKolejnoscWRachunku = false;
 
-                try
-                {
-                    _ = await RestApi.UsunBlokade(Stale.Rachunek!.DSR_ID);
-                }
-                catch { }
-
                 if (!Uprawnienie(EnumUprawnienia.RegulowanieRachunkow))
                 {
                     Alert(Napisy.Singleton.Get("no_access"));
                     return;
                 }
+
+                try
+                {
+                    _ = await RestApi.UsunBlokade(Stale.Rachunek!.DSR_ID);
+                }
+                catch { }
 
                 if ((await RestApi.IsOnline()) != true) //tylko w trybie online
                 {
@@ -1915,6 +1921,12 @@ namespace ZenvaTix.Fragments
             }
             else
             {
+                if (!Uprawnienie(EnumUprawnienia.BonowanieOProdukcie))
+                {
+                    Info(Napisy.Singleton.Get("no_access"));
+                    return;
+                }
+
                 if (!Stale.Artykuly.TryGetValue(p.PRZ_ARTID, out Artykul? art))
                 {
                     return;
@@ -1929,9 +1941,8 @@ namespace ZenvaTix.Fragments
                         if (decimal.TryParse(a.Text, out decimal d))
                         {
                             SetCena(d);
+                            DodajLinijke(p.PRZ_ARTID);
                         }
-
-                        DodajLinijke(p.PRZ_ARTID);
                     };
                 }
                 else
@@ -2055,6 +2066,12 @@ namespace ZenvaTix.Fragments
 
                 if (akk != null)
                 {
+                    if (!Uprawnienie(EnumUprawnienia.BonowanieOProdukcie))
+                    {
+                        Info(Napisy.Singleton.Get("no_access"));
+                        return;
+                    }
+
                     Interlocked.Exchange(ref ARTIDDOZabonowaniaZEAN, akk.AKK_ARTID);
                 }
                 else
