@@ -65,6 +65,20 @@ namespace ZenvaTix.Tests
             Kliknij(klawiatura.FindViewById<Button>(Resource.Id.btnOK));
         }
 
+        /// <summary>Rachunek ze schabowym (zostaje) i 2 szt. coli otwarty na ekranie podziału (act, widok podzial); przed: rachunki otwarte przed podziałem.</summary>
+        async Task<(long id, long zostaje, long cola, System.Collections.Generic.List<long> przed, RachunekActivity act, View podzial)> EkranPodzialu()
+        {
+            await Zaloguj(f);
+            long id = await Otworz((Schabowy, 1), (Cola, 2));
+            var linijki = await RestApi.LinijkiRachunku(id, false);
+            long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, cola = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
+            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
+            var act = await EkranRachunku(id);
+
+            Menu(act, Resource.Id.action_podziel);
+            return (id, zostaje, cola, przed, act, act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View);
+        }
+
         /// <summary>Podział rachunku: linijka dsl z listy na ekranie podziału.</summary>
         static View Linijka(View podzial, long dsl)
             => podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView).Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == dsl).ItemView;
@@ -92,17 +106,8 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task PodzialPrzenosiWybranaLinijkeNaNowyRachunek()
         {
-            await Zaloguj(f);
-            long id = await Otworz((Schabowy, 1), (Cola, 2));
-            var linijki = await RestApi.LinijkiRachunku(id, false);
-            long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, przenoszona = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
-            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
-            var act = await EkranRachunku(id);
-
-            Menu(act, Resource.Id.action_podziel);
-            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
-            var lista = podzial.FindViewById<RecyclerView>(Resource.Id.recyclerView);
-            Kliknij(lista.Holders.OfType<LinijkaViewHolder>().Single(h => h.DSLID == przenoszona).ItemView);
+            var (id, zostaje, przenoszona, przed, act, podzial) = await EkranPodzialu();
+            Kliknij(Linijka(podzial, przenoszona));
             Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn1));   // PrzeniesLinijkeFragment: całe 2 szt. do R1
             Kliknij(podzial.FindViewById<Button>(Resource.Id.btnWyjdz));
 
@@ -116,14 +121,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task LinijkaZRachunku3WracaNaRachunekGlowny()
         {
-            await Zaloguj(f);
-            long id = await Otworz((Schabowy, 1), (Cola, 2));
-            long cola = (await RestApi.LinijkiRachunku(id, false)).Single(l => l.DSL_ARTID == Cola).DSL_ID;
-            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
-            var act = await EkranRachunku(id);
-
-            Menu(act, Resource.Id.action_podziel);
-            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
+            var (id, _, cola, przed, _, podzial) = await EkranPodzialu();
             Kliknij(Linijka(podzial, cola));
             Kliknij(Device.Dialogs.Last().FindViewById<Button>(Resource.Id.btn3));   // całe 2 szt. do R3
             Kliknij(podzial.FindViewById<Button>(Resource.Id.btn3));
@@ -137,15 +135,7 @@ namespace ZenvaTix.Tests
         [Fact]
         public async Task LinijkaPrzenoszonaDwaRazyTrafiaCalaNaNowyRachunek()
         {
-            await Zaloguj(f);
-            long id = await Otworz((Schabowy, 1), (Cola, 2));
-            var linijki = await RestApi.LinijkiRachunku(id, false);
-            long zostaje = linijki.Single(l => l.DSL_ARTID == Schabowy).DSL_ID, cola = linijki.Single(l => l.DSL_ARTID == Cola).DSL_ID;
-            var przed = (await RestApi.ListaRachunkow()).Select(r => r.DSR_ID).ToList();
-            var act = await EkranRachunku(id);
-
-            Menu(act, Resource.Id.action_podziel);
-            var podzial = act.SupportFragmentManager.FindFragmentById(Resource.Id.fragmentRachunek).View;
+            var (id, zostaje, cola, przed, _, podzial) = await EkranPodzialu();
             for (int i = 0; i < 2; i++)                                               // po 1 szt. do R1
             {
                 Kliknij(Linijka(podzial, cola));
