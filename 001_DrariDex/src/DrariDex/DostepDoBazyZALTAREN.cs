@@ -3,10 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 
-using KonfidencjaModel;
-using KonfidencjaModel.Model;
-
-
 namespace DrariDex
 {
     public class DostepDoBazyZALTAREN
