@@ -20,4 +20,16 @@ namespace ZenvaTix
         public View View { get; set; }
         public int Position { get; set; }
     }
+
+    public class FormaPlatnosciClickEventArgs : System.EventArgs
+    {
+        public View View { get; set; }
+        public int Position { get; set; }
+    }
+
+    public class ArtykulClickEventArgs : System.EventArgs
+    {
+        public View View { get; set; }
+        public int Position { get; set; }
+    }
 }
