@@ -1,5 +1,3 @@
-using TelraLia;
-
 namespace TelraLia
 {
     /// <summary>
