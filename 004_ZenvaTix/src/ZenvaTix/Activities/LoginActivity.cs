@@ -766,11 +766,11 @@ namespace ZenvaTix
 
                 Stale.Operator = new TelraLia.Operator();
 
-                int LicznikDziesietnych = await RestApi.Zaloguj(haslo);
+                int wynikLogowania = await RestApi.Zaloguj(haslo);
 
                 if (etPass != null) etPass.Text = string.Empty;
 
-                switch (LicznikDziesietnych)
+                switch (wynikLogowania)
                 {
                     case -1:
                         if (etPass != null) etPass.SetBackgroundColor(Color.Red);
