@@ -798,7 +798,7 @@ namespace ZenvaTix
                         if (Stale.IDZmiany < 0)
                         {
                             Uprawnienia up = null;
-                            try { if (Stale.ListaUprawnien != null) up = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10011).FirstOrDefault(); } catch { }
+                            try { if (Stale.ListaUprawnien != null) up = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.OtwarcieZmiany).FirstOrDefault(); } catch { }
                             if (up != null)
                             {
                                 if (up.Moc != EnumMocUprawnien.Brak && up.Moc != EnumMocUprawnien.Blokada)
