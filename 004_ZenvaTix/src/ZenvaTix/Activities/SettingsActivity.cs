@@ -81,10 +81,10 @@ namespace ZenvaTix
             catch (Exception ex) { };
 
             // Server
-            try { etServer = FindViewById<EditText>(Resource.Id.etServer); ((TextView)etServer).Text = sm.getGateAdress() ?? ""; }
+            try { etServer = FindViewById<EditText>(Resource.Id.etServer); etServer.Text = sm.getGateAdress() ?? ""; }
             catch (Exception ex) { };
 
-            try { etTagNFC = FindViewById<EditText>(Resource.Id.etTagNFC); ((TextView)etTagNFC).Text = sm.GetTagNFC().ToString().Trim() ?? ""; ((TextView)etTagNFC).TextChanged += EtTagNFC_TextChanged; }
+            try { etTagNFC = FindViewById<EditText>(Resource.Id.etTagNFC); etTagNFC.Text = sm.GetTagNFC().ToString().Trim() ?? ""; etTagNFC.TextChanged += EtTagNFC_TextChanged; }
             catch (Exception ex) { };
 
             // Wersja
@@ -104,7 +104,7 @@ namespace ZenvaTix
 
             // Reload
             try
-            { btnReload = FindViewById<Button>(Resource.Id.btnReload); ((TextView)btnReload).Text = Napisy.Singleton.Get("load"); btnReload.Click += BtnReload_Click; }
+            { btnReload = FindViewById<Button>(Resource.Id.btnReload); btnReload.Text = Napisy.Singleton.Get("load"); btnReload.Click += BtnReload_Click; }
             catch (Exception ex) { };
 
             // Usuń bazę lokalną
@@ -176,8 +176,8 @@ namespace ZenvaTix
                 etNEWAPIKEY = FindViewById<EditText>(Resource.Id.etNEWAPIKEY);
                 if (etNEWAPIKEY != null)
                 {
-                    if (sm != null) { ((TextView)etNEWAPIKEY).Text = sm.GetNEWAPIKEY(); }
-                    ((TextView)etNEWAPIKEY).TextChanged += EtNEWAPIKEY_TextChanged;
+                    if (sm != null) { etNEWAPIKEY.Text = sm.GetNEWAPIKEY(); }
+                    etNEWAPIKEY.TextChanged += EtNEWAPIKEY_TextChanged;
                 }
             }
             catch (Exception ex) { };
@@ -201,8 +201,8 @@ namespace ZenvaTix
             {
                 if (etNEWAPIKEY != null && sm != null)
                 {
-                    sm.SetNEWAPIKey(((TextView)etNEWAPIKEY).Text);
-                    Stale.NEWAPIKey = ((TextView)etNEWAPIKEY).Text;
+                    sm.SetNEWAPIKey(etNEWAPIKEY.Text);
+                    Stale.NEWAPIKey = etNEWAPIKEY.Text;
                 };
             }
             catch (Exception ex) { };
@@ -324,7 +324,7 @@ namespace ZenvaTix
             {
                 if (etTagNFC != null && sm != null)
                 {
-                    sm.SetTagNFC(((TextView)etTagNFC).Text);
+                    sm.SetTagNFC(etTagNFC.Text);
                     Stale.SposobOdczytuTaguNFC = sm.GetTagNFC();
                 }
                 ;
@@ -337,7 +337,7 @@ namespace ZenvaTix
             try
             {
                 // Adres serwera z pola tekstowego lub domyślnie
-                string adres = (etServer != null) ? ((TextView)etServer).Text : "";
+                string adres = (etServer != null) ? etServer.Text : "";
 
                 adres = NormalizeServer(adres);
 
@@ -448,8 +448,7 @@ namespace ZenvaTix
                     // Odpytaj backend (RestApi) o adres i pobierz odpowiedź
                     try
                     {
-                        int sprwdzenie = await RestApi.SprwdzSerwer(serwer);
-                        ktory = sprwdzenie;
+                        ktory = await RestApi.SprwdzSerwer(serwer);
                     }
                     catch (Exception ex)
                     {

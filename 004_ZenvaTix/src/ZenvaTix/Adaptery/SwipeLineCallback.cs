@@ -395,7 +395,7 @@ namespace ZenvaTix
         {
             try
             {
-                var builder = new Android.App.AlertDialog.Builder((Android.Content.Context)_activity);
+                var builder = new Android.App.AlertDialog.Builder(_activity);
                 builder.SetMessage(msg)
                        .SetPositiveButton(Napisy.Singleton.Get("ok"), delegate { })
                        .SetCancelable(false)
