@@ -932,7 +932,7 @@ namespace ZenvaTix
 
                     Stale.CzyPokazujemyGrafikStolikow = Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
 
-                    try { await RestApi.SendMessage($"Start mainActivity z loginActivity"); } catch { };
+                    try { await RestApi.SendMessage($"Start mainActivity z loginActivity"); } catch { }
 
                     try
                     {

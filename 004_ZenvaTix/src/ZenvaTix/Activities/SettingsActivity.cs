@@ -218,7 +218,6 @@ namespace ZenvaTix
                     sm.SetCzyAPI(checkBox.Checked);
                     Stale.CzyAPI = checkBox.Checked;
                 }
-                ;
             }
             catch (Exception ex) { };
         }
@@ -298,7 +297,6 @@ namespace ZenvaTix
                     sm.SetCzytnikEAN(checkBox.Checked);
                     Stale.CzyCzytnikEAN = checkBox.Checked;
                 }
-                ;
             }
             catch (Exception ex) { };
         }
@@ -313,7 +311,6 @@ namespace ZenvaTix
                     sm.SetDlaSlepego(checkBox.Checked);
                     Stale.CzySlepy = checkBox.Checked;
                 }
-                ;
             }
             catch (Exception ex) { };
         }
@@ -327,7 +324,6 @@ namespace ZenvaTix
                     sm.SetTagNFC(etTagNFC.Text);
                     Stale.SposobOdczytuTaguNFC = sm.GetTagNFC();
                 }
-                ;
             }
             catch (Exception ex) { };
         }
