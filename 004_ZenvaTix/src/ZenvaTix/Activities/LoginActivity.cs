@@ -85,7 +85,7 @@ namespace ZenvaTix
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            // 1) Logger/crash-handler natychmiast
+            // Logger/crash-handler natychmiast
             try { App.Instance.Init(); } catch { }
 
             base.OnCreate(savedInstanceState);
