@@ -151,8 +151,8 @@ namespace ZenvaTix
                         }
                         else
                         {
-                            bool maUprawneniaDoZmianyIlosciNaMinusOneWZamowieniu = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_WZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_NieWZamowieniu);
-                            if (maUprawneniaDoZmianyIlosciNaMinusOneWZamowieniu)
+                            bool maUprawneniaDoZmniejszania = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_WZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_NieWZamowieniu);
+                            if (maUprawneniaDoZmniejszania)
                             {
                                 try
                                 {
