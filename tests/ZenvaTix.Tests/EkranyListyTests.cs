@@ -55,9 +55,9 @@ namespace ZenvaTix.Tests
             var main = await EkranGlowny();
 
             var lista = main.FindViewById<RecyclerView>(Resource.Id.recyclerView);
-            var rachunek = lista.Holders.OfType<Adapter1ViewHolder>().Single(h => h.TvNumer.Text == "1/1/2026 / S1");
+            var rachunek = lista.Holders.OfType<RachunekListaViewHolder>().Single(h => h.TvNumer.Text == "1/1/2026 / S1");
             Assert.Equal("Kowalski Jan", rachunek.TvOperator.Text);
-            Assert.Equal("Na sali", rachunek.TvKlient.Text);
+            Assert.Equal("Na sali", rachunek.TvTypOtwarcia.Text);
         }
 
         [Fact]

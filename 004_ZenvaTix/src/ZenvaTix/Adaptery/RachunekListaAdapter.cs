@@ -30,14 +30,14 @@ namespace ZenvaTix
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_rachunek, parent, false);
-            return new Adapter1ViewHolder(itemView, OnClick, args => { });
+            return new RachunekListaViewHolder(itemView, OnClick, args => { });
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
         {
             try
             {
-                var holder = viewHolder as Adapter1ViewHolder;
+                var holder = viewHolder as RachunekListaViewHolder;
                 var rach = lista[position];
                 string numer = string.IsNullOrEmpty(rach.DSR_NrPelny) ? rach.DSR_NrRachunku.ToString() : rach.DSR_NrPelny;
                 string stolik = rach.STO_Skrot;
@@ -48,7 +48,7 @@ namespace ZenvaTix
                 holder.TvNumer.Text = string.IsNullOrEmpty(stolik) ? numer : numer + " / " + stolik;
                 holder.TvKwota.Text = PrezentacjaDecimal.PrezentujKwote(rach.DSR_KwotaRachunku);
                 holder.TvOpis.Text = string.IsNullOrEmpty(rach.POB_Opis) ? rach.DSR_Opis : rach.POB_Opis;
-                holder.TvKlient.Text = Stale.TypyOtwarcia?.FirstOrDefault(x => x.TOR_ID == rach.TOR_ID)?.TOR_Nazwa ?? string.Empty;
+                holder.TvTypOtwarcia.Text = Stale.TypyOtwarcia?.FirstOrDefault(x => x.TOR_ID == rach.TOR_ID)?.TOR_Nazwa ?? string.Empty;
                 holder.TvOperator.Text = rach.OPR_NazwiskoIIMie;
                 holder.TvData.Text = rach.DSR_DataOstatniejObslugi;
                 Color tlo = rach.DSR_CzyPrzekroczonyCzas ? Color.Red

@@ -6,7 +6,7 @@ using TelraLia;
 
 namespace ZenvaTix;
 
-public class Adapter1ViewHolder : RecyclerView.ViewHolder
+public class RachunekListaViewHolder : RecyclerView.ViewHolder
 {
 
     public TextView TvOperator { get; set; } 
@@ -14,12 +14,12 @@ public class Adapter1ViewHolder : RecyclerView.ViewHolder
     public TextView TvKwota { get; set; } 
     public TextView TvData { get; set; } 
     public TextView TvOpis { get; set; } 
-    public TextView TvKlient { get; set; } 
+    public TextView TvTypOtwarcia { get; set; } 
     public LinearLayout MBack { get; set; }
 
 
 
-    public Adapter1ViewHolder(View itemView, Action<Adapter1ClickEventArgs> clickListener,
+    public RachunekListaViewHolder(View itemView, Action<Adapter1ClickEventArgs> clickListener,
                             Action<Adapter1ClickEventArgs> longClickListener) : base(itemView)
     {
         try
@@ -29,7 +29,7 @@ public class Adapter1ViewHolder : RecyclerView.ViewHolder
             TvKwota = itemView.FindViewById<TextView>(Resource.Id.TV1_kwota);
             TvData = itemView.FindViewById<TextView>(Resource.Id.TV1_data);
             TvOpis = itemView.FindViewById<TextView>(Resource.Id.TV1_opis);
-            TvKlient = itemView.FindViewById<TextView>(Resource.Id.TV1_typ);
+            TvTypOtwarcia = itemView.FindViewById<TextView>(Resource.Id.TV1_typ);
             MBack = itemView.FindViewById<LinearLayout>(Resource.Id.TV1_back);
             if(Stale.CzySlepy)
             {
@@ -60,7 +60,7 @@ public class Adapter1ViewHolder : RecyclerView.ViewHolder
                 catch (Exception) { }
                 try
                 {
-                    DlaSlepego.Singleton.Ustaw(TvKlient);
+                    DlaSlepego.Singleton.Ustaw(TvTypOtwarcia);
                 }
                 catch (Exception) { }
             }
