@@ -85,7 +85,7 @@ namespace ZenvaTix
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            // 1) Logger/crash-handler natychmiast
+            // Logger/crash-handler natychmiast
             try { App.Instance.Init(); } catch { }
 
             base.OnCreate(savedInstanceState);
@@ -766,11 +766,11 @@ namespace ZenvaTix
 
                 Stale.Operator = new TelraLia.Operator();
 
-                int LicznikDziesietnych = await RestApi.Zaloguj(haslo);
+                int wynikLogowania = await RestApi.Zaloguj(haslo);
 
                 if (etPass != null) etPass.Text = string.Empty;
 
-                switch (LicznikDziesietnych)
+                switch (wynikLogowania)
                 {
                     case -1:
                         if (etPass != null) etPass.SetBackgroundColor(Color.Red);
@@ -798,7 +798,7 @@ namespace ZenvaTix
                         if (Stale.IDZmiany < 0)
                         {
                             Uprawnienia up = null;
-                            try { if (Stale.ListaUprawnien != null) up = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10011).FirstOrDefault(); } catch { }
+                            try { if (Stale.ListaUprawnien != null) up = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.OtwarcieZmiany).FirstOrDefault(); } catch { }
                             if (up != null)
                             {
                                 if (up.Moc != EnumMocUprawnien.Brak && up.Moc != EnumMocUprawnien.Blokada)
@@ -932,7 +932,7 @@ namespace ZenvaTix
 
                     Stale.CzyPokazujemyGrafikStolikow = Stale.Parametry.PAR_CzyStartSprzedazyNaGrafiku;
 
-                    try { await RestApi.SendMessage($"Start mainActivity z loginActivity"); } catch { };
+                    try { await RestApi.SendMessage($"Start mainActivity z loginActivity"); } catch { }
 
                     try
                     {

@@ -151,8 +151,8 @@ namespace ZenvaTix
                         }
                         else
                         {
-                            bool maUprawneniaDoZmianyIlosciNaMinusOneWZamowieniu = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_WZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_NieWZamowieniu);
-                            if (maUprawneniaDoZmianyIlosciNaMinusOneWZamowieniu)
+                            bool maUprawneniaDoZmniejszania = line.DSL_CzyZamowiony ? MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_WZamowieniu) : MaUprawnienie(EnumUprawnienia.ZmianaIlosciZmniejszanie_NieWZamowieniu);
+                            if (maUprawneniaDoZmniejszania)
                             {
                                 try
                                 {
@@ -395,7 +395,7 @@ namespace ZenvaTix
         {
             try
             {
-                var builder = new Android.App.AlertDialog.Builder((Android.Content.Context)_activity);
+                var builder = new Android.App.AlertDialog.Builder(_activity);
                 builder.SetMessage(msg)
                        .SetPositiveButton(Napisy.Singleton.Get("ok"), delegate { })
                        .SetCancelable(false)
