@@ -15,8 +15,6 @@ using AndroidX.Fragment.App;
 using TelraLia;
 using ZenvaTix.Fragments;
 using Xamarin.Essentials;
-using ZenvaTix.Helpers;
-using ZenvaTix.RestAPI;
 using AndroidX.ConstraintLayout.Widget;
 using System.Collections.Generic;
 using System.Net.Http;
