@@ -157,9 +157,3 @@ namespace Java.Util
         public override string ToString() => value.ToString("D");
     }
 }
-
-namespace Java.Util.Jar
-{
-    /// <summary>Only named in a `using static` of the app.</summary>
-    public class Attributes : Java.Lang.Object { }
-}

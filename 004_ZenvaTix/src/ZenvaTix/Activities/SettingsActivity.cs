@@ -13,7 +13,6 @@ using Android.Views;
 
 using TelraLia;
 
-using static Java.Util.Jar.Attributes;
 using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace ZenvaTix
