@@ -31,7 +31,7 @@ namespace ZALTARENMobileServer
             {
                 try
                 {
-                    ServerService.Uninstall(); ;
+                    ServerService.Uninstall();
                     Console.WriteLine($"Usługa {ServerService.NazwaUslugi} została usunięta.");
                 }
                 catch (Exception ex)
