@@ -440,7 +440,7 @@ namespace DrariDex
             sqlStatement += SqlKonw.Lon(POB_DSRID) + "," + SqlKonw.Byt(POB_POlecenie) + ",'" + SqlKonw.Str(POB_Dane);
             sqlStatement += "','',0 select @i as Wynik";
             bool errorBool = false;
-            return (int)this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out errorBool); ;
+            return (int)this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out errorBool);
         }
 
         public List<Rachunek> ListaRachunkow(int sta_nr,string oprId)
