@@ -573,7 +573,7 @@ namespace DrariDex
             sqlStatement += SqlKonw.Int(p_iARTID) + "," + SqlKonw.Dec(p_decCenaSprzedazyBrutto) + ",";
             sqlStatement += SqlKonw.Dec(p_decIloscJMS) + "," + SqlKonw.Dec(p_decZawartosc) + ",'";
             sqlStatement += SqlKonw.Str(p_strCTL_Skrot) + "','" + SqlKonw.Str(p_strInformacjeDoKuchni) + "',";
-            sqlStatement += "'" + SqlKonw.Str(p_strSkladniki) + "'," + SqlKonw.Int((int)kolejnosc) + "," + SqlKonw.Int((int)nr_goscia) + ",";
+            sqlStatement += "'" + SqlKonw.Str(p_strSkladniki) + "'," + SqlKonw.Int(kolejnosc) + "," + SqlKonw.Int(nr_goscia) + ",";
             sqlStatement += "'" + SqlKonw.Str(oprId) + "'," + SqlKonw.Lon(id_powiazana);
             if (KonfZALTAREN.Singleton.RodzajProceduryZamfull == 2)
             {

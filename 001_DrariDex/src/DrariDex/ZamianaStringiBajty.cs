@@ -150,12 +150,12 @@ namespace DrariDex
             {
                 return null;
             }
-            if (0 != System.Math.IEEERemainder((double)Input.Length, 2))
+            if (0 != System.Math.IEEERemainder(Input.Length, 2))
             {
                 return null;
             }
 
-            int Rozmiar = (int)(Input.Length / 2);
+            int Rozmiar = Input.Length / 2;
             byte[] B = new byte[Rozmiar];
 
             int J = 0;

@@ -92,7 +92,7 @@ namespace DrariDex.Controllers
                         Logowanie.Get.ZapiszDoLogu("Rozkaz offline: Otwarcie nowego rachunku");
                         lret = komendy.OtworzRachunek(
                             r.CEN_ID, 0,
-                            DateTime.Now, r.DSR_Opis, r.STO_ID, r.STO_Nr, r.TOR_ID, 1, r.DSR_KONID, "", "", r.DSR_IloscGosci, false, 0, 0, 0, 0, Convert.ToInt32(oprid), 0, false, stationId);
+                            DateTime.Now, r.DSR_Opis, r.STO_ID, r.STO_Nr, r.TOR_ID, 1, r.DSR_KONID, "", "", r.DSR_IloscGosci, false, 0, 0, 0, 0, oprid, 0, false, stationId);
                         if (lret < 0)
                         {
                             Logowanie.Get.ZapiszDoLogu(String.Format("Bład otwarcia rachunku {0}", lret));
