@@ -48,10 +48,7 @@ namespace DrariDex
         {
             get
             {
-                string strPierwszaCzesc = string.Format("http://{0}:{1}/", AdresIp, Port);
-
-
-                return strPierwszaCzesc;
+                return string.Format("http://{0}:{1}/", AdresIp, Port);
             }
         }
         public string BaseUri
@@ -61,8 +58,7 @@ namespace DrariDex
                 if ((String.IsNullOrEmpty(AdresIp) == false) && (Port > 0))
                 {
                     var schema = UseHttps ? "https" : "http";
-                    string strPierwszaCzesc = string.Format("{2}://{0}:{1}/", AdresIp, Port, schema);
-                    return strPierwszaCzesc;
+                    return string.Format("{2}://{0}:{1}/", AdresIp, Port, schema);
                 }
                 return null;
             }

@@ -510,14 +510,12 @@ namespace DrariDex.Controllers
                     wynik = await Task.Run(() =>
                     {
                         var temp = new List<LinijkaZestawu>();
-                        var nienulle = new List<string>();
 
                         foreach (var art in listawgzestawy)
                         {
                             temp.AddRange(komendy.LinijkiZestawu(StaInfo().STANR, art.ToString()));
                         }
 
-                        nienulle.Clear();
                         return temp;
                     });
 

@@ -82,9 +82,7 @@ namespace DrariDex.Controllers
         [HttpGet]
         public IHttpActionResult CzyJestZamowione(long DSLID, long DSRID)
         {
-            bool wynik = false;
-            wynik = komendy.CzyJestZamowione(DSRID, DSLID);
-            return Ok(wynik);
+            return Ok(komendy.CzyJestZamowione(DSRID, DSLID));
         }
         // POST api/<controller>
         [HttpPost]

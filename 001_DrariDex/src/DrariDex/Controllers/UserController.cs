@@ -15,7 +15,6 @@ namespace DrariDex.Controllers
         [HttpGet]
         public Operator Get(string haslo)
         {
-            var request = this.Request;
             int decodedPassword = 0;
             if (!int.TryParse(haslo, out decodedPassword))
             {

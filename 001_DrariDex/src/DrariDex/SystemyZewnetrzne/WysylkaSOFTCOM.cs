@@ -110,7 +110,6 @@ namespace DrariDex.SystemyZewnetrzne
                             $"{kontekst } - SoftCOM Transponder null (brak danych transpondera).\n{URLWysylki} \n{URLTransp}\n");
                         return false;
                     }
-                    decimal KR =  KartaTrans.credit;
                     UUIDtransp = KartaTrans.uuid;
                 }
                 catch (Exception E)
@@ -318,9 +317,8 @@ namespace DrariDex.SystemyZewnetrzne
                 {
                     using (HttpSender H = new HttpSender())
                     {
-                        string Odp = H.WyslijZadanieDoSerweraIPobierzOdpowiedz(url, Dane, "application/json",
+                        return H.WyslijZadanieDoSerweraIPobierzOdpowiedz(url, Dane, "application/json",
                             Metoda, string.Empty, DSecret);
-                        return Odp;
                     }
                 }
                 catch (System.Exception E)
