@@ -263,28 +263,28 @@ namespace DrariDex
         /// <returns>Liczba lub poniżej zera -x x jest powodem niedostepnosci wartości liczbowej</returns>
         public long PobierzWartosc(string Polecenie, bool CzyWieleTabel, out bool CzyBylBlad)
         {
-            DataSet ZaPytanieOUcznia = this.PobierzDataSet(Polecenie, CzyWieleTabel);
+            DataSet WynikZapytania = this.PobierzDataSet(Polecenie, CzyWieleTabel);
 
-            if (ZaPytanieOUcznia == null)
+            if (WynikZapytania == null)
             {
                 CzyBylBlad = true;
                 return -9999;
             }
 
-            if (ZaPytanieOUcznia.Tables.Count == 0)
+            if (WynikZapytania.Tables.Count == 0)
             {
                 CzyBylBlad = true;
                 return -9998;
             }
 
-            int Ostatnia = ZaPytanieOUcznia.Tables.Count - 1;
-            if (ZaPytanieOUcznia.Tables[Ostatnia].Rows.Count == 0)
+            int Ostatnia = WynikZapytania.Tables.Count - 1;
+            if (WynikZapytania.Tables[Ostatnia].Rows.Count == 0)
             {
                 CzyBylBlad = true;
                 return -9997;
             }
 
-            if (ZaPytanieOUcznia.Tables[Ostatnia].Rows[0].ItemArray.Length == 0)
+            if (WynikZapytania.Tables[Ostatnia].Rows[0].ItemArray.Length == 0)
             {
                 CzyBylBlad = true;
                 return -9996;
@@ -292,8 +292,8 @@ namespace DrariDex
             else
             {
                 CzyBylBlad = false;
-                object ob = ZaPytanieOUcznia.Tables[Ostatnia].Rows[0].ItemArray[0];
-                ZaPytanieOUcznia.Dispose();
+                object ob = WynikZapytania.Tables[Ostatnia].Rows[0].ItemArray[0];
+                WynikZapytania.Dispose();
 
                 if (ob is System.DBNull)
                 {
@@ -333,28 +333,28 @@ namespace DrariDex
         /// <returns>Liczba lub poniżej zera -x x jest powodem niedostepnosci wartości liczbowej</returns>
         public Decimal PobierzWartoscDecimal(string Polecenie, out bool CzyBylBlad)
         {
-            DataSet ZaPytanieOUcznia = this.PobierzDataSet(Polecenie, false);
+            DataSet WynikZapytania = this.PobierzDataSet(Polecenie, false);
 
-            if (ZaPytanieOUcznia == null)
+            if (WynikZapytania == null)
             {
                 CzyBylBlad = true;
                 return -9999;
             }
 
-            if (ZaPytanieOUcznia.Tables.Count == 0)
+            if (WynikZapytania.Tables.Count == 0)
             {
                 CzyBylBlad = true;
                 return -9998;
             }
 
-            int Ostatnia = ZaPytanieOUcznia.Tables.Count - 1;
-            if (ZaPytanieOUcznia.Tables[Ostatnia].Rows.Count == 0)
+            int Ostatnia = WynikZapytania.Tables.Count - 1;
+            if (WynikZapytania.Tables[Ostatnia].Rows.Count == 0)
             {
                 CzyBylBlad = true;
                 return -9997;
             }
 
-            if (ZaPytanieOUcznia.Tables[Ostatnia].Rows[0].ItemArray.Length == 0)
+            if (WynikZapytania.Tables[Ostatnia].Rows[0].ItemArray.Length == 0)
             {
                 CzyBylBlad = true;
                 return -9996;
@@ -362,8 +362,8 @@ namespace DrariDex
             else
             {
                 CzyBylBlad = false;
-                object ob = ZaPytanieOUcznia.Tables[Ostatnia].Rows[0].ItemArray[0];
-                ZaPytanieOUcznia.Dispose();
+                object ob = WynikZapytania.Tables[Ostatnia].Rows[0].ItemArray[0];
+                WynikZapytania.Dispose();
 
                 if (ob is System.DBNull)
                 {
