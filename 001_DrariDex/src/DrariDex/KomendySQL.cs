@@ -120,19 +120,19 @@ namespace DrariDex
             string sqlStatement = "begin transaction ";
             sqlStatement += " UPDATE dbo.DSL_DokumentySprzedazyLinijki WITH (ROWLOCK) SET DSL_CzyWyslane=0,DSL_CzyWydanieGratisu=0 WHERE DSL_DSRID= " + SqlKonw.Lon(DSRID);
             sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -1 RETURN end ";
-            string cos = string.Empty;
+            string ZmienioneDSLID = string.Empty;
             foreach (var item in DSLID)
             {
-                if (cos.Length > 0)
-                    cos += ",";
-                cos += item;
+                if (ZmienioneDSLID.Length > 0)
+                    ZmienioneDSLID += ",";
+                ZmienioneDSLID += item;
                 sqlStatement += " UPDATE dbo.DSL_DokumentySprzedazyLinijki WITH (ROWLOCK) SET DSL_CzyWyslane=0,DSL_CzyWydanieGratisu=1 WHERE DSL_ID= " + SqlKonw.Lon(item);
                 sqlStatement += " IF @@ERROR>0 BEGIN ROLLBACK TRANSACTION SELECT -2 RETURN end ";
             }
             sqlStatement += " Commit transaction ";
             sqlStatement += "EXEC dbo.spLOG_Zapisz @LOG_OPRID =" + SqlKonw.Int(p_iZalogowanyUzytkownik) + ",";
             sqlStatement += " @LOG_LOTID =15, @LOG_LOPID =1,  @LOG_STAID =" + SqlKonw.Int(p_iSTA_ID) + ",@LOG_Klucz = " + SqlKonw.Lon(DSRID) + ",";
-            sqlStatement += " @LOG_Tabela = 'DSR_DokumentySprzedazyRachunki', @LOG_Zapis ='Zmieniono WydanieGratisu dla " + cos + "', @LOG_CzyWyslane = 0 select 100";
+            sqlStatement += " @LOG_Tabela = 'DSR_DokumentySprzedazyRachunki', @LOG_Zapis ='Zmieniono WydanieGratisu dla " + ZmienioneDSLID + "', @LOG_CzyWyslane = 0 select 100";
             bool errorBool = false;
             long num = this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out errorBool);
             if (!errorBool && num > 0)
@@ -445,12 +445,12 @@ namespace DrariDex
 
         public List<Rachunek> ListaRachunkow(int sta_nr,string oprId)
         {
-            List<Rachunek> StoList = new List<Rachunek>();
+            List<Rachunek> lista = new List<Rachunek>();
             string sqlStatement = "select * from fnDSR_ListaRachunkowBonownikAndroid ("+sta_nr.ToString() +",'" + SqlKonw.Str(oprId) + "')";
             DataSet dataSet = this.ObiektDostepuDoBazySQL.PobierzDataSet(sqlStatement);
             if (dataSet == null || dataSet.Tables.Count == 0 || dataSet.Tables[0].Rows.Count == 0)
             {
-                return StoList;
+                return lista;
             }
             Rachunek rachunek = null;
             foreach (DataRow dataRow in dataSet.Tables[0].Rows)
@@ -509,9 +509,9 @@ namespace DrariDex
                 rachunek.ts = WalkaZNullami.Long2Long(dataRow["ts"]);
                 rachunek.Przejmij = false;
                 rachunek.IloscRachunkowWstepnych = WalkaZNullami.Int2Int(dataRow["IloscRachunkowWstepnych"]);
-                StoList.Add(rachunek);
+                lista.Add(rachunek);
             }
-            return StoList;
+            return lista;
         }
 
         public bool CzyBazaJestGotowaDoPracy()
@@ -532,10 +532,10 @@ namespace DrariDex
 
         public void UstawRodzajProcedury()
         {
-            bool flag = false;
+            bool errorBool = false;
             long num = this.ObiektDostepuDoBazySQL.PobierzWartosc("SELECT COUNT(syscolumns.name) AS I FROM dbo.syscolumns INNER JOIN  dbo.sysobjects ON dbo.syscolumns.id = dbo.sysobjects.id  " +
-                "AND   dbo.sysobjects.name = 'spPBI_ZAMLFull' AND dbo.syscolumns.name = '@p_tiIloscTalerzy'", false, out flag);
-            if (flag)
+                "AND   dbo.sysobjects.name = 'spPBI_ZAMLFull' AND dbo.syscolumns.name = '@p_tiIloscTalerzy'", false, out errorBool);
+            if (errorBool)
             {
                 return;
             }
@@ -562,7 +562,7 @@ namespace DrariDex
         public long DodajLinijkeAPI(long p_lDSRID, int p_iARTID, decimal p_decCenaSprzedazyBrutto, decimal p_decIloscJMS, decimal p_decZawartosc, string p_strCTL_Skrot, string p_strInformacjeDoKuchni, string p_strSkladniki, byte kolejnosc, byte nr_goscia, long id_powiazana, int staNr, string oprId,
             DateTime p_datDataZamowienia, byte IleCzesciKrojona, byte IleCzesciDzielona, byte IloscTalerzy, bool CzyZablokowacRabatowanie)
         {
-            bool success = false;
+            bool errorBool = false;
             long result = 0L;
             if (KonfZALTAREN.Singleton.RodzajProceduryZamfull == 0)
             {
@@ -582,11 +582,11 @@ namespace DrariDex
                 sqlStatement += SqlKonw.Bol(CzyZablokowacRabatowanie);
             }
             sqlStatement += ",@I output ";
-            result = this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out success);
+            result = this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out errorBool);
             if (result > 0 && p_datDataZamowienia > DateTime.Now && KonfZALTAREN.Singleton.RodzajProceduryZamfull<2)
             {
                 sqlStatement = "UPDATE dbo.DSL_DokumentySprzedazyLinijki WITH (ROWLOCK) SET DSL_DataZamowienia='" + SqlKonw.Dat(p_datDataZamowienia) + "',DSL_CzyWyslane=0 WHERE DSL_ID="+result.ToString();
-                this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out success);
+                this.ObiektDostepuDoBazySQL.PobierzWartosc(sqlStatement, false, out errorBool);
             }
             return result;
         }
@@ -735,19 +735,19 @@ namespace DrariDex
 
         public long OtworzRachunek(int p_iCENID, decimal p_dWartoscUstalona, DateTime p_dtCzasPrzygotowania, string p_strOpis, int p_iSTOID, string p_strNrStolika, byte p_byTORID, byte p_byTZRID, int p_iKONID, string p_strOpisDostawy, string p_strTelefon, decimal p_dIloscGosci, bool p_bCzyRachunekZKontrolaSalda, int p_iFRBID, int p_iOBSID, int p_iADRID, int p_iFRBIDFormyPlatnosci, int p_iZalogowanyUzytkownik, long p_lRZNID, bool CzyWartoscUstalona, int staId)
         {
-            string CzyRezerwacja = SqlKonw.Dat(p_dtCzasPrzygotowania);
-            string CzyWartoschUstalona = CzyWartoscUstalona ? SqlKonw.Dec(p_dWartoscUstalona) : "null";
+            string CzasPrzygotowania = SqlKonw.Dat(p_dtCzasPrzygotowania);
+            string WartoscUstalona = CzyWartoscUstalona ? SqlKonw.Dec(p_dWartoscUstalona) : "null";
             if (p_dtCzasPrzygotowania <= DateTime.Now)
             {
-                CzyRezerwacja = "null";
+                CzasPrzygotowania = "null";
             }
-            else if (CzyRezerwacja.Length > 5)
+            else if (CzasPrzygotowania.Length > 5)
             {
-                CzyRezerwacja = "'" + CzyRezerwacja + "'";
+                CzasPrzygotowania = "'" + CzasPrzygotowania + "'";
             }
             string sqlStatement = "declare @i int,@DSR_ID Bigint SET @DSR_ID=0 Exec @i=spDSR_OtworzRachunek @DSR_ID output,";
-            sqlStatement += SqlKonw.Int(staId) + "," + SqlKonw.Int(p_iCENID) + "," + CzyWartoschUstalona + ",";
-            sqlStatement += CzyRezerwacja + "," + SqlKonw.Int(p_iZalogowanyUzytkownik) + ",'" + SqlKonw.Str(p_strOpis) + "'," + SqlKonw.Int(p_iSTOID) + ",'" + SqlKonw.Str(p_strNrStolika) + "',";
+            sqlStatement += SqlKonw.Int(staId) + "," + SqlKonw.Int(p_iCENID) + "," + WartoscUstalona + ",";
+            sqlStatement += CzasPrzygotowania + "," + SqlKonw.Int(p_iZalogowanyUzytkownik) + ",'" + SqlKonw.Str(p_strOpis) + "'," + SqlKonw.Int(p_iSTOID) + ",'" + SqlKonw.Str(p_strNrStolika) + "',";
             sqlStatement += SqlKonw.Byt(p_byTORID) + "," + SqlKonw.Byt(p_byTZRID) + "," + SqlKonw.Int(p_iKONID) + ",'" + SqlKonw.Str(p_strOpisDostawy) + "','";
             sqlStatement += SqlKonw.Str(p_strTelefon) + "'," + SqlKonw.Dec(p_dIloscGosci) + "," + SqlKonw.Bol(p_bCzyRachunekZKontrolaSalda) + ",";
             sqlStatement += SqlKonw.Int(p_iFRBID) + "," + SqlKonw.Int(p_iOBSID) + "," + SqlKonw.Int(p_iADRID) + "," + SqlKonw.Int(p_iFRBIDFormyPlatnosci) + ",";
