@@ -83,11 +83,11 @@ namespace DrariDex
                 return -1;
             }
         }
-        public Operator Operator(string Karta, int X)
+        public Operator Operator(string Karta, int Pin)
         {
             try
             {
-                return (new SqlConnection(OpisPolaczenia)).QuerySingleOrDefault<Operator>("select * from fnOPR_ZalogujOperatora('','',@karta," + X.ToString() + ")", new { karta = Karta });
+                return (new SqlConnection(OpisPolaczenia)).QuerySingleOrDefault<Operator>("select * from fnOPR_ZalogujOperatora('','',@karta," + Pin.ToString() + ")", new { karta = Karta });
 
             }
             catch (Exception e)
@@ -301,10 +301,10 @@ namespace DrariDex
                 String sql = "SELECT dbo.fnCEN_JakiPoziomCenowyDlaStanowiskaWDniu(" + staId.ToString() + ",GETDATE())";
 
 
-                IEnumerable<int> ile = (new SqlConnection(OpisPolaczenia)).Query<int>(sql);
+                IEnumerable<int> poziomy = (new SqlConnection(OpisPolaczenia)).Query<int>(sql);
 
-                if (ile != null && ile.Count() > 0)
-                    return ile.First();
+                if (poziomy != null && poziomy.Count() > 0)
+                    return poziomy.First();
 
             }
             catch (Exception e)
