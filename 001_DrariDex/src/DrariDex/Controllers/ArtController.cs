@@ -461,12 +461,12 @@ namespace DrariDex.Controllers
         [HttpGet]
         public async Task<IHttpActionResult> SkladnikiZestawowARTID(Int64 artid)
         {            
-            int staId = StaInfo().STANR;
-            if (staId <= 0)
+            int staNr = StaInfo().STANR;
+            if (staNr <= 0)
             {
                 return BadRequest("Nie znaleziono stanowiska");
             }
-            Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy dodatków dla stanowiska o nr: {0}", staId));
+            Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy dodatków dla stanowiska o nr: {0}", staNr));
             try
             {
                 IEnumerable<LinijkaZestawu> wynik = new List<LinijkaZestawu>();

@@ -99,8 +99,8 @@ namespace DrariDex.Controllers
             {
                 // komenda na backend
                 string OPRID = Request.Headers.GetValues("UserID").First();
-                int STAID = StaInfo().STANR;
-                if (STAID <= 0)
+                int STANR = StaInfo().STANR;
+                if (STANR <= 0)
                 {
                     return BadRequest("Nie znaleziono stanowiska");
                 }
@@ -148,7 +148,7 @@ namespace DrariDex.Controllers
                     WybranaLinijka.DSL_KolejnoscPodawania,
                     WybranaLinijka.DSL_NrGoscia,
                     WybranaLinijka.DSL_DSLIDPowiazana,
-                    STAID,
+                    STANR,
                     OPRID,
                     WybranaLinijka.DSL_DataZamowienia,
                     WybranaLinijka.DSL_IloscCzesciKrojona,

@@ -19,15 +19,15 @@ namespace DrariDex.Controllers
             if (Request.Headers.Contains("UserID"))
             {
                 string OPRID = Request.Headers.GetValues("UserID").First();
-                int STAID = StaInfo().STANR;
-                if (STAID <= 0)
+                int STANR = StaInfo().STANR;
+                if (STANR <= 0)
                 {
                     return BadRequest("Brak terminala na liście stanowisk");
                 }
-                Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy rachunków dla stanowiska o nr: {0}", STAID));
+                Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy rachunków dla stanowiska o nr: {0}", STANR));
                 try
                 {
-                    return Ok<List<Rachunek>>(komendy.ListaRachunkow(STAID, OPRID));
+                    return Ok<List<Rachunek>>(komendy.ListaRachunkow(STANR, OPRID));
                 }
                 catch (Exception z)
                 {
