@@ -555,7 +555,7 @@ namespace DrariDex.Controllers
             Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie grup modyfikacji dla stanowiska o id: {0}", staId));
             try
             {
-                var rabaty = await Task.Run(() =>
+                var grupy = await Task.Run(() =>
                 {
                     using (DataLayer komendy = new DataLayer())
                     {
@@ -563,7 +563,7 @@ namespace DrariDex.Controllers
                     }
                 });
 
-                return Ok(rabaty);
+                return Ok(grupy);
             }
             catch (Exception ex)
             {
@@ -584,7 +584,7 @@ namespace DrariDex.Controllers
             Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie ARU dla stanowiska o id: {0}", staId));
             try
             {
-                var rabaty = await Task.Run(() =>
+                var ukryte = await Task.Run(() =>
                 {
                     using (DataLayer komendy = new DataLayer())
                     {
@@ -592,7 +592,7 @@ namespace DrariDex.Controllers
                     }
                 });
 
-                return Ok(rabaty);
+                return Ok(ukryte);
             }
             catch (Exception ex)
             {

@@ -24,7 +24,7 @@ namespace DrariDex.Controllers
             
             try
             {
-                IEnumerable<Kontrahent> szukanekarty = await Task.Run(() =>
+                IEnumerable<Kontrahent> kontrahenci = await Task.Run(() =>
                     {
                         using (DataLayer dl = new DataLayer())
                         {
@@ -32,7 +32,7 @@ namespace DrariDex.Controllers
                         }
                     }
                 );
-                return Ok(szukanekarty);
+                return Ok(kontrahenci);
             }
             catch (Exception ex)
             {

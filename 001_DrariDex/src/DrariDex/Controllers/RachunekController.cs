@@ -226,10 +226,10 @@ namespace DrariDex.Controllers
                 {
                     return BadRequest("Brak terminala na liście stanowisk");
                 }
-                SposobAutoryzacjiTransakcjiFull Wybrania;
+                SposobAutoryzacjiTransakcjiFull WybranySposob;
                 try
                 {
-                    Wybrania = JsonConvert.DeserializeObject<SposobAutoryzacjiTransakcjiFull>(AJakoString);
+                    WybranySposob = JsonConvert.DeserializeObject<SposobAutoryzacjiTransakcjiFull>(AJakoString);
                 }
                 catch (Exception X)
                 {
@@ -239,7 +239,7 @@ namespace DrariDex.Controllers
 
 
                 Logowanie.Get.ZapiszDoLogu("rachunek softcom zamykanie");
-                using (WysylkaSOFTCOM WYS = new WysylkaSOFTCOM(Wybrania, IpTerminalaPolcard))
+                using (WysylkaSOFTCOM WYS = new WysylkaSOFTCOM(WybranySposob, IpTerminalaPolcard))
                 {
                     if (!WYS.SendToSOFTCOM(Transponder, DSRID, FPLID, TZRID, OPRID, STAID))
                     {
@@ -967,9 +967,9 @@ namespace DrariDex.Controllers
         {
             try
             {
-                int zldef = komendy.JakiUstawionyNapiwek(id);
-                Logowanie.Get.ZapiszDoLogu(string.Format("Rachunek {0} ma ustawiony napiwek {1}", id, zldef));
-                return Ok<int>(zldef);
+                int FRBIDNapiwku = komendy.JakiUstawionyNapiwek(id);
+                Logowanie.Get.ZapiszDoLogu(string.Format("Rachunek {0} ma ustawiony napiwek {1}", id, FRBIDNapiwku));
+                return Ok<int>(FRBIDNapiwku);
             }
             catch (Exception z)
             {
