@@ -88,12 +88,12 @@ namespace DrariDex.SystemyZewnetrzne
             string kontekst = $"SendToSOFTCOM: Opaska={Opaska}, DSRID={DSRID}";
             try
             {
-                string UUIDtransp = string.Empty, URLTransp = string.Empty, URLWysylki = string.Empty;
+                string UUIDtransp = string.Empty, JSONTransp = string.Empty, URLWysylki = string.Empty;
 
                 #region WyszukanieTransponder
                 try
                 {
-                    URLTransp = WyslijDoSerweraSoftCom("transponder/" + Opaska, "GET", null, out URLWysylki);
+                    JSONTransp = WyslijDoSerweraSoftCom("transponder/" + Opaska, "GET", null, out URLWysylki);
                 }
                 catch (System.Exception E)
                 {
@@ -103,11 +103,11 @@ namespace DrariDex.SystemyZewnetrzne
                 }
                 try
                 {
-                    SoftComTransponder KartaTrans = JsonConvert.DeserializeObject<SoftComTransponder>(URLTransp);
+                    SoftComTransponder KartaTrans = JsonConvert.DeserializeObject<SoftComTransponder>(JSONTransp);
                     if (KartaTrans == null)
                     {
                         Logowanie.Get.ZapiszDoLogu(
-                            $"{kontekst } - SoftCOM Transponder null (brak danych transpondera).\n{URLWysylki} \n{URLTransp}\n");
+                            $"{kontekst } - SoftCOM Transponder null (brak danych transpondera).\n{URLWysylki} \n{JSONTransp}\n");
                         return false;
                     }
                     UUIDtransp = KartaTrans.uuid;
@@ -115,14 +115,14 @@ namespace DrariDex.SystemyZewnetrzne
                 catch (Exception E)
                 {
                     Logowanie.Get.ZapiszDoLogu(
-                        $"{kontekst } - błąd deserializacji danych transpondera SOFTCOM.\n{URLWysylki} \n{URLTransp}\n{E.Message}");
+                        $"{kontekst } - błąd deserializacji danych transpondera SOFTCOM.\n{URLWysylki} \n{JSONTransp}\n{E.Message}");
                     return false;
                 }
 
                 if(string.IsNullOrEmpty(UUIDtransp))
                 {
                     Logowanie.Get.ZapiszDoLogu(
-                        $"{kontekst } - SoftCOM Transponder empty (brak uuid w odpowiedzi transpondera).\n{URLWysylki} \n{URLTransp}"
+                        $"{kontekst } - SoftCOM Transponder empty (brak uuid w odpowiedzi transpondera).\n{URLWysylki} \n{JSONTransp}"
                         );
                     return false;
                 }
@@ -142,10 +142,10 @@ namespace DrariDex.SystemyZewnetrzne
                     return false;
                 }
 
-                DataSet DSWirtual = null;
+                DataSet DSRachunku = null;
                 try
                 {
-                    DSWirtual = komendy.RachunekHotelGate24(DSRID);
+                    DSRachunku = komendy.RachunekHotelGate24(DSRID);
                 }
                 catch (Exception E)
                 {
@@ -154,9 +154,9 @@ namespace DrariDex.SystemyZewnetrzne
                     return false;
                 }
 
-                using (DSWirtual)
+                using (DSRachunku)
                 {
-                    if (DSWirtual == null || DSWirtual.Tables.Count == 0 || DSWirtual.Tables[0].Rows.Count == 0)
+                    if (DSRachunku == null || DSRachunku.Tables.Count == 0 || DSRachunku.Tables[0].Rows.Count == 0)
                     {
                         Logowanie.Get.ZapiszDoLogu(
                             $"{kontekst } - SoftCOM pobranie danych rachunku: brak danych w DataSet.");
@@ -168,14 +168,14 @@ namespace DrariDex.SystemyZewnetrzne
 
                     decimal SumaR = 0;
 
-                    foreach (DataRow D in DSWirtual.Tables[0].Rows)
+                    foreach (DataRow D in DSRachunku.Tables[0].Rows)
                     {
                         try
                         {
                             long DSLID = WalkaZNullami.Long2Long(D["DSLID"]);
                             string Kat = WalkaZNullami.String2String(D["KategoriaHotelowa"]);
                             int NumVat = WalkaZNullami.Int2Int(D["NumerStawkiVAT"]);
-                            decimal IloscVat = WalkaZNullami.Decimal2Decimal(D["ProcentVAT"]);
+                            decimal ProcentVat = WalkaZNullami.Decimal2Decimal(D["ProcentVAT"]);
                             decimal Ilosc = WalkaZNullami.Decimal2Decimal(D["Ilosc"]);
                             decimal Cena = WalkaZNullami.Decimal2Decimal(D["Cena"]);
                             int ARTID = WalkaZNullami.Int2Int(D["ARTID"]);
@@ -184,7 +184,7 @@ namespace DrariDex.SystemyZewnetrzne
                             SSI.external_id = ARTID.ToString();
                             SSI.name = Nazwa;
                             SSI.description = Nazwa;
-                            SSI.vat_rate = IloscVat.ToString("F0");
+                            SSI.vat_rate = ProcentVat.ToString("F0");
                             SSI.unit = "por.";
                             SSI.price = Cena;
                             SSI.quantity = Ilosc;
@@ -217,11 +217,11 @@ namespace DrariDex.SystemyZewnetrzne
                 }
 
                 byte[] WysBajty = System.Text.Encoding.UTF8.GetBytes(JSON);
-                string UrlWyslane = string.Empty, SAP = string.Empty;
+                string UrlWyslane = string.Empty, JSONSprzedazy = string.Empty;
 
                 try
                 {
-                    SAP = WyslijDoSerweraSoftCom("sale", "POST", WysBajty, out UrlWyslane);
+                    JSONSprzedazy = WyslijDoSerweraSoftCom("sale", "POST", WysBajty, out UrlWyslane);
                 }
                 catch (Exception E)
                 {
@@ -230,39 +230,39 @@ namespace DrariDex.SystemyZewnetrzne
                     return false;
                 }
 
-                SoftComSaleAnswer DSID = null;
+                SoftComSaleAnswer OdpSprzedazy = null;
                 try
                 {
-                    DSID = JsonConvert.DeserializeObject<SoftComSaleAnswer>(SAP);
-                    if (DSID == null)
+                    OdpSprzedazy = JsonConvert.DeserializeObject<SoftComSaleAnswer>(JSONSprzedazy);
+                    if (OdpSprzedazy == null)
                     {
                         Logowanie.Get.ZapiszDoLogu(
-                            $"{kontekst} - SoftCOM sale null (brak danych odpowiedzi po wysłaniu sprzedaży).\n{UrlWyslane}\n{SAP}");
+                            $"{kontekst} - SoftCOM sale null (brak danych odpowiedzi po wysłaniu sprzedaży).\n{UrlWyslane}\n{JSONSprzedazy}");
                         return false;
                     }
                 }
                 catch (Exception E)
                 {
                     Logowanie.Get.ZapiszDoLogu(
-                        $"{kontekst} - błąd deserializacji odpowiedzi SOFTCOM po wysłaniu sprzedaży.\n{UrlWyslane}\n{SAP} \n{E.Message}");
+                        $"{kontekst} - błąd deserializacji odpowiedzi SOFTCOM po wysłaniu sprzedaży.\n{UrlWyslane}\n{JSONSprzedazy} \n{E.Message}");
                     return false;
                 }
 
-                if (DSID is null)
+                if (OdpSprzedazy is null)
                 {
                     Logowanie.Get.ZapiszDoLogu(
-                        $"{kontekst} - SoftCOM sale null (sprawdzenie końcowe).\n{UrlWyslane}\n{SAP}");
+                        $"{kontekst} - SoftCOM sale null (sprawdzenie końcowe).\n{UrlWyslane}\n{JSONSprzedazy}");
                     return false;
                 }
-                if (DSID.document_id <= 0)
+                if (OdpSprzedazy.document_id <= 0)
                 {
                     Logowanie.Get.ZapiszDoLogu(
-                        $"{kontekst} - SoftCOM sale: wartość document_id <= 0.\n{UrlWyslane}\n{SAP}");
+                        $"{kontekst} - SoftCOM sale: wartość document_id <= 0.\n{UrlWyslane}\n{JSONSprzedazy}");
                     return false;
                 }
 
                 #endregion
-                string OPis = $"{UUIDtransp}|{DSID.document_id}|{DSID.document_number}";
+                string OPis = $"{UUIDtransp}|{OdpSprzedazy.document_id}|{OdpSprzedazy.document_number}";
                 bool Wynik = false;
 
                 try
