@@ -76,14 +76,14 @@ namespace DrariDex.Controllers
             while (!CzyStop)
             {
                 DateTime Teraz = DateTime.Now;
-                System.Collections.Generic.List<long> ToRMV = null;
+                System.Collections.Generic.List<long> DoUsuniecia = null;
                 lock (ListaBlokad)
                 {
-                    ToRMV = ListaBlokad.Values.Where(X => Teraz.Subtract(X.Czas).TotalMinutes >= 2)
+                    DoUsuniecia = ListaBlokad.Values.Where(X => Teraz.Subtract(X.Czas).TotalMinutes >= 2)
                                               .Select(X => X.DSRID).ToList();
-                    if (ToRMV != null && ToRMV.Count > 0)
+                    if (DoUsuniecia != null && DoUsuniecia.Count > 0)
                     {
-                        foreach (long L in ToRMV)
+                        foreach (long L in DoUsuniecia)
                         {
                             ListaBlokad.Remove(L);
                         }
