@@ -461,12 +461,12 @@ namespace DrariDex.Controllers
         [HttpGet]
         public async Task<IHttpActionResult> SkladnikiZestawowARTID(Int64 artid)
         {            
-            int staId = StaInfo().STANR;
-            if (staId <= 0)
+            int staNr = StaInfo().STANR;
+            if (staNr <= 0)
             {
                 return BadRequest("Nie znaleziono stanowiska");
             }
-            Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy dodatków dla stanowiska o nr: {0}", staId));
+            Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie listy dodatków dla stanowiska o nr: {0}", staNr));
             try
             {
                 IEnumerable<LinijkaZestawu> wynik = new List<LinijkaZestawu>();
@@ -510,14 +510,12 @@ namespace DrariDex.Controllers
                     wynik = await Task.Run(() =>
                     {
                         var temp = new List<LinijkaZestawu>();
-                        var nienulle = new List<string>();
 
                         foreach (var art in listawgzestawy)
                         {
                             temp.AddRange(komendy.LinijkiZestawu(StaInfo().STANR, art.ToString()));
                         }
 
-                        nienulle.Clear();
                         return temp;
                     });
 
@@ -557,7 +555,7 @@ namespace DrariDex.Controllers
             Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie grup modyfikacji dla stanowiska o id: {0}", staId));
             try
             {
-                var rabaty = await Task.Run(() =>
+                var grupy = await Task.Run(() =>
                 {
                     using (DataLayer komendy = new DataLayer())
                     {
@@ -565,7 +563,7 @@ namespace DrariDex.Controllers
                     }
                 });
 
-                return Ok(rabaty);
+                return Ok(grupy);
             }
             catch (Exception ex)
             {
@@ -586,7 +584,7 @@ namespace DrariDex.Controllers
             Logowanie.Get.ZapiszDoLogu(string.Format("Pobieranie ARU dla stanowiska o id: {0}", staId));
             try
             {
-                var rabaty = await Task.Run(() =>
+                var ukryte = await Task.Run(() =>
                 {
                     using (DataLayer komendy = new DataLayer())
                     {
@@ -594,7 +592,7 @@ namespace DrariDex.Controllers
                     }
                 });
 
-                return Ok(rabaty);
+                return Ok(ukryte);
             }
             catch (Exception ex)
             {

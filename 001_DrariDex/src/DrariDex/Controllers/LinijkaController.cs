@@ -82,9 +82,7 @@ namespace DrariDex.Controllers
         [HttpGet]
         public IHttpActionResult CzyJestZamowione(long DSLID, long DSRID)
         {
-            bool wynik = false;
-            wynik = komendy.CzyJestZamowione(DSRID, DSLID);
-            return Ok(wynik);
+            return Ok(komendy.CzyJestZamowione(DSRID, DSLID));
         }
         // POST api/<controller>
         [HttpPost]
@@ -101,8 +99,8 @@ namespace DrariDex.Controllers
             {
                 // komenda na backend
                 string OPRID = Request.Headers.GetValues("UserID").First();
-                int STAID = StaInfo().STANR;
-                if (STAID <= 0)
+                int STANR = StaInfo().STANR;
+                if (STANR <= 0)
                 {
                     return BadRequest("Nie znaleziono stanowiska");
                 }
@@ -150,7 +148,7 @@ namespace DrariDex.Controllers
                     WybranaLinijka.DSL_KolejnoscPodawania,
                     WybranaLinijka.DSL_NrGoscia,
                     WybranaLinijka.DSL_DSLIDPowiazana,
-                    STAID,
+                    STANR,
                     OPRID,
                     WybranaLinijka.DSL_DataZamowienia,
                     WybranaLinijka.DSL_IloscCzesciKrojona,
