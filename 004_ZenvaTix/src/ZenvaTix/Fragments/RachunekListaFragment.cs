@@ -324,7 +324,7 @@ namespace ZenvaTix.Fragments
                         }
                         else
                         {
-                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
                             Stale.Rachunek = (prawo != null && (prawo.Moc == EnumMocUprawnien.Edytowanie || prawo.Moc == EnumMocUprawnien.Pelen)) ? klik : new Rachunek();
                         }
                     }
@@ -448,7 +448,7 @@ namespace ZenvaTix.Fragments
                 if (!int.TryParse(((sender as TextView)?.Tag)?.ToString(), out int id)) return;
 
             bool czyPrzejmuje = false;
-            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
             czyPrzejmuje = (prawo != null && (prawo.Moc == EnumMocUprawnien.Edytowanie || prawo.Moc == EnumMocUprawnien.Pelen));
 
             var rach = lista.Where(x => x.STO_ID == id && (czyPrzejmuje == true || x.DSR_OPRID == Stale.Operator.OPR_ID)).ToList();
@@ -478,7 +478,7 @@ namespace ZenvaTix.Fragments
 
                                 if (Stale.Rachunek == null)
                                 {
-                                    var p = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+                                    var p = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
                                     Stale.Rachunek = (p != null && (p.Moc == EnumMocUprawnien.Edytowanie || p.Moc == EnumMocUprawnien.Pelen)) ? rach[eA.Position] : new Rachunek();
                                 }
 
@@ -598,7 +598,7 @@ namespace ZenvaTix.Fragments
 					return;
 				}
                 {
-                    var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10001);
+                    var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.Tworzenie_rachunkow);
                     if (prawo == null || (prawo.Moc != EnumMocUprawnien.Edytowanie && prawo.Moc != EnumMocUprawnien.Pelen))
                     {
                         NewAlert(Napisy.Singleton.Get("no_access")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
