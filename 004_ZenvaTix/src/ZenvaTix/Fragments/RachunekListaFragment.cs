@@ -38,7 +38,7 @@ namespace ZenvaTix.Fragments
 
     private void SafeRunOnUiThread(System.Action action)
     {
-        try { (Activity as Activity)?.RunOnUiThread(action); } catch { }
+        try { Activity?.RunOnUiThread(action); } catch { }
     }
 
     private static void LogE(string where, Exception ex)
@@ -69,7 +69,7 @@ namespace ZenvaTix.Fragments
             try
             {
                 if (Stale.Operator != null)
-                    (Activity as Activity).Title = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
+                    Activity.Title = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
 
                 if (Stale.Artykuly.Count == 0)
                 {
@@ -120,7 +120,7 @@ namespace ZenvaTix.Fragments
                         try
                         {
                             DlaSlepego.Singleton.Ustaw(ref LayoutPrzesuwny);
-                            FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
+                            FloatingActionButton b = Activity.FindViewById<FloatingActionButton>(Resource.Id.fab);
                             if (b != null) DlaSlepego.Singleton.Ustaw(ref b);
                         }
                         catch { }
@@ -181,7 +181,7 @@ namespace ZenvaTix.Fragments
 
                 if (Stale.IDZmiany <= 0L || !(await RestApi.CzyZameldowany(Stale.Operator.OPR_ID)))
                 {
-                    try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return false;
                 }
 
@@ -589,12 +589,12 @@ namespace ZenvaTix.Fragments
                 if (Stale.Artykuly.Count == 0)
                 {
                     NewAlert(Napisy.Singleton.Get("no_articles_defined")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
-                    try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return;
                 }
                 if (Stale.IDZmiany <= 0L)
 				{
-					try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+					try { Activity?.OnBackPressed(); } catch { }
 					return;
 				}
                 {
@@ -704,10 +704,10 @@ namespace ZenvaTix.Fragments
                 if (Stale.Artykuly.Count == 0)
                 {
                     NewAlert(Napisy.Singleton.Get("no_articles_defined")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
-                    try { (Activity as Activity)?.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return;
                 }
-                FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
+                FloatingActionButton b = Activity.FindViewById<FloatingActionButton>(Resource.Id.fab);
                 if (b != null) b.Visibility = ViewStates.Gone;
                 var listaSto = Stale.stoliki.Where(x => x.STO_UKSID == uksId).ToList();
                 if (listaSto == null || listaSto.Count == 0 || relativeLayout == null) return;
