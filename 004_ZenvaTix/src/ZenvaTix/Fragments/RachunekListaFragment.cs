@@ -655,7 +655,7 @@ namespace ZenvaTix.Fragments
                                     NewAlert(Napisy.Singleton.Get("bill_blocked")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
                                     return;
                                 }
-                                try { if (Stale.Rachunek.DSR_ID > 0) { var wynListaRachNO = await RestApi.ListaRachunkow(); Stale.ListaRachunkow = wynListaRachNO; } } catch { }
+                                try { if (Stale.Rachunek.DSR_ID > 0) { Stale.ListaRachunkow = await RestApi.ListaRachunkow(); } } catch { }
                                 try { Activity.StartActivity(typeof(RachunekActivity)); } catch (Exception ex) { LogE("StartActivity(new, guests)", ex); }
                             }
                             else NewAlert(Napisy.Singleton.Get("bill_add_problem") + " " + wyn.OpisBledu).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
@@ -685,7 +685,7 @@ namespace ZenvaTix.Fragments
                 {
                     Stale.Rachunek.DSR_ID = wyn2.Wynik;
                     {
-                        try { if (Stale.Rachunek.DSR_ID > 0) { var wynListaRachC = await RestApi.ListaRachunkow(); Stale.ListaRachunkow = wynListaRachC; } } catch { }
+                        try { if (Stale.Rachunek.DSR_ID > 0) { Stale.ListaRachunkow = await RestApi.ListaRachunkow(); } } catch { }
                     }
                     try { Activity.StartActivity(typeof(RachunekActivity)); } catch (Exception ex) { LogE("StartActivity(simple)", ex); }
                 }
@@ -778,7 +778,6 @@ namespace ZenvaTix.Fragments
                         var parDoSh = new RelativeLayout.LayoutParams(szerSto, wysSto);
                         parDoSh.TopMargin = (int)(((decimal)sto.STO_Y / 100) * profilUKS.UKS_SkalaY * wys);
                         parDoSh.LeftMargin = (int)(((decimal)sto.STO_X / 100) * profilUKS.UKS_SkalaX * szer);
-                        var param = parDoSh;
 
                         var text = new TextView(relativeLayout.Context)
                         {
@@ -808,7 +807,7 @@ namespace ZenvaTix.Fragments
                             text.SetBackgroundResource(Resource.Drawable.rectangle);
                         }
                         v.Rotation = sto.STO_KAT;
-                        relativeLayout.AddView(v, param);
+                        relativeLayout.AddView(v, parDoSh);
 
                         // Liczba rachunkow przy stoliku i czy sa mojego kelnera/innych
                         int liczbaZajetych = 0;
@@ -859,7 +858,7 @@ namespace ZenvaTix.Fragments
                             } catch { }
                         }
 
-                        relativeLayout.AddView(text, param);
+                        relativeLayout.AddView(text, parDoSh);
                     }
                     catch (Exception ex) { LogE("Draw single table", ex); }
                 }
