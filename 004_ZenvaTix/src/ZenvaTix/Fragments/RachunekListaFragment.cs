@@ -108,11 +108,11 @@ namespace ZenvaTix.Fragments
                 }
                 else
                 {
-                    var vIani = inflater.Inflate(Resource.Layout.fragment_rachunki, container, false);
-                    recyclerView = vIani.FindViewById<RecyclerView>(Resource.Id.recyclerView);
+                    var vRachunki = inflater.Inflate(Resource.Layout.fragment_rachunki, container, false);
+                    recyclerView = vRachunki.FindViewById<RecyclerView>(Resource.Id.recyclerView);
                     if (recyclerView != null)
                         recyclerView.SetLayoutManager(new GridLayoutManager(recyclerView.Context, (Stale.CzySlepy == true) ? 1 : 2));
-                    LayoutPrzesuwny = vIani.FindViewById<SwipeRefreshLayout>(Resource.Id.LayoutPrzesuwny);
+                    LayoutPrzesuwny = vRachunki.FindViewById<SwipeRefreshLayout>(Resource.Id.LayoutPrzesuwny);
                     if (LayoutPrzesuwny != null)
                         LayoutPrzesuwny.Refresh += LayoutPrzesuwny_Refresh;
                     if (Stale.CzySlepy)
@@ -125,7 +125,7 @@ namespace ZenvaTix.Fragments
                         }
                         catch { }
                     }
-                    view = vIani;
+                    view = vRachunki;
                 }
             }
             catch (Exception ex)
@@ -355,8 +355,8 @@ namespace ZenvaTix.Fragments
 
                         try
                         {
-                            var typOpenClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                            if (typOpenClient != null && typOpenClient.TOR_CENID > 0) Stale.AktualnyCENID = typOpenClient.TOR_CENID;
+                            var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                            if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                         }
                         catch { }
 
@@ -502,8 +502,8 @@ namespace ZenvaTix.Fragments
                                     // Apply the type's price list (TOR_CENID) before opening.
                                     try
                                     {
-                                        var typClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                                        if (typClient != null && typClient.TOR_CENID > 0) Stale.AktualnyCENID = typClient.TOR_CENID;
+                                        var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                                        if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                                     }
                                     catch { }
 
@@ -549,8 +549,8 @@ namespace ZenvaTix.Fragments
                         // Apply the type's price list (TOR_CENID) before opening.
                         try
                         {
-                            var typClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                            if (typClient != null && typClient.TOR_CENID > 0) Stale.AktualnyCENID = typClient.TOR_CENID;
+                            var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                            if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                         }
                         catch { }
 
@@ -775,9 +775,9 @@ namespace ZenvaTix.Fragments
                         var col = new Android.Graphics.Color(kolor.R, kolor.G, kolor.B, kolor.A);
                         int szerSto = (int)(((decimal)sto.STO_Szerokosc / 100) * profilUKS.UKS_SkalaX * szer);
                         int wysSto = (int)(((decimal)sto.STO_Wysokosc / 100) * profilUKS.UKS_SkalaY * wys);
-                        var parDoSh = new RelativeLayout.LayoutParams(szerSto, wysSto);
-                        parDoSh.TopMargin = (int)(((decimal)sto.STO_Y / 100) * profilUKS.UKS_SkalaY * wys);
-                        parDoSh.LeftMargin = (int)(((decimal)sto.STO_X / 100) * profilUKS.UKS_SkalaX * szer);
+                        var parStolika = new RelativeLayout.LayoutParams(szerSto, wysSto);
+                        parStolika.TopMargin = (int)(((decimal)sto.STO_Y / 100) * profilUKS.UKS_SkalaY * wys);
+                        parStolika.LeftMargin = (int)(((decimal)sto.STO_X / 100) * profilUKS.UKS_SkalaX * szer);
 
                         var text = new TextView(relativeLayout.Context)
                         {
@@ -807,7 +807,7 @@ namespace ZenvaTix.Fragments
                             text.SetBackgroundResource(Resource.Drawable.rectangle);
                         }
                         v.Rotation = sto.STO_KAT;
-                        relativeLayout.AddView(v, parDoSh);
+                        relativeLayout.AddView(v, parStolika);
 
                         // Liczba rachunkow przy stoliku i czy sa mojego kelnera/innych
                         int liczbaZajetych = 0;
@@ -831,8 +831,8 @@ namespace ZenvaTix.Fragments
                             try
                             {
                                 var markerLayout = new RelativeLayout.LayoutParams(15, 15);
-                                markerLayout.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
-                                markerLayout.LeftMargin = parDoSh.LeftMargin;
+                                markerLayout.TopMargin = parStolika.TopMargin + wysSto / 2 - 17;
+                                markerLayout.LeftMargin = parStolika.LeftMargin;
                                 var marker = markerLayout;
 
                                 if (czyMojeZajete)
@@ -846,8 +846,8 @@ namespace ZenvaTix.Fragments
                                     if (czyMojeZajete)
                                     {
                                         var markerLayoutInne = new RelativeLayout.LayoutParams(15, 15);
-                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
-                                        markerLayoutInne.LeftMargin = parDoSh.LeftMargin + 20;
+                                        markerLayoutInne.TopMargin = parStolika.TopMargin + wysSto / 2 - 17;
+                                        markerLayoutInne.LeftMargin = parStolika.LeftMargin + 20;
                                         marker = markerLayoutInne;
                                     }
                                     var shapeInne = new Stoliki.MyOvalShape(relativeLayout.Context, Android.Graphics.Color.Red, 0, 0, 15, 15, true);
@@ -858,7 +858,7 @@ namespace ZenvaTix.Fragments
                             } catch { }
                         }
 
-                        relativeLayout.AddView(text, parDoSh);
+                        relativeLayout.AddView(text, parStolika);
                     }
                     catch (Exception ex) { LogE("Draw single table", ex); }
                 }
