@@ -537,8 +537,7 @@ namespace ZenvaTix.Fragments
                     Stale.Rachunek.DSR_ID = res.Wynik;
                     if (Stale.Rachunek.DSR_ID > 0)
                     {
-                        var list = await RestApi.ListaRachunkow();
-                        Stale.ListaRachunkow = list;
+                        Stale.ListaRachunkow = await RestApi.ListaRachunkow();
                         
                     }
                     Dismiss();
