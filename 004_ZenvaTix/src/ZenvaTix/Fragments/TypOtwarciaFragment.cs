@@ -355,16 +355,16 @@ namespace ZenvaTix.Fragments
 
             if (Stale.Rachunek.TOR_ID == 0)
             {
-                var typProKarty = (Stale.TypyOtwarcia ?? new List<TypOtwarcia>())
+                var typNaKarte = (Stale.TypyOtwarcia ?? new List<TypOtwarcia>())
                     .FirstOrDefault(x => x.TOR_CzyNaKarte);
 
                 // Wymuś wybór typu dla flow NFC: uruchomienie tylko z wczytanym kontrahentem (konid>0)
                 // i istnieniu dokładnie jednego typu z TOR_CzyNaKarte == true.
-                if (_konidFromCard > 0 && typProKarty != null &&
+                if (_konidFromCard > 0 && typNaKarte != null &&
                     (Stale.TypyOtwarcia ?? new List<TypOtwarcia>())
                         .Count(x => x.TOR_CzyNaKarte) == 1)
                 {
-                    _selectedType = typProKarty;
+                    _selectedType = typNaKarte;
                     Stale.Rachunek.TOR_ID = _selectedType.TOR_ID;                    
                 }
                 else
@@ -509,9 +509,9 @@ namespace ZenvaTix.Fragments
 
         private async Task FinalizeOpenAsync()
         {
-            const string ProgresFragemntTag = "progress_01";
+            const string ProgressFragmentTag = "progress_01";
             
-            ProgressFragment.ShowSafe(Activity?.SupportFragmentManager, ProgresFragemntTag, string.Empty);
+            ProgressFragment.ShowSafe(Activity?.SupportFragmentManager, ProgressFragmentTag, string.Empty);
             // notatka
             if (_etNote != null)
             {
@@ -522,7 +522,7 @@ namespace ZenvaTix.Fragments
             {
                 // zmiana typu
                 await RestApi.ZmienTypOtwarcia(Stale.Rachunek);
-                ProgressFragment.DismissSafe(Activity?.SupportFragmentManager, ProgresFragemntTag);
+                ProgressFragment.DismissSafe(Activity?.SupportFragmentManager, ProgressFragmentTag);
                 Dismiss();
             }
             else
@@ -531,7 +531,7 @@ namespace ZenvaTix.Fragments
                 // nowy rachunek
                 var res = await RestApi.OtworzRachunek(Stale.Rachunek);
                 Stale.Rachunek.Linijki = new List<Linijka>();
-                ProgressFragment.DismissSafe(Activity?.SupportFragmentManager, ProgresFragemntTag);
+                ProgressFragment.DismissSafe(Activity?.SupportFragmentManager, ProgressFragmentTag);
                 if (res.CzyWykonanaPoprawnie)
                 {
                     Stale.Rachunek.DSR_ID = res.Wynik;
