@@ -220,7 +220,7 @@ namespace ZenvaTix.Fragments
                                 EnumWynikSzukaniaCeny wynik;
                                 try
                                 {
-                                    decimal cena = Stale.CenaTowaruDlaCennika(
+                                    Stale.CenaTowaruDlaCennika(
                                         KolejnyArtykul.ART_ID,
                                         Stale.AktualnyCENID,
                                         CTLIDGlownejPizzy,
@@ -459,7 +459,7 @@ namespace ZenvaTix.Fragments
 
                 linijka.DSL_CenaNominalnaBrutto = linijka.DSL_CenaSprzedazyBrutto;
                 linijka.DSL_DLTID = (byte)art.ART_ARRID;
-                linijka.DSL_Ilosc = (decimal)Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_Ilosc / (decimal)Stale.PizzaCzesci;
+                linijka.DSL_Ilosc = Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_Ilosc / Stale.PizzaCzesci;
                 linijka.DSL_IloscCzesciDzielona = Stale.PizzaCzesci;
 
                 List<LinijkaZestawu> listaZel = null;
@@ -577,7 +577,7 @@ namespace ZenvaTix.Fragments
                 try
                 {
                     Stale.Rachunek.Linijki.Add(linijka);
-                    Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_Ilosc /= (decimal)Stale.PizzaCzesci;
+                    Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_Ilosc /= Stale.PizzaCzesci;
                     Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_IloscCzesciDzielona = Stale.PizzaCzesci;
                 }
                 catch (Exception ex)
