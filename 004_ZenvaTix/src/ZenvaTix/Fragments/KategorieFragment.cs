@@ -114,7 +114,7 @@ namespace ZenvaTix.Fragments
                         catch (Exception ex)
                         {
                             Logging.Error(this, ex, "OnCreateView");
-                            tvData.Text = SafeString(SafeString(Stale.Rachunek.DSR_DataOstatniejObslugi));
+                            tvData.Text = SafeString(Stale.Rachunek.DSR_DataOstatniejObslugi);
                         }
                     }
 
