@@ -115,7 +115,7 @@ namespace ZenvaTix.Fragments
             {
                 if (Stale.Operators != null && Stale.Operators.Values != null)
                 {
-                    ZrodloDanychBaza.AddRange(Stale.Operators.Values.Select(x => x));
+                    ZrodloDanychBaza.AddRange(Stale.Operators.Values);
                 }
 
             }
