@@ -38,7 +38,7 @@ namespace ZenvaTix.Fragments
 
     private void SafeRunOnUiThread(System.Action action)
     {
-        try { (Activity as Activity)?.RunOnUiThread(action); } catch { }
+        try { Activity?.RunOnUiThread(action); } catch { }
     }
 
     private static void LogE(string where, Exception ex)
@@ -69,7 +69,7 @@ namespace ZenvaTix.Fragments
             try
             {
                 if (Stale.Operator != null)
-                    (Activity as Activity).Title = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
+                    Activity.Title = Stale.Operator.OPR_Imie + " " + Stale.Operator.OPR_Nazwisko;
 
                 if (Stale.Artykuly.Count == 0)
                 {
@@ -108,11 +108,11 @@ namespace ZenvaTix.Fragments
                 }
                 else
                 {
-                    var vIani = inflater.Inflate(Resource.Layout.fragment_rachunki, container, false);
-                    recyclerView = vIani.FindViewById<RecyclerView>(Resource.Id.recyclerView);
+                    var vRachunki = inflater.Inflate(Resource.Layout.fragment_rachunki, container, false);
+                    recyclerView = vRachunki.FindViewById<RecyclerView>(Resource.Id.recyclerView);
                     if (recyclerView != null)
                         recyclerView.SetLayoutManager(new GridLayoutManager(recyclerView.Context, (Stale.CzySlepy == true) ? 1 : 2));
-                    LayoutPrzesuwny = vIani.FindViewById<SwipeRefreshLayout>(Resource.Id.LayoutPrzesuwny);
+                    LayoutPrzesuwny = vRachunki.FindViewById<SwipeRefreshLayout>(Resource.Id.LayoutPrzesuwny);
                     if (LayoutPrzesuwny != null)
                         LayoutPrzesuwny.Refresh += LayoutPrzesuwny_Refresh;
                     if (Stale.CzySlepy)
@@ -120,12 +120,12 @@ namespace ZenvaTix.Fragments
                         try
                         {
                             DlaSlepego.Singleton.Ustaw(ref LayoutPrzesuwny);
-                            FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
+                            FloatingActionButton b = Activity.FindViewById<FloatingActionButton>(Resource.Id.fab);
                             if (b != null) DlaSlepego.Singleton.Ustaw(ref b);
                         }
                         catch { }
                     }
-                    view = vIani;
+                    view = vRachunki;
                 }
             }
             catch (Exception ex)
@@ -181,7 +181,7 @@ namespace ZenvaTix.Fragments
 
                 if (Stale.IDZmiany <= 0L || !(await RestApi.CzyZameldowany(Stale.Operator.OPR_ID)))
                 {
-                    try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return false;
                 }
 
@@ -324,7 +324,7 @@ namespace ZenvaTix.Fragments
                         }
                         else
                         {
-                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
                             Stale.Rachunek = (prawo != null && (prawo.Moc == EnumMocUprawnien.Edytowanie || prawo.Moc == EnumMocUprawnien.Pelen)) ? klik : new Rachunek();
                         }
                     }
@@ -355,8 +355,8 @@ namespace ZenvaTix.Fragments
 
                         try
                         {
-                            var typOpenClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                            if (typOpenClient != null && typOpenClient.TOR_CENID > 0) Stale.AktualnyCENID = typOpenClient.TOR_CENID;
+                            var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                            if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                         }
                         catch { }
 
@@ -448,7 +448,7 @@ namespace ZenvaTix.Fragments
                 if (!int.TryParse(((sender as TextView)?.Tag)?.ToString(), out int id)) return;
 
             bool czyPrzejmuje = false;
-            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
             czyPrzejmuje = (prawo != null && (prawo.Moc == EnumMocUprawnien.Edytowanie || prawo.Moc == EnumMocUprawnien.Pelen));
 
             var rach = lista.Where(x => x.STO_ID == id && (czyPrzejmuje == true || x.DSR_OPRID == Stale.Operator.OPR_ID)).ToList();
@@ -478,7 +478,7 @@ namespace ZenvaTix.Fragments
 
                                 if (Stale.Rachunek == null)
                                 {
-                                    var p = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10042);
+                                    var p = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.KelnerPrzejmujeRachunek);
                                     Stale.Rachunek = (p != null && (p.Moc == EnumMocUprawnien.Edytowanie || p.Moc == EnumMocUprawnien.Pelen)) ? rach[eA.Position] : new Rachunek();
                                 }
 
@@ -502,8 +502,8 @@ namespace ZenvaTix.Fragments
                                     // Apply the type's price list (TOR_CENID) before opening.
                                     try
                                     {
-                                        var typClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                                        if (typClient != null && typClient.TOR_CENID > 0) Stale.AktualnyCENID = typClient.TOR_CENID;
+                                        var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                                        if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                                     }
                                     catch { }
 
@@ -549,8 +549,8 @@ namespace ZenvaTix.Fragments
                         // Apply the type's price list (TOR_CENID) before opening.
                         try
                         {
-                            var typClient = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
-                            if (typClient != null && typClient.TOR_CENID > 0) Stale.AktualnyCENID = typClient.TOR_CENID;
+                            var typOtwarcia = Stale.TypyOtwarcia.FirstOrDefault(x => x.TOR_ID == Stale.Rachunek.TOR_ID);
+                            if (typOtwarcia != null && typOtwarcia.TOR_CENID > 0) Stale.AktualnyCENID = typOtwarcia.TOR_CENID;
                         }
                         catch { }
 
@@ -589,16 +589,16 @@ namespace ZenvaTix.Fragments
                 if (Stale.Artykuly.Count == 0)
                 {
                     NewAlert(Napisy.Singleton.Get("no_articles_defined")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
-                    try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return;
                 }
                 if (Stale.IDZmiany <= 0L)
 				{
-					try { var a = (Activity as Activity); if (a != null) a.OnBackPressed(); } catch { }
+					try { Activity?.OnBackPressed(); } catch { }
 					return;
 				}
                 {
-                    var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10001);
+                    var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.Tworzenie_rachunkow);
                     if (prawo == null || (prawo.Moc != EnumMocUprawnien.Edytowanie && prawo.Moc != EnumMocUprawnien.Pelen))
                     {
                         NewAlert(Napisy.Singleton.Get("no_access")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
@@ -655,7 +655,7 @@ namespace ZenvaTix.Fragments
                                     NewAlert(Napisy.Singleton.Get("bill_blocked")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
                                     return;
                                 }
-                                try { if (Stale.Rachunek.DSR_ID > 0) { var wynListaRachNO = await RestApi.ListaRachunkow(); Stale.ListaRachunkow = wynListaRachNO; } } catch { }
+                                try { if (Stale.Rachunek.DSR_ID > 0) { Stale.ListaRachunkow = await RestApi.ListaRachunkow(); } } catch { }
                                 try { Activity.StartActivity(typeof(RachunekActivity)); } catch (Exception ex) { LogE("StartActivity(new, guests)", ex); }
                             }
                             else NewAlert(Napisy.Singleton.Get("bill_add_problem") + " " + wyn.OpisBledu).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
@@ -685,7 +685,7 @@ namespace ZenvaTix.Fragments
                 {
                     Stale.Rachunek.DSR_ID = wyn2.Wynik;
                     {
-                        try { if (Stale.Rachunek.DSR_ID > 0) { var wynListaRachC = await RestApi.ListaRachunkow(); Stale.ListaRachunkow = wynListaRachC; } } catch { }
+                        try { if (Stale.Rachunek.DSR_ID > 0) { Stale.ListaRachunkow = await RestApi.ListaRachunkow(); } } catch { }
                     }
                     try { Activity.StartActivity(typeof(RachunekActivity)); } catch (Exception ex) { LogE("StartActivity(simple)", ex); }
                 }
@@ -704,10 +704,10 @@ namespace ZenvaTix.Fragments
                 if (Stale.Artykuly.Count == 0)
                 {
                     NewAlert(Napisy.Singleton.Get("no_articles_defined")).SetPositiveButton(Napisy.Singleton.Get("ok"), (s, e) => { }).Show();
-                    try { (Activity as Activity)?.OnBackPressed(); } catch { }
+                    try { Activity?.OnBackPressed(); } catch { }
                     return;
                 }
-                FloatingActionButton b = ((Android.App.Activity)Activity).FindViewById<FloatingActionButton>(Resource.Id.fab);
+                FloatingActionButton b = Activity.FindViewById<FloatingActionButton>(Resource.Id.fab);
                 if (b != null) b.Visibility = ViewStates.Gone;
                 var listaSto = Stale.stoliki.Where(x => x.STO_UKSID == uksId).ToList();
                 if (listaSto == null || listaSto.Count == 0 || relativeLayout == null) return;
@@ -775,10 +775,9 @@ namespace ZenvaTix.Fragments
                         var col = new Android.Graphics.Color(kolor.R, kolor.G, kolor.B, kolor.A);
                         int szerSto = (int)(((decimal)sto.STO_Szerokosc / 100) * profilUKS.UKS_SkalaX * szer);
                         int wysSto = (int)(((decimal)sto.STO_Wysokosc / 100) * profilUKS.UKS_SkalaY * wys);
-                        var parDoSh = new RelativeLayout.LayoutParams(szerSto, wysSto);
-                        parDoSh.TopMargin = (int)(((decimal)sto.STO_Y / 100) * profilUKS.UKS_SkalaY * wys);
-                        parDoSh.LeftMargin = (int)(((decimal)sto.STO_X / 100) * profilUKS.UKS_SkalaX * szer);
-                        var param = parDoSh;
+                        var parStolika = new RelativeLayout.LayoutParams(szerSto, wysSto);
+                        parStolika.TopMargin = (int)(((decimal)sto.STO_Y / 100) * profilUKS.UKS_SkalaY * wys);
+                        parStolika.LeftMargin = (int)(((decimal)sto.STO_X / 100) * profilUKS.UKS_SkalaX * szer);
 
                         var text = new TextView(relativeLayout.Context)
                         {
@@ -808,7 +807,7 @@ namespace ZenvaTix.Fragments
                             text.SetBackgroundResource(Resource.Drawable.rectangle);
                         }
                         v.Rotation = sto.STO_KAT;
-                        relativeLayout.AddView(v, param);
+                        relativeLayout.AddView(v, parStolika);
 
                         // Liczba rachunkow przy stoliku i czy sa mojego kelnera/innych
                         int liczbaZajetych = 0;
@@ -832,8 +831,8 @@ namespace ZenvaTix.Fragments
                             try
                             {
                                 var markerLayout = new RelativeLayout.LayoutParams(15, 15);
-                                markerLayout.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
-                                markerLayout.LeftMargin = parDoSh.LeftMargin;
+                                markerLayout.TopMargin = parStolika.TopMargin + wysSto / 2 - 17;
+                                markerLayout.LeftMargin = parStolika.LeftMargin;
                                 var marker = markerLayout;
 
                                 if (czyMojeZajete)
@@ -847,8 +846,8 @@ namespace ZenvaTix.Fragments
                                     if (czyMojeZajete)
                                     {
                                         var markerLayoutInne = new RelativeLayout.LayoutParams(15, 15);
-                                        markerLayoutInne.TopMargin = parDoSh.TopMargin + wysSto / 2 - 17;
-                                        markerLayoutInne.LeftMargin = parDoSh.LeftMargin + 20;
+                                        markerLayoutInne.TopMargin = parStolika.TopMargin + wysSto / 2 - 17;
+                                        markerLayoutInne.LeftMargin = parStolika.LeftMargin + 20;
                                         marker = markerLayoutInne;
                                     }
                                     var shapeInne = new Stoliki.MyOvalShape(relativeLayout.Context, Android.Graphics.Color.Red, 0, 0, 15, 15, true);
@@ -859,7 +858,7 @@ namespace ZenvaTix.Fragments
                             } catch { }
                         }
 
-                        relativeLayout.AddView(text, param);
+                        relativeLayout.AddView(text, parStolika);
                     }
                     catch (Exception ex) { LogE("Draw single table", ex); }
                 }
