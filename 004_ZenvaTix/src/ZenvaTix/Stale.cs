@@ -57,8 +57,8 @@ public static partial class Stale
 
             private static void Connectivity_ConnectivityChanged(object sender,ConnectivityChangedEventArgs e)
             {
-                bool CPO = e.NetworkAccess == NetworkAccess.None || e.NetworkAccess == NetworkAccess.Unknown;
-                Stale.CzyPracaOnline = !CPO;
+                bool BrakSieci = e.NetworkAccess == NetworkAccess.None || e.NetworkAccess == NetworkAccess.Unknown;
+                Stale.CzyPracaOnline = !BrakSieci;
             }
         public static void WywolajZdarzenieMaszWiadomosci()
         {
@@ -228,10 +228,10 @@ public static partial class Stale
 
         public static Operator DaneOperatora(int OPRID)
         {
-            Operator operators = null;
-            if (Operators.TryGetValue(OPRID, out operators))
+            Operator op = null;
+            if (Operators.TryGetValue(OPRID, out op))
             {
-                return operators;
+                return op;
             }
             return null;
         }
@@ -282,10 +282,10 @@ public static partial class Stale
         
         public static List<CEL> CenyFullDlaCennika(int CENID)
         {
-            List<CEL> Cel = new List<CEL>();
+            List<CEL> Ceny;
             
-            if (m_CenyFull.TryGetValue(CENID, out Cel))
-                return Cel;
+            if (m_CenyFull.TryGetValue(CENID, out Ceny))
+                return Ceny;
             return new List<CEL>();
         }
         
@@ -358,10 +358,10 @@ public static partial class Stale
             if (ARTID == 0) return false;
             if (ARU.Contains(ARTID)) return false;
             if (!Parametry.PAR_CzyUkrywacCenyZerowe) return true;
-            EnumWynikSzukaniaCeny eEV;
-            decimal CenaP = CenaTowaruDlaCennika(ARTID, Stale.AktualnyCENID, out eEV);
+            EnumWynikSzukaniaCeny Wynik;
+            decimal CenaP = CenaTowaruDlaCennika(ARTID, Stale.AktualnyCENID, out Wynik);
             
-            if (eEV == EnumWynikSzukaniaCeny.WiemNaPewnoZeArtPosiadaDowolnaCenePBC) return true;
+            if (Wynik == EnumWynikSzukaniaCeny.WiemNaPewnoZeArtPosiadaDowolnaCenePBC) return true;
             if (SprawdzanyArtykul == null)
             {
                 if (!Artykuly.TryGetValue(ARTID, out SprawdzanyArtykul)) return false;
@@ -425,10 +425,10 @@ public static partial class Stale
                     user = t.Result;
                     if (user.OPR_ID > 0)
                     {
-                        RestApi.Api.ListaUprawnien(user.OPR_ID).ContinueWith(Zmienna =>
+                        RestApi.Api.ListaUprawnien(user.OPR_ID).ContinueWith(tUprawnienia =>
                         {
-                            if (!Zmienna.IsCompletedSuccessfully) { tcs.TrySetResult(false); return; }
-                            uprawnieniaManagera = Zmienna.Result;
+                            if (!tUprawnienia.IsCompletedSuccessfully) { tcs.TrySetResult(false); return; }
+                            uprawnieniaManagera = tUprawnienia.Result;
                             var up=uprawnieniaManagera.Where(x => x.Nr == eUprawnienia).FirstOrDefault();
                             if(up!=null)
                             {
