@@ -653,7 +653,7 @@ public static partial class Stale
 
     #region PizzaNaPolowki
 
-    //кол-во частей на которые надо rozбить produkt
+    // na ile części dzielony jest produkt (pizza na połówki)
     private static byte m_PizzaCzesci = 1;
 
     public static byte PizzaCzesci
