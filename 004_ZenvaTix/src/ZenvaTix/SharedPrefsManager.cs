@@ -38,7 +38,7 @@ namespace ZenvaTix
             catch (Exception ex)
             {
                 return true;
-            };
+            }
         }
         // Dla slepego
         public bool GetDlaSlepego()
@@ -50,7 +50,7 @@ namespace ZenvaTix
             catch (Exception ex)
             {
                 return true;
-            };
+            }
         }
 
         // Dla CzyAPI
@@ -63,7 +63,7 @@ namespace ZenvaTix
             catch (Exception ex)
             {
                 return true;
-            };
+            }
         }
 
         // Dla NEWAPIKEY
@@ -76,7 +76,7 @@ namespace ZenvaTix
             catch (Exception ex)
             {
                 return string.Empty;
-            };
+            }
         }
 
         // Dla Czytnikaen
@@ -89,7 +89,7 @@ namespace ZenvaTix
             catch (Exception ex)
             {
                 return true;
-            };
+            }
         }
 
         // Dla CzyAPI
@@ -156,7 +156,7 @@ namespace ZenvaTix
             if (System.Diagnostics.Debugger.IsAttached == true && setting.Length == 0) 
             {
                 return KlasaZAdresemIPDlaDebuggera.Adres;
-            };
+            }
 
             return setting;
         }
