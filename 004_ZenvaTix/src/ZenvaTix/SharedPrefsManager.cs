@@ -23,9 +23,9 @@ namespace ZenvaTix
             return pref.GetBoolean("KEY_EKRANY", true);
         }
 
-        public void SetEkrany(bool skladniki)
+        public void SetEkrany(bool ekrany)
         {
-            editor.PutBoolean("KEY_EKRANY", skladniki);
+            editor.PutBoolean("KEY_EKRANY", ekrany);
             editor.Apply();
         }
 
@@ -115,16 +115,16 @@ namespace ZenvaTix
 
 
         // Dla Czytnikaen
-        public void SetCzytnikEAN(bool CzySlepy)
+        public void SetCzytnikEAN(bool CzyCzytnikEAN)
         {
-            editor.PutBoolean("Czytnik_EAN", CzySlepy);
+            editor.PutBoolean("Czytnik_EAN", CzyCzytnikEAN);
             editor.Apply();
         }
 
         // Dla Offline
-        public void SetOffline(bool online)
+        public void SetOffline(bool offline)
         {
-            editor.PutBoolean("KEY_OFFLINE", online);
+            editor.PutBoolean("KEY_OFFLINE", offline);
             editor.Apply();
         }
 
@@ -167,15 +167,15 @@ namespace ZenvaTix
             return pref.GetString("KEY_API", "");
         }
 
-        public void setApiKey(string adress)
+        public void setApiKey(string apiKey)
         {
-            editor.PutString("KEY_API", adress);
+            editor.PutString("KEY_API", apiKey);
             editor.Apply();
         }
 
-        public void setWersja(string adress)
+        public void setWersja(string wersja)
         {
-            editor.PutString("WERSJA", adress);
+            editor.PutString("WERSJA", wersja);
             editor.Apply();
         }
 
