@@ -90,7 +90,6 @@ public class SlownikiService : Service
             return;
 
         Intent IntentDlaSlownikow = new Intent("pl.zaltaren.s4mobilex.SLOWNIKI");
-        Intent intentUpgrade = new Intent("pl.zaltaren.s4mobilex.UPGRADE");
 
         try
         {
@@ -252,8 +251,7 @@ public class SlownikiService : Service
 
             try
             {
-                var knfList = await RestApi.Knf();
-                Stale.KNF = knfList;
+                Stale.KNF = await RestApi.Knf();
             }
             catch { }
 
@@ -261,8 +259,7 @@ public class SlownikiService : Service
 
             try
             {
-                var febList = await RestApi.GetFEB();
-                Stale.FEB = febList;
+                Stale.FEB = await RestApi.GetFEB();
             }
             catch { }
 
@@ -277,8 +274,7 @@ public class SlownikiService : Service
 
             try
             {
-                var uksList = await RestApi.Uks();
-                Stale.ListaUKS = uksList;
+                Stale.ListaUKS = await RestApi.Uks();
             }
             catch { }
 
@@ -288,8 +284,7 @@ public class SlownikiService : Service
             // Inicjalizacja i download cenników
             try
             {
-                var cenList = await RestApi.GetCEN();
-                Stale.Cenniki = cenList;
+                Stale.Cenniki = await RestApi.GetCEN();
             }
             catch { }
 
@@ -431,8 +426,7 @@ public class SlownikiService : Service
             // Języki
             try
             {
-                List<Jezyk> jezyki = await RestApi.Jezyki();
-                Stale.Jezyki = jezyki;
+                Stale.Jezyki = await RestApi.Jezyki();
             }
             catch { }
 
@@ -544,8 +538,7 @@ public class SlownikiService : Service
             Stale.ZaokraglenieKwot = 2;
             try
             {
-                string zaokr = await RestApi.GetZaokr();
-                wartosc = zaokr;
+                wartosc = await RestApi.GetZaokr();
                 byte tmp;
                 if (byte.TryParse(wartosc, out tmp))
                     Stale.ZaokraglenieKwot = tmp;
