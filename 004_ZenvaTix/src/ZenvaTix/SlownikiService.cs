@@ -304,9 +304,9 @@ public class SlownikiService : Service
             catch { }
 
             // Pobranie pełnych cenników artykułów
-            System.Collections.Generic.List<CEL> TC = null;
-            try { TC = await RestApi.CennikiFull(); } catch { }
-            if (TC == null) TC = new System.Collections.Generic.List<CEL>();
+            System.Collections.Generic.List<CEL> cenyFull = null;
+            try { cenyFull = await RestApi.CennikiFull(); } catch { }
+            if (cenyFull == null) cenyFull = new System.Collections.Generic.List<CEL>();
 
             // Pobranie wersji procedury zapisu
             if (Stale.RodzajProceduryZapisu == 0)
@@ -334,7 +334,7 @@ public class SlownikiService : Service
                 int poprzednieId = 0;
                 System.Collections.Generic.List<CEL> lista = null;
 
-                foreach (var c in TC.OrderBy(x => x.CEL_CENID))
+                foreach (var c in cenyFull.OrderBy(x => x.CEL_CENID))
                 {
                     if (c.CEL_CENID != poprzednieId)
                     {
@@ -445,8 +445,8 @@ public class SlownikiService : Service
             {
                 if (Stale.Przyciski != null)
                 {
-                    var ppp = Stale.Przyciski.Where(x => x.PRZ_OBRID > 0);
-                    foreach (var p in ppp)
+                    var przyciskiZObrazkiem = Stale.Przyciski.Where(x => x.PRZ_OBRID > 0);
+                    foreach (var p in przyciskiZObrazkiem)
                     {
                         try
                         {
@@ -458,8 +458,8 @@ public class SlownikiService : Service
                             if (!(System.IO.File.Exists(mypath.AbsolutePath)))
                             {
                                 // Pobierz jeżeli go nie ma
-                                var bol = await RestApi.Obrazek(p.PRZ_OBRID);
-                                Save(p.PRZ_OBRID.ToString(), bol);
+                                var obrazek = await RestApi.Obrazek(p.PRZ_OBRID);
+                                Save(p.PRZ_OBRID.ToString(), obrazek);
                             }
                         }
                         catch { }
@@ -603,15 +603,15 @@ public class SlownikiService : Service
     {
         if (obrazek == null || obrazek.Length == 0) return;
 
-        Android.Graphics.Bitmap bmpMono = null;
+        Android.Graphics.Bitmap bitmapa = null;
 
         try
         {
-            bmpMono = Android.Graphics.BitmapFactory.DecodeByteArray(obrazek, 0, obrazek.Length);
+            bitmapa = Android.Graphics.BitmapFactory.DecodeByteArray(obrazek, 0, obrazek.Length);
         }
         catch { }
 
-        if (bmpMono == null) return;
+        if (bitmapa == null) return;
 
         ContextWrapper cw = new ContextWrapper(ApplicationContext);
         Java.IO.File directory = cw.GetDir("imgDir", FileCreationMode.Private);
@@ -621,7 +621,7 @@ public class SlownikiService : Service
         {
             using (var fileStream = new System.IO.FileStream(mypath.AbsolutePath, System.IO.FileMode.Create))
             {
-                bmpMono.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fileStream);
+                bitmapa.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fileStream);
             }
         }
         catch (Exception ex)
