@@ -128,7 +128,7 @@ public class SlownikiService : Service
                     {
                         var apkFile = new Java.IO.File(plik);
                         Android.Net.Uri apkUri;
-                        if ((int)(Android.OS.Build.VERSION.SdkInt) >= 24)
+                        if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
                         {
                             apkUri = AndroidX.Core.Content.FileProvider.GetUriForFile(
                                 ApplicationContext,
