@@ -60,7 +60,7 @@ namespace ZenvaTix
 
             Download().ContinueWith(x =>
             {
-                Intent intentMessage = new Intent("pl.zaltaren.s4mobilex.UPGRADE");
+                Intent intentMessage = new Intent(UpgradeBroadcastReceiver.ACTION_UPGRADE);
                 if (x.Result)
                 {
                     intentMessage.PutExtra("MESSAGE", "end");
