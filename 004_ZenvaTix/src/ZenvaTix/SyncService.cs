@@ -638,20 +638,17 @@ namespace ZenvaTix
                                 try
                                 {
                                     // Full sync
-                                    var lista = await api.ListaRachunkow().ConfigureAwait(false);
-                                    Stale.ListaRachunkow = lista;
+                                    Stale.ListaRachunkow = await api.ListaRachunkow().ConfigureAwait(false);
 
                                     for (int i = 0; i < Stale.ListaRachunkow.Count; i++)
                                     {
                                         Rachunek obTemp = Stale.ListaRachunkow[i];
                                         obRach = obTemp;
-                                        var linijki = await api.LinijkiRachunku(obTemp.DSR_ID).ConfigureAwait(false);
-                                        obRach.Linijki = linijki;
+                                        obRach.Linijki = await api.LinijkiRachunku(obTemp.DSR_ID).ConfigureAwait(false);
                                         obRach = null;
                                     }
 
-                                    var zajete = await api.ZajeteStoliki().ConfigureAwait(false);
-                                    Stale.ZajeteStoliki = zajete;
+                                    Stale.ZajeteStoliki = await api.ZajeteStoliki().ConfigureAwait(false);
                                 }
                                 catch (Exception ex)
                                 {
