@@ -244,9 +244,9 @@ namespace ZenvaTix
 
         private static bool IsEnabled(LogSeverity level)
         {
-            if (_writeToConsole && (int)level >= (int)_minConsoleLevel)
+            if (_writeToConsole && level >= _minConsoleLevel)
                 return true;
-            if (_writeToFile && (int)level >= (int)_minFileLevel)
+            if (_writeToFile && level >= _minFileLevel)
                 return true;
 
             return false;
@@ -276,7 +276,7 @@ namespace ZenvaTix
 
 
             // Console (Android log)
-            if (_writeToConsole && (int)level >= (int)_minConsoleLevel)
+            if (_writeToConsole && level >= _minConsoleLevel)
             {
                 try
                 {
@@ -306,7 +306,7 @@ namespace ZenvaTix
 
 
             // File
-            if (_writeToFile && (int)level >= (int)_minFileLevel)
+            if (_writeToFile && level >= _minFileLevel)
             {
                 try
                 {

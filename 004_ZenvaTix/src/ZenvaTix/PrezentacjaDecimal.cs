@@ -17,7 +17,7 @@ namespace ZenvaTix
 
         public static decimal ZaokraglanieKwot(decimal D)
         {
-            return Math.Round(D, (int)Stale.ZaokraglenieKwot, MidpointRounding.AwayFromZero);
+            return Math.Round(D, Stale.ZaokraglenieKwot, MidpointRounding.AwayFromZero);
         }
 
     }
