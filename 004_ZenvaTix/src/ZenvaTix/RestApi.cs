@@ -190,8 +190,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    string result = await Api.GetZaokr();
-                    return result;
+                    return await Api.GetZaokr();
                 }
                 catch (Exception ex)
                 {
@@ -287,8 +286,7 @@ namespace ZenvaTix
         {
             try
             {
-                string result = await Api.Wersja();
-                return result;
+                return await Api.Wersja();
             }
             catch (Exception ex)
             {
@@ -301,8 +299,7 @@ namespace ZenvaTix
         {
             try
             {
-                string result = await Api.StaNR();
-                return result;
+                return await Api.StaNR();
             }
             catch (Exception ex)
             {
@@ -318,8 +315,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    bool result = await Api.CzyMoznaDodacRachunekDoRZLzRestrykcjaDlaRO(obiektSPR);
-                    return result;
+                    return await Api.CzyMoznaDodacRachunekDoRZLzRestrykcjaDlaRO(obiektSPR);
 
                 }
                 catch (Exception ex)
@@ -338,8 +334,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    bool result = await Api.ZmienNapiwek(P);
-                    return result;
+                    return await Api.ZmienNapiwek(P);
 
                 }
                 catch (Exception ex)
@@ -358,8 +353,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    bool result = await Api.PrzejmijRachunek(DSRID, CzyPrzejecie);
-                    return result;
+                    return await Api.PrzejmijRachunek(DSRID, CzyPrzejecie);
 
                 }
                 catch (Exception ex)
@@ -377,8 +371,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    bool result = await Api.PrzekazRachunek(DSRID, OPRIDkomu);
-                    return result;
+                    return await Api.PrzekazRachunek(DSRID, OPRIDkomu);
 
                 }
                 catch (Exception ex)
@@ -397,8 +390,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    bool result = await Api.PrzeliczRachunek(P);
-                    return result;
+                    return await Api.PrzeliczRachunek(P);
                 }
                 catch (Exception ex)
                 {
@@ -416,8 +408,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    decimal result = await Api.PrzeliczRachunekIPodajWartosc(P);
-                    return result;
+                    return await Api.PrzeliczRachunekIPodajWartosc(P);
                 }
                 catch (Exception ex)
                 {
@@ -433,8 +424,7 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online)
             {
-                bool result = await Api.OtworzZmiane();
-                return result;
+                return await Api.OtworzZmiane();
             }
             return false;
         }
@@ -444,8 +434,7 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online)
             {
-                long result = await Api.CzyOtwartaZmiana();
-                return result;
+                return await Api.CzyOtwartaZmiana();
             }
 
             return -10L;
@@ -458,8 +447,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    Boolean result = await Api.Czyopzam(id.ToString().Trim());
-                    return result;
+                    return await Api.Czyopzam(id.ToString().Trim());
                 }
                 catch (Exception ex)
                 {
@@ -635,8 +623,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Obrazek(OBR_ID);
-                    return result;
+                    return await Api.Obrazek(OBR_ID);
                 }
                 catch (Exception ex)
                 {
@@ -687,8 +674,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wynik = (await Api.zamknijpoaut(dane))?.Replace("\"", "");
-                    return wynik;
+                    return (await Api.zamknijpoaut(dane))?.Replace("\"", "");
                 }
                 catch (Exception ex)
                 {
@@ -714,8 +700,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wynik = (await Api.bilet(dane))?.Replace("\"", "");
-                    return wynik;
+                    return (await Api.bilet(dane))?.Replace("\"", "");
                 }
                 catch (Exception ex)
                 {
@@ -758,8 +743,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ZmienTypOtwarcia(rachunek);
-                    return result;
+                    return await Api.ZmienTypOtwarcia(rachunek);
                 }
                 catch (Exception ex)
                 {
@@ -793,8 +777,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.logout( OPRID );
-                    return result;
+                    return await Api.logout( OPRID );
                 }
                 catch (Exception ex)
                 {
@@ -821,8 +804,7 @@ namespace ZenvaTix
                     var blok = await Api.BlokRachUsun(rachunek.DSR_ID);
                     if (blok)
                     {
-                        var result = await Api.OdlozRachunek(rachunek);
-                        return result;
+                        return await Api.OdlozRachunek(rachunek);
                     }
                 }
                 catch (Exception ex)
@@ -858,8 +840,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.CzyZamkniety(id);
-                    return result;
+                    return await Api.CzyZamkniety(id);
                 }
                 catch (Exception ex)
                 {
@@ -880,8 +861,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.JakiUstawnionyNapiwek(id);
-                    return result;
+                    return await Api.JakiUstawnionyNapiwek(id);
                 }
                 catch (Exception ex)
                 {
@@ -902,8 +882,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.CzyUstawnionyNapiwek(id);
-                    return result;
+                    return await Api.CzyUstawnionyNapiwek(id);
                 }
                 catch (Exception ex)
                 {
@@ -950,8 +929,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.StornoRachunek(id, Powod);
-                    return result;
+                    return await Api.StornoRachunek(id, Powod);
                 }
                 catch (Exception ex)
                 {
@@ -993,8 +971,7 @@ namespace ZenvaTix
                 };
                 try
                 {
-                    var result = await Api.PolaczRachunek(IRS);
-                    return result;
+                    return await Api.PolaczRachunek(IRS);
                 }
                 catch (Exception ex)
                 {
@@ -1025,8 +1002,7 @@ namespace ZenvaTix
                 };
                 try
                 {
-                    var result = await Api.PodzielRachunek(IRS);
-                    return result;
+                    return await Api.PodzielRachunek(IRS);
                 }
                 catch (Exception ex)
                 {
@@ -1050,8 +1026,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wynik = await Api.IlePunktow(DSRID);
-                    return wynik;
+                    return await Api.IlePunktow(DSRID);
                 }
                 catch (Exception ex)
                 {
@@ -1272,8 +1247,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wyn = await Api.ZmienIlosc(linijka);
-                    return wyn;
+                    return await Api.ZmienIlosc(linijka);
                 }
                 catch (Exception ex)
                 {
@@ -1309,8 +1283,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wyn = await Api.ZmienRabat(linijka);
-                    return wyn;
+                    return await Api.ZmienRabat(linijka);
                 }
                 catch (Exception ex)
                 {
@@ -1346,8 +1319,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wyn = await Api.ZmienAtrybuty(linijka);
-                    return wyn;
+                    return await Api.ZmienAtrybuty(linijka);
                 }
                 catch (Exception ex)
                 {
@@ -1383,8 +1355,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wyn = await Api.UsunLinijke(id, PowodStorna);
-                    return wyn;
+                    return await Api.UsunLinijke(id, PowodStorna);
                 }
                 catch (Exception ex)
                 {
@@ -1418,8 +1389,7 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online )
             {
-                var wynik = await Api.SendMessage(S);
-                return wynik;
+                return await Api.SendMessage(S);
             }
 
             return string.Empty;
@@ -1461,8 +1431,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ZajeteStoliki();
-                    return result;
+                    return await Api.ZajeteStoliki();
                 }
                 catch (Exception ex)
                 {
@@ -1483,8 +1452,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    decimal result = await Api.ArtGarmaz(artId);
-                    return result;
+                    return await Api.ArtGarmaz(artId);
                 }
                 catch (Exception ex)
                 {
@@ -1505,8 +1473,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    InfoORecepturze result = await Api.RecepturaId(dslId);
-                    return result;
+                    return await Api.RecepturaId(dslId);
                 }
                 catch (Exception ex)
                 {
@@ -1528,8 +1495,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.LinijkiRachunku(id);
-                    return result;
+                    return await Api.LinijkiRachunku(id);
                 }
                 catch (Exception ex)
                 {
@@ -1560,8 +1526,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var wyn = await Api.ZmienOpis(linijka);
-                    return wyn;
+                    return await Api.ZmienOpis(linijka);
                 }
                 catch (Exception ex)
                 {
@@ -1594,8 +1559,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.OdczytajKarte(numer);
-                    return result;
+                    return await Api.OdczytajKarte(numer);
                 }
                 catch (Exception ex)
                 {
@@ -1616,8 +1580,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Rozkazy( dsrId );
-                    return result;
+                    return await Api.Rozkazy( dsrId );
                 }
                 catch (Exception ex)
                 {
@@ -1638,8 +1601,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.UsunRozkaz(id);
-                    return result;
+                    return await Api.UsunRozkaz(id);
                 }
                 catch (Exception ex)
                 {
@@ -1660,8 +1622,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Odczytaj(id);
-                    return result;
+                    return await Api.Odczytaj(id);
                 }
                 catch (Exception ex)
                 {
@@ -1693,8 +1654,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.IDAktualnegoCEnnika();
-                    return result;
+                    return await Api.IDAktualnegoCEnnika();
                 }
                 catch (Exception ex)
                 {
@@ -1784,8 +1744,7 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online)
             {
-                var resault = await Api.Semafor(nazwa);
-                return resault;
+                return await Api.Semafor(nazwa);
             }
             else
             {
@@ -1798,8 +1757,7 @@ namespace ZenvaTix
             var online = await IsOnline();
             if (online)
             {
-                var result = await Api.ListaMeldunkow(Pokoj);
-                return result;
+                return await Api.ListaMeldunkow(Pokoj);
             }
             else
             {
@@ -1814,8 +1772,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var resault = await Api.ZnajdzKlienta(kartaKlienta);
-                    return resault;
+                    return await Api.ZnajdzKlienta(kartaKlienta);
                 }
                 catch (Exception ex)
                 {
@@ -1833,8 +1790,7 @@ namespace ZenvaTix
         {
             try
             {
-                string result = await Api.Wersjafull();
-                return result;
+                return await Api.Wersjafull();
             }
             catch (Exception ex)
             {
@@ -1850,8 +1806,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.DownloadApp();
-                    return result;
+                    return await Api.DownloadApp();
                 }
                 catch (Exception ex)
                 {
@@ -1872,8 +1827,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ListaUprawnien(oprId);
-                    return result;
+                    return await Api.ListaUprawnien(oprId);
                 }
                 catch (Exception ex)
                 {
@@ -1894,8 +1848,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Czyopzam(id);
-                    return result;
+                    return await Api.Czyopzam(id);
                 }
                 catch (Exception ex)
                 {
@@ -1917,8 +1870,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Wiadomosci();
-                    return result;
+                    return await Api.Wiadomosci();
                 }
                 catch (Exception ex)
                 {
@@ -1939,8 +1891,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Jezyki();
-                    return result;
+                    return await Api.Jezyki();
                 }
                 catch (Exception ex)
                 {
@@ -1961,8 +1912,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Klawisze();
-                    return result;
+                    return await Api.Klawisze();
                 }
                 catch (Exception ex)
                 {
@@ -1983,8 +1933,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Ekrany();
-                    return result;
+                    return await Api.Ekrany();
                 }
                 catch (Exception ex)
                 {
@@ -2005,8 +1954,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Przyciski();
-                    return result;
+                    return await Api.Przyciski();
                 }
                 catch (Exception ex)
                 {
@@ -2027,8 +1975,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.CennikiFull();
-                    return result;
+                    return await Api.CennikiFull();
                 }
                 catch (Exception ex)
                 {
@@ -2049,8 +1996,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.GetCEN();
-                    return result;
+                    return await Api.GetCEN();
                 }
                 catch (Exception ex)
                 {
@@ -2071,8 +2017,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.IDEkranuStartowego();
-                    return result;
+                    return await Api.IDEkranuStartowego();
                 }
                 catch (Exception ex)
                 {
@@ -2093,8 +2038,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Artykuly();
-                    return result;
+                    return await Api.Artykuly();
                 }
                 catch (Exception ex)
                 {
@@ -2112,8 +2056,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ListaAXK();
-                    return result;
+                    return await Api.ListaAXK();
                 }
                 catch (Exception ex)
                 {
@@ -2134,8 +2077,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ListaAKK();
-                    return result;
+                    return await Api.ListaAKK();
                 }
                 catch (Exception ex)
                 {
@@ -2156,8 +2098,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.GetPunkty();
-                    return result;
+                    return await Api.GetPunkty();
                 }
                 catch (Exception ex)
                 {
@@ -2178,8 +2119,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Rabaty();
-                    return result;
+                    return await Api.Rabaty();
                 }
                 catch (Exception ex)
                 {
@@ -2197,8 +2137,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Zel();
-                    return result;
+                    return await Api.Zel();
                 }
                 catch (Exception ex)
                 {
@@ -2216,8 +2155,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Zgm();
-                    return result;
+                    return await Api.Zgm();
                 }
                 catch (Exception ex)
                 {
@@ -2235,8 +2173,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Aru();
-                    return result;
+                    return await Api.Aru();
                 }
                 catch (Exception ex)
                 {
@@ -2257,8 +2194,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.TypyOtwarcia();
-                    return result;
+                    return await Api.TypyOtwarcia();
                 }
                 catch (Exception ex)
                 {
@@ -2345,8 +2281,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Kategorie();
-                    return result;
+                    return await Api.Kategorie();
                 }
                 catch (Exception ex)
                 {
@@ -2367,8 +2302,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Knf();
-                    return result;
+                    return await Api.Knf();
                 }
                 catch (Exception ex)
                 {
@@ -2389,8 +2323,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Operatorzy();
-                    return result;
+                    return await Api.Operatorzy();
                 }
                 catch (Exception ex)
                 {
@@ -2413,8 +2346,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.CennikDlaStanowiska();
-                    return result;
+                    return await Api.CennikDlaStanowiska();
                 }
                 catch (Exception ex)
                 {
@@ -2435,8 +2367,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Kategorieall();
-                    return result;
+                    return await Api.Kategorieall();
                 }
                 catch (Exception ex)
                 {
@@ -2457,8 +2388,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Opisy();
-                    return result;
+                    return await Api.Opisy();
                 }
                 catch (Exception ex)
                 {
@@ -2479,8 +2409,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.OpisyStorn();
-                    return result;
+                    return await Api.OpisyStorn();
                 }
                 catch (Exception ex)
                 {
@@ -2501,8 +2430,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.GetFEB();
-                    return result;
+                    return await Api.GetFEB();
                 }
                 catch (Exception ex)
                 {
@@ -2523,8 +2451,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.FormyPlatnosci();
-                    return result;
+                    return await Api.FormyPlatnosci();
                 }
                 catch (Exception ex)
                 {
@@ -2545,8 +2472,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ListaNapisow( lang );
-                    return result;
+                    return await Api.ListaNapisow( lang );
                 }
                 catch (Exception ex)
                 {
@@ -2567,8 +2493,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Parametry();
-                    return result;
+                    return await Api.Parametry();
                 }
                 catch (Exception ex)
                 {
@@ -2591,8 +2516,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Stoliki();
-                    return result;
+                    return await Api.Stoliki();
                 }
                 catch (Exception ex)
                 {
@@ -2613,8 +2537,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Uks();
-                    return result;
+                    return await Api.Uks();
                 }
                 catch (Exception ex)
                 {
@@ -2635,8 +2558,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.Ctl();
-                    return result;
+                    return await Api.Ctl();
                 }
                 catch (Exception ex)
                 {
@@ -2657,8 +2579,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.ArtGarmaz();
-                    return result;
+                    return await Api.ArtGarmaz();
                 }
                 catch (Exception ex)
                 {
@@ -2681,8 +2602,7 @@ namespace ZenvaTix
             {
                 try
                 {
-                    var result = await Api.GetPrzypisane();
-                    return result;
+                    return await Api.GetPrzypisane();
                 }
                 catch (Exception ex)
                 {
