@@ -252,16 +252,16 @@ namespace ZenvaTix
 
                         if (jezyk != null)
                         {
-                            Stale.Jezyk = 1;
+                            Stale.Jezyk = Napisy.LangPolish;
 
                             var n = jezyk.JEZ_Nazwa?.ToUpper() ?? "";
                             if (n.Contains("ANG") || n.Contains("ENG"))
                             {
-                                Stale.Jezyk = 2;
+                                Stale.Jezyk = Napisy.LangEnglish;
                             }
                             if (n.Contains("ARA"))
                             {
-                                Stale.Jezyk = 3;
+                                Stale.Jezyk = Napisy.LangArabic;
                             }
                         }
 

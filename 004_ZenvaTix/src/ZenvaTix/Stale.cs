@@ -621,15 +621,15 @@ public static partial class Stale
             {
                 if (System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "pl")
                 {
-                    m_Jezyk = 1;
+                    m_Jezyk = Napisy.LangPolish;
                 }
                 else if (System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ar")
                 {
-                    m_Jezyk = 3;
+                    m_Jezyk = Napisy.LangArabic;
                 }
                 else
                 {
-                    m_Jezyk = 2;
+                    m_Jezyk = Napisy.LangEnglish;
                 }
             }
             return m_Jezyk;
@@ -639,7 +639,7 @@ public static partial class Stale
             m_Jezyk = value;
             if (m_Jezyk < 1 || m_Jezyk > 3)
             {
-                m_Jezyk = 1;
+                m_Jezyk = Napisy.LangPolish;
             }
         }
     }
