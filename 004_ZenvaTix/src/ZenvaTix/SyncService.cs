@@ -137,7 +137,7 @@ namespace ZenvaTix
                         Log.Warn(this.GetType().FullName, $"CzyGlowneStanowisko: {ex.Message}");
                     }
 
-                    // Cleanup stale uid->krotnosc entries:
+                    // Czyszczenie listaZaplaconych: rachunki zapłacone ponad 60 s temu (DSR_ID -> czas zapłaty)
                     try
                     {
                         if (Stale.listaZaplaconych != null && Stale.listaZaplaconych.Count > 0)
