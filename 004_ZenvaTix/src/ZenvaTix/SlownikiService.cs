@@ -90,7 +90,6 @@ public class SlownikiService : Service
             return;
 
         Intent IntentDlaSlownikow = new Intent("pl.zaltaren.s4mobilex.SLOWNIKI");
-        Intent intentUpgrade = new Intent("pl.zaltaren.s4mobilex.UPGRADE");
 
         try
         {
@@ -129,7 +128,7 @@ public class SlownikiService : Service
                     {
                         var apkFile = new Java.IO.File(plik);
                         Android.Net.Uri apkUri;
-                        if ((int)(Android.OS.Build.VERSION.SdkInt) >= 24)
+                        if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
                         {
                             apkUri = AndroidX.Core.Content.FileProvider.GetUriForFile(
                                 ApplicationContext,
@@ -252,8 +251,7 @@ public class SlownikiService : Service
 
             try
             {
-                var knfList = await RestApi.Knf();
-                Stale.KNF = knfList;
+                Stale.KNF = await RestApi.Knf();
             }
             catch { }
 
@@ -261,8 +259,7 @@ public class SlownikiService : Service
 
             try
             {
-                var febList = await RestApi.GetFEB();
-                Stale.FEB = febList;
+                Stale.FEB = await RestApi.GetFEB();
             }
             catch { }
 
@@ -277,8 +274,7 @@ public class SlownikiService : Service
 
             try
             {
-                var uksList = await RestApi.Uks();
-                Stale.ListaUKS = uksList;
+                Stale.ListaUKS = await RestApi.Uks();
             }
             catch { }
 
@@ -288,8 +284,7 @@ public class SlownikiService : Service
             // Inicjalizacja i download cenników
             try
             {
-                var cenList = await RestApi.GetCEN();
-                Stale.Cenniki = cenList;
+                Stale.Cenniki = await RestApi.GetCEN();
             }
             catch { }
 
@@ -309,9 +304,9 @@ public class SlownikiService : Service
             catch { }
 
             // Pobranie pełnych cenników artykułów
-            System.Collections.Generic.List<CEL> TC = null;
-            try { TC = await RestApi.CennikiFull(); } catch { }
-            if (TC == null) TC = new System.Collections.Generic.List<CEL>();
+            System.Collections.Generic.List<CEL> cenyFull = null;
+            try { cenyFull = await RestApi.CennikiFull(); } catch { }
+            if (cenyFull == null) cenyFull = new System.Collections.Generic.List<CEL>();
 
             // Pobranie wersji procedury zapisu
             if (Stale.RodzajProceduryZapisu == 0)
@@ -339,7 +334,7 @@ public class SlownikiService : Service
                 int poprzednieId = 0;
                 System.Collections.Generic.List<CEL> lista = null;
 
-                foreach (var c in TC.OrderBy(x => x.CEL_CENID))
+                foreach (var c in cenyFull.OrderBy(x => x.CEL_CENID))
                 {
                     if (c.CEL_CENID != poprzednieId)
                     {
@@ -431,8 +426,7 @@ public class SlownikiService : Service
             // Języki
             try
             {
-                List<Jezyk> jezyki = await RestApi.Jezyki();
-                Stale.Jezyki = jezyki;
+                Stale.Jezyki = await RestApi.Jezyki();
             }
             catch { }
 
@@ -451,8 +445,8 @@ public class SlownikiService : Service
             {
                 if (Stale.Przyciski != null)
                 {
-                    var ppp = Stale.Przyciski.Where(x => x.PRZ_OBRID > 0);
-                    foreach (var p in ppp)
+                    var przyciskiZObrazkiem = Stale.Przyciski.Where(x => x.PRZ_OBRID > 0);
+                    foreach (var p in przyciskiZObrazkiem)
                     {
                         try
                         {
@@ -464,8 +458,8 @@ public class SlownikiService : Service
                             if (!(System.IO.File.Exists(mypath.AbsolutePath)))
                             {
                                 // Pobierz jeżeli go nie ma
-                                var bol = await RestApi.Obrazek(p.PRZ_OBRID);
-                                Save(p.PRZ_OBRID.ToString(), bol);
+                                var obrazek = await RestApi.Obrazek(p.PRZ_OBRID);
+                                Save(p.PRZ_OBRID.ToString(), obrazek);
                             }
                         }
                         catch { }
@@ -544,8 +538,7 @@ public class SlownikiService : Service
             Stale.ZaokraglenieKwot = 2;
             try
             {
-                string zaokr = await RestApi.GetZaokr();
-                wartosc = zaokr;
+                wartosc = await RestApi.GetZaokr();
                 byte tmp;
                 if (byte.TryParse(wartosc, out tmp))
                     Stale.ZaokraglenieKwot = tmp;
@@ -610,15 +603,15 @@ public class SlownikiService : Service
     {
         if (obrazek == null || obrazek.Length == 0) return;
 
-        Android.Graphics.Bitmap bmpMono = null;
+        Android.Graphics.Bitmap bitmapa = null;
 
         try
         {
-            bmpMono = Android.Graphics.BitmapFactory.DecodeByteArray(obrazek, 0, obrazek.Length);
+            bitmapa = Android.Graphics.BitmapFactory.DecodeByteArray(obrazek, 0, obrazek.Length);
         }
         catch { }
 
-        if (bmpMono == null) return;
+        if (bitmapa == null) return;
 
         ContextWrapper cw = new ContextWrapper(ApplicationContext);
         Java.IO.File directory = cw.GetDir("imgDir", FileCreationMode.Private);
@@ -628,7 +621,7 @@ public class SlownikiService : Service
         {
             using (var fileStream = new System.IO.FileStream(mypath.AbsolutePath, System.IO.FileMode.Create))
             {
-                bmpMono.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fileStream);
+                bitmapa.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fileStream);
             }
         }
         catch (Exception ex)
