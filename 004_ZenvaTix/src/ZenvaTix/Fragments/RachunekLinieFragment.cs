@@ -504,7 +504,7 @@ namespace ZenvaTix.Fragments
             {
                 if (Stale.EkranyPOS)
                 {
-                    int? parent = _ekranId;
+                    int parent = _ekranId;
 
                     if (_stosEkranow.Count > 1)
                     {
@@ -521,7 +521,7 @@ namespace ZenvaTix.Fragments
                         _stosEkranow.RemoveRange(offset, numToRemove);
                     }
 
-                    PokazEkran((int)parent, 0);
+                    PokazEkran(parent, 0);
                 }
                 else
                 {
@@ -1369,8 +1369,7 @@ namespace ZenvaTix.Fragments
                 //-kelner poszedł bez zamknięcia rachunku na produkcje i ktoś inny zamawiając dodał linijki i fiskalizuje, to u kelnera klient dostanie 'komunikat aktualnie rachunek jest fiskalizowany...'
                 //- kelner na spacerze podyktował klientowi rachunek, następnie nagle doszło do niego dodatkowe bonowanie i miałby potem nie wydrukować paragonu dla klienta
 
-                List<Rachunek>? r = await RestApi.ListaRachunkow();
-                Stale.ListaRachunkow = r;
+                Stale.ListaRachunkow = await RestApi.ListaRachunkow();
 
                 try
                 {
