@@ -1642,9 +1642,9 @@ namespace ZenvaTix.Fragments
                     List<Kategoria> kats = [.. Stale.KategorieAll.Where(x => x.KAT_KATIDNadrzednej == katId).OrderBy(x => x.KAT_Nazwa)];
                     int l = kats.Count + arty.Count;
 
-                    var (szer2, wys2) = DobierzSiatke(l, MaxIloscKolumn_EkranPOS, MaxIloscWierszy_EkranPOS);
-                    skalaSzerokosci = (double)szer / szer2;
-                    skalaWysokosci = (double)wys / wys2;
+                    var (iloscKolumn, iloscWierszy) = DobierzSiatke(l, MaxIloscKolumn_EkranPOS, MaxIloscWierszy_EkranPOS);
+                    skalaSzerokosci = (double)szer / iloscKolumn;
+                    skalaWysokosci = (double)wys / iloscWierszy;
 
                     Action<Przycisk> Add = (p) => {
                                 p.PRZ_Szerokosc = 1;
@@ -1652,7 +1652,7 @@ namespace ZenvaTix.Fragments
                                 p.PRZ_PozycjaX = posX;
                                 p.PRZ_PozycjaY = posY;
 
-                                if (++posX == szer2)
+                                if (++posX == iloscKolumn)
                                 {
                                     posX = 0; posY++;
                                 }
