@@ -582,8 +582,7 @@ namespace ZenvaTix.Fragments
                 }
 
                 bool CzyMozeStornowac = false;
-                Task<bool> cnb = RestApi.CzyJestZamowione(Stale.Rachunek.Linijki[pozycja].DSL_ID, 0);
-                bool CzyZamowione = await cnb;
+                bool CzyZamowione = await RestApi.CzyJestZamowione(Stale.Rachunek.Linijki[pozycja].DSL_ID, 0);
 
                 Uprawnienia? uplines;
                 uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_storno____9___liniji).FirstOrDefault();
@@ -720,8 +719,7 @@ namespace ZenvaTix.Fragments
                     return true;
                 }
 
-                Task<decimal> task = RestApi.ArtGarmaz(artGar.SXA_ARTID);
-                decimal garmaz = await task;
+                decimal garmaz = await RestApi.ArtGarmaz(artGar.SXA_ARTID);
                 if (garmaz >= ((ZmianaIlosci + Ilosc) - IloscNaPoczatku))
                 {
                     return true;
@@ -791,8 +789,7 @@ namespace ZenvaTix.Fragments
                     return;
                 }
 
-                decimal zm = Ilosc + 1;
-                Ilosc = zm;
+                Ilosc += 1;
                 if (tvQty != null)
                 {
                     tvQty.Text = PrezentacjaDecimal.PrezentujStandard(Ilosc);
@@ -809,9 +806,7 @@ namespace ZenvaTix.Fragments
             try
             {
 
-                Task<InfoORecepturze> cnb = RestApi.RecepturaId(ObecnaLinijka.DSL_ID);
-
-                InfoORecepturze Info = await cnb;
+                InfoORecepturze Info = await RestApi.RecepturaId(ObecnaLinijka.DSL_ID);
 
                 if (Info != null)
                 {
@@ -1065,9 +1060,7 @@ namespace ZenvaTix.Fragments
                 if (etInfo != null && (Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni ?? string.Empty) != (etInfo.Text ?? string.Empty))
                 {
                     Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni = etInfo.Text;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);
-
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);
                     CzyMamODswiezyc = true;
                 }
 
@@ -1075,9 +1068,7 @@ namespace ZenvaTix.Fragments
                 if (bCzyKliknietoRabat)
                 {
                     CzyMamODswiezyc = true;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienRabat(Stale.Rachunek.Linijki[pozycja]);
-
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienRabat(Stale.Rachunek.Linijki[pozycja]);
                     bCzyKliknietoRabat = false;
                 }
 
@@ -1085,8 +1076,7 @@ namespace ZenvaTix.Fragments
                 if (czyAtrybuty)
                 {
                     CzyMamODswiezyc = true;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienAtrybuty(Stale.Rachunek.Linijki[pozycja]);
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienAtrybuty(Stale.Rachunek.Linijki[pozycja]);
                     czyAtrybuty = false;
                 }
 
@@ -1095,8 +1085,7 @@ namespace ZenvaTix.Fragments
                 {
                     CzyMamODswiezyc = true;
                     Stale.Rachunek.Linijki[pozycja].DSL_Ilosc = Ilosc;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienIlosc(Stale.Rachunek.Linijki[pozycja]);
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienIlosc(Stale.Rachunek.Linijki[pozycja]);
                 }
 
 
@@ -1104,8 +1093,7 @@ namespace ZenvaTix.Fragments
                 {
                     try
                     {
-                        Task<List<Linijka>?> cnb = RestApi.LinijkiRachunku(Stale.Rachunek.DSR_ID, false);
-                        Stale.Rachunek.Linijki = await cnb;
+                        Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(Stale.Rachunek.DSR_ID, false);
                     }
                     catch (Exception ex)
                     {
