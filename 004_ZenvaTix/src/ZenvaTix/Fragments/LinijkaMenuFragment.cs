@@ -58,10 +58,10 @@ namespace ZenvaTix.Fragments
         {
             try
             {
-                View? LinijkaMenuFragment = Activity?.FindViewById<Android.Widget.FrameLayout>(Resource.Id.mainFragment);
-                if (LinijkaMenuFragment != null && e != null && e.Exception != null)
+                View? mainFragment = Activity?.FindViewById<Android.Widget.FrameLayout>(Resource.Id.mainFragment);
+                if (mainFragment != null && e != null && e.Exception != null)
                 {
-                    Google.Android.Material.Snackbar.Snackbar.Make(LinijkaMenuFragment, e.Exception.Message, Google.Android.Material.Snackbar.Snackbar.LengthShort).SetAction("Action", (View.IOnClickListener?)null).Show();
+                    Google.Android.Material.Snackbar.Snackbar.Make(mainFragment, e.Exception.Message, Google.Android.Material.Snackbar.Snackbar.LengthShort).SetAction("Action", (View.IOnClickListener?)null).Show();
                 }
             }
             catch (Exception) { }
