@@ -196,9 +196,9 @@ namespace ZenvaTix.Fragments
                 {
                     Uprawnienia? uplines;
                     if (ObecnaLinijka.DSL_CzyZamowiony)
-                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_zmieniac_ilosci_za___0___juz__zlozonych_zamowieniach).FirstOrDefault(); }
+                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.ZmianaIlosciPoZamowieniu).FirstOrDefault(); }
                     else
-                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_zmieniac_ilosci_za___0___jeszcze__nie___z________o_onych_zamowieniach).FirstOrDefault(); }
+                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.ZmianaIlosciPrzedZamowieniem).FirstOrDefault(); }
 
                     if (uplines != null)
                     {
@@ -585,7 +585,7 @@ namespace ZenvaTix.Fragments
                 bool CzyZamowione = await RestApi.CzyJestZamowione(Stale.Rachunek.Linijki[pozycja].DSL_ID, 0);
 
                 Uprawnienia? uplines;
-                uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_storno____9___liniji).FirstOrDefault();
+                uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.StornoPoZamowieniu).FirstOrDefault();
                 if (uplines != null)
                 {
                     if (uplines.Moc is EnumMocUprawnien.Moze or EnumMocUprawnien.all_access)
