@@ -12,7 +12,6 @@ using TelraLia;
 using ZenvaTix.Fragments;
 using AndroidX.AppCompat.App;
 using Android.Content;
-using DialogFragment = AndroidX.AppCompat.App.AlertDialog;
 using ZenvaTix.Adapters;
 using static Android.Graphics.ColorSpace;
 
