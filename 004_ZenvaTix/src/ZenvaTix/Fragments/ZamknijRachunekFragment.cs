@@ -255,7 +255,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
     private void SetupCloseTypes()
     {
-        var uprT = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10304);
+        var uprT = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneTypyZamkniec);
         var types = Stale.TypyZamkniecia ?? new List<TypZamkniecia>();
         _closeTypes = uprT is not null && (uprT.Moc == EnumMocUprawnien.Naturalne || uprT.Moc == EnumMocUprawnien.Rozszerzone)
             ? types.Where(x => !x.TZR_CzyZastrzezony).ToList()
@@ -278,7 +278,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     private void SetupDiscounts()
     {
         _discounts.Clear();
-        var uprF = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10060);
+        var uprF = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.WartoscUstalona);
         if (uprF is not null)
         {
             if (uprF.Moc == EnumMocUprawnien.Globalne || uprF.Moc == EnumMocUprawnien.Wybrane)
@@ -286,12 +286,12 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 _discounts.Add(new Rabat { FRB_ID = -999, FRB_Nazwa = Napisy.Singleton.Get("fixed_value"), FRB_FRTID = 1 });
             }
         }
-        var uprH = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10059);
+        var uprH = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.RabatowanieRachunku);
         if (uprH is not null)
         {
             if (uprH.Moc == EnumMocUprawnien.Globalne || uprH.Moc == EnumMocUprawnien.Wybrane)
             {
-                var uprR = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10302);
+                var uprR = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneFormyRabatowania);
                 var rabaty = Stale.Rabaty ?? new List<Rabat>();
                 var lista = uprR is not null && (uprR.Moc == EnumMocUprawnien.Naturalne || uprR.Moc == EnumMocUprawnien.Rozszerzone)
                     ? rabaty.Where(x => x.FRB_FRTID == 1 && !x.FRB_CzyZastrzezony).ToList()
@@ -317,7 +317,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
     private void SetupPayForms()
     {
-        var uprP = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10300);
+        var uprP = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneFormyPlatnosci);
         var fp = Stale.FormyPlatnosci ?? new List<FormaPlatnosci>();
         _payForms = uprP is not null && (uprP.Moc == EnumMocUprawnien.Naturalne || uprP.Moc == EnumMocUprawnien.Rozszerzone)
             ? fp.Where(x => !x.FPL_CzyZastrzezona).ToList()
@@ -490,7 +490,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             ShowAlert(Napisy.Singleton.Get("select_close_pay_type"));
             return;
         }
-        var uprP = Stale.ListaUprawnien?.FirstOrDefault(x => (int)x.Nr == 10040);
+        var uprP = Stale.ListaUprawnien?.FirstOrDefault(x => x.Nr == EnumUprawnienia.OperacjeNaObcychRachunkach);
         Stale.Rachunek.Przejmij = uprP == null || (uprP.Moc != EnumMocUprawnien.Globalne && uprP.Moc != EnumMocUprawnien.Wybrane);
         if (Stale.Rachunek.FPLID <= 0 || Stale.Rachunek.TZR_ID <= 0)
         {
