@@ -22,7 +22,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 {
     #region Pola i zmienne
     //NFC
-    short SposobSutoryzacjiTagaNFC = 0;
+    short SposobAutoryzacjiTagaNFC = 0;
     SposobAutoryzacjiTransakcjiFull _transactionAuthMethod;
     public NfcReaderFlags ReaderFlags { get; } = NfcReaderFlags.NfcA |
                                                  NfcReaderFlags.NfcB |
@@ -543,7 +543,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     private async void FinalizeClose()
     {
         
-        SposobSutoryzacjiTagaNFC = 0;  // Nie pobieraliśmy się jeszcze metody autryzacji bo nie wiemy czy potrzebne
+        SposobAutoryzacjiTagaNFC = 0;  // Nie pobieraliśmy się jeszcze metody autryzacji bo nie wiemy czy potrzebne
         _btnClose!.Enabled = false;
         Stale.Rachunek.DSR_CzyNapiwek = _tipEnabled;
         var fpl = Stale.FormyPlatnosci?.FirstOrDefault(x => x.FPL_ID == Stale.Rachunek.FPLID);
@@ -595,11 +595,11 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             case 76 or 78 or 80:
                 new AlertDialog.Builder(Activity!)
                     .SetTitle(Napisy.Singleton.Get("get_transponder"))
-                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (_, __) => { SposobSutoryzacjiTagaNFC = _transactionAuthMethod!.SAU_SATID; })
+                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (_, __) => { SposobAutoryzacjiTagaNFC = _transactionAuthMethod!.SAU_SATID; })
                     .SetNegativeButton(Napisy.Singleton.Get("cancel"), (_, __) =>
                     {
                         _btnClose.Enabled = true;
-                        SposobSutoryzacjiTagaNFC = 0;
+                        SposobAutoryzacjiTagaNFC = 0;
                     })
                     .Show();
                 break;
@@ -1076,7 +1076,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 {
                     try
                     { 
-                    switch (    SposobSutoryzacjiTagaNFC)
+                    switch (SposobAutoryzacjiTagaNFC)
                     {
                         case 78:
                             {
