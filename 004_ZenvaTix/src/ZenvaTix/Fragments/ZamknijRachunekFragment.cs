@@ -559,8 +559,8 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         _transactionAuthMethod = Stale.Sau.Where(X => X.SAU_ID == fpl.FPL_SAUID).FirstOrDefault();
         
-        var isFiscalPayment = Stale.TypyZamkniecia?.FirstOrDefault(x => x.TZR_ID == Stale.Rachunek.TZR_ID);
-        if (_transactionAuthMethod != null && !(isFiscalPayment is { TZRCzyParagon: false, TZR_CzyFaktura: false }))
+        var closeType = Stale.TypyZamkniecia?.FirstOrDefault(x => x.TZR_ID == Stale.Rachunek.TZR_ID);
+        if (_transactionAuthMethod != null && !(closeType is { TZRCzyParagon: false, TZR_CzyFaktura: false }))
         {
             ShowAlert(Napisy.Singleton.Get("fiscal_not_allowed"));
             _btnClose.Enabled = true;
@@ -854,10 +854,10 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             {
                 foreach (var linijka in Stale.Rachunek.Linijki)
                 {
-                    var dishPredicate = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
-                    if (dishPredicate != null)
+                    var dishPoints = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
+                    if (dishPoints != null)
                     {
-                        _pointsNeededForRewards += dishPredicate.PunktyMinus;
+                        _pointsNeededForRewards += dishPoints.PunktyMinus;
                     }
                 }
             }
@@ -873,10 +873,10 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                         {
                             foreach (var linijka in Stale.Rachunek.Linijki)
                             {
-                                var dishPredicate = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
-                                if (dishPredicate != null)
+                                var dishPoints = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
+                                if (dishPoints != null)
                                 {
-                                    var need = dishPredicate.PunktyMinus * linijka.DSL_Ilosc;
+                                    var need = dishPoints.PunktyMinus * linijka.DSL_Ilosc;
                                     if (need <= _pointsOwnedByGuest)
                                     {
                                         linijkiDoGratisu.Add(linijka.DSL_ID);
