@@ -107,7 +107,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
         if (Stale.Rachunek is null)
         {
-            (Activity)?.OnBackPressed();
+            Activity?.OnBackPressed();
             return view!;
         }
 
@@ -334,7 +334,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         if (!Stale.CzyPracaOnline)
         {
             Stale.ZmianaStanuPolaczenia -= OnConnectionChanged;
-            (Activity)?.RunOnUiThread(() => { OnCancelClicked(this, EventArgs.Empty); });
+            Activity?.RunOnUiThread(() => { OnCancelClicked(this, EventArgs.Empty); });
         }
     }
 
@@ -802,8 +802,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                     Stale.Rachunek.TZR_ID = wybrany.TZR_ID;
                     Stale.Rachunek.NIP = wybrany.NIP;
                     Stale.Rachunek.DSR_FPLID2 = wybrany.DSR_FPLID2;
-                    var rachunek = Stale.Rachunek;
-                    rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
+                    Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
                 }
                 catch (Exception ex)
                 {
@@ -907,7 +906,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         {
             var list = await RestApi.Kontrahenci();
             Stale.Kontrahenci = list ?? new List<Kontrahent>();
-            (Activity)?.RunOnUiThread(() => { ApplyContractorPayment(); });
+            Activity?.RunOnUiThread(() => { ApplyContractorPayment(); });
         }
         catch (Exception ex)
         {
@@ -1144,6 +1143,6 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     {
         Stale.listaZaplaconych[Stale.Rachunek.DSR_ID] = DateTime.Now;
         Stale.Rachunek = null!;
-        (Activity)?.Finish();
+        Activity?.Finish();
     }
 }
