@@ -54,7 +54,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 {
                     try
                     {
-                        ((Activity)Activity).Title = Stale.Rachunek.DSR_Opis;
+                        Activity.Title = Stale.Rachunek.DSR_Opis;
                     }
                     catch (System.Exception) { }
                 }
@@ -450,7 +450,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     catch (System.Exception) { }
                 }
 
-                ((Activity)Activity).Title = Stale.Rachunek.DSR_Opis + " " + prefix + ": " + zap.ToString("0.00");
+                Activity.Title = Stale.Rachunek.DSR_Opis + " " + prefix + ": " + zap.ToString("0.00");
             }
             catch (Exception ex)
             {
@@ -471,10 +471,10 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
 
                 for (i = 0; i < lista.Count; i++)
                 {
-                    if (!mapaGosci.TryGetValue((int)lista[i].DSL_NrGoscia, out idx))
+                    if (!mapaGosci.TryGetValue(lista[i].DSL_NrGoscia, out idx))
                     {
                         g++;
-                        mapaGosci.Add((int)lista[i].DSL_NrGoscia, g);
+                        mapaGosci.Add(lista[i].DSL_NrGoscia, g);
                     }
                 }
 
@@ -490,7 +490,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
 
                 for (i = 0; i < lista.Count; i++)
                 {
-                    if (mapaGosci.TryGetValue((int)lista[i].DSL_NrGoscia, out idx) && idx > 0)
+                    if (mapaGosci.TryGetValue(lista[i].DSL_NrGoscia, out idx) && idx > 0)
                     {
                         PrzeniesDo(i, idx, lista[i].DSL_Ilosc);
                     }
@@ -913,7 +913,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 var operat = 0;
                 try
                 {
-                    var up = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10040).FirstOrDefault();
+                    var up = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.OperacjeNaObcychRachunkach).FirstOrDefault();
                     if (up != null)
                     {
                         if (up.Moc == EnumMocUprawnien.Edycja_wszystko || up.Moc == EnumMocUprawnien.Dodawanie_wszystko)
@@ -955,7 +955,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     {
                         if (Activity != null)
                         {
-                            var view = ((Activity)Activity).FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
+                            var view = Activity.FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
                             if (view != null)
                             {
                                 Snackbar.Make(view, Napisy.Singleton.Get("bill_divide_problem"), Snackbar.LengthLong)
@@ -981,7 +981,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
             {
                 if (Activity != null)
                 {
-                    var view = ((Activity)Activity).FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
+                    var view = Activity.FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
                     if (view != null)
                     {
                         Snackbar.Make(view, e != null ? e.Message : "Error", Snackbar.LengthLong)
