@@ -362,19 +362,19 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 }
 
                 currentAdapter = new RachunekLinijkaAdapter(lista, Activity);
-                currentAdapter.ItemClick += (sendero, eo) =>
+                currentAdapter.ItemClick += (s, e) =>
                 {
                     try
                     {
-                        if (eo == null || eo.Position < 0 || eo.Position >= lista.Count)
+                        if (e == null || e.Position < 0 || e.Position >= lista.Count)
                         {
                             return;
                         }
 
                         var przeniesLinijkeFragment = new PrzeniesLinijkeFragment();
-                        przeniesLinijkeFragment.opisLinii = lista[eo.Position].DSL_Nazwa;
-                        przeniesLinijkeFragment.linijkaIlosc = lista[eo.Position].DSL_Ilosc;
-                        przeniesLinijkeFragment.linijkaNr = eo.Position;
+                        przeniesLinijkeFragment.opisLinii = lista[e.Position].DSL_Nazwa;
+                        przeniesLinijkeFragment.linijkaIlosc = lista[e.Position].DSL_Ilosc;
+                        przeniesLinijkeFragment.linijkaNr = e.Position;
                         przeniesLinijkeFragment.Show(Activity.SupportFragmentManager, "przenies menu");
                     }
                     catch (Exception ex)
@@ -838,26 +838,26 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 {
                     try
                     {
-                        var lista1l = new List<decimal>();
+                        var ilosciWRachunkach = new List<decimal>();
 
-                        lista1l.Add(this.lista.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                        ilosciWRachunkach.Add(this.lista.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
 
                         if (lista1.Count > 0)
                         {
-                            lista1l.Add(lista1.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista1.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista2.Count > 0)
                         {
-                            lista1l.Add(lista2.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista2.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista3.Count > 0)
                         {
-                            lista1l.Add(lista3.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista3.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
-                        if (lista1l.Count > 0)
+                        if (ilosciWRachunkach.Count > 0)
                         {
                             sb.Append(l.DSL_ID);
                             sb.Append("|");
@@ -866,7 +866,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                             decimal ii;
                             for (i = 0; i < liczba; i++)
                             {
-                                ii = i < lista1l.Count ? lista1l[i] : 0m;
+                                ii = i < ilosciWRachunkach.Count ? ilosciWRachunkach[i] : 0m;
                                 sb.Append(ii);
                                 sb.Append("|");
                             }
@@ -881,7 +881,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                                         sb.Append("|");
                                         for (i = 0; i < liczba; i++)
                                         {
-                                            ii = i < lista1l.Count ? lista1l[i] : 0m;
+                                            ii = i < ilosciWRachunkach.Count ? ilosciWRachunkach[i] : 0m;
                                             decimal procOdKwantyfikatora;
                                             procOdKwantyfikatora = 0m;
                                             try
