@@ -470,7 +470,7 @@ namespace ZenvaTix.Fragments
                 var baseQ = Stale.Zel.Where(x => x.ZGM_ID == zgmId && x.CTL_ID == ctlId && x.ART_ID == artId);
 
                 var now = DateTime.Now;
-                int godzina = (short)(now.Minute + now.Hour * 60);
+                int godzina = now.Minute + now.Hour * 60;
 
                 bool CzyDzienTygodnia(LinijkaZestawu x)
                 {
@@ -672,8 +672,7 @@ namespace ZenvaTix.Fragments
             if (Stale.AktualnaCzescPizzy == 1 && tvP2 != null)
                 tvP2.Text = lin.DSL_Nazwa;
 
-            decimal odlicz = lin.DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
-            decimal result = odlicz;
+            decimal result = lin.DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
 
             if (_czyZestawMaCene0)
             {
