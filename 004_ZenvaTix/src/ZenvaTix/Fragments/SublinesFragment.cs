@@ -78,14 +78,14 @@ namespace ZenvaTix.Fragments
             if (Stale.WybranyCTLID > 0)
             {
                 int currentArtId = Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_ARTID;
-                var artelId = Stale.Zel
+                var ctlIds = Stale.Zel
                     .Where(z => z.ART_ID == currentArtId)
                     .Select(z => z.CTL_ID)
                     .Distinct()
                     .ToList();
 
                 _aktywneCtl = Stale.listaCtl
-                    .Where(c => artelId.Contains(c.CTL_ID))
+                    .Where(c => ctlIds.Contains(c.CTL_ID))
                     .ToList();
 
                 rvCtl?.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
@@ -330,16 +330,16 @@ namespace ZenvaTix.Fragments
 
             if (zel.ZGM_MaxIloscDoWybrania == minWymuszenie)
             {
-                var sublinesList = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
-                if (sublinesList != null)
+                var subline = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
+                if (subline != null)
                 {
-                    if (sublinesList.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
+                    if (subline.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
                     {
-                        sublinesList.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
+                        subline.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
                     }
                     else
                     {
-                        lin.sublines.Remove(sublinesList);
+                        lin.sublines.Remove(subline);
                     }
                 }
             }
