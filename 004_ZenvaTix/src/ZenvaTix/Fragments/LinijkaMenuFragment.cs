@@ -12,7 +12,6 @@ using TelraLia;
 using ZenvaTix.Fragments;
 using AndroidX.AppCompat.App;
 using Android.Content;
-using DialogFragment = AndroidX.AppCompat.App.AlertDialog;
 using ZenvaTix.Adapters;
 using static Android.Graphics.ColorSpace;
 
@@ -58,10 +57,10 @@ namespace ZenvaTix.Fragments
         {
             try
             {
-                View? LinijkaMenuFragment = Activity?.FindViewById<Android.Widget.FrameLayout>(Resource.Id.mainFragment);
-                if (LinijkaMenuFragment != null && e != null && e.Exception != null)
+                View? mainFragment = Activity?.FindViewById<Android.Widget.FrameLayout>(Resource.Id.mainFragment);
+                if (mainFragment != null && e != null && e.Exception != null)
                 {
-                    Google.Android.Material.Snackbar.Snackbar.Make(LinijkaMenuFragment, e.Exception.Message, Google.Android.Material.Snackbar.Snackbar.LengthShort).SetAction("Action", (View.IOnClickListener?)null).Show();
+                    Google.Android.Material.Snackbar.Snackbar.Make(mainFragment, e.Exception.Message, Google.Android.Material.Snackbar.Snackbar.LengthShort).SetAction("Action", (View.IOnClickListener?)null).Show();
                 }
             }
             catch (Exception) { }
@@ -196,9 +195,9 @@ namespace ZenvaTix.Fragments
                 {
                     Uprawnienia? uplines;
                     if (ObecnaLinijka.DSL_CzyZamowiony)
-                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_zmieniac_ilosci_za___0___juz__zlozonych_zamowieniach).FirstOrDefault(); }
+                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.ZmianaIlosciPoZamowieniu).FirstOrDefault(); }
                     else
-                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_zmieniac_ilosci_za___0___jeszcze__nie___z________o_onych_zamowieniach).FirstOrDefault(); }
+                    { uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.ZmianaIlosciPrzedZamowieniem).FirstOrDefault(); }
 
                     if (uplines != null)
                     {
@@ -582,11 +581,10 @@ namespace ZenvaTix.Fragments
                 }
 
                 bool CzyMozeStornowac = false;
-                Task<bool> cnb = RestApi.CzyJestZamowione(Stale.Rachunek.Linijki[pozycja].DSL_ID, 0);
-                bool CzyZamowione = await cnb;
+                bool CzyZamowione = await RestApi.CzyJestZamowione(Stale.Rachunek.Linijki[pozycja].DSL_ID, 0);
 
                 Uprawnienia? uplines;
-                uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.Moze_storno____9___liniji).FirstOrDefault();
+                uplines = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.StornoPoZamowieniu).FirstOrDefault();
                 if (uplines != null)
                 {
                     if (uplines.Moc is EnumMocUprawnien.Moze or EnumMocUprawnien.all_access)
@@ -720,8 +718,7 @@ namespace ZenvaTix.Fragments
                     return true;
                 }
 
-                Task<decimal> task = RestApi.ArtGarmaz(artGar.SXA_ARTID);
-                decimal garmaz = await task;
+                decimal garmaz = await RestApi.ArtGarmaz(artGar.SXA_ARTID);
                 if (garmaz >= ((ZmianaIlosci + Ilosc) - IloscNaPoczatku))
                 {
                     return true;
@@ -791,8 +788,7 @@ namespace ZenvaTix.Fragments
                     return;
                 }
 
-                decimal zm = Ilosc + 1;
-                Ilosc = zm;
+                Ilosc += 1;
                 if (tvQty != null)
                 {
                     tvQty.Text = PrezentacjaDecimal.PrezentujStandard(Ilosc);
@@ -809,9 +805,7 @@ namespace ZenvaTix.Fragments
             try
             {
 
-                Task<InfoORecepturze> cnb = RestApi.RecepturaId(ObecnaLinijka.DSL_ID);
-
-                InfoORecepturze Info = await cnb;
+                InfoORecepturze Info = await RestApi.RecepturaId(ObecnaLinijka.DSL_ID);
 
                 if (Info != null)
                 {
@@ -1065,9 +1059,7 @@ namespace ZenvaTix.Fragments
                 if (etInfo != null && (Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni ?? string.Empty) != (etInfo.Text ?? string.Empty))
                 {
                     Stale.Rachunek.Linijki[pozycja].DSL_InformacjeDoKuchni = etInfo.Text;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);
-
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienOpis(Stale.Rachunek.Linijki[pozycja]);
                     CzyMamODswiezyc = true;
                 }
 
@@ -1075,9 +1067,7 @@ namespace ZenvaTix.Fragments
                 if (bCzyKliknietoRabat)
                 {
                     CzyMamODswiezyc = true;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienRabat(Stale.Rachunek.Linijki[pozycja]);
-
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienRabat(Stale.Rachunek.Linijki[pozycja]);
                     bCzyKliknietoRabat = false;
                 }
 
@@ -1085,8 +1075,7 @@ namespace ZenvaTix.Fragments
                 if (czyAtrybuty)
                 {
                     CzyMamODswiezyc = true;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienAtrybuty(Stale.Rachunek.Linijki[pozycja]);
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienAtrybuty(Stale.Rachunek.Linijki[pozycja]);
                     czyAtrybuty = false;
                 }
 
@@ -1095,8 +1084,7 @@ namespace ZenvaTix.Fragments
                 {
                     CzyMamODswiezyc = true;
                     Stale.Rachunek.Linijki[pozycja].DSL_Ilosc = Ilosc;
-                    Task<WynikOperacji> cnbDanie = RestApi.ZmienIlosc(Stale.Rachunek.Linijki[pozycja]);
-                    wynik = await cnbDanie;
+                    wynik = await RestApi.ZmienIlosc(Stale.Rachunek.Linijki[pozycja]);
                 }
 
 
@@ -1104,8 +1092,7 @@ namespace ZenvaTix.Fragments
                 {
                     try
                     {
-                        Task<List<Linijka>?> cnb = RestApi.LinijkiRachunku(Stale.Rachunek.DSR_ID, false);
-                        Stale.Rachunek.Linijki = await cnb;
+                        Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(Stale.Rachunek.DSR_ID, false);
                     }
                     catch (Exception ex)
                     {

@@ -54,7 +54,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 {
                     try
                     {
-                        ((Activity)Activity).Title = Stale.Rachunek.DSR_Opis;
+                        Activity.Title = Stale.Rachunek.DSR_Opis;
                     }
                     catch (System.Exception) { }
                 }
@@ -362,19 +362,19 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 }
 
                 currentAdapter = new RachunekLinijkaAdapter(lista, Activity);
-                currentAdapter.ItemClick += (sendero, eo) =>
+                currentAdapter.ItemClick += (s, e) =>
                 {
                     try
                     {
-                        if (eo == null || eo.Position < 0 || eo.Position >= lista.Count)
+                        if (e == null || e.Position < 0 || e.Position >= lista.Count)
                         {
                             return;
                         }
 
                         var przeniesLinijkeFragment = new PrzeniesLinijkeFragment();
-                        przeniesLinijkeFragment.opisLinii = lista[eo.Position].DSL_Nazwa;
-                        przeniesLinijkeFragment.linijkaIlosc = lista[eo.Position].DSL_Ilosc;
-                        przeniesLinijkeFragment.linijkaNr = eo.Position;
+                        przeniesLinijkeFragment.opisLinii = lista[e.Position].DSL_Nazwa;
+                        przeniesLinijkeFragment.linijkaIlosc = lista[e.Position].DSL_Ilosc;
+                        przeniesLinijkeFragment.linijkaNr = e.Position;
                         przeniesLinijkeFragment.Show(Activity.SupportFragmentManager, "przenies menu");
                     }
                     catch (Exception ex)
@@ -450,7 +450,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     catch (System.Exception) { }
                 }
 
-                ((Activity)Activity).Title = Stale.Rachunek.DSR_Opis + " " + prefix + ": " + zap.ToString("0.00");
+                Activity.Title = Stale.Rachunek.DSR_Opis + " " + prefix + ": " + zap.ToString("0.00");
             }
             catch (Exception ex)
             {
@@ -471,10 +471,10 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
 
                 for (i = 0; i < lista.Count; i++)
                 {
-                    if (!mapaGosci.TryGetValue((int)lista[i].DSL_NrGoscia, out idx))
+                    if (!mapaGosci.TryGetValue(lista[i].DSL_NrGoscia, out idx))
                     {
                         g++;
-                        mapaGosci.Add((int)lista[i].DSL_NrGoscia, g);
+                        mapaGosci.Add(lista[i].DSL_NrGoscia, g);
                     }
                 }
 
@@ -490,7 +490,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
 
                 for (i = 0; i < lista.Count; i++)
                 {
-                    if (mapaGosci.TryGetValue((int)lista[i].DSL_NrGoscia, out idx) && idx > 0)
+                    if (mapaGosci.TryGetValue(lista[i].DSL_NrGoscia, out idx) && idx > 0)
                     {
                         PrzeniesDo(i, idx, lista[i].DSL_Ilosc);
                     }
@@ -838,26 +838,26 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 {
                     try
                     {
-                        var lista1l = new List<decimal>();
+                        var ilosciWRachunkach = new List<decimal>();
 
-                        lista1l.Add(this.lista.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                        ilosciWRachunkach.Add(this.lista.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
 
                         if (lista1.Count > 0)
                         {
-                            lista1l.Add(lista1.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista1.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista2.Count > 0)
                         {
-                            lista1l.Add(lista2.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista2.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
                         if (lista3.Count > 0)
                         {
-                            lista1l.Add(lista3.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
+                            ilosciWRachunkach.Add(lista3.Where(x => x.DSL_ID == l.DSL_ID).Sum(x => x.DSL_Ilosc));
                         }
 
-                        if (lista1l.Count > 0)
+                        if (ilosciWRachunkach.Count > 0)
                         {
                             sb.Append(l.DSL_ID);
                             sb.Append("|");
@@ -866,7 +866,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                             decimal ii;
                             for (i = 0; i < liczba; i++)
                             {
-                                ii = i < lista1l.Count ? lista1l[i] : 0m;
+                                ii = i < ilosciWRachunkach.Count ? ilosciWRachunkach[i] : 0m;
                                 sb.Append(ii);
                                 sb.Append("|");
                             }
@@ -881,7 +881,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                                         sb.Append("|");
                                         for (i = 0; i < liczba; i++)
                                         {
-                                            ii = i < lista1l.Count ? lista1l[i] : 0m;
+                                            ii = i < ilosciWRachunkach.Count ? ilosciWRachunkach[i] : 0m;
                                             decimal procOdKwantyfikatora;
                                             procOdKwantyfikatora = 0m;
                                             try
@@ -913,7 +913,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                 var operat = 0;
                 try
                 {
-                    var up = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10040).FirstOrDefault();
+                    var up = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.OperacjeNaObcychRachunkach).FirstOrDefault();
                     if (up != null)
                     {
                         if (up.Moc == EnumMocUprawnien.Edycja_wszystko || up.Moc == EnumMocUprawnien.Dodawanie_wszystko)
@@ -955,7 +955,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
                     {
                         if (Activity != null)
                         {
-                            var view = ((Activity)Activity).FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
+                            var view = Activity.FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
                             if (view != null)
                             {
                                 Snackbar.Make(view, Napisy.Singleton.Get("bill_divide_problem"), Snackbar.LengthLong)
@@ -981,7 +981,7 @@ public class PodzielRachunekFragment : AndroidX.Fragment.App.Fragment, Java.Lang
             {
                 if (Activity != null)
                 {
-                    var view = ((Activity)Activity).FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
+                    var view = Activity.FindViewById<Android.Widget.FrameLayout>(Resource.Id.frameLayout);
                     if (view != null)
                     {
                         Snackbar.Make(view, e != null ? e.Message : "Error", Snackbar.LengthLong)

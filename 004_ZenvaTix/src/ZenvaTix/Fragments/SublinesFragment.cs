@@ -78,14 +78,14 @@ namespace ZenvaTix.Fragments
             if (Stale.WybranyCTLID > 0)
             {
                 int currentArtId = Stale.Rachunek.Linijki[Stale.AktywnaLinijka].DSL_ARTID;
-                var artelId = Stale.Zel
+                var ctlIds = Stale.Zel
                     .Where(z => z.ART_ID == currentArtId)
                     .Select(z => z.CTL_ID)
                     .Distinct()
                     .ToList();
 
                 _aktywneCtl = Stale.listaCtl
-                    .Where(c => artelId.Contains(c.CTL_ID))
+                    .Where(c => ctlIds.Contains(c.CTL_ID))
                     .ToList();
 
                 rvCtl?.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
@@ -330,16 +330,16 @@ namespace ZenvaTix.Fragments
 
             if (zel.ZGM_MaxIloscDoWybrania == minWymuszenie)
             {
-                var sublinesList = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
-                if (sublinesList != null)
+                var subline = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
+                if (subline != null)
                 {
-                    if (sublinesList.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
+                    if (subline.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
                     {
-                        sublinesList.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
+                        subline.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
                     }
                     else
                     {
-                        lin.sublines.Remove(sublinesList);
+                        lin.sublines.Remove(subline);
                     }
                 }
             }
@@ -364,7 +364,7 @@ namespace ZenvaTix.Fragments
                         ZEL_ID = zel.ZEL_ID,
                         ZGM_ID = zel.ZGM_ID ?? 0,
                         DSL_ARTID = zel.ZEL_ARTID,
-                        DSL_DLTID = 5,
+                        DSL_DLTID = (byte)EnumRodzajLinijki.PoleWyboruZZestawu,
                         DSL_Ilosc = 1,
                         CzyZwiekszaCene = zel.ZEL_CzyCenaDodawanaDoCenyArtykuluSprzedawanego,
                         CzyZmniejszaCene = zel.ZEL_CzyCenaOdejmowanaOdCenyArtykuluSprzedawanego,
@@ -470,7 +470,7 @@ namespace ZenvaTix.Fragments
                 var baseQ = Stale.Zel.Where(x => x.ZGM_ID == zgmId && x.CTL_ID == ctlId && x.ART_ID == artId);
 
                 var now = DateTime.Now;
-                int godzina = (short)(now.Minute + now.Hour * 60);
+                int godzina = now.Minute + now.Hour * 60;
 
                 bool CzyDzienTygodnia(LinijkaZestawu x)
                 {
@@ -584,7 +584,7 @@ namespace ZenvaTix.Fragments
                     DSL_Ilosc = lz.ZEL_Ilosc,
                     DSL_Cena = lz.CEL_Cena,
                     DSL_Zawartosc = lz.CEL_Zawartosc,
-                    DSL_DLTID = 4,
+                    DSL_DLTID = (byte)ElementRejestracji.LiniaZestawuKelner,
                     ZEL_ID = lz.ZEL_ID,
                     ZGM_ID = lz.ZGM_ID ?? 0,
                     Operacja = sublinesToRemove.Any(X => X.DSL_ARTID == lz.ZEL_ARTID && X.ZEL_ID == lz.ZEL_ID && X.ZGM_ID == (lz.ZGM_ID ?? 0)) ? EnumRodzajPodlinijkiZestawu.EdytuPoprzednia : EnumRodzajPodlinijkiZestawu.Domyslna,
@@ -672,8 +672,7 @@ namespace ZenvaTix.Fragments
             if (Stale.AktualnaCzescPizzy == 1 && tvP2 != null)
                 tvP2.Text = lin.DSL_Nazwa;
 
-            decimal odlicz = lin.DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
-            decimal result = odlicz;
+            decimal result = lin.DSL_CenaSprzedazyBrutto / Stale.PizzaCzesci;
 
             if (_czyZestawMaCene0)
             {

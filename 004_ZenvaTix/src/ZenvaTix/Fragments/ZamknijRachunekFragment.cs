@@ -22,7 +22,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 {
     #region Pola i zmienne
     //NFC
-    short SposobSutoryzacjiTagaNFC = 0;
+    short SposobAutoryzacjiTagaNFC = 0;
     SposobAutoryzacjiTransakcjiFull _transactionAuthMethod;
     public NfcReaderFlags ReaderFlags { get; } = NfcReaderFlags.NfcA |
                                                  NfcReaderFlags.NfcB |
@@ -107,7 +107,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
         if (Stale.Rachunek is null)
         {
-            (Activity)?.OnBackPressed();
+            Activity?.OnBackPressed();
             return view!;
         }
 
@@ -255,7 +255,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
     private void SetupCloseTypes()
     {
-        var uprT = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10304);
+        var uprT = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneTypyZamkniec);
         var types = Stale.TypyZamkniecia ?? new List<TypZamkniecia>();
         _closeTypes = uprT is not null && (uprT.Moc == EnumMocUprawnien.Naturalne || uprT.Moc == EnumMocUprawnien.Rozszerzone)
             ? types.Where(x => !x.TZR_CzyZastrzezony).ToList()
@@ -278,7 +278,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     private void SetupDiscounts()
     {
         _discounts.Clear();
-        var uprF = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10060);
+        var uprF = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.WartoscUstalona);
         if (uprF is not null)
         {
             if (uprF.Moc == EnumMocUprawnien.Globalne || uprF.Moc == EnumMocUprawnien.Wybrane)
@@ -286,12 +286,12 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 _discounts.Add(new Rabat { FRB_ID = -999, FRB_Nazwa = Napisy.Singleton.Get("fixed_value"), FRB_FRTID = 1 });
             }
         }
-        var uprH = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10059);
+        var uprH = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.RabatowanieRachunku);
         if (uprH is not null)
         {
             if (uprH.Moc == EnumMocUprawnien.Globalne || uprH.Moc == EnumMocUprawnien.Wybrane)
             {
-                var uprR = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10302);
+                var uprR = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneFormyRabatowania);
                 var rabaty = Stale.Rabaty ?? new List<Rabat>();
                 var lista = uprR is not null && (uprR.Moc == EnumMocUprawnien.Naturalne || uprR.Moc == EnumMocUprawnien.Rozszerzone)
                     ? rabaty.Where(x => x.FRB_FRTID == 1 && !x.FRB_CzyZastrzezony).ToList()
@@ -317,7 +317,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
 
     private void SetupPayForms()
     {
-        var uprP = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => (int)x.Nr == 10300);
+        var uprP = (Stale.ListaUprawnien ?? new List<Uprawnienia>()).FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneFormyPlatnosci);
         var fp = Stale.FormyPlatnosci ?? new List<FormaPlatnosci>();
         _payForms = uprP is not null && (uprP.Moc == EnumMocUprawnien.Naturalne || uprP.Moc == EnumMocUprawnien.Rozszerzone)
             ? fp.Where(x => !x.FPL_CzyZastrzezona).ToList()
@@ -334,7 +334,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         if (!Stale.CzyPracaOnline)
         {
             Stale.ZmianaStanuPolaczenia -= OnConnectionChanged;
-            (Activity)?.RunOnUiThread(() => { OnCancelClicked(this, EventArgs.Empty); });
+            Activity?.RunOnUiThread(() => { OnCancelClicked(this, EventArgs.Empty); });
         }
     }
 
@@ -490,7 +490,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             ShowAlert(Napisy.Singleton.Get("select_close_pay_type"));
             return;
         }
-        var uprP = Stale.ListaUprawnien?.FirstOrDefault(x => (int)x.Nr == 10040);
+        var uprP = Stale.ListaUprawnien?.FirstOrDefault(x => x.Nr == EnumUprawnienia.OperacjeNaObcychRachunkach);
         Stale.Rachunek.Przejmij = uprP == null || (uprP.Moc != EnumMocUprawnien.Globalne && uprP.Moc != EnumMocUprawnien.Wybrane);
         if (Stale.Rachunek.FPLID <= 0 || Stale.Rachunek.TZR_ID <= 0)
         {
@@ -543,7 +543,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     private async void FinalizeClose()
     {
         
-        SposobSutoryzacjiTagaNFC = 0;  // Nie pobieraliśmy się jeszcze metody autryzacji bo nie wiemy czy potrzebne
+        SposobAutoryzacjiTagaNFC = 0;  // Nie pobieraliśmy się jeszcze metody autryzacji bo nie wiemy czy potrzebne
         _btnClose!.Enabled = false;
         Stale.Rachunek.DSR_CzyNapiwek = _tipEnabled;
         var fpl = Stale.FormyPlatnosci?.FirstOrDefault(x => x.FPL_ID == Stale.Rachunek.FPLID);
@@ -559,8 +559,8 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
         _transactionAuthMethod = Stale.Sau.Where(X => X.SAU_ID == fpl.FPL_SAUID).FirstOrDefault();
         
-        var isFiscalPayment = Stale.TypyZamkniecia?.FirstOrDefault(x => x.TZR_ID == Stale.Rachunek.TZR_ID);
-        if (_transactionAuthMethod != null && !(isFiscalPayment is { TZRCzyParagon: false, TZR_CzyFaktura: false }))
+        var closeType = Stale.TypyZamkniecia?.FirstOrDefault(x => x.TZR_ID == Stale.Rachunek.TZR_ID);
+        if (_transactionAuthMethod != null && !(closeType is { TZRCzyParagon: false, TZR_CzyFaktura: false }))
         {
             ShowAlert(Napisy.Singleton.Get("fiscal_not_allowed"));
             _btnClose.Enabled = true;
@@ -595,11 +595,11 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             case 76 or 78 or 80:
                 new AlertDialog.Builder(Activity!)
                     .SetTitle(Napisy.Singleton.Get("get_transponder"))
-                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (_, __) => { SposobSutoryzacjiTagaNFC = _transactionAuthMethod!.SAU_SATID; })
+                    .SetPositiveButton(Napisy.Singleton.Get("ok"), (_, __) => { SposobAutoryzacjiTagaNFC = _transactionAuthMethod!.SAU_SATID; })
                     .SetNegativeButton(Napisy.Singleton.Get("cancel"), (_, __) =>
                     {
                         _btnClose.Enabled = true;
-                        SposobSutoryzacjiTagaNFC = 0;
+                        SposobAutoryzacjiTagaNFC = 0;
                     })
                     .Show();
                 break;
@@ -802,8 +802,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                     Stale.Rachunek.TZR_ID = wybrany.TZR_ID;
                     Stale.Rachunek.NIP = wybrany.NIP;
                     Stale.Rachunek.DSR_FPLID2 = wybrany.DSR_FPLID2;
-                    var rachunek = Stale.Rachunek;
-                    rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
+                    Stale.Rachunek.Linijki = await RestApi.LinijkiRachunku(id, false);
                 }
                 catch (Exception ex)
                 {
@@ -854,10 +853,10 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
             {
                 foreach (var linijka in Stale.Rachunek.Linijki)
                 {
-                    var dishPredicate = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
-                    if (dishPredicate != null)
+                    var dishPoints = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
+                    if (dishPoints != null)
                     {
-                        _pointsNeededForRewards += dishPredicate.PunktyMinus;
+                        _pointsNeededForRewards += dishPoints.PunktyMinus;
                     }
                 }
             }
@@ -873,10 +872,10 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                         {
                             foreach (var linijka in Stale.Rachunek.Linijki)
                             {
-                                var dishPredicate = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
-                                if (dishPredicate != null)
+                                var dishPoints = Stale.ListaPunktow.FirstOrDefault(x => x.ART_ID == linijka.DSL_ARTID);
+                                if (dishPoints != null)
                                 {
-                                    var need = dishPredicate.PunktyMinus * linijka.DSL_Ilosc;
+                                    var need = dishPoints.PunktyMinus * linijka.DSL_Ilosc;
                                     if (need <= _pointsOwnedByGuest)
                                     {
                                         linijkiDoGratisu.Add(linijka.DSL_ID);
@@ -907,7 +906,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         {
             var list = await RestApi.Kontrahenci();
             Stale.Kontrahenci = list ?? new List<Kontrahent>();
-            (Activity)?.RunOnUiThread(() => { ApplyContractorPayment(); });
+            Activity?.RunOnUiThread(() => { ApplyContractorPayment(); });
         }
         catch (Exception ex)
         {
@@ -1076,7 +1075,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
                 {
                     try
                     { 
-                    switch (    SposobSutoryzacjiTagaNFC)
+                    switch (SposobAutoryzacjiTagaNFC)
                     {
                         case 78:
                             {
@@ -1144,6 +1143,6 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
     {
         Stale.listaZaplaconych[Stale.Rachunek.DSR_ID] = DateTime.Now;
         Stale.Rachunek = null!;
-        (Activity)?.Finish();
+        Activity?.Finish();
     }
 }
