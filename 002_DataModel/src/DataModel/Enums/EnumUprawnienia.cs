@@ -236,7 +236,6 @@ namespace TelraLia
         Moze_storno_niezamowionych_pozycji = StornoPrzedZamowieniem,
         ZamowieniaUsuwaniePozycjiNiezamowionej = StornoPrzedZamowieniem,
         StornoPoZamowieniu = 10022,
-        Moze_storno____9___liniji = StornoPoZamowieniu,
         ZamowieniaUsuwaniePozycji = StornoPoZamowieniu,
 
         LaczenieRachunkow = 10031,
@@ -265,10 +264,8 @@ namespace TelraLia
         Moze_zmieniac_ilosci_na_minus = Zwrot,
         ZmianaIlosciPrzedZamowieniem = 10063,
         EditujIloscNaBonowaniu = ZmianaIlosciPrzedZamowieniem,
-        Moze_zmieniac_ilosci_za___0___jeszcze__nie___z________o_onych_zamowieniach = ZmianaIlosciPrzedZamowieniem,
         ZmianaIlosciZmniejszanie_NieWZamowieniu = ZmianaIlosciPrzedZamowieniem,
         ZmianaIlosciPoZamowieniu = 10064,
-        Moze_zmieniac_ilosci_za___0___juz__zlozonych_zamowieniach = ZmianaIlosciPoZamowieniu,
         ZmianaIlosciZmniejszanie_WZamowieniu = ZmianaIlosciPoZamowieniu,
         ZmianaWagi = 10065,
         ZmianaSkladnikowPrzedZamowieniem = 10066,
