@@ -29,6 +29,5 @@ namespace TelraLia
         Usuwany = 3,
         UsunNaStole = Usuwany,
         Skasowanie = Usuwany,
-        EdytuPoprzednia = Usuwany,
     }
 }

@@ -47,7 +47,7 @@ namespace ZenvaTix
                 if (Stale.Rachunek?.Linijki != null && idx >= 0 && idx < Stale.Rachunek.Linijki.Count && Stale.Rachunek.Linijki[idx].sublines != null)
                 {
                     wybrane = Stale.Rachunek.Linijki[idx].sublines
-                        .Where(x => x.ZGM_ID == g.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia)
+                        .Where(x => x.ZGM_ID == g.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.Usuwany)
                         .Sum(x => x.DSL_Ilosc);
                 }
                 vh.opis.Text = g.ZGM_Skrot;

@@ -35,7 +35,7 @@ namespace ZenvaTix
             {
                 KategorieViewHolder vh = holder as KategorieViewHolder;
                 Subline s = Lista[position];
-                string znak = s.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia ? "- "
+                string znak = s.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany ? "- "
                     : s.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca ? "+ " : string.Empty;
                 vh.opis.Text = znak + s.DSL_Ilosc.ToString("0.###") + " x " + s.DSL_Nazwa;
                 vh.cena.Text = s.CzyZwiekszaCene || s.CzyZmniejszaCene ? PrezentacjaDecimal.PrezentujKwote(s.DSL_Cena * s.DSL_Ilosc) : string.Empty;

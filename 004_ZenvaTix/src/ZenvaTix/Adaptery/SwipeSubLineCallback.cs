@@ -56,7 +56,7 @@ namespace ZenvaTix
                 {
                     if (sub.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
                     {
-                        sub.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
+                        sub.Operacja = EnumRodzajPodlinijkiZestawu.Usuwany;
                     }
                     else if (sub.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca)
                     {
@@ -68,18 +68,18 @@ namespace ZenvaTix
                 }
                 else if (direction == ItemTouchHelper.Right)
                 {
-                    if (sub.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia || sub.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca)
+                    if (sub.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany || sub.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca)
                     {
                         GrupaModyfikacji grupa = Stale.Zgm.FirstOrDefault(g => g.ZGM_ID == sub.ZGM_ID && g.ART_ID == lin.DSL_ARTID);
                         decimal wybrane = lin.sublines
-                            .Where(x => x.ZGM_ID == sub.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia)
+                            .Where(x => x.ZGM_ID == sub.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.Usuwany)
                             .Sum(x => x.DSL_Ilosc);
 
-                        if (grupa != null && wybrane + (sub.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia ? sub.DSL_Ilosc : 1) > grupa.ZGM_MaxIloscDoWybrania)
+                        if (grupa != null && wybrane + (sub.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany ? sub.DSL_Ilosc : 1) > grupa.ZGM_MaxIloscDoWybrania)
                         {
                             PokazInfo(Napisy.Singleton.Get("ingrediends_max_qty"));
                         }
-                        else if (sub.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia)
+                        else if (sub.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany)
                         {
                             sub.Operacja = EnumRodzajPodlinijkiZestawu.Domyslna;
                         }

@@ -330,12 +330,12 @@ namespace ZenvaTix.Fragments
 
             if (zel.ZGM_MaxIloscDoWybrania == minWymuszenie)
             {
-                var subline = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
+                var subline = lin.sublines.FirstOrDefault(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.Usuwany);
                 if (subline != null)
                 {
                     if (subline.Operacja == EnumRodzajPodlinijkiZestawu.Domyslna)
                     {
-                        subline.Operacja = EnumRodzajPodlinijkiZestawu.EdytuPoprzednia;
+                        subline.Operacja = EnumRodzajPodlinijkiZestawu.Usuwany;
                     }
                     else
                     {
@@ -345,13 +345,13 @@ namespace ZenvaTix.Fragments
             }
 
             decimal SumMods() => lin.sublines
-                .Where(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia)
+                .Where(x => x.ZGM_ID == zel.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.Usuwany)
                 .Sum(x => x.DSL_Ilosc);
 
             if (SumMods() < zel.ZGM_MaxIloscDoWybrania)
             {
                 int editPreviousIndex = lin.sublines
-                    .FindIndex(a => a.DSL_ARTID == zel.ZEL_ARTID && a.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia);
+                    .FindIndex(a => a.DSL_ARTID == zel.ZEL_ARTID && a.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany);
 
                 if (editPreviousIndex >= 0)
                 {
@@ -502,7 +502,7 @@ namespace ZenvaTix.Fragments
             foreach (var gm in grupy)
             {
                 var sumMods = (lin.sublines ?? new List<Subline>())
-                    .Where(x => x.ZGM_ID == gm.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.EdytuPoprzednia)
+                    .Where(x => x.ZGM_ID == gm.ZGM_ID && x.Operacja != EnumRodzajPodlinijkiZestawu.Usuwany)
                     .Sum(x => x.DSL_Ilosc);
                 if (gm.ZGM_MinIloscDoWybrania > sumMods || gm.ZGM_MaxIloscDoWybrania < sumMods)
                 {
@@ -571,7 +571,7 @@ namespace ZenvaTix.Fragments
             if (lin.sublines.Count == 0) return;
 
             var sublinesDodajOczekujaca = lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca).ToList();
-            var sublinesToRemove = lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia).ToList();
+            var sublinesToRemove = lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany).ToList();
             var zel = Stale.Zel.Where(x => x.ART_ID == lin.DSL_ARTID && x.CTL_ID == Stale.WybranyCTLID && x.ZEL_CzyWybrany).ToList();
 
             var subs = new List<Subline>();
@@ -587,7 +587,7 @@ namespace ZenvaTix.Fragments
                     DSL_DLTID = (byte)ElementRejestracji.LiniaZestawuKelner,
                     ZEL_ID = lz.ZEL_ID,
                     ZGM_ID = lz.ZGM_ID ?? 0,
-                    Operacja = sublinesToRemove.Any(X => X.DSL_ARTID == lz.ZEL_ARTID && X.ZEL_ID == lz.ZEL_ID && X.ZGM_ID == (lz.ZGM_ID ?? 0)) ? EnumRodzajPodlinijkiZestawu.EdytuPoprzednia : EnumRodzajPodlinijkiZestawu.Domyslna,
+                    Operacja = sublinesToRemove.Any(X => X.DSL_ARTID == lz.ZEL_ARTID && X.ZEL_ID == lz.ZEL_ID && X.ZGM_ID == (lz.ZGM_ID ?? 0)) ? EnumRodzajPodlinijkiZestawu.Usuwany : EnumRodzajPodlinijkiZestawu.Domyslna,
                     CzyZmniejszaCene = lz.ZEL_CzyCenaOdejmowanaOdCenyArtykuluSprzedawanego,
                     CzyZwiekszaCene = lz.ZEL_CzyCenaDodawanaDoCenyArtykuluSprzedawanego
                 };
@@ -683,7 +683,7 @@ namespace ZenvaTix.Fragments
             foreach (var s in lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.DodajOczekujaca && x.CzyZwiekszaCene))
                 result += (s.DSL_Cena * s.DSL_Ilosc) / Stale.PizzaCzesci;
 
-            foreach (var s in lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.EdytuPoprzednia && (x.CzyZwiekszaCene || x.CzyZmniejszaCene)))
+            foreach (var s in lin.sublines.Where(x => x.Operacja == EnumRodzajPodlinijkiZestawu.Usuwany && (x.CzyZwiekszaCene || x.CzyZmniejszaCene)))
             {
                 decimal kwota = result - (s.DSL_Cena * s.DSL_Ilosc) / Stale.PizzaCzesci;
                 if (s.CzyZmniejszaCene)
