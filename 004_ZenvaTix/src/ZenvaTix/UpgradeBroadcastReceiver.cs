@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Util;
 using System;
 using AndroidX.Fragment.App;
-using AndroidX.Core.Content.PM;
 
 namespace ZenvaTix
 {

@@ -149,9 +149,3 @@ namespace AndroidX.Core.Content
             => Android.Net.Uri.Parse("content://" + authority + "/files/" + file.Name);
     }
 }
-
-namespace AndroidX.Core.Content.PM
-{
-    /// <summary>Only named in a `using` of the app.</summary>
-    public static class PackageInfoCompat { }
-}

@@ -13,7 +13,6 @@ using ZenvaTix.Fragments;
 using AndroidX.AppCompat.App;
 using Android.Content;
 using ZenvaTix.Adapters;
-using static Android.Graphics.ColorSpace;
 
 namespace ZenvaTix.Fragments
 {
