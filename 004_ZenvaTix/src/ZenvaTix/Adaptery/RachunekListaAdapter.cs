@@ -16,7 +16,7 @@ namespace ZenvaTix
     /// </summary>
     public class RachunekListaAdapter : RecyclerView.Adapter
     {
-        public event EventHandler<Adapter1ClickEventArgs> ItemClick;
+        public event EventHandler<RachunekListaClickEventArgs> ItemClick;
 
         private readonly List<Rachunek> lista;
 
@@ -62,6 +62,6 @@ namespace ZenvaTix
             }
         }
 
-        void OnClick(Adapter1ClickEventArgs args) => ItemClick?.Invoke(this, args);
+        void OnClick(RachunekListaClickEventArgs args) => ItemClick?.Invoke(this, args);
     }
 }

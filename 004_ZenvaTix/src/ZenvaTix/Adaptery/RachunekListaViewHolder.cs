@@ -19,8 +19,8 @@ public class RachunekListaViewHolder : RecyclerView.ViewHolder
 
 
 
-    public RachunekListaViewHolder(View itemView, Action<Adapter1ClickEventArgs> clickListener,
-                            Action<Adapter1ClickEventArgs> longClickListener) : base(itemView)
+    public RachunekListaViewHolder(View itemView, Action<RachunekListaClickEventArgs> clickListener,
+                            Action<RachunekListaClickEventArgs> longClickListener) : base(itemView)
     {
         try
         {
@@ -68,7 +68,7 @@ public class RachunekListaViewHolder : RecyclerView.ViewHolder
             {
                 try
                 {
-                    var args = new Adapter1ClickEventArgs();
+                    var args = new RachunekListaClickEventArgs();
                     args.View = itemView;
                     args.Position = AdapterPosition;
                     clickListener(args);
@@ -82,7 +82,7 @@ public class RachunekListaViewHolder : RecyclerView.ViewHolder
             { 
                 try
                 {
-                    var args = new Adapter1ClickEventArgs();
+                    var args = new RachunekListaClickEventArgs();
                     args.View = itemView;
                     args.Position = AdapterPosition;
                     longClickListener(args);
@@ -100,7 +100,7 @@ public class RachunekListaViewHolder : RecyclerView.ViewHolder
     }
 }
 
-public class Adapter1ClickEventArgs : EventArgs
+public class RachunekListaClickEventArgs : EventArgs
 {
     public View View { get; set; }
     public int Position { get; set; }

@@ -154,7 +154,7 @@ namespace ZenvaTix.Fragments
             base.OnDestroyView();
         }
 
-        private void Adapter_ItemClick(object sender, Adapter1ClickEventArgs e)
+        private void Adapter_ItemClick(object sender, RachunekListaClickEventArgs e)
         {
             try
             {

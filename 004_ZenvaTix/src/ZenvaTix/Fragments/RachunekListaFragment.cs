@@ -257,7 +257,7 @@ namespace ZenvaTix.Fragments
             catch (Exception ex) { LogE("RefreshList", ex); return false; }
         }
 
-        private async void Adapter_ItemClick(object sender, Adapter1ClickEventArgs e)
+        private async void Adapter_ItemClick(object sender, RachunekListaClickEventArgs e)
         {
             if (Otwieranie) return;
             Otwieranie = true;
@@ -464,7 +464,7 @@ namespace ZenvaTix.Fragments
                         recycler.SetLayoutManager(new GridLayoutManager(recycler.Context, 2));
 
                         var adap = new RachunekListaAdapter(rach, Activity);
-                        adap.ItemClick += async (object sender, Adapter1ClickEventArgs eA) =>
+                        adap.ItemClick += async (object sender, RachunekListaClickEventArgs eA) =>
                         {
                             if (Otwieranie) return;
                             if (eA.Position < 0 || eA.Position >= rach.Count) return;
