@@ -116,7 +116,7 @@ namespace ZenvaTix
             }
         }
 
-        public static async Task<Int32> SprwdzSerwer(string Adres)
+        public static async Task<Int32> SprawdzSerwer(string Adres)
         {
             if (string.IsNullOrEmpty(Adres))
                 return -1;

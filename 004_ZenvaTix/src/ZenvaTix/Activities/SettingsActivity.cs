@@ -337,7 +337,7 @@ namespace ZenvaTix
                 adres = NormalizeServer(adres);
 
                 // Odpytaj backend (RestApi) o adres i pobierz odpowiedź
-                int ktory = await RestApi.SprwdzSerwer(adres);
+                int ktory = await RestApi.SprawdzSerwer(adres);
 
                 string WynikOpis = string.Empty;
                 if (ktory == 1)
@@ -443,7 +443,7 @@ namespace ZenvaTix
                     // Odpytaj backend (RestApi) o adres i pobierz odpowiedź
                     try
                     {
-                        ktory = await RestApi.SprwdzSerwer(serwer);
+                        ktory = await RestApi.SprawdzSerwer(serwer);
                     }
                     catch (Exception ex)
                     {
