@@ -264,7 +264,7 @@ public static partial class Stale
         public static int EkranStartowy { get; set; } = 1;
         public static bool EkranyPOS { get; set; } = true;
         public static int OstatniaWybranaKategoria = 0;
-        public static int OstatniiWybranyEkran = 0;
+        public static int OstatniWybranyEkran = 0;
 
         #endregion
 

@@ -98,7 +98,7 @@ namespace ZenvaTix.Fragments
             try
             {
                 Stale.OstatniaWybranaKategoria = 0;
-                Stale.OstatniiWybranyEkran = 0;
+                Stale.OstatniWybranyEkran = 0;
                 _stosEkranow.Clear();
                 Stale.GrupujLinijki = false;
 
@@ -1053,11 +1053,11 @@ namespace ZenvaTix.Fragments
                             if (_czyEkranMaGarmaz && Stale.CzyAktualizowacGarmazerkeNaKlawiszach)
                             {
                                 Stale.DataOstatniegoOdswiezeniaGarmazerki = DateTime.MinValue; //musi się dziać, bo mogą kilka osób sprzedawać
-                                if (_stosEkranow.Count > 0 && _stosEkranow[^1] == Stale.OstatniiWybranyEkran)
+                                if (_stosEkranow.Count > 0 && _stosEkranow[^1] == Stale.OstatniWybranyEkran)
                                 {
                                     _stosEkranow.RemoveAt(_stosEkranow.Count - 1); //ten sam ekran pokazywany ponownie, nie drugi raz na stosie
                                 }
-                                PokazEkran(Stale.OstatniiWybranyEkran, Stale.OstatniaWybranaKategoria);
+                                PokazEkran(Stale.OstatniWybranyEkran, Stale.OstatniaWybranaKategoria);
                             }
                         });
                     }
@@ -1509,7 +1509,7 @@ namespace ZenvaTix.Fragments
             try
             {
                 Stale.OstatniaWybranaKategoria = 0;
-                Stale.OstatniiWybranyEkran = 0;
+                Stale.OstatniWybranyEkran = 0;
 
                 //pobranie klawiszy dla ekranu + ID artykulu
                 List<Przycisk> btns = [];
@@ -1522,7 +1522,7 @@ namespace ZenvaTix.Fragments
 
                 if (ekrId > 0)
                 {
-                    Stale.OstatniiWybranyEkran = ekrId;
+                    Stale.OstatniWybranyEkran = ekrId;
                     _stosEkranow.Add(ekrId);
 
                     btns = [.. Stale.Przyciski.Where(x => x.PRZ_EKRIDParent == ekrId && (x.PRZ_ARTID <= 0 || Stale.CzyArtykulPowinienDacSieZabonowac(x.PRZ_ARTID, null)))]; //specjalnie pomijamy flage XX_Aktywny, gdy ART_ID<=0 to alias do kategorii lub innego Ekranu
