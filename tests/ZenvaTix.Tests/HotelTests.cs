@@ -144,7 +144,7 @@ namespace ZenvaTix.Tests
         sealed class Karta : CzytnikKartNFC.AccountCallback
         {
             public string Numer;
-            public void OnAccountRecieved(string account) => Numer = account;
+            public void OnAccountReceived(string account) => Numer = account;
         }
 
         /// <summary>Sposób autoryzacji SOFTCOM stanowiska, tak jak aplikacja bierze go z api/rachunek/sau.</summary>

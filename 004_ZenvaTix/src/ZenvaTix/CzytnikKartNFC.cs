@@ -58,13 +58,13 @@ namespace ZenvaTix
             }
             if (mAccountCallback.TryGetTarget(out AccountCallback target))
             {
-                target.OnAccountRecieved(strNumerIdentyfikacyjny);
+                target.OnAccountReceived(strNumerIdentyfikacyjny);
             }
         }
 
         public interface AccountCallback
         {
-            void OnAccountRecieved(string account);
+            void OnAccountReceived(string account);
         }
     }
 }

@@ -550,7 +550,7 @@ namespace ZenvaTix.Fragments
             }
         }
 
-        public void OnAccountRecieved(string account)
+        public void OnAccountReceived(string account)
         {
             
 

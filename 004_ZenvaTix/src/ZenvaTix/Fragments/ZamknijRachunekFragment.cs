@@ -1058,7 +1058,7 @@ public class ZamknijRachunekFragment : DialogFragment, CzytnikKartNFC.AccountCal
         }
     }
 
-    public void OnAccountRecieved(string account)
+    public void OnAccountReceived(string account)
     {
         try
         {
