@@ -281,7 +281,7 @@ namespace ZenvaTix.Fragments
                 int opr = -1;
                 try
                 {
-                    Uprawnienia upr = Stale.ListaUprawnien.Where(x => (int)x.Nr == 10040).FirstOrDefault();
+                    Uprawnienia upr = Stale.ListaUprawnien.Where(x => x.Nr == EnumUprawnienia.OperacjeNaObcychRachunkach).FirstOrDefault();
 
                     if (upr != null)
                     {

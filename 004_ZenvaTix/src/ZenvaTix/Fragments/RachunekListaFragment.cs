@@ -319,7 +319,7 @@ namespace ZenvaTix.Fragments
 
                         if (tp.TOR_CzyGrupowy)
                         {
-                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => (int)x.Nr == 10005);
+                            var prawo = Stale.ListaUprawnien.FirstOrDefault(x => x.Nr == EnumUprawnienia.ObslugaRachunkuGrupowego);
                             Stale.Rachunek = (prawo != null && (prawo.Moc == EnumMocUprawnien.Edytowanie || prawo.Moc == EnumMocUprawnien.Pelen)) ? klik : new Rachunek();
                         }
                         else

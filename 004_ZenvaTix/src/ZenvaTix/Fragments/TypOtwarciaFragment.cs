@@ -166,7 +166,7 @@ namespace ZenvaTix.Fragments
         private void LoadTypes()
         {
             // uprawnienie 10303
-            var up = Stale.ListaUprawnien?.FirstOrDefault(x => (int)x.Nr == 10303);
+            var up = Stale.ListaUprawnien?.FirstOrDefault(x => x.Nr == EnumUprawnienia.ZastrzezoneTypyOtwarc);
             var allTypes = Stale.TypyOtwarcia ?? new List<TypOtwarcia>();
             _types = (up != null && (up.Moc == EnumMocUprawnien.Odczyt ||
                                      up.Moc == EnumMocUprawnien.Pelna))
