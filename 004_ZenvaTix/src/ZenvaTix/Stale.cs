@@ -722,7 +722,7 @@ public static partial class Stale
             }
         }
 
-        #region Autoraizacja
+        #region Autoryzacja
 
         public static List<SposobAutoryzacjiTransakcjiFull> Sau { get; internal set; }
         #endregion
@@ -734,9 +734,9 @@ public static partial class Stale
         #endregion
     #endregion
 
-    #region Kazalologia
+    #region CenyArtykulow
 
-        #region Artykulx
+        #region Artykul
 
         private static SortedList<int, List<CEL>> m_CenyFull = new SortedList<int, List<CEL>>();
 
