@@ -213,16 +213,16 @@ ORDER BY STA_Nr";
             }
 
             _BazySQL.Clear();
-            List<string> tabUklad = new List<string>();
-            tabUklad.Add("master");
-            tabUklad.Add("tempdb");
-            tabUklad.Add("model");
-            tabUklad.Add("msdb");
+            List<string> bazySystemowe = new List<string>();
+            bazySystemowe.Add("master");
+            bazySystemowe.Add("tempdb");
+            bazySystemowe.Add("model");
+            bazySystemowe.Add("msdb");
 
             foreach (DataRow row in dtTabela.Rows)
             {
                 string strBaza = row.ItemArray[0].ToString().Trim();
-                if (!tabUklad.Contains(strBaza))
+                if (!bazySystemowe.Contains(strBaza))
                 {
                     _BazySQL.Add(strBaza);
                 }
